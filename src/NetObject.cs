@@ -1,0 +1,976 @@
+using RenteRen;
+using System;
+using System.Collections.Generic;
+
+public class NetObject
+{
+    private static NetObject curDst;
+    private static NetObject curSrc;
+    private static List<DeclarePropertyEntry> s_propIndexingTable = new List<DeclarePropertyEntry>();
+    private static Dictionary<string, int> s_propNameIndexingTable = new Dictionary<string, int>();
+    private static List<LSPropertyEntry> ls_propIndexingTable = new List<LSPropertyEntry>();
+    private static Dictionary<string, int> ls_propNameIndexingTable = new Dictionary<string, int>();
+    private static List<DeclareRecordTableEntry> s_recordTable = new List<DeclareRecordTableEntry>();
+    private static Dictionary<string, int> s_recordNameIndexingTable = new Dictionary<string, int>();
+    private static List<LSRecordTableEntry> ls_recordTable = new List<LSRecordTableEntry>();
+    private Dictionary<string, List<List<object>>> records;
+    private Dictionary<string, List<List<object>>> clientRecords;
+    private static Dictionary<string, string> ClientRecordNameDic = new Dictionary<string, string>();
+    private Dictionary<string, List<NetObjectRecordChangeCallback>> recordChangeCallbacks;
+    private List<string> changedClientRecords;
+    private Dictionary<string, object> propTable;
+    private List<NetObjectPropChangeCallback> propChangeCallbacks;
+    private long objectID;
+    private int configID;
+
+    public NetObject()
+    {
+        this.records = new Dictionary<string, List<List<object>>>();
+        this.clientRecords = new Dictionary<string, List<List<object>>>();
+        this.propTable = new Dictionary<string, object>();
+    }
+
+    public NetObject(long objID)
+    {
+        this.records = new Dictionary<string, List<List<object>>>();
+        this.clientRecords = new Dictionary<string, List<List<object>>>();
+        this.propTable = new Dictionary<string, object>();
+        this.objectID = objID;
+    }
+
+    public NetObject(long objID, int configID)
+    {
+        this.records = new Dictionary<string, List<List<object>>>();
+        this.clientRecords = new Dictionary<string, List<List<object>>>();
+        this.propTable = new Dictionary<string, object>();
+        this.objectID = objID;
+        this.configID = configID;
+    }
+
+    public NetObject(int configID)
+    {
+        this.records = new Dictionary<string, List<List<object>>>();
+        this.clientRecords = new Dictionary<string, List<List<object>>>();
+        this.propTable = new Dictionary<string, object>();
+        this.configID = configID;
+    }
+
+    public static void DeclareProperties(IList<DeclarePropertyEntry> propEntries)
+    {
+        s_propIndexingTable.Clear();
+        s_propNameIndexingTable.Clear();
+        for (int i = 0; i < propEntries.Count; i++)
+        {
+            DeclarePropertyEntry item = propEntries[i].Clone();
+            s_propIndexingTable.Add(item);
+            s_propNameIndexingTable[propEntries[i].PropName] = i;
+        }
+        s_propIndexingTable.TrimExcess();
+    }
+
+    public static VarListDataTypes GetPropertyType(int index)
+    {
+        return s_propIndexingTable[index].PropType;
+    }
+
+    public static void DeclareProperties(IList<LSPropertyEntry> propEntries)
+    {
+        ls_propIndexingTable.Clear();
+        ls_propNameIndexingTable.Clear();
+        for (int i = 0; i < propEntries.Count; i++)
+        {
+            LSPropertyEntry item = propEntries[i].Clone();
+            ls_propIndexingTable.Add(item);
+            ls_propNameIndexingTable[propEntries[i].PropName] = i;
+        }
+        ls_propIndexingTable.TrimExcess();
+    }
+
+    public static LSPropertyEntry GetProperty(int index)
+    {
+        if (index >= ls_propIndexingTable.Count)
+        {
+            return null;
+        }
+        return ls_propIndexingTable[index];
+    }
+
+    public static void DeclareRecords(IList<DeclareRecordTableEntry> recEntries)
+    {
+        s_recordTable.Clear();
+        s_recordNameIndexingTable.Clear();
+        for (int i = 0; i < recEntries.Count; i++)
+        {
+            DeclareRecordTableEntry item = recEntries[i].Clone();
+            s_recordTable.Add(item);
+            s_recordNameIndexingTable[recEntries[i].RecordName] = i;
+        }
+        s_recordTable.TrimExcess();
+    }
+
+    public static VarListDataTypes GetRecordColType(int recIndex, int colIndex)
+    {
+        if ((recIndex < 0) || (recIndex >= s_recordTable.Count))
+        {
+            return VarListDataTypes.Unknown;
+        }
+        DeclareRecordTableEntry entry = s_recordTable[recIndex];
+        if ((colIndex < 0) || (colIndex >= entry.ColTypes.Count))
+        {
+            return VarListDataTypes.Unknown;
+        }
+        return entry.ColTypes[colIndex];
+    }
+
+    public static void DeclareRecords(IList<LSRecordTableEntry> recEntries)
+    {
+        ls_recordTable.Clear();
+        s_recordNameIndexingTable.Clear();
+        for (int i = 0; i < recEntries.Count; i++)
+        {
+            LSRecordTableEntry item = recEntries[i].Clone();
+            ls_recordTable.Add(item);
+            s_recordNameIndexingTable[recEntries[i].RecordName] = i;
+        }
+        ls_recordTable.TrimExcess();
+    }
+
+    public static int GetRecordColumnNum(int recIndex, bool isls = false)
+    {
+        return ls_recordTable[recIndex].ColumnCount;
+    }
+
+    public static void CopyProperties(NetObject dst, NetObject src)
+    {
+        dst.propTable.Clear();
+        foreach (KeyValuePair<string, object> pair in src.propTable)
+        {
+            dst.propTable[pair.Key] = pair.Value;
+        }
+    }
+
+    public static void CopyRecords(NetObject dst, NetObject src)
+    {
+        CopyRecordDictionary(dst.records, src.records);
+        CopyRecordDictionary(dst.clientRecords, src.clientRecords);
+    }
+
+    public static void CopyRecordsChange(NetObject dst, NetObject src)
+    {
+        curDst = dst;
+        curSrc = src;
+        src.RegisterAllRecordChange(new NetObjectRecordChangeCallback(NetObject.OnRecordChange));
+    }
+
+    private static void CopyRecordDictionary(Dictionary<string, List<List<object>>> dst, Dictionary<string, List<List<object>>> src)
+    {
+        dst.Clear();
+        foreach (KeyValuePair<string, List<List<object>>> pair in src)
+        {
+            List<List<object>> list = new List<List<object>>();
+            if (pair.Value == null)
+            {
+                continue;
+            }
+            foreach (List<object> list2 in pair.Value)
+            {
+                List<object> list3 = new List<object>();
+                foreach (object obj2 in list2)
+                {
+                    list3.Add(obj2);
+                }
+                list.Add(list3);
+            }
+            dst[pair.Key] = list;
+        }
+    }
+
+    private static void OnRecordChange(NetObject netObj, string recordName, NetObjectRecordChangeTypes changeType, int row, int column, object oldValue)
+    {
+        if ((curDst != null) && (curSrc != null))
+        {
+            CopyRecords(curDst, curSrc);
+        }
+    }
+
+    public void OnClientRecordRefreshed(string clientRecName)
+    {
+        if (this.changedClientRecords == null)
+        {
+            return;
+        }
+        int index = this.changedClientRecords.IndexOf(clientRecName);
+        if (index != -1)
+        {
+            this.changedClientRecords.RemoveAt(index);
+            if (this.recordChangeCallbacks != null)
+            {
+                List<NetObjectRecordChangeCallback> list = null;
+                this.recordChangeCallbacks.TryGetValue(clientRecName, out list);
+                if (list != null)
+                {
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        list[i](this, clientRecName, NetObjectRecordChangeTypes.ClientRefresh, -1, -1, null);
+                    }
+                }
+            }
+        }
+    }
+
+    private void AddChangedClientRecord(string recName)
+    {
+        if (this.changedClientRecords == null)
+        {
+            this.changedClientRecords = new List<string>();
+        }
+        if (this.changedClientRecords.IndexOf(recName) == -1)
+        {
+            this.changedClientRecords.Add(recName);
+        }
+    }
+
+    public void AddRecordRow(string recName, int rowIndex, IList<object> data)
+    {
+        List<List<object>> list;
+        List<object> item;
+        if (!this.clientRecords.TryGetValue(recName, out list))
+        {
+            list = new List<List<object>>();
+            this.clientRecords.Add(recName, list);
+        }
+        this.AddChangedClientRecord(recName);
+        for (int i = list.Count; i < rowIndex; i++)
+        {
+            list.Add(null);
+        }
+        item = new List<object>(data);
+        list.Insert(rowIndex, item);
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int j = 0; j < list3.Count; j++)
+                {
+                    list3[j](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
+                }
+            }
+        }
+    }
+
+    public void AddRecordRow(string recName, QuickVarList varList, int index, int count)
+    {
+        List<List<object>> list;
+        List<object> item;
+        if (!this.clientRecords.TryGetValue(recName, out list))
+        {
+            list = new List<List<object>>();
+            this.clientRecords.Add(recName, list);
+        }
+        else if (list == null)
+        {
+            list = new List<List<object>>();
+            this.clientRecords[recName] = list;
+        }
+        this.AddChangedClientRecord(recName);
+
+        int rowIndex = list.Count;
+        item = new List<object>();
+        for (int j = index; j < (index + count); j++)
+        {
+            object obj2 = varList.ReadObject(j);
+            item.Add(obj2);
+        }
+        list.Add(item);
+
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int k = 0; k < list3.Count; k++)
+                {
+                    list3[k](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
+                }
+            }
+        }
+    }
+
+    public bool SetRecordRow(string recName, int rowIndex, QuickVarList varList, int index, int count)
+    {
+        List<List<object>> list;
+        if (!this.clientRecords.TryGetValue(recName, out list))
+        {
+            return false;
+        }
+        if (list.Count <= rowIndex)
+        {
+            return false;
+        }
+        List<object> list2 = list[rowIndex];
+        for (int i = index; i < count; i++)
+        {
+            list2[i - index] = varList.ReadObject(i);
+        }
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int j = 0; j < list3.Count; j++)
+                {
+                    list3[j](this, recName, NetObjectRecordChangeTypes.SetValue, rowIndex, -1, null);
+                }
+            }
+        }
+        return true;
+    }
+
+    public void AddRecordRow(int recordIndex, int rowIndex, int rowCount, IList<VarData> data)
+    {
+        DeclareRecordTableEntry item = s_recordTable[recordIndex];
+        string recName = item.RecordName;
+        List<List<object>> list;
+        if (!this.records.TryGetValue(recName, out list))
+        {
+            list = new List<List<object>>(rowIndex + rowCount);
+            this.records.Add(recName, list);
+        }
+        for (int i = list.Count; i < rowIndex; i++)
+        {
+            list.Add(null);
+        }
+        if ((rowIndex < 0) || (rowCount < 0) || ((long)rowCount * item.Columns > data.Count))
+        {
+            return;
+        }
+        int num2 = 0;
+        for (int j = rowIndex; j < (rowIndex + rowCount); j++)
+        {
+            List<object> list2 = new List<object>(item.Columns);
+            for (int k = 0; k < item.Columns; k++)
+            {
+                VarData obj2 = data[num2++];
+                object obj3 = VarListUtil.ToObject(obj2, GetRecordColType(recordIndex, k));
+                list2.Add(obj3);
+            }
+            list.Insert(j, list2);
+        }
+        list.TrimExcess();
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int n = 0; n < list3.Count; n++)
+                {
+                    for (int m = 0; m < rowCount; m++)
+                    {
+                        list3[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
+                    }
+                }
+            }
+        }
+    }
+
+    public void AddRecordRow(int recordIndex, int rowIndex, int rowCount, NetReceiver msg)
+    {
+        LSRecordTableEntry item = ls_recordTable[recordIndex];
+        string recName = item.RecordName;
+        if ((rowIndex < 0) || (rowCount < 0))
+        {
+            return;
+        }
+        List<List<object>> list;
+        if (!this.records.TryGetValue(recName, out list))
+        {
+            list = new List<List<object>>(rowIndex + rowCount);
+            this.records.Add(recName, list);
+        }
+        for (int i = list.Count; i < rowIndex; i++)
+        {
+            list.Add(null);
+        }
+        for (int j = rowIndex; j < (rowIndex + rowCount); j++)
+        {
+            List<object> list2 = new List<object>(item.ColumnCount);
+            for (int k = 0; k < item.ColumnCount; k++)
+            {
+                SC_DATA_TYPE_ENUM sc_data_type_enum = (SC_DATA_TYPE_ENUM)item.ColumnTypes[k];
+                object obj2 = LSNetDefine.ReadData(sc_data_type_enum, msg);
+                list2.Add(obj2);
+            }
+            list.Insert(j, list2);
+        }
+        list.TrimExcess();
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int n = 0; n < list3.Count; n++)
+                {
+                    for (int m = 0; m < rowCount; m++)
+                    {
+                        list3[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
+                    }
+                }
+            }
+        }
+    }
+
+    public void RemoveRecordRow(string recName, int rowIndex)
+    {
+        List<List<object>> list;
+        if (!this.clientRecords.TryGetValue(recName, out list))
+        {
+            return;
+        }
+        this.AddChangedClientRecord(recName);
+        List<object> list2 = list[rowIndex];
+        list.RemoveAt(rowIndex);
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int i = 0; i < list3.Count; i++)
+                {
+                    list3[i](this, recName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, list2);
+                }
+            }
+        }
+    }
+
+    public void RemoveRecordRow(int recordIndex, int rowIndex)
+    {
+        string recordName = string.Empty;
+        switch (NetworkManager.ProtocolType)
+        {
+            case GameProtocolType.Protobuf:
+                recordName = s_recordTable[recordIndex].RecordName;
+                break;
+            case GameProtocolType.LSProtocol:
+                recordName = ls_recordTable[recordIndex].RecordName;
+                break;
+        }
+        List<List<object>> list;
+        if (!this.records.TryGetValue(recordName, out list))
+        {
+            return;
+        }
+        if ((rowIndex < 0) || (rowIndex >= list.Count))
+        {
+            return;
+        }
+        List<object> list2 = list[rowIndex];
+        list.RemoveAt(rowIndex);
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recordName, out list3);
+            if (list3 != null)
+            {
+                for (int i = 0; i < list3.Count; i++)
+                {
+                    list3[i](this, recordName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, list2);
+                }
+            }
+        }
+    }
+
+    public void SetRecordValue(int recordIndex, SetRecordEntry setRecEntry)
+    {
+        DeclareRecordTableEntry entry = s_recordTable[recordIndex];
+        string recordName = entry.RecordName;
+        object val = VarListUtil.ToObject(setRecEntry.PropValue, GetRecordColType(recordIndex, setRecEntry.Column));
+        this.SetRecordValueFromServer(recordName, setRecEntry.Row, setRecEntry.Column, val);
+    }
+
+    public void SetRecordValue(int recordIndex, NetReceiver msg)
+    {
+        int num = msg.ReadUInt16();
+        LSRecordTableEntry entry = ls_recordTable[recordIndex];
+        string recordName = entry.RecordName;
+        byte[] columnTypes = entry.ColumnTypes;
+        for (int i = 0; (i < num) && !msg.IsEnd(); i++)
+        {
+            ushort row = msg.ReadUInt16();
+            byte column = msg.ReadByte();
+            if (column >= columnTypes.Length)
+            {
+                break;
+            }
+            SC_DATA_TYPE_ENUM enum2 = (SC_DATA_TYPE_ENUM)columnTypes[column];
+            object val = LSNetDefine.ReadData(enum2, msg);
+            this.SetRecordValueFromServer(recordName, row, column, val);
+        }
+    }
+
+    public void ClearRecord(string recName)
+    {
+        if (!this.clientRecords.Remove(recName))
+        {
+            return;
+        }
+        this.AddChangedClientRecord(recName);
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list);
+            if (list != null)
+            {
+                for (int i = 0; i < list.Count; i++)
+                {
+                    list[i](this, recName, NetObjectRecordChangeTypes.Clear, -1, -1, null);
+                }
+            }
+        }
+    }
+
+    public void ClearRecord(int recordIndex)
+    {
+        string recordName = string.Empty;
+        switch (NetworkManager.ProtocolType)
+        {
+            case GameProtocolType.Protobuf:
+                recordName = s_recordTable[recordIndex].RecordName;
+                break;
+
+            case GameProtocolType.LSProtocol:
+                recordName = ls_recordTable[recordIndex].RecordName;
+                break;
+        }
+        if (string.IsNullOrEmpty(recordName))
+        {
+            return;
+        }
+        this.records.Remove(recordName);
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list = null;
+            this.recordChangeCallbacks.TryGetValue(recordName, out list);
+            if (list != null)
+            {
+                for (int i = 0; i < list.Count; i++)
+                {
+                    list[i](this, recordName, NetObjectRecordChangeTypes.Clear, -1, -1, null);
+                }
+            }
+        }
+    }
+
+    public void SetRecordValue(string recName, int row, int col, object val)
+    {
+        List<List<object>> list;
+        List<object> list2;
+        if (!this.clientRecords.TryGetValue(recName, out list))
+        {
+            list = new List<List<object>>();
+            this.clientRecords.Add(recName, list);
+        }
+        this.AddChangedClientRecord(recName);
+        for (int i = list.Count; i < (row + 1); i++)
+        {
+            list.Add(null);
+        }
+        list2 = list[row];
+        if (list2 == null)
+        {
+            list2 = new List<object>();
+
+            for (int j = 0; j <= col; j++)
+            {
+                list2.Add(null);
+            }
+            list[row] = list2;
+        }
+        else
+        {
+            int count = list2.Count;
+            if (count <= col)
+            {
+                for (int j = count; j <= col; j++)
+                {
+                    list2.Add(null);
+                }
+            }
+        }
+        object obj2 = list2[col];
+        list2[col] = val;
+
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out list3);
+            if (list3 != null)
+            {
+                for (int k = 0; k < list3.Count; k++)
+                {
+                    list3[k](this, recName, NetObjectRecordChangeTypes.SetValue, row, col, obj2);
+                }
+            }
+        }
+    }
+
+    private void SetRecordValueFromServer(string recordName, int row, int col, object val)
+    {
+        int key = s_recordNameIndexingTable[recordName];
+        string empty = string.Empty;
+        int num3 = 0;
+        switch (NetworkManager.ProtocolType)
+        {
+            case GameProtocolType.Protobuf:
+                empty = s_recordTable[key].RecordName;
+                num3 = s_recordTable[key].Columns;
+                break;
+
+            case GameProtocolType.LSProtocol:
+                empty = ls_recordTable[key].RecordName;
+                num3 = ls_recordTable[key].ColumnCount;
+                break;
+        }
+        if ((row < 0) || (col < 0) || (col >= num3))
+        {
+            return;
+        }
+        List<List<object>> list;
+        if (!this.records.TryGetValue(empty, out list))
+        {
+            list = new List<List<object>>();
+            this.records.Add(empty, list);
+        }
+        for (int i = list.Count; i < (row + 1); i++)
+        {
+            list.Add(null);
+        }
+        List<object> list2 = list[row];
+        if (list2 == null)
+        {
+            list2 = new List<object>(num3);
+            for (int j = 0; j < num3; j++)
+            {
+                list2.Add(null);
+            }
+            list[row] = list2;
+        }
+        if (col >= list2.Count)
+        {
+            return;
+        }
+        object obj2 = list2[col];
+        list2[col] = val;
+
+        if (this.recordChangeCallbacks != null)
+        {
+            List<NetObjectRecordChangeCallback> list3 = null;
+            this.recordChangeCallbacks.TryGetValue(empty, out list3);
+            if (list3 != null)
+            {
+                for (int k = 0; k < list3.Count; k++)
+                {
+                    list3[k](this, empty, NetObjectRecordChangeTypes.SetValue, row, col, obj2);
+                }
+            }
+        }
+    }
+
+    public object GetRecordValue(string recordName, int row, int col)
+    {
+        List<List<object>> list;
+        if (!((this.clientRecords.TryGetValue(recordName, out list) || this.records.TryGetValue(recordName, out list))))
+        {
+            list = EntityDefaultPropManager.GetDefaultRecord(recordName, GetProperty<int>(GetClientRecordName(recordName), 0));
+        }
+        if (list == null)
+        {
+            return null;
+        }
+        if ((row < 0) || (row >= list.Count))
+        {
+            return null;
+        }
+        if (list[row] == null)
+        {
+            return null;
+        }
+        if ((col < 0) || (col >= list[row].Count))
+        {
+            return null;
+        }
+        return list[row][col];
+    }
+
+    public bool GetRecordRow(string recordName, int row, ref List<object> rowValues)
+    {
+        if (rowValues == null)
+        {
+            return false;
+        }
+        rowValues.Clear();
+        List<List<object>> list;
+        if (!((this.clientRecords.TryGetValue(recordName, out list) || this.records.TryGetValue(recordName, out list))))
+        {
+            list = EntityDefaultPropManager.GetDefaultRecord(recordName, GetProperty<int>(GetClientRecordName(recordName), 0));
+        }
+        if (list == null)
+        {
+            return false;
+        }
+        if ((row < 0) || (row >= list.Count))
+        {
+            return false;
+        }
+        if (list[row] == null)
+        {
+            return false;
+        }
+        rowValues.Capacity = list[row].Count;
+        rowValues.AddRange(list[row]);
+        return true;
+    }
+
+    public int GetRecordRowNum(string recordName)
+    {
+        List<List<object>> list;
+        if (!((this.clientRecords.TryGetValue(recordName, out list) || this.records.TryGetValue(recordName, out list))))
+        {
+            list = EntityDefaultPropManager.GetDefaultRecord(recordName, GetProperty<int>(GetClientRecordName(recordName), 0));
+        }
+        if (list == null)
+        {
+            return 0;
+        }
+        return list.Count;
+    }
+
+    public int GetRecordColumnNum(string recName)
+    {
+        int recIndex = s_recordNameIndexingTable[recName];
+        return GetRecordColumnNum(recIndex);
+    }
+
+    public void RegisterRecordChange(string recordName, NetObjectRecordChangeCallback callback)
+    {
+        if (this.recordChangeCallbacks == null)
+        {
+            this.recordChangeCallbacks = new Dictionary<string, List<NetObjectRecordChangeCallback>>();
+        }
+        List<NetObjectRecordChangeCallback> list = null;
+        if (!this.recordChangeCallbacks.TryGetValue(recordName, out list))
+        {
+            list = new List<NetObjectRecordChangeCallback>(5);
+            this.recordChangeCallbacks[recordName] = list;
+        }
+        list.Add(callback);
+    }
+
+    public void UnregisterRecordChange(string recordName, NetObjectRecordChangeCallback callback)
+    {
+        if (this.recordChangeCallbacks == null)
+        {
+            return;
+        }
+        List<NetObjectRecordChangeCallback> list = null;
+        this.recordChangeCallbacks.TryGetValue(recordName, out list);
+        if (list != null)
+        {
+            list.Remove(callback);
+        }
+    }
+
+    public void RegisterAllRecordChange(NetObjectRecordChangeCallback callback)
+    {
+        if (this.recordChangeCallbacks != null)
+        {
+            foreach (List<NetObjectRecordChangeCallback> list in this.recordChangeCallbacks.Values)
+            {
+                list.Add(callback);
+            }
+        }
+    }
+
+    private static string GetClientRecordName(string recordName)
+    {
+        if (!ClientRecordNameDic.ContainsKey(recordName))
+        {
+            ClientRecordNameDic.Add(recordName, string.Format("REC_{0}", recordName));
+        }
+        return ClientRecordNameDic[recordName];
+    }
+
+    public long ID
+    {
+        get
+        {
+            return this.objectID;
+        }
+    }
+
+    public int ConfigID
+    {
+        get
+        {
+            return this.configID;
+        }
+    }
+
+    public void SetConfigID(int cfgID)
+    {
+        this.configID = cfgID;
+    }
+
+    public void SetProperites(IList<SetPropertyEntry> setPropEntries)
+    {
+        int num = setPropEntries.Count;
+        for (int i = 0; i < num; i++)
+        {
+            SetPropertyEntry entry = setPropEntries[i];
+            int propIndex = entry.PropIndex;
+            string empty = s_propIndexingTable[propIndex].PropName;
+            object val = VarListUtil.ToObject(entry.PropValue, GetPropertyType(propIndex));
+            this.SetProperty(empty, val);
+        }
+    }
+
+    public void SetProperites(IList<LSPropertyEntry> setPropEntries)
+    {
+        int num = setPropEntries.Count;
+        for (int i = 0; i < num; i++)
+        {
+            LSPropertyEntry entry = setPropEntries[i];
+            this.SetProperty(entry.PropName, entry.PropType);
+        }
+    }
+
+    public void SetProperites(NetReceiver msg, int propCount)
+    {
+        for (int i = 0; (i < propCount) && !msg.IsEnd(); i++)
+        {
+            ushort num2 = msg.ReadUInt16();
+            LSPropertyEntry entry = GetProperty(num2);
+            if (entry == null)
+            {
+                UnityEngine.Debug.LogError(string.Format("Property index:{0} not found", num2));
+            }
+            else
+            {
+                SC_DATA_TYPE_ENUM sc_data_type_enum = (SC_DATA_TYPE_ENUM)entry.PropType;
+                object val = LSNetDefine.ReadData(sc_data_type_enum, msg);
+                if (val == null)
+                {
+                    UnityEngine.Debug.LogError(string.Format("_RefreshProperty prop:{0} type not define:{1}", entry.PropName, (SC_DATA_TYPE_ENUM)entry.PropType));
+                    return;
+                }
+                this.SetProperty(entry.PropName, val);
+            }
+        }
+    }
+
+    public void SetProperty(string key, object val)
+    {
+        Type type = val.GetType();
+        object obj2 = null;
+        if (!this.propTable.TryGetValue(key, out obj2))
+        {
+            this.propTable[key] = val;
+            if (this.propChangeCallbacks != null)
+            {
+                obj2 = type.IsValueType ? Activator.CreateInstance(type) : null;
+                int count = this.propChangeCallbacks.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    this.propChangeCallbacks[i](this, key, obj2, val);
+                }
+            }
+        }
+        else if (obj2 != val)
+        {
+            this.propTable[key] = val;
+            if (this.propChangeCallbacks != null)
+            {
+                for (int j = 0; j < this.propChangeCallbacks.Count; j++)
+                {
+                    this.propChangeCallbacks[j](this, key, obj2, val);
+                }
+            }
+        }
+    }
+
+    public object GetPropertyUnsafe(string key)
+    {
+        object obj2 = null;
+        if (!this.propTable.TryGetValue(key, out obj2))
+        {
+            UnityEngine.Debug.LogErrorFormat("NetObject does not have property {0}", new object[] { key });
+            return null;
+        }
+        return obj2;
+    }
+
+    public Type GetPropertyType(string key)
+    {
+        object propertyUnsafe = this.GetPropertyUnsafe(key);
+        if (propertyUnsafe == null)
+        {
+            return typeof(string);
+        }
+        return propertyUnsafe.GetType();
+    }
+
+    public T GetProperty<T>(string key, T defaultVal = default(T))
+    {
+        object obj2 = null;
+        if (!this.propTable.TryGetValue(key, out obj2))
+        {
+            obj2 = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
+            if (obj2 != null)
+            {
+                this.propTable[key] = obj2;
+                return (T)obj2;
+            }
+            this.propTable[key] = defaultVal;
+            return defaultVal;
+        }
+        return (T)obj2;
+    }
+
+    public bool HasProperty(string key)
+    {
+        if (this.propTable.ContainsKey(key))
+        {
+            return true;
+        }
+        object obj2 = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
+        if (obj2 != null)
+        {
+            this.propTable[key] = obj2;
+            return true;
+        }
+        return false;
+    }
+
+    public void RegisterPropertyChange(NetObjectPropChangeCallback callback)
+    {
+        if (this.propChangeCallbacks == null)
+        {
+            this.propChangeCallbacks = new List<NetObjectPropChangeCallback>(5);
+        }
+        this.propChangeCallbacks.Add(callback);
+    }
+
+    public void UnregisterPropertyChange(NetObjectPropChangeCallback callback)
+    {
+        if (this.propChangeCallbacks != null)
+        {
+            this.propChangeCallbacks.Remove(callback);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+
+[XLua.Hotfix]
+public class WorldState : IState
+{
+    private PreloadPanelCfgLoader m_preloadPanelCfgLoader;
+
+    public void Enter()
+    {
+        GameEventManager.RegisterEvent(GameEventTypes.ChangeScene, OnChangeScene);
+        GameEventManager.RegisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+        m_preloadPanelCfgLoader = ConfigManager.Get<PreloadPanelCfgLoader>();
+    }
+
+    public void Exit()
+    {
+        GameEventManager.UnregisterEvent(GameEventTypes.ChangeScene, OnChangeScene);
+        GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+    }
+
+    void OnChangeScene(GameEventTypes eventType, params object[] args)
+    {
+    }
+
+    void OnEnterScene(GameEventTypes eventType, params object[] args)
+    {
+        // args[0] carries the scene id; a value that cannot be converted becomes 0.
+        int sceneId = GameConvert.IntConvert(args[0], 0);
+        Dictionary<string, PreloadPanelCfg> data = m_preloadPanelCfgLoader.GetData();
+        // Opens every configured panel whose scene list contains this scene and is not already
+        // open, then raises MainUIReady.
+        foreach (KeyValuePair<string, PreloadPanelCfg> pair in data)
+        {
+            PreloadPanelCfg cfg = pair.Value;
+            if (!CanOpenPreLoadPanel(cfg, sceneId))
+            {
+                continue;
+            }
+            UILAYER layer = UILAYER.NORMAL;
+            // MaxDepth -1 maps to LOW and 1 to HIGH; any other value stays NORMAL.
+            if (cfg.MaxDepth == -1)
+            {
+                layer = UILAYER.LOW;
+            }
+            else if (cfg.MaxDepth == 0)
+            {
+                layer = UILAYER.NORMAL;
+            }
+            else if (cfg.MaxDepth == 1)
+            {
+                layer = UILAYER.HIGH;
+            }
+            if (!PanelManager.IsOpen(cfg.Name))
+            {
+                PanelManager.OpenPanel(cfg.Name, layer);
+            }
+        }
+        GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
+    }
+
+    bool CanOpenPreLoadPanel(PreloadPanelCfg cfg, int enterId)
+    {
+        // Scence is comma separated, so "1001,1002" matches scene 1002. An entry that cannot be
+        // parsed counts as 0.
+        string[] scenes = cfg.Scence.Split(',');
+        for (int i = 0; i < scenes.Length; i++)
+        {
+            int sceneId = GameConvert.IntConvert(scenes[i], 0);
+            if (sceneId == enterId)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+}
