@@ -1,0 +1,6 @@
+/// <summary>
+/// An NPC whose config Script is "Door".
+/// </summary>
+public class DoorEntity : DoorEntityBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a FormulaNode.
+/// </summary>
+public enum NodeType
+{
+    NODE_TYPE_OP,
+}
