@@ -1,0 +1,1 @@
+public delegate void NetObjectPropChangeCallback(NetObject netObj, string propName, object oldVal, object newVal);

@@ -1,0 +1,6 @@
+public enum NetViewChangeTypes
+{
+    Add,
+    Remove,
+    Move,
+}
