@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.ControllerColliderHit (engine stand-in).
+namespace UnityEngine
+{
+    public class ControllerColliderHit
+    {
+    }
+}
