@@ -1,6 +1,6 @@
 // Stand-in for the Bugly crash-reporting SDK (BuglyAgent, LogSeverity): it reports nothing and
-// only writes each call to the console.
-using System;
+// only writes each call to the log.
+using UnityEngine;
 
 public enum LogSeverity
 {
@@ -15,9 +15,9 @@ public enum LogSeverity
 
 public static class BuglyAgent
 {
-    public delegate void LogCallbackDelegate(string condition, string stackTrace);
+    public delegate void LogCallbackDelegate(string condition, string stackTrace, LogType type);
 
-    static void Note(string what) { Console.WriteLine("[Bugly] " + what); }
+    static void Note(string what) { Debug.Log("[Bugly] " + what); }
 
     public static void ConfigDebugMode(bool enable) { Note("debug mode " + enable); }
 
