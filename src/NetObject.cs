@@ -311,7 +311,7 @@ public class NetObject
             return false;
         }
         List<object> list2 = list[rowIndex];
-        for (int i = index; i < count; i++)
+        for (int i = index; i < index + count; i++)
         {
             list2[i - index] = varList.ReadObject(i);
         }

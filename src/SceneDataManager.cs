@@ -1,4 +1,3 @@
-using proto;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
