@@ -2265,7 +2265,7 @@ public abstract class BaseEntity : MonoBehaviour
                 continue;
             }
 
-            RuleProtocolProcessor.AppendEffect(ClientEffectLifeTypes.Skill, ID, effectID, effectObject);
+            RuleProtocolProcessor.AppendEffect(ClientEffectLifeTypes.Skill, ID, currentSkill.skillConfigId, effectObject);
         }
     }
 

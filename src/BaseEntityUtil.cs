@@ -7,4 +7,13 @@ public static class BaseEntityUtil
     {
         return EntityManager.IsMainPlayer(entity);
     }
+
+    /// <summary>
+    /// An NPC whose "Script" is "AttackNpc" is an ordinary monster; any other entity is none.
+    /// </summary>
+    public static NPC_SCRIPT_TYPE GetNpcScriptType(this BaseEntity entity)
+    {
+        string script = entity.NetObject.GetProperty<string>("Script", string.Empty);
+        return script == "AttackNpc" ? NPC_SCRIPT_TYPE.ATTACK_NPC_COMMON : NPC_SCRIPT_TYPE.NPC_SCRIPT_NONE;
+    }
 }

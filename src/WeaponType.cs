@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of the animator's "weapontype" parameter.
+/// </summary>
+public enum WeaponType
+{
+    Free = 0,
+}
