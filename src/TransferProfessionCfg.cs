@@ -14,6 +14,8 @@ public class TransferProfessionCfg
     public int Type;
     //转职后职业编号，1，2,3
     public int Prof;
+    public int Point;
+    public int NeedLevel;
     public string Skill;
     public string Icon;
     //攻击技能
