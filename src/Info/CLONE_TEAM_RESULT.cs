@@ -1,5 +1,3 @@
-using Blink.Connect;
-using GameUI;
 
 namespace Info
 {
