@@ -6,7 +6,8 @@
 //    one PointerEventData. UI stand-ins (Button, Toggle, ...) implement IPointerClickHandler like Unity's do.
 //  - Typing: Type(go, text) calls ITextInput.StandInType(text) on go's components (InputField implements it).
 //  - Describe: each component's Component.StandInDescribe() (null = nothing to show) is written after the object's name.
-//  - OnFrame: actions run every frame after Update, before coroutines resume (async operations complete there).
+//  - OnFrame / NextFrame(action): run every frame / once next frame, after Update, before coroutines resume
+//    (async operations complete there).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -37,6 +38,10 @@ namespace StandIn
         /// <summary>Runs every frame after Update, before coroutines resume.</summary>
         public static event Action OnFrame;
 
+        static readonly List<Action> s_nextFrame = new List<Action>();
+        /// <summary>Runs the action once in the next frame, after Update, before coroutines resume (async operations finish there).</summary>
+        public static void NextFrame(Action action) { s_nextFrame.Add(action); }
+
         internal static void OnLog(LogType type, string text)
         {
             if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(text);
@@ -56,6 +61,9 @@ namespace StandIn
             Time.realtimeSinceStartup += dt;
             Lifecycle.RunStarts();
             Lifecycle.Broadcast("Update");
+            Action[] next = s_nextFrame.ToArray();
+            s_nextFrame.Clear();
+            foreach (Action a in next) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
             OnFrame?.Invoke();
             Scheduler.RunInvokes();
             Scheduler.Run(false);
@@ -163,7 +171,7 @@ namespace StandIn
         public static void Reset()
         {
             SceneRegistry.Reset();
-            Errors.Clear();
+            Errors.Clear(); s_nextFrame.Clear();
             QuitRequested = false; s_quitSent = false;
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0; Time.timeScale = 1f;
