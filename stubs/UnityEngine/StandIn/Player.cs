@@ -29,7 +29,7 @@ namespace StandIn
         /// <summary>Set by Application.Quit (or Quit()); the host stops running frames.</summary>
         public static bool QuitRequested { get; set; }
 
-        /// <summary>Every error, exception and failed assert logged since the last Reset.</summary>
+        /// <summary>Every error, exception and failed assert logged since the last Reset (lock it when reading while other threads log).</summary>
         public static readonly List<string> Errors = new List<string>();
 
         /// <summary>Every Debug.Log* line (type, text).</summary>
@@ -44,7 +44,7 @@ namespace StandIn
 
         internal static void OnLog(LogType type, string text)
         {
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(text);
+            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) lock (Errors) Errors.Add(text);
             Logged?.Invoke(type, text);
         }
 

@@ -62,7 +62,7 @@ namespace StandIn
             {
                 if (type.IsInstanceOfType(go)) { yield return go; continue; }
                 foreach (Component c in go.m_components.ToArray())
-                    if (type.IsInstanceOfType(c) && !c.m_destroyed && (includeInactive || !(c is Behaviour b) || b.enabled)) yield return c;
+                    if (type.IsInstanceOfType(c) && !c.m_destroyed) yield return c;
             }
         }
 
