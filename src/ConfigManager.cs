@@ -101,14 +101,14 @@ public class ConfigManager : MonoBehaviourSingleton<ConfigManager>
         }
         string path = Path.Combine(Application.streamingAssetsPath, bundle);
         AssetBundle assetBundle;
-        if (!m_bundles.TryGetValue(path, out assetBundle))
+        if (!m_bundles.TryGetValue(path, out assetBundle) || assetBundle == null)
         {
             assetBundle = AssetBundle.LoadFromFile(path);
             if (assetBundle == null)
             {
                 return null;
             }
-            m_bundles.Add(path, assetBundle);
+            m_bundles[path] = assetBundle;
         }
         return assetBundle;
     }
