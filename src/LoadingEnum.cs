@@ -1,0 +1,7 @@
+/// <summary>
+/// What the loading panel is waiting for.
+/// </summary>
+public enum LoadingEnum
+{
+    Config,
+}
