@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 
 //技能操作类型
 public enum SkillOperationType

@@ -4,7 +4,7 @@ using UnityEngine;
 /// A scroll list that shows only the rows in view: rows itemTypeStart..itemTypeEnd-1 of totalCount
 /// are cells from prefabPool under content, bound through ItemShowHandler. Each LateUpdate the
 /// subclass's UpdateItems adds or removes one row per end from the view and content bounds along the
-/// scroll axis. A list whose own rect has no size on that axis shows every row.
+/// scroll axis. Nothing is drawn, so the view holds every row.
 /// </summary>
 public abstract class LoopScrollView : MonoBehaviour
 {
@@ -27,8 +27,6 @@ public abstract class LoopScrollView : MonoBehaviour
     protected Bounds m_ContentBounds;
     protected Vector3[] worldCorners = new Vector3[4];
 
-    private RectTransform m_viewRect;
-
     protected abstract float GetSize(RectTransform item);
     protected abstract float GetDimension(Vector2 vector);
     protected abstract Vector2 GetVector(float value);
@@ -43,17 +41,14 @@ public abstract class LoopScrollView : MonoBehaviour
 
     protected virtual void Awake()
     {
-        m_viewRect = GetComponent<RectTransform>();
         if (contentConstraintCount < 1)
         {
             contentConstraintCount = 1;
         }
     }
 
-    private float ViewSize
-    {
-        get { return m_viewRect == null ? 0 : Mathf.Abs(GetDimension(m_viewRect.sizeDelta)); }
-    }
+    /// <summary>Nothing is drawn, so every row counts as in view.</summary>
+    private const float ViewSize = 1e6f;
 
     /// <summary>Index of the row shown by item (a cell under content), or -1.</summary>
     public int GetIndex(RectTransform item)
@@ -210,7 +205,7 @@ public abstract class LoopScrollView : MonoBehaviour
         threshold = 0;
         float filled = 0;
         float view = ViewSize;
-        while (itemTypeEnd < totalCount && (view <= 0 || filled < view))
+        while (itemTypeEnd < totalCount && filled < view)
         {
             int before = itemTypeEnd;
             filled += NewItemAtEnd();
@@ -255,7 +250,7 @@ public abstract class LoopScrollView : MonoBehaviour
 
     protected virtual void LateUpdate()
     {
-        if (content == null || prefabPool == null || totalCount <= 0 || ViewSize <= 0)
+        if (content == null || prefabPool == null || totalCount <= 0)
         {
             return;
         }
