@@ -1,10 +1,11 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// The login panel's fixed labels, bound in the prefab and filled from the language pack.
+/// The login panel's fixed labels, bound in the prefab and filled from the language pack. A class, so
+/// a copied panel's labels point into the copy.
 /// </summary>
 [System.Serializable]
-public struct LoginText
+public class LoginText
 {
     public Text bulletText;
     public Text accountText;
