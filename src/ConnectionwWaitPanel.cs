@@ -1,0 +1,6 @@
+/// <summary>
+/// The screen shown while reconnecting to the server; it is only opened and closed.
+/// </summary>
+public class ConnectionwWaitPanel : UIBase
+{
+}

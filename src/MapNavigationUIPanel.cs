@@ -1,0 +1,12 @@
+/// <summary>
+/// The minimap panel. isStart tells whether the map has been set up for the current scene.
+/// </summary>
+public class MapNavigationUIPanel : UIBase
+{
+    public bool isStart;
+
+    protected override void OnClose()
+    {
+        isStart = false;
+    }
+}
