@@ -65,6 +65,43 @@ public class ConfigManager : MonoBehaviourSingleton<ConfigManager>
     }
 
     /// <summary>
+    /// The rule files named by Exported/rule_list.xml (rows Type, Name, File): for SCENE_RULE a
+    /// List&lt;RuleReferenceInfo&gt;, one per scene bundle Name; for OTHERS_RULE one
+    /// RuleReferenceInfo. Null when the list names none of that type.
+    /// </summary>
+    public object GetRuleList(RuleListType type)
+    {
+        XmlDocument doc = GetDocument("Exported/rule_list.xml", "config.bundle");
+        if (doc == null || doc.DocumentElement == null)
+        {
+            return null;
+        }
+        List<RuleReferenceInfo> infos = new List<RuleReferenceInfo>();
+        foreach (XmlNode node in doc.DocumentElement.ChildNodes)
+        {
+            XmlElement row = node as XmlElement;
+            if (row == null || row.GetAttribute("Type") != type.ToString())
+            {
+                continue;
+            }
+            string name = row.GetAttribute("Name");
+            RuleReferenceInfo info = infos.Find(i => i.Name == name);
+            if (info == null)
+            {
+                info = new RuleReferenceInfo();
+                info.Name = name;
+                infos.Add(info);
+            }
+            info.RuleList.Add(row.GetAttribute("File"));
+        }
+        if (type == RuleListType.OTHERS_RULE)
+        {
+            return infos.Count > 0 ? infos[0] : null;
+        }
+        return infos.Count > 0 ? infos : null;
+    }
+
+    /// <summary>
     /// Reads the XML asset at path (e.g. "Exported/vip_cfg.xml") from the named bundle under
     /// StreamingAssets. Null when the bundle or the asset is missing or the text is not XML.
     /// </summary>

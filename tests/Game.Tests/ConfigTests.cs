@@ -34,6 +34,16 @@ public class ConfigTests
     }
 
     [Fact]
+    public void RuleListGroupsSceneRuleFilesByBundle()
+    {
+        ConfigManager manager = MonoBehaviourSingleton<ConfigManager>.Instance;
+        List<RuleReferenceInfo> scenes = manager.GetRuleList(RuleListType.SCENE_RULE) as List<RuleReferenceInfo>;
+        Assert.Contains("scene_1_event.xml", scenes.Single(i => i.Name == "s1").RuleList);
+        RuleReferenceInfo others = manager.GetRuleList(RuleListType.OTHERS_RULE) as RuleReferenceInfo;
+        Assert.Equal("others", others.Name);
+    }
+
+    [Fact]
     public void VipLevelsAreKeyedByVipLevelAndMissingColumnsGetDefaults()
     {
         VipCfgLoader vip = ConfigManager.Get<VipCfgLoader>();
