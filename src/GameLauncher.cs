@@ -67,7 +67,7 @@ public class GameLauncher : UnityEngine.MonoBehaviour
                 }
 
                 string syncIntervalStr = "0.2";
-                if (gameConfig.TryGetValue(string.Empty, out syncIntervalStr))
+                if (gameConfig.TryGetValue("syncInterval", out syncIntervalStr))
                 {
                     float.TryParse(syncIntervalStr, out SyncInterval);
                 }

@@ -1,0 +1,150 @@
+// The Unity player's part (host example): runs the first scene frame by frame and reads the console.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// `dotnet run --project host`: builds the first scene, then runs frames at the game's frame
+    /// rate. Between frames it runs the console's lines: click PATH, type PATH TEXT, show [PATH],
+    /// wait SECONDS, quit. A path is an object path from a root, e.g. "PanelRoot/LoginPanel/Login";
+    /// quote it if it holds spaces. Other lines are for the game's GM console.
+    /// </summary>
+    public static class Program
+    {
+        static readonly BlockingCollection<string> s_lines = new BlockingCollection<string>();
+        static float s_waitUntil;
+
+        public static int Main(string[] args)
+        {
+            Thread reader = new Thread(ReadConsole);
+            reader.IsBackground = true;
+            reader.Start();
+
+            FirstScene.Build();
+            Stopwatch clock = Stopwatch.StartNew();
+            double frameStart = 0;
+            while (true)
+            {
+                float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+                if (!Player.Frame(dt))
+                {
+                    break;
+                }
+                string line;
+                while (Time.time >= s_waitUntil && s_lines.TryTake(out line))
+                {
+                    Run(line);
+                }
+                if (Player.QuitRequested || (s_lines.IsCompleted && Time.time >= s_waitUntil))
+                {
+                    break;
+                }
+                frameStart += dt;
+                double ahead = frameStart - clock.Elapsed.TotalSeconds;
+                if (ahead > 0)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                }
+            }
+            Player.Quit();
+            return 0;
+        }
+
+        static void ReadConsole()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                s_lines.Add(line);
+            }
+            s_lines.CompleteAdding();
+        }
+
+        static void Run(string line)
+        {
+            List<string> words = Split(line);
+            if (words.Count == 0)
+            {
+                return;
+            }
+            string command = words[0];
+            string path = words.Count > 1 ? words[1] : null;
+            switch (command)
+            {
+                case "click":
+                    Report(line, Player.Click(Player.Find(path)));
+                    break;
+                case "type":
+                    Report(line, Player.Type(Player.Find(path), words.Count > 2 ? string.Join(" ", words.GetRange(2, words.Count - 2)) : string.Empty));
+                    break;
+                case "show":
+                    GameObject root = path == null ? null : Player.Find(path);
+                    if (path != null && root == null)
+                    {
+                        Report(line, false);
+                        break;
+                    }
+                    Console.Write(Player.Describe(root));
+                    break;
+                case "wait":
+                    float seconds;
+                    float.TryParse(path, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+                    s_waitUntil = Time.time + seconds;
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("> no GM console yet: " + line);
+                    break;
+            }
+        }
+
+        static void Report(string line, bool done)
+        {
+            Console.WriteLine(done ? "> ok: " + line : "> failed: " + line);
+        }
+
+        /// <summary>Words split at spaces; "a quoted part" stays one word.</summary>
+        static List<string> Split(string line)
+        {
+            List<string> words = new List<string>();
+            int i = 0;
+            while (i < line.Length)
+            {
+                if (line[i] == ' ')
+                {
+                    i++;
+                    continue;
+                }
+                int end;
+                if (line[i] == '"')
+                {
+                    end = line.IndexOf('"', i + 1);
+                    if (end < 0)
+                    {
+                        end = line.Length;
+                    }
+                    words.Add(line.Substring(i + 1, end - i - 1));
+                    i = end + 1;
+                    continue;
+                }
+                end = line.IndexOf(' ', i);
+                if (end < 0)
+                {
+                    end = line.Length;
+                }
+                words.Add(line.Substring(i, end - i));
+                i = end;
+            }
+            return words;
+        }
+    }
+}

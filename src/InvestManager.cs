@@ -1,0 +1,6 @@
+/// <summary>
+/// The investment plans; created at start-up with the other managers.
+/// </summary>
+public class InvestManager : MonoBehaviourSingleton<InvestManager>
+{
+}

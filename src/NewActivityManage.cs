@@ -1,0 +1,6 @@
+/// <summary>
+/// The activity list; created at start-up with the other managers.
+/// </summary>
+public class NewActivityManage : MonoBehaviourSingleton<NewActivityManage>
+{
+}

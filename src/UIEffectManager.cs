@@ -1,0 +1,6 @@
+/// <summary>
+/// Effects shown on UI panels; created at start-up with the other managers.
+/// </summary>
+public class UIEffectManager : MonoBehaviourSingleton<UIEffectManager>
+{
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The voice chat service (YunVa). The chosen role is bound to the voice service at login and
+/// unbound on logout; there is no voice service here, so only the binding is kept.
+/// </summary>
+public class VoiceManager : MonoBehaviourSingleton<VoiceManager>
+{
+    private static YvLoginInfo m_loginInfo;
+    private static string m_serverTag;
+
+    public static void LoginBindingWithTT(YvLoginInfo info, string serverTag)
+    {
+        m_loginInfo = info;
+        m_serverTag = serverTag;
+        Debug.Log(string.Format("Voice login {0} ({1}) on {2}", info.name, info.id, serverTag));
+    }
+
+    public static void Logout()
+    {
+        m_loginInfo = null;
+        m_serverTag = null;
+    }
+}
