@@ -41,4 +41,6 @@ public class EquipMainCfg
     public int DropEffectID2;
     public float PickupRange;
     public int LifeTime;
+    /// <summary>Effect shown as the wing when this is worn as one; 0 for none.</summary>
+    public int WingEffects;
 }

@@ -954,8 +954,8 @@ public class PlayerEntity : BaseEntity
         {
             case "ActiveWeapon":
                 {
-                    int id = NetObjectManager.Scene.ConfigID;
-                    if (id == 1)
+                    int sceneId = NetObjectManager.Scene.ConfigID;
+                    if (sceneId == 1)
                         break;
                     RefreshWeapons();
                 }
