@@ -113,6 +113,7 @@ public class GameSocket
         catch (Exception ex)
         {
             Debug.LogErrorFormat("Failed to resolve DNS : {0} ({1})", host, ex.Message);
+            State = GameSocketStates.Disconnected;
             GameEventManager.RaiseEvent(GameEventTypes.ConnectServerFailed);
         }
     }
@@ -167,6 +168,7 @@ public class GameSocket
         GameEventManager.RaiseEvent(GameEventTypes.ConnectedToServer);
 
         receiveBuf = new byte[RECV_BUF_SIZE];
+        lsprotocolAdapter.Clear();
 
         try
         {
@@ -361,7 +363,8 @@ public class GameSocket
             }
             else
             {
-                LSProtocolAdapter.PutSender(sendBuf.sender);
+                if (sendBuf.sender != null)
+                    LSProtocolAdapter.PutSender(sendBuf.sender);
                 lock (sendBufPool)
                 {
                     sendBufPool.Put(sendBuf);

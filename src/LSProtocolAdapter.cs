@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Vectrosity;
 using UnityEngine;
 
 ////数据收发适配器
@@ -175,8 +174,10 @@ public class LSProtocolAdapter
     //清空
     public void Clear()
     {
-        // The pools are static and shared by all instances. Only the pools are emptied here, not
-        // the receive buffer or the framing state.
+        // The pools are static and shared by all instances. A frame cut off by a disconnect is
+        // dropped too, so it cannot prefix the first frame of the next connection.
+        m_recvBuffer.SetLength(0);
+        m_lastByte = 0;
         lock (m_receiverPoolZip1)
         {
             m_receiverPoolZip1.Clear();
@@ -399,7 +400,9 @@ public class LSProtocolAdapter
     //回收一个接收包
     public static void PutNetReceiver(NetReceiver msg)
     {
-        // The pool is chosen from ID and BufferSize, and both are read before Reset runs below.
+        // The pool is chosen from ID and BufferSize, which Reset keeps. Reset runs before the
+        // receiver is pooled, so the socket thread never gets one that is still being reset.
+        msg.Reset();
         if (msg.ID < 200)
         {
             int len = msg.BufferSize;
@@ -449,6 +452,5 @@ public class LSProtocolAdapter
                 }
             }
         }
-        msg.Reset();
     }
 }

@@ -68,6 +68,8 @@ public class NetReceiver
             // 读取包头
             int package_size = data_len - 1;
             if (package_size > RECV_BUFFER_SIZE) return false;
+            // A frame longer than this receiver's pool size gets a buffer of its own size.
+            if (package_size > m_buffer_size) { m_buffer_size = package_size; m_buffer = new byte[m_buffer_size]; }
             m_length = package_size;
         
             this.ID = stream.ReadByte();

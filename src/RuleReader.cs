@@ -499,7 +499,7 @@ public class RuleReader
 			{
 				if (num3 == 0)
 				{
-					continue;
+					goto next;
 				}
 				if (num3 == 31)
 				{
@@ -538,7 +538,7 @@ public class RuleReader
 				// only if bytes remain.
 				if (this.m_reader.Position >= num8)
 				{
-					continue;
+					goto next;
 				}
 				if (b3)
 				{
@@ -558,7 +558,7 @@ public class RuleReader
 						long value5 = this.ReadObject();
 						varlist.WriteInt64(value5);
 					}
-					continue;
+					goto next;
 				}
 				// Each detailed target: an id, then a flag byte whose low three bits select how
 				// the damage number is encoded; codes outside the known set mark it as absent and
@@ -624,6 +624,8 @@ public class RuleReader
 					}
 				}
 			}
+			// The rule-record branch ends here too, so a nested list stops after its last value.
+			next:
 			if (!flag)
 			{
 				return true;

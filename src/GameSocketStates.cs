@@ -1,0 +1,6 @@
+public enum GameSocketStates
+{
+    Disconnected = 0,
+    Connecting,
+    Connected,
+}
