@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 
 //服务端发送自定义消息
 public enum SERVER_CUSTOM_MESSAGE_ENUM
