@@ -8,9 +8,10 @@ using RenteRen;
 
 // The wire layer: LS framing and codec, compressed frames, tagged var lists, protobuf messages,
 // the client socket. Events used here (LoginQueue, Idle, MultiMove) have no handlers in the game.
+[Collection("Config")]
 public class WireTests
 {
-    static WireTests()
+    public WireTests()
     {
         MonoBehaviourSingleton<GameEventManager>.CreateInstance();
     }
