@@ -16,4 +16,8 @@ public class NpcCfg
     public string BornBody = string.Empty;
     /// <summary>0: never picked as the main player's auto target.</summary>
     public int isTarget;
+    /// <summary>Non-zero for a boss.</summary>
+    public int BossType;
+    /// <summary>ID of the default "combo_skill_rec" record (combo_skill_rec.xml); 0 for none.</summary>
+    public int REC_combo_skill_rec;
 }
