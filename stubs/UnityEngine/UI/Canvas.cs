@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
+        public Camera worldCamera { get; set; }
 
         /// <summary>Nothing is drawn, so there is nothing to bring up to date.</summary>
         public static void ForceUpdateCanvases() { }

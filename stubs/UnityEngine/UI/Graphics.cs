@@ -8,11 +8,14 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
+        public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
+        /// <summary>Nothing is drawn, so the material is used as given.</summary>
+        public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
     }
 
     public class Text : MaskableGraphic
