@@ -1,0 +1,41 @@
+// The stand-in game server: command line.
+//   dotnet run --project stubs/GameServer -- [--port N] [--protocol LSProtocol|Protobuf] [--world path]
+// Lines typed on its console run as GM text on every connected client ("push <name>", "drop").
+using System;
+using System.Threading;
+
+namespace StandInServer
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port = 7000;
+            GameProtocolType protocol = GameProtocolType.LSProtocol;
+            string world = null;
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--port": port = int.Parse(args[i + 1]); break;
+                    case "--protocol": protocol = (GameProtocolType)Enum.Parse(typeof(GameProtocolType), args[i + 1]); break;
+                    case "--world": world = args[i + 1]; break;
+                    default:
+                        Console.Error.WriteLine("usage: GameServer [--port N] [--protocol LSProtocol|Protobuf] [--world path]");
+                        return 2;
+                }
+            }
+            Server server = new Server(port, protocol, world);
+            server.Start();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Length > 0)
+                    server.RunGm(line);
+            }
+            // No console (started in the background): serve until killed.
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+    }
+}
