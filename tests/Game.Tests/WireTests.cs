@@ -179,6 +179,52 @@ public class WireTests
     }
 
     [Fact]
+    public void AnEmptyRuleRecordEndsTheNestedListItCloses()
+    {
+        byte[] msg = { 124, 32 | (int)MSG_NUMBER_TYPE.MSG_NUMBER_INT_1,
+            192 | 32 | 6, 64 | 4 | 1, 9, 2, (byte)MSG_NUMBER_TYPE.MSG_NUMBER_INT_1, 32,   // record with a nested list
+            192,                                                                          // nested: empty record, last
+            (byte)MSG_NUMBER_TYPE.MSG_NUMBER_INT_0 };                                     // after the record
+        var reader = new NetReceiver(32, 0);
+        reader.Init(new MemoryStream(msg));
+        QuickVarList v = QuickVarList.Get();
+        var rr = new RuleReader();
+        rr.Init(reader);
+        rr.ReadVarlist(v);
+        var values = new List<object>();
+        while (!v.IsEnd()) values.Add(v.ReadNextObject());
+        v.Dispose();
+        Assert.Equal(new List<object> { 1, (2L << 32) + 9, 1, false, false, true, 0, null, 0 }, values);
+    }
+
+    [Fact]
+    public void AFrameLongerThanItsPoolBufferIsStillDelivered()
+    {
+        var frame = new List<byte> { 139 };
+        for (int i = 0; i < 12000; i++) frame.Add((byte)(i % 200));
+        frame.AddRange(new byte[] { 0xEE, 0xEE });
+        int last = -1;
+        GameEventCallback cb = (t, args) =>
+        {
+            NetReceiver r = (NetReceiver)args[0];
+            r.Seek(r.Length - 1);
+            last = r.Length == 12000 ? r.ReadByte() : 0;
+            r.Dispose();
+        };
+        GameEventManager.RegisterEvent(GameEventTypes.EngineLoginQueue, cb);
+        try
+        {
+            new LSProtocolAdapter().FeedData(frame.ToArray(), frame.Count);
+            FrameUntil(() => last >= 0);
+        }
+        finally
+        {
+            GameEventManager.UnregisterEvent(GameEventTypes.EngineLoginQueue, cb);
+        }
+        Assert.Equal(199, last);
+    }
+
+    [Fact]
     public void ProtobufMessagesRoundTripAndTheS2CDescriptorParses()
     {
         Assert.Equal(38, S2CReflection.Descriptor.MessageTypes.Count);
@@ -221,16 +267,17 @@ public class WireTests
         try
         {
             var socket = new GameSocket(GameProtocolType.LSProtocol);
+            NetSender toClient = new NetSender();
+            toClient.WriteInt8(138);        // EngineIdle
+            toClient.WriteInt32(42);
+            byte[] frame = null;
             socket.Connect("127.0.0.1", port);
             using (TcpClient server = listener.AcceptTcpClient())
             {
                 FrameUntil(() => connected);
                 Assert.Equal(GameSocketStates.Connected, socket.State);
 
-                NetSender toClient = new NetSender();
-                toClient.WriteInt8(138);        // EngineIdle
-                toClient.WriteInt32(42);
-                byte[] frame = Framed(toClient);
+                frame = Framed(toClient);
                 server.GetStream().Write(frame, 0, frame.Length);
                 FrameUntil(() => idle);
 
@@ -242,9 +289,20 @@ public class WireTests
                 var received = new byte[expected.Length];
                 for (int n = 0; n < received.Length;) n += server.GetStream().Read(received, n, received.Length - n);
                 Assert.Equal(expected, received);
+                server.GetStream().Write(new byte[] { 139, 1, 2 }, 0, 3);   // cut off by the close
             }
             FrameUntil(() => disconnected);
             Assert.Equal(GameSocketStates.Disconnected, socket.State);
+
+            // Reconnected, the first frame arrives whole: the cut-off one was dropped.
+            connected = idle = false;
+            socket.Connect("127.0.0.1", port);
+            using (TcpClient server = listener.AcceptTcpClient())
+            {
+                FrameUntil(() => connected);
+                server.GetStream().Write(frame, 0, frame.Length);
+                FrameUntil(() => idle);
+            }
         }
         finally
         {
