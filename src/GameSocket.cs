@@ -164,6 +164,7 @@ public class GameSocket
 
     private void OnConnectSuccess()
     {
+        protocolAdapter = new PBProtocolAdapter(); // per connection, so no cut-off message carries over
         State = GameSocketStates.Connected;
         GameEventManager.RaiseEvent(GameEventTypes.ConnectedToServer);
 
