@@ -200,6 +200,10 @@ namespace StandInServer
             World.Root.GetProperty("scene").TryGetProperty("props", out props);
             Send(string.Format("EnterScene scene={0} player={1}", sceneConfig, PlayerId), m_wire.EnterScene(PlayerId, sceneConfig, World.Props(props)));
             m_waitingReady = true;
+            // "contentsAfterReady": false sends the scene's contents at once instead.
+            JsonElement afterReady;
+            if (World.Root.TryGetProperty("contentsAfterReady", out afterReady) && !afterReady.GetBoolean())
+                SendSceneContents();
         }
 
         // After the client's ready: the player (named after the chosen role), its records, the
