@@ -105,6 +105,8 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit = new SubmitEvent();
         /// <summary>Shows the text (masked for a password), as Unity's text component does.</summary>
         public Text textComponent;
+        /// <summary>Shown (enabled) only while the text is empty.</summary>
+        public Graphic placeholder;
         public ContentType contentType;
         [SerializeField] private string m_Text = "";
 
@@ -118,6 +120,7 @@ namespace UnityEngine.UI
                 if (m_Text == v) return;
                 m_Text = v;
                 if (textComponent != null) textComponent.text = Shown;
+                if (placeholder != null) placeholder.enabled = m_Text.Length == 0;
                 onValueChanged.Invoke(v);
             }
         }
