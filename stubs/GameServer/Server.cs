@@ -78,7 +78,7 @@ namespace StandInServer
         {
             if (Protocol == GameProtocolType.LSProtocol)
                 return new LSServerWire();
-            throw new NotSupportedException("protocol not served yet: " + Protocol);
+            return new ProtobufServerWire();
         }
 
         public List<ClientSession> Sessions()
