@@ -8,6 +8,12 @@ using UnityEngine;
 using LitJson;
 using XLua;
 
+public delegate void ActivityCheckUpdateDelegate(bool state);
+
+public delegate void ActivityUpdateErrorDelegate();
+
+public delegate void ActivityUpdateStateDelegate();
+
 /// <summary>
 /// Lazily created singleton whose host object survives scene loads, so download coroutines are not
 /// stopped by a scene change.
@@ -71,6 +77,7 @@ public class NewActivityVersionManage : MonoBehaviour
         // Must run before any file is written, because every local path is built under this
         // folder.
         m_local_url = string.Format("{0}{1}/Config/Activity", persistentReleasePath, Singleton<ServiceInfo>.Instance.fully_aid);
+        m_remote_url = Singleton<ServiceInfo>.Instance.activity_url;
         IsUpdate = false;
     }
 
@@ -163,7 +170,7 @@ public class NewActivityVersionManage : MonoBehaviour
     public void CheckUpdate()
     {
         IsUpdate = true;
-        if (string.IsNullOrEmpty(m_remote_url) || string.IsNullOrEmpty(string.Empty))
+        if (string.IsNullOrEmpty(m_remote_url) || string.IsNullOrEmpty(Singleton<ServiceInfo>.Instance.fully_aid))
         {
             CheckUpdateEvent(false);
             return;
@@ -187,6 +194,7 @@ public class NewActivityVersionManage : MonoBehaviour
     {
         var url = string.Format("{0}{1}/ployMenu.xml?v={2}", m_remote_url, Singleton<ServiceInfo>.Instance.fully_aid, ActivityVersion);
         var www = new WWW(url);
+        yield return www;
         if (www.isDone)
         {
             if (!string.IsNullOrEmpty(www.error))
