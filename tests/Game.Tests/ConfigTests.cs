@@ -153,6 +153,15 @@ public class ConfigTests
     }
 
     [Fact]
+    public void WeaponSkillsAreFoundThroughTheWeaponsEquipRow()
+    {
+        WeaponSkillLoader weapons = ConfigManager.Get<WeaponSkillLoader>();
+        Assert.Equal(new[] { 1001, 1002 }, weapons.GetWeaponSkillList(10003));
+        Assert.Equal("", weapons.GetWeaponReloadSkillID(10003));
+        Assert.Null(weapons.GetValue(10001));
+    }
+
+    [Fact]
     public void QueuedEventsArriveInOrderOnTheMainThreadNextFrame()
     {
         MonoBehaviourSingleton<GameEventManager>.CreateInstance();
