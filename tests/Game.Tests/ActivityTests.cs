@@ -75,6 +75,54 @@ public class ActivityTests
             }
         }
     }
+
+    [Fact]
+    public void AFailedActivityFileStopsTheDownloadAndKeepsTheList()
+    {
+        using (ActivityHttp http = new ActivityHttp("9"))
+        {
+            http.Files.Remove("/9/ploy/1005.xml");
+            ServiceInfo service = Singleton<ServiceInfo>.Instance;
+            service.fully_aid = "9";
+            service.activity_url = http.Url;
+            string folder = PloyMenuLoader.LocalFolder;
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+
+            NewActivityVersionManage update = NewActivityVersionManage.Instance;
+            bool? needUpdate = null;
+            int errors = 0;
+            ActivityCheckUpdateDelegate onCheck = b => needUpdate = b;
+            ActivityUpdateErrorDelegate onError = () => errors++;
+            ActivityUpdateStateDelegate onState = () => { };
+            update.CheckUpdateEvent += onCheck;
+            update.UpdateErrorEvent += onError;
+            update.UpdateStateEvent += onState;
+            try
+            {
+                update.Init();
+                update.CheckUpdate();
+                Assert.True(ActivityHttp.RunFrames(() => needUpdate != null));
+                update.StartUpdateActivity();
+                Assert.True(ActivityHttp.RunFrames(() => errors > 0));
+                ActivityHttp.RunFrames(() => false, 0.2);
+
+                // 1003 came before the failure; 1006 after it is not asked for.
+                Assert.Equal(1, errors);
+                Assert.Equal(1, update.UpdateNumber);
+                Assert.Equal(new[] { "1003.xml" }, ActivityHttp.FileNames(folder));
+                Assert.DoesNotContain(http.Requests, r => r.StartsWith("/9/ploy/1006.xml"));
+            }
+            finally
+            {
+                update.CheckUpdateEvent -= onCheck;
+                update.UpdateErrorEvent -= onError;
+                update.UpdateStateEvent -= onState;
+            }
+        }
+    }
 }
 
 /// <summary>
@@ -136,14 +184,15 @@ public sealed class ActivityHttp : IDisposable
     }
 
     /// <summary>
-    /// Frames until the condition holds, giving the loopback requests real time; false after 10 s.
+    /// Frames until the condition holds, giving the loopback requests real time; false after the
+    /// given seconds.
     /// </summary>
-    public static bool RunFrames(Func<bool> condition)
+    public static bool RunFrames(Func<bool> condition, double seconds = 10)
     {
         Stopwatch watch = Stopwatch.StartNew();
         while (!condition())
         {
-            if (watch.Elapsed.TotalSeconds > 10)
+            if (watch.Elapsed.TotalSeconds > seconds)
             {
                 return false;
             }
