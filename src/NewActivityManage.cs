@@ -52,6 +52,7 @@ public class NewActivityManage : MonoBehaviourSingleton<NewActivityManage>
         if (isNeedUpdate)
         {
             NewActivityVersionManage.Instance.StartUpdateActivity();
+            Debug.LogFormat("活动列表有更新，下载{0}个活动文件", NewActivityVersionManage.Instance.TotalNumber);
             return;
         }
         NewActivityVersionManage.Instance.IsUpdate = false;
@@ -68,6 +69,7 @@ public class NewActivityManage : MonoBehaviourSingleton<NewActivityManage>
         // The list is saved only once every file on it is, so a broken download is fetched again.
         update.SavePloyMenuFile();
         update.IsUpdate = false;
+        Debug.LogFormat("活动文件已保存到{0}", PloyMenuLoader.LocalFolder);
         LoadActivities();
     }
 
