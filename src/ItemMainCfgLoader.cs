@@ -23,6 +23,30 @@ public class ItemMainCfgLoader : ConfigLoaderBase
         m_data.Clear();
     }
 
+    /// <summary>
+    /// Adds the item a "RuleItem" rule describes, its fields read from the rule's attributes of
+    /// the same names; a row of the table with that id is kept.
+    /// </summary>
+    public void AddConfigByConfig(RuleCfg rule)
+    {
+        if (m_data.ContainsKey(rule.ID))
+        {
+            return;
+        }
+        ItemMainCfg cfg = new ItemMainCfg();
+        foreach (System.Reflection.FieldInfo field in typeof(ItemMainCfg).GetFields())
+        {
+            string value = rule.GetProp(field.Name);
+            if (!string.IsNullOrEmpty(value))
+            {
+                field.SetValue(cfg, Convert.ChangeType(value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+        cfg.ID = rule.ID;
+        cfg.Script = rule.Script;
+        m_data[cfg.ID] = cfg;
+    }
+
     public ItemMainCfg GetValue(int id)
     {
         ItemMainCfg cfg = null;

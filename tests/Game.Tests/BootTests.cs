@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// The engine stand-in is single-threaded, and the booted game keeps running with all its managers:
+// tests run one at a time, the boot's collection last, its steps in name order.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("BootOrder", "Game.Tests")]
+
+/// <summary>
+/// The start as the player sees it: the host's first scene, frames at the game's rate until the
+/// login panel, then the panel's account, server and language choices, all through StandIn.Player.
+/// </summary>
+[Collection("Boot")]
+[TestCaseOrderer("BootOrder", "Game.Tests")]
+public class BootTests
+{
+    const string Panel = "PanelManager/NORMAL/LoginPanel";
+    static readonly Lazy<bool> s_booted = new Lazy<bool>(Boot);
+
+    /// <summary>
+    /// Boots once (the game's managers are single instances), from a fresh persistent folder so
+    /// no earlier run's settings or server list are read.
+    /// </summary>
+    static bool Boot()
+    {
+        Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        Application.StandInResetPaths();
+        PlayerPrefs.StandInReload();
+        Player.Errors.Clear();
+        Host.FirstScene.Build();
+        return Player.RunUntil(() => PanelManager.IsOpen("LoginPanel"), 1f / 30, 30f);
+    }
+
+    public BootTests()
+    {
+        Assert.True(s_booted.Value, "the login panel did not open");
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = Player.Find(Panel + "/" + path);
+        Assert.NotNull(go);
+        return go;
+    }
+
+    static string TextOf(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
+    }
+
+    static void Click(string path)
+    {
+        Assert.True(Player.Click(Find(path)));
+        Player.RunUntil(() => false, 1f / 30, 0.1f);
+    }
+
+    [Fact]
+    public void Boot_ShowsTheLoginPanelWithTheAccountFieldsAndTheDefaultServer()
+    {
+        Assert.IsType<LoginState>(StateControllerManager.CurrentState());
+        Assert.NotNull(GameObject.Find("Login Camera"));
+        Assert.False(PanelManager.IsOpen("LoadingPanel"));
+        LanguagePackLoader pack = ConfigManager.Get<LanguagePackLoader>();
+        string screen = Player.Describe(Find(""));
+        Assert.Contains("account [InputField", screen);
+        Assert.Contains("password [InputField", screen);
+        Assert.Contains(pack.GetConfig("login_ui_acc"), screen);
+        Assert.Equal("Local Server 2", TextOf("Patientia/servername"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void Language_ChoosingTheOtherLanguageChangesThePanelTexts()
+    {
+        LanguagePackLoader pack = ConfigManager.Get<LanguagePackLoader>();
+        int other = LanguagePackLoader.curLanguageIndex == 2 ? 1 : 2;
+        string before = TextOf("Account/accountLabel");
+        Click("changeLanguage");
+        Click("language/scroll/content/" + other);
+        Assert.Equal(other, LanguagePackLoader.curLanguageIndex);
+        Assert.Equal(pack.GetConfig("login_ui_acc"), TextOf("Account/accountLabel"));
+        Assert.NotEqual(before, TextOf("Account/accountLabel"));
+        Assert.Equal(TextOf("language/scroll/content/" + other + "/name"), TextOf("changeLanguage/name"));
+        Assert.False(Find("language").activeSelf);
+    }
+
+    [Fact]
+    public void Login_TakesTheAccountAndShowsTheEnterGroup()
+    {
+        Assert.True(Player.Type(Find("Account/account"), "tester"));
+        Assert.True(Player.Type(Find("Account/password"), "secret"));
+        Click("Account/login");
+        Assert.Equal("tester", User.account);
+        Assert.Equal("secret", PlayerPrefs.GetString("password"));
+        Assert.False(Find("Account").activeSelf);
+        Assert.Contains("servername [Text \"Local Server 2\"]", Player.Describe(Find("Patientia")));
+    }
+
+    [Fact]
+    public void Server_ChoosingAnotherServerChangesTheShownName()
+    {
+        Click("Patientia/chooseServer");
+        GameObject cell = Find("server/list/content").GetComponentsInChildren<Text>().First(t => t.text == "Local Server 1").gameObject;
+        Assert.True(Player.Click(cell));
+        Player.RunUntil(() => false, 1f / 30, 0.1f);
+        Assert.Equal("Local Server 1", TextOf("Patientia/servername"));
+        Assert.False(Find("server").activeSelf);
+    }
+}
+
+/// <summary>
+/// Runs the boot's collection after all others and orders its steps by name (Boot, Language,
+/// Login, Server: the server choice needs the logged-in panel).
+/// </summary>
+public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
+{
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+    {
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : 0);
+    }
+
+    public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+    {
+        return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+    }
+}
