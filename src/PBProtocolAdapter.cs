@@ -6,8 +6,8 @@ using RenteRen;
 using UnityEngine;
 
 /// <summary>
-/// The Protobuf wire. Each message is a 5-byte header, the message id (one byte) and the body
-/// length (int32, host byte order like the LS codec), then the body. The ids are the LS opcodes of
+/// The Protobuf wire. Each message is a 5-byte header, the body length (int32, host byte order like
+/// the LS codec) and the message id (one byte), then the body. The ids are the LS opcodes of
 /// the same messages (101 login success ... 146 login string) and, client to server, the LS kind
 /// bytes (1 login, 2 create, 3 delete, 4 choose role, 6 ready, 7 custom). Received messages are
 /// parsed and raised as the same GameEventTypes the LS adapter raises, with the message as the
@@ -83,8 +83,8 @@ public class PBProtocolAdapter : IProtocolAdapter
         int pos = 0;
         while (m_recvCount - pos >= HEADER_SIZE)
         {
-            int id = m_recvBuffer[pos];
-            int length = BitConverter.ToInt32(m_recvBuffer, pos + 1);
+            int length = BitConverter.ToInt32(m_recvBuffer, pos);
+            int id = m_recvBuffer[pos + 4];
             if (length < 0 || m_recvCount - pos - HEADER_SIZE < length)
                 break;
 
@@ -130,8 +130,8 @@ public class PBProtocolAdapter : IProtocolAdapter
     public int Serialize(byte[] dest, IMessage msg)
     {
         int size = msg.CalculateSize();
-        dest[0] = (byte)m_ids[msg.GetType()];
-        BitConverter.TryWriteBytes(new Span<byte>(dest, 1, 4), size);
+        BitConverter.TryWriteBytes(new Span<byte>(dest, 0, 4), size);
+        dest[4] = (byte)m_ids[msg.GetType()];
         msg.WriteTo(new MemoryStream(dest, HEADER_SIZE, size));
         return HEADER_SIZE + size;
     }

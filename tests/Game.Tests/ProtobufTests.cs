@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using Google.Protobuf;
 using RenteRen;
 
-// The Protobuf protocol: the adapter's framing (5-byte header, then the body) and GameSocket in
+// The Protobuf protocol: the adapter's framing (5-byte header: body length, id; then the body) and GameSocket in
 // Protobuf mode.
 [Collection("Config")]
 public class ProtobufTests
@@ -94,8 +94,8 @@ public class ProtobufTests
     public void AMessageThatDoesNotParseIsSkippedAndTheNextStillArrives()
     {
         byte[] good = Framed(new ServerErrorCodeMsg { ErrorCode = 7 });
-        byte[] bad = { 104, 3, 0, 0, 0, 0x0A, 0xFF, 0xFF };   // EnterScene with a broken field
-        byte[] unknown = { 99, 1, 0, 0, 0, 0 };              // an id no message has
+        byte[] bad = { 3, 0, 0, 0, 104, 0x0A, 0xFF, 0xFF };   // EnterScene with a broken field
+        byte[] unknown = { 1, 0, 0, 0, 99, 0 };              // an id no message has
         var stream = new MemoryStream();
         stream.Write(bad); stream.Write(unknown); stream.Write(good);
         byte[] bytes = stream.ToArray();
@@ -129,8 +129,8 @@ public class ProtobufTests
                     socket.Send(new ChooseRoleRequestMsg { Name = "hero" });
                     var received = new byte[11];
                     for (int n = 0; n < received.Length;) n += server.GetStream().Read(received, n, received.Length - n);
-                    Assert.Equal(new byte[] { 4, 6, 0, 0, 0, 10, 4, (byte)'h', (byte)'e', (byte)'r', (byte)'o' }, received);
-                    server.GetStream().Write(new byte[] { 146, 9, 0, 0 });   // cut off by the close
+                    Assert.Equal(new byte[] { 6, 0, 0, 0, 4, 10, 4, (byte)'h', (byte)'e', (byte)'r', (byte)'o' }, received);
+                    server.GetStream().Write(new byte[] { 9, 0, 0, 0 });   // cut off by the close
                 }
                 FrameUntil(() => socket.State == GameSocketStates.Disconnected);
 
