@@ -254,6 +254,9 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         GameEventManager.RegisterEvent(GameEventTypes.EngineSetMultiObjectProp, HandleSetMultiObjectProp);
         GameEventManager.RegisterEvent(GameEventTypes.EngineAddMultiSceneObject, HandleAddMultiSceneObject);
         GameEventManager.RegisterEvent(GameEventTypes.EngineRemoveMultiSceneObject, HandleRemoveMultiSceneObject);
+        GameEventManager.RegisterEvent(GameEventTypes.EngineRelocate, HandleRelocate);
+        GameEventManager.RegisterEvent(GameEventTypes.EngineMove, HandleMove);
+        GameEventManager.RegisterEvent(GameEventTypes.EngineMultiMove, HandleMultiMove);
         GameEventManager.RegisterEvent(GameEventTypes.EngineServerErrorCode, OnLoginFailed);
     }
 
@@ -1317,6 +1320,119 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         }
 
         reader.Dispose();
+    }
+
+    /// <summary>
+    /// Engine relocate: object id, then x, y, z and orientation as floats.
+    /// </summary>
+    void HandleRelocate(GameEventTypes eventType, object[] args)
+    {
+        switch (protocolType)
+        {
+            case GameProtocolType.Protobuf:
+                RelocateMsg msg = args[0] as RelocateMsg;
+                RelocateObject(msg.ObjId, msg.Position.X, msg.Position.Y, msg.Position.Z, msg.Position.O);
+                break;
+            case GameProtocolType.LSProtocol:
+                NetReceiver reader = args[0] as NetReceiver;
+                RelocateObject(reader.ReadInt64(), reader.ReadFloat(), reader.ReadFloat(), reader.ReadFloat(), reader.ReadFloat());
+                reader.Dispose();
+                break;
+        }
+    }
+
+    void HandleMove(GameEventTypes eventType, object[] args)
+    {
+        switch (protocolType)
+        {
+            case GameProtocolType.Protobuf:
+                MoveObject(args[0] as MoveMsg);
+                break;
+            case GameProtocolType.LSProtocol:
+                NetReceiver reader = args[0] as NetReceiver;
+                MoveObject(reader);
+                reader.Dispose();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// LS layout: a uint16 count, then that many moves.
+    /// </summary>
+    void HandleMultiMove(GameEventTypes eventType, object[] args)
+    {
+        switch (protocolType)
+        {
+            case GameProtocolType.Protobuf:
+                foreach (MoveMsg msg in (args[0] as MultiMoveMsg).MoveMsgs)
+                {
+                    MoveObject(msg);
+                }
+                break;
+            case GameProtocolType.LSProtocol:
+                NetReceiver reader = args[0] as NetReceiver;
+                ushort count = reader.ReadUInt16();
+                for (ushort i = 0; i < count && !reader.IsEnd(); i++)
+                {
+                    MoveObject(reader);
+                }
+                reader.Dispose();
+                break;
+        }
+    }
+
+    void MoveObject(MoveMsg msg)
+    {
+        MoveObject(msg.ObjId, msg.Dest.X, msg.Dest.Y, msg.Dest.Z, msg.Dest.O, msg.Dest.Mode);
+    }
+
+    /// <summary>
+    /// Object id, then the destination as AddSceneObject carries it: x, y, z, orientation, move,
+    /// rotate and jump speed as floats, and the int32 MotionMode.
+    /// </summary>
+    void MoveObject(NetReceiver reader)
+    {
+        long objId = reader.ReadInt64();
+        float x = reader.ReadFloat();
+        float y = reader.ReadFloat();
+        float z = reader.ReadFloat();
+        float o = reader.ReadFloat();
+        reader.ReadFloat();
+        reader.ReadFloat();
+        reader.ReadFloat();
+        MoveObject(objId, x, y, z, o, (MotionMode)reader.ReadInt32());
+    }
+
+    /// <summary>
+    /// Move walks the entity to the destination at its own speed; Stop and Relocate stop it there.
+    /// </summary>
+    void MoveObject(long objId, float x, float y, float z, float o, MotionMode mode)
+    {
+        BaseEntity entity = EntityManager.GetEntity(objId);
+        if (entity == null)
+        {
+            return;
+        }
+        if (mode == MotionMode.Move)
+        {
+            entity.MoveTo(new UnityEngine.Vector3(x, y, z));
+            return;
+        }
+        entity.StopMove();
+        RelocateObject(objId, x, y, z, o);
+    }
+
+    void RelocateObject(long objId, float x, float y, float z, float o)
+    {
+        BaseEntity entity = EntityManager.GetEntity(objId);
+        if (entity == null)
+        {
+            return;
+        }
+        UnityEngine.Vector3 pos;
+        EntityMovementController.SnapTerrain(new UnityEngine.Vector3(x, y, z), entity.Radius, out pos);
+        entity.SetPosition(pos);
+        entity.SetOrient(o);
     }
 
     /// <summary>

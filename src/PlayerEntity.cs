@@ -800,6 +800,10 @@ public class PlayerEntity : BaseEntity
         EnableMovementMode(MovementMode.Rush);
         EnableMovementMode(MovementMode.ServerAction);
         SetMovementMode(MovementMode.Run);
+        if (EntityManager.IsMainPlayer(this))
+        {
+            gameObject.AddComponent<MovementObserver>();
+        }
     }
     protected override void OnReady()
     {

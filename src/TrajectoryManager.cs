@@ -21,6 +21,11 @@ public class TrajectoryManager : MonoBehaviourSingleton<TrajectoryManager>
         return Launch(trajectoryID, from, null, to, onArrive);
     }
 
+    public static TrajectoryObject Play(int trajectoryID, Vector3 from, Vector3 to)
+    {
+        return Launch(trajectoryID, from, null, to, null);
+    }
+
     private static TrajectoryObject Launch(int trajectoryID, Vector3 from, Transform target, Vector3 to, Action onArrive)
     {
         GameObject go = new GameObject(string.Format("trajectory_{0}", trajectoryID));

@@ -15,6 +15,11 @@ public class TrajectoryObject : MonoBehaviour
     public Quaternion Rotation { get { return transform.rotation; } }
     public Transform Transform { get { return transform; } }
 
+    /// <summary>
+    /// Seconds of flight left at the fixed speed; 0 once arrived.
+    /// </summary>
+    public float TimeRemain { get { return arrived ? 0f : (Destination - transform.position).magnitude / SPEED; } }
+
     private Transform target;
     private Vector3 destination;
     private Action onArrive;
