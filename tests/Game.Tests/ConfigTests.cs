@@ -162,6 +162,19 @@ public class ConfigTests
     }
 
     [Fact]
+    public void GuildTasksLoseTheAutoPathWithoutTheVipLimit()
+    {
+        MonoBehaviourSingleton<VipInfo>.CreateInstance();
+        TaskMainCfgLoader tasks = ConfigManager.Get<TaskMainCfgLoader>();
+        Assert.Equal(1, tasks.GetValue(1).IsAcceptHrefevent);
+        // Task 2 is on the guild line (4); no player has a VipLimitRec row for it.
+        Assert.Equal(0, tasks.GetValue(2).IsSubmitHrefevent);
+        Assert.Equal(0, ConfigManager.Get<TaskHuntCfgLoader>().GetValue(2).IsProcessHrefevent);
+        Assert.Equal("task_accept_2", ConfigManager.Get<TaskDescriptionCfgLoader>().GetValue(2).AcceptDes);
+        Assert.Equal("10001,1", ConfigManager.Get<TaskRewardsPackCfgLoader>().GetValue(1).Item);
+    }
+
+    [Fact]
     public void QueuedEventsArriveInOrderOnTheMainThreadNextFrame()
     {
         MonoBehaviourSingleton<GameEventManager>.CreateInstance();
