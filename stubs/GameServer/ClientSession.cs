@@ -395,6 +395,20 @@ namespace StandInServer
                 case "drop":
                     Drop();
                     break;
+                case "relocate":
+                    Send("Relocate " + op.GetProperty("id").GetInt64(), m_wire.Relocate(op.GetProperty("id").GetInt64(), World.Position(op)));
+                    break;
+                case "move":
+                case "multiMove":
+                    List<object[]> moves = new List<object[]>();
+                    foreach (JsonElement move in name == "move" ? new[] { op } : op.GetProperty("moves").EnumerateArray().ToArray())
+                    {
+                        JsonElement mode;
+                        moves.Add(new object[] { move.GetProperty("id").GetInt64(), World.Position(move),
+                            move.TryGetProperty("mode", out mode) ? (MotionMode)Enum.Parse(typeof(MotionMode), mode.GetString()) : MotionMode.Move });
+                    }
+                    Send(string.Format("{0} {1}", name == "move" ? "Move" : "MultiMove", string.Join(" ", moves.Select(m => m[0]))), m_wire.Move(moves, name != "move", Flag(op, "compress")));
+                    break;
                 default:
                     Log("unknown op in world.json: " + name);
                     break;

@@ -32,5 +32,10 @@ namespace StandInServer
         /// <summary>A server custom message: args[0] is the SERVER_CUSTOM_MESSAGE_ENUM value.</summary>
         byte[] Custom(IList<object> args, bool compress);
         byte[] ErrorCode(int code);
+        /// <summary>Engine relocate: pos is x, y, z, o.</summary>
+        byte[] Relocate(long id, float[] pos);
+        /// <summary>Engine moves, each {long id, float[] dest (x, y, z, o), MotionMode}; multi sends
+        /// them as one MultiMove.</summary>
+        byte[] Move(IList<object[]> moves, bool multi, bool compress);
     }
 }

@@ -434,6 +434,14 @@ namespace StandInServer
                         s.WriteInt8((byte)((int)MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE | more));
                         s.WriteDouble(d);
                         break;
+                    case DranenorPoint p:
+                        // x and z (and y) as tenths in a word each, as RuleReader.ReadPoint reads them.
+                        s.WriteInt8((byte)((int)(p.y == null ? MSG_NUMBER_TYPE.MSG_NUMBER_XZ : MSG_NUMBER_TYPE.MSG_NUMBER_XYZ) | more));
+                        s.WriteUInt16(TypeConvert.FLOAT_TO_WORD(p.x.Value));
+                        s.WriteUInt16(TypeConvert.FLOAT_TO_WORD(p.z.Value));
+                        if (p.y != null)
+                            s.WriteUInt16(TypeConvert.FLOAT_TO_WORD(p.y.Value));
+                        break;
                     case string str:
                         byte[] bytes = Encoding.UTF8.GetBytes(str);
                         if (bytes.Length < 31)
@@ -462,6 +470,34 @@ namespace StandInServer
             NetSender s = Begin(136);
             s.WriteInt32(code);
             return End(s);
+        }
+
+        public byte[] Relocate(long id, float[] pos)
+        {
+            NetSender s = Begin(125);
+            s.WriteInt64(id);
+            for (int i = 0; i < 4; i++)
+                s.WriteFloat(pos[i]);
+            return End(s);
+        }
+
+        // Each move: object id, then MoveDest (x, y, z, o, move/rotate/jump speed, mode).
+        public byte[] Move(IList<object[]> moves, bool multi, bool compress)
+        {
+            NetSender s = Begin(multi ? 127 : 126);
+            if (multi)
+                s.WriteUInt16((ushort)moves.Count);
+            foreach (object[] move in moves)
+            {
+                s.WriteInt64((long)move[0]);
+                float[] dest = (float[])move[1];
+                for (int i = 0; i < 4; i++)
+                    s.WriteFloat(dest[i]);
+                for (int i = 0; i < 3; i++)
+                    s.WriteFloat(0f);
+                s.WriteInt32((int)(MotionMode)move[2]);
+            }
+            return End(s, multi && compress);
         }
     }
 }

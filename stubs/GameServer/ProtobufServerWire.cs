@@ -308,5 +308,21 @@ namespace StandInServer
         {
             return Frame(136, new ServerErrorCodeMsg { ErrorCode = code });
         }
+
+        public byte[] Relocate(long id, float[] pos)
+        {
+            return Frame(125, new RelocateMsg { ObjId = id, Position = new Position { X = pos[0], Y = pos[1], Z = pos[2], O = pos[3] } });
+        }
+
+        public byte[] Move(IList<object[]> moves, bool multi, bool compress)
+        {
+            MultiMoveMsg msg = new MultiMoveMsg();
+            foreach (object[] move in moves)
+            {
+                float[] dest = (float[])move[1];
+                msg.MoveMsgs.Add(new MoveMsg { ObjId = (long)move[0], Dest = new MoveDest { X = dest[0], Y = dest[1], Z = dest[2], O = dest[3], Mode = (MotionMode)move[2] } });
+            }
+            return multi ? Frame(127, msg) : Frame(126, msg.MoveMsgs[0]);
+        }
     }
 }

@@ -119,7 +119,8 @@ namespace StandInServer
 
         /// <summary>An untyped custom-message argument: a whole number is an int (a long when it
         /// does not fit), another number a float, text a string, true/false a bool; {"long": n},
-        /// {"double": n}, {"float": n} or {"int": n} choose the type.</summary>
+        /// {"double": n}, {"float": n} or {"int": n} choose the type; {"point": [x, z]} or [x, y, z]
+        /// is a point (sent in tenths).</summary>
         public static object Arg(JsonElement v)
         {
             switch (v.ValueKind)
@@ -142,6 +143,11 @@ namespace StandInServer
                             case "double": return p.Value.GetDouble();
                             case "float": return p.Value.GetSingle();
                             case "int": return p.Value.GetInt32();
+                            case "point":
+                                List<float> xyz = new List<float>();
+                                foreach (JsonElement e in p.Value.EnumerateArray())
+                                    xyz.Add(e.GetSingle());
+                                return xyz.Count == 2 ? new DranenorPoint { x = xyz[0], z = xyz[1] } : new DranenorPoint { x = xyz[0], y = xyz[1], z = xyz[2] };
                         }
                     }
                     break;
