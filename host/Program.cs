@@ -14,7 +14,7 @@ namespace Host
     /// `dotnet run --project host`: builds the first scene, then runs frames at the game's frame
     /// rate. Between frames it runs the console's lines: click PATH, type PATH TEXT, show [PATH],
     /// wait SECONDS, quit. A path is an object path from a root, e.g. "PanelRoot/LoginPanel/Login";
-    /// quote it if it holds spaces. Other lines are for the game's GM console.
+    /// quote it if it holds spaces. Other lines go to the game's GM console (CommandConsole).
     /// </summary>
     public static class Program
     {
@@ -102,7 +102,7 @@ namespace Host
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("> no GM console yet: " + line);
+                    Report(line, CommandConsole.Run(line));
                     break;
             }
         }
