@@ -445,14 +445,14 @@ public class EntityRunMovement : EntityMovementBase
         }
         if (npcPos.x < selfPos.x) { //第二象限 或者第三象限
             if (npcPos.z < selfPos.z) { //第三象限
-                angle = 270 - angle;
+                angle = 180 + angle;
             }
             else {
                 angle = 180 - angle;
             }
             return angle;
         }
-        return angle;
+        return npcPos.z < selfPos.z ? 360 - angle : angle;
     }
 
     public override void OnnDeserializeRelocate(ref QuickVarList data)
