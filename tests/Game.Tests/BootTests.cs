@@ -104,6 +104,29 @@ public class BootTests
     }
 
     [Fact]
+    public void Scene_ANewChangeDropsTheLoadStillRunningAndEntersOnlyTheLastScene()
+    {
+        var events = new System.Collections.Generic.List<string>();
+        GameEventCallback record = (type, args) => events.Add(type + " " + args[0]);
+        GameEventManager.RegisterEvent(GameEventTypes.ChangeScene, record);
+        GameEventManager.RegisterEvent(GameEventTypes.EnterScene, record);
+        try
+        {
+            SceneManager.ChangeScene(7);
+            SceneManager.ChangeLoginScene();
+            Player.RunUntil(() => events.Count >= 3, 1f / 30, 2f);
+        }
+        finally
+        {
+            GameEventManager.UnregisterEvent(GameEventTypes.ChangeScene, record);
+            GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, record);
+        }
+        Assert.Equal(new[] { "ChangeScene 7", "ChangeScene 0", "EnterScene 0" }, events);
+        Assert.NotNull(GameObject.Find("denglu"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void Server_ChoosingAnotherServerChangesTheShownName()
     {
         Click("Patientia/chooseServer");
@@ -117,7 +140,7 @@ public class BootTests
 
 /// <summary>
 /// Runs the boot's collection after all others and orders its steps by name (Boot, Language,
-/// Login, Server: the server choice needs the logged-in panel).
+/// Login, Scene, Server: the server choice needs the logged-in panel).
 /// </summary>
 public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
