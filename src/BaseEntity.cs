@@ -607,12 +607,52 @@ public abstract class BaseEntity : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Plays slot "Skill_{skillIndex}.Action_{actionIndex}" of the skill layer, the state that
+    /// UpdateSkillActions fills with that skill's clip.
+    /// </summary>
     public void PlaySkillAction(int skillIndex, int actionIndex)
     {
+        if (!CanPlayAnimation() || skillIndex < 0 || skillIndex >= MAX_SKILL_NUM || actionIndex < 0 || actionIndex >= MAX_ACTION_NUM_PER_SKILL)
+        {
+            return;
+        }
+
+        if (IsAnimatorValid())
+        {
+            InitSkillActionStateNames();
+            animator.Play(s_skillActionStateNames[skillIndex * MAX_ACTION_NUM_PER_SKILL + actionIndex], ANIMATION_LAYER_SKILL, 0f);
+        }
+        else
+        {
+            this.delayedAnimatorOps.Enqueue(() =>
+            {
+                PlaySkillAction(skillIndex, actionIndex);
+            });
+        }
     }
 
+    /// <summary>
+    /// Leaves the skill layer for its empty state, so the base layer shows again.
+    /// </summary>
     public void StopSkillAction()
     {
+        if (animator == null)
+        {
+            return;
+        }
+
+        if (IsAnimatorValid())
+        {
+            animator.CrossFade("Empty", 0.1f, ANIMATION_LAYER_SKILL);
+        }
+        else
+        {
+            this.delayedAnimatorOps.Enqueue(() =>
+            {
+                StopSkillAction();
+            });
+        }
     }
 
     public void PlaySkillActionFlyBegin()

@@ -448,6 +448,7 @@ public class BattleDamagePanel : UIBase
                 result = string.Format("+{0}" , value);
                 break;
             case FlyFontTypeEnum.DAMAGE:
+            case FlyFontTypeEnum.MONSTER:
                 result = string.Format("-{0}" , value);
                 break;
             case FlyFontTypeEnum.Clone:

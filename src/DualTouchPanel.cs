@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using UnityEngine.EventSystems;
-using Games.RelationChain;
 using System.Linq;
 using XLua;
 

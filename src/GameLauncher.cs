@@ -138,6 +138,7 @@ public class GameLauncher : UnityEngine.MonoBehaviour
         MonoBehaviourSingleton<CutsceneManager>.CreateInstance();
 
         MonoBehaviourSingleton<BehaviorBufferManager>.CreateInstance();
+        MonoBehaviourSingleton<TargetSelectManager>.CreateInstance();
         MonoBehaviourSingleton<GraphicsQualityManager>.CreateInstance();
         MonoBehaviourSingleton<HyperlinkManager>.CreateInstance();
         MonoBehaviourSingleton<CullingManager>.CreateInstance();

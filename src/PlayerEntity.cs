@@ -848,6 +848,13 @@ public class PlayerEntity : BaseEntity
                 selectTargetDistance = GameConvert.FloatConvert(str);
             }
             InitTarget();
+            // The cone ahead of the player in which EntityManager picks the auto target.
+            GlobalCfgLoader global = ConfigManager.Get<GlobalCfgLoader>();
+            AttackFieldOfView = new GameObject("AttackFieldOfView").AddComponent<FieldOfView>();
+            AttackFieldOfView.transform.SetParent(AvatarRoot, false);
+            AttackFieldOfView.viewAngle = GameConvert.FloatConvert(global.GetValue("AttackFieldOfView", "Angle"), 120f);
+            AttackFieldOfView.viewRadius = GameConvert.FloatConvert(global.GetValue("AttackFieldOfView", "Radius"), 10f);
+            AttackFieldOfView.StartFieldOfView(false);
             // This sets isMainPlayer, which the fog check below reads, so it has to run before
             // that check.
             InitBlanceHP();

@@ -335,12 +335,12 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
     #region EffectProcesser
     static void ListenerEffect()
     {
-        GameEventManager.RegisterEvent(GameEventTypes.ExitScene, OnButtleExiteScene);
+        GameEventManager.RegisterEvent(GameEventTypes.ExitScene, OnExitSceneByEffect);
     }
 
     static void UnListenerEffect()
     {
-        GameEventManager.UnregisterEvent(GameEventTypes.ExitScene, OnButtleExiteScene);
+        GameEventManager.UnregisterEvent(GameEventTypes.ExitScene, OnExitSceneByEffect);
     }
 
     static void OnExitSceneByEffect(GameEventTypes eventType, object[] args)
@@ -400,7 +400,7 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
         List<EffectObject> effectList = dic[objectID][configID];
         for (int i = 0; i < effectList.Count; i++)
             effectList[i].StopImmediate();
-        dic.Remove(objectID);
+        dic[objectID].Remove(configID);
     }
 
     /// <summary>
@@ -475,17 +475,17 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
 
     static void OnServerAddHP(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        GameEventManager.RaiseEvent(GameEventTypes.PlayerAddHp, varList);
+        GameEventManager.RaiseEventSync(GameEventTypes.PlayerAddHp, varList);
     }
 
     static void OnServerAddMP(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        GameEventManager.RaiseEvent(GameEventTypes.PlayerAddMp, varList);
+        GameEventManager.RaiseEventSync(GameEventTypes.PlayerAddMp, varList);
     }
 
     static void OnAddExp(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        GameEventManager.RaiseEvent(GameEventTypes.PlayerAddExp, varList);
+        GameEventManager.RaiseEventSync(GameEventTypes.PlayerAddExp, varList);
     }
     #endregion
 
@@ -1004,6 +1004,9 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
             ListenerSpringEffect();
 
             NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RUNNING_EXECUTE_ONLY, OnServerExecuteOnly);
+            NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_HP, OnServerAddHP);
+            NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_MP, OnServerAddMP);
+            NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_EXP, OnAddExp);
         }
         catch (System.Exception ex)
         {
@@ -1025,6 +1028,9 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
             UnListenerSpringEffect();
 
             NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RUNNING_EXECUTE_ONLY, OnServerExecuteOnly);
+            NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_HP, OnServerAddHP);
+            NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_MP, OnServerAddMP);
+            NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ADD_EXP, OnAddExp);
         }
         catch (System.Exception ex)
         {
