@@ -1,5 +1,8 @@
+using UnityEngine;
+
 /// <summary>
-/// Graphics settings and the per-frame budget of heavy jobs (applying a model, an animator or
+/// Graphics settings (the chosen quality, kept in PlayerPrefs "GraphicsQuality" by SaveSettings)
+/// and the per-frame budget of heavy jobs (applying a model, an animator or
 /// clips): a job waits while CanDoHeavyJob is false and counts itself with IncHeavyJobCount; the
 /// count starts again every frame.
 /// </summary>
@@ -9,6 +12,19 @@ public class GraphicsQualityManager : MonoBehaviourSingleton<GraphicsQualityMana
     private static int m_heavyJobCount;
 
     public static bool RealtimeShadowEnabled { get; set; }
+
+    public static GraphicsQuality Quality { get; set; }
+
+    protected override void OnCreateInstance()
+    {
+        Quality = (GraphicsQuality)PlayerPrefs.GetInt("GraphicsQuality", (int)GraphicsQuality.High);
+    }
+
+    public static void SaveSettings()
+    {
+        PlayerPrefs.SetInt("GraphicsQuality", (int)Quality);
+        PlayerPrefs.Save();
+    }
 
     public static bool CanDoHeavyJob()
     {

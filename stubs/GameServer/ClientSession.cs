@@ -2,6 +2,8 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list.
+// A role whose connection closed in the world (without logout) is kept there: the account's next
+// login answers the role list and puts that role back in the world (the client's reconnect).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,6 +84,8 @@ namespace StandInServer
             {
             }
             Log("disconnected");
+            if (m_role != null)
+                m_server.KeepInWorld(m_account, m_role.RoleName);
             m_server.Remove(this);
             m_socket.Close();
         }
@@ -122,6 +126,9 @@ namespace StandInServer
                 case ClientKind.Login:
                     m_account = msg.Account;
                     SendRoles();
+                    string kept = m_server.TakeInWorld(m_account);
+                    if (kept != null)
+                        ChooseRole(kept);
                     break;
                 case ClientKind.CreateRole:
                     CreateRole(msg);

@@ -19,6 +19,7 @@ namespace StandInServer
         private readonly TcpListener m_listener;
         private readonly Dictionary<string, List<RoleInfo>> m_accounts = new Dictionary<string, List<RoleInfo>>();
         private readonly List<ClientSession> m_sessions = new List<ClientSession>();
+        private readonly Dictionary<string, string> m_inWorld = new Dictionary<string, string>();
         private long m_nextGuid = 100001;
         private int m_nextSession = 1;
 
@@ -105,6 +106,25 @@ namespace StandInServer
                     m_accounts[account ?? string.Empty] = roles;
                 }
                 return roles;
+            }
+        }
+
+        /// <summary>The role stays in the world after its connection closed, until the account logs in again.</summary>
+        internal void KeepInWorld(string account, string roleName)
+        {
+            lock (m_inWorld)
+                m_inWorld[account ?? string.Empty] = roleName;
+        }
+
+        /// <summary>The role the account left in the world (then forgotten), or null.</summary>
+        internal string TakeInWorld(string account)
+        {
+            lock (m_inWorld)
+            {
+                string role;
+                if (m_inWorld.TryGetValue(account ?? string.Empty, out role))
+                    m_inWorld.Remove(account ?? string.Empty);
+                return role;
             }
         }
 

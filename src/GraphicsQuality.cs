@@ -1,0 +1,9 @@
+/// <summary>
+/// The graphics quality levels the settings panel offers.
+/// </summary>
+public enum GraphicsQuality
+{
+    Low,
+    Medium,
+    High,
+}
