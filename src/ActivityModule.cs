@@ -1,4 +1,11 @@
 /*活动Manger接口，逻辑层使用*/
+public delegate void ActivityCheckUpdateDelegate(bool isNeedUpdate);
+/// <summary>
+/// Raised when an activity update request fails; it carries no detail, so the cause is not passed
+/// to the listener.
+/// </summary>
+public delegate void ActivityUpdateErrorDelegate();
+public delegate void ActivityUpdateStateDelegate();
 
 public enum ActivityUpdateType
 {

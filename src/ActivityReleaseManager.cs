@@ -8,12 +8,6 @@ using UnityEngine;
 using LitJson;
 using XLua;
 
-public delegate void ActivityCheckUpdateDelegate(bool state);
-
-public delegate void ActivityUpdateErrorDelegate();
-
-public delegate void ActivityUpdateStateDelegate();
-
 /// <summary>
 /// Lazily created singleton whose host object survives scene loads, so download coroutines are not
 /// stopped by a scene change.
