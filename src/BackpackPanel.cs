@@ -122,7 +122,7 @@ public class BackpackPanel : UIBase
         {
             return;
         }
-        for (int i = 0; i < m_netView.Capacity; i++)
+        for (int i = 1; i <= m_netView.Capacity; i++)
         {
             NetObject obj = m_netView.GetViewObject(i);
             if (obj == null)
@@ -155,7 +155,7 @@ public class BackpackPanel : UIBase
         {
             m_EquipBoxView.UnregisterViewChange(new NetViewChangeCallback(EquipViewChange));
         }
-        for (int i = 0; i < m_netView.Capacity; i++)
+        for (int i = 1; i <= m_netView.Capacity; i++)
         {
             NetObject obj = m_netView.GetViewObject(i);
             if (obj == null)

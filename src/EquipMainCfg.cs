@@ -43,4 +43,6 @@ public class EquipMainCfg
     public int LifeTime;
     /// <summary>Effect shown as the wing when this is worn as one; 0 for none.</summary>
     public int WingEffects;
+    /// <summary>The detail panel a worn piece opens (EquipInfoPanel, InfoMeleePanel, ...); empty for none.</summary>
+    public string Prefabs;
 }

@@ -172,7 +172,8 @@ public class ItemInfoPanel : UIBase
     {
         // Undoes the slider listener and the property callback that InitItemInfo registered.
         manifest.giveUpSlider.onValueChanged.RemoveAllListeners();
-        curNetObj.UnregisterPropertyChange(NetObjectPropChangeCallback);
+        if (curNetObj != null)
+            curNetObj.UnregisterPropertyChange(NetObjectPropChangeCallback);
     }
 
     protected override void Destroy()

@@ -5,4 +5,5 @@ public class RuneMainCfg
 {
     public int ID;
     public string Photo;
+    public int Color;
 }

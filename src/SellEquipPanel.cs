@@ -145,6 +145,7 @@ public class SellEquipPanel : UIBase
     {
         m_prof = NetObjectManager.MainPlayer.GetProperty<int>("Prof");
         m_itemList.Clear();
+        m_fightDic.Clear();
         sell_count = 0;
         // This must run before GetAllPos, because the grade comparison reads m_fightDic.
         SaveWearEquipFight();

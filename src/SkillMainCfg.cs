@@ -26,4 +26,5 @@ public class SkillMainCfg
     /// <summary>Effect IDs played at the cast, ','-separated.</summary>
     public string Effect;
     public string BindPoint;
+    public string SkillIcon;
 }

@@ -39,4 +39,32 @@ public static class TransformUtil
         transform.localRotation = Quaternion.identity;
         transform.localScale = Vector3.one;
     }
+
+    /// <summary>
+    /// Shows the first count children of root and hides the others.
+    /// </summary>
+    public static void SetChildActive(Transform root, int count)
+    {
+        SetChildActive(root, 0, count);
+    }
+
+    /// <summary>
+    /// Shows count children of root from index start on and hides the others.
+    /// </summary>
+    public static void SetChildActive(Transform root, int start, int count)
+    {
+        if (root == null)
+        {
+            return;
+        }
+        for (int i = 0; i < root.childCount; i++)
+        {
+            GameObject child = root.GetChild(i).gameObject;
+            bool active = i >= start && i < start + count;
+            if (child.activeSelf != active)
+            {
+                child.SetActive(active);
+            }
+        }
+    }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The detail panel of a bomb (EquipMainCfg.Prefabs "InfoBombPanel"); see EquipInfoPanel.
+/// </summary>
+public class InfoBombPanel : EquipInfoPanel
+{
+}

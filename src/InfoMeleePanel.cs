@@ -1,0 +1,6 @@
+/// <summary>
+/// The detail panel of a melee weapon (EquipMainCfg.Prefabs "InfoMeleePanel"); see EquipInfoPanel.
+/// </summary>
+public class InfoMeleePanel : EquipInfoPanel
+{
+}

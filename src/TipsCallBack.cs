@@ -1,0 +1,4 @@
+/// <summary>
+/// The action of one button on an item tip.
+/// </summary>
+public delegate void TipsCallBack();

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Opens the item tip (ItemTipsPanel) for an item, with or without action buttons. Button i shows
+/// the language text "tips_button_{BUTTON_CONTENT}" and runs callback i. Equipment has no item
+/// row, so its tip is cleared and, for a wing, the wing tips in it show the wing.
+/// </summary>
+public static class TipsUtil
+{
+    public static void ShowTipsByButtons(NetObject item, List<BUTTON_CONTENT> buttons, List<TipsCallBack> callbacks)
+    {
+        ItemTipsPanel panel = PanelManager.OpenPanel<ItemTipsPanel>("ItemTipsPanel");
+        if (panel == null || item == null)
+        {
+            return;
+        }
+        List<string> names = new List<string>();
+        foreach (BUTTON_CONTENT button in buttons)
+        {
+            names.Add(GameItemUtil.GetLanguage("tips_button_" + button));
+        }
+        WingTips wingTips = panel.GetComponentInChildren<WingTips>(true);
+        EquipMainCfg equipCfg = ConfigManager.Get<EquipMainCfgLoader>().GetValue(item.ConfigID);
+        bool isWing = equipCfg != null && equipCfg.EquipType == "Wing";
+        if (wingTips != null)
+        {
+            wingTips.gameObject.SetActive(isWing);
+        }
+        if (equipCfg != null)
+        {
+            panel.ShowItemTips(item.ConfigID, ITEM_CLASSIFY.ITEM, names, callbacks);
+            if (isWing && wingTips != null)
+            {
+                NetView equipView = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP);
+                wingTips.ShowTips(item, equipView != null && equipView.IndexOf(item) > 0);
+            }
+            return;
+        }
+        ITEM_CLASSIFY type = ConfigManager.Get<SoulMainCfgLoader>().GetConfig(item.ConfigID) != null ? ITEM_CLASSIFY.SOUL : ITEM_CLASSIFY.ITEM;
+        panel.ShowItemTips(item, type, names, callbacks);
+    }
+
+    /// <summary>The tip without buttons.</summary>
+    public static void OnlyShowTipsByNetObj(NetObject item)
+    {
+        ShowTipsByButtons(item, new List<BUTTON_CONTENT>(), new List<TipsCallBack>());
+    }
+}
