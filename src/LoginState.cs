@@ -43,7 +43,40 @@ public class LoginState : IState
             denglu.SetActive(false);
         }
         loginCamera.SetActive(false);
-        OnLSLoginSuccess(args[0] as NetReceiver);
+        if (args[0] is RenteRen.LoginSuccessMsg)
+            OnPBLoginSuccess((RenteRen.LoginSuccessMsg)args[0]);
+        else
+            OnLSLoginSuccess(args[0] as NetReceiver);
+    }
+
+    /// <summary>
+    /// The Protobuf form of the login result: the same roles, read from the message, and the same
+    /// panels and automatic choice as OnLSLoginSuccess.
+    /// </summary>
+    void OnPBLoginSuccess(RenteRen.LoginSuccessMsg msg)
+    {
+        PanelManager.ClosePanel("LoginPanel");
+        if (msg.Roles.Count == 0)
+        {
+            PanelManager.OpenPanel("CreateRolePanel", UILAYER.NORMAL, -1, 0);
+            return;
+        }
+        List<RoleInfo> roles = new List<RoleInfo>();
+        string lastRoleName = PlayerPrefs.GetString("RoleName");
+        foreach (RenteRen.RoleInfo r in msg.Roles)
+        {
+            roles.Add(new RoleInfo { RoleIndex = r.RoleIndex, RoleFlag = r.RoleFlag, RoleName = r.RoleName, RoleParams = r.RoleParams,
+                Deleted = r.Deleted, DeleteTime = r.DeleteTime, RoleGuid = r.RoleGuid });
+            if (r.RoleName == lastRoleName)
+            {
+                VoiceManager.LoginBindingWithTT(new YvLoginInfo(r.RoleGuid.ToString(), r.RoleName), User.server.ToString());
+                NetworkManager.ChooseRole(lastRoleName);
+                PlayerPrefs.SetString("RoleName", string.Empty);
+                return;
+            }
+        }
+        PanelManager.OpenPanel("ChooseRolePanel", UILAYER.NORMAL, roles);
+        PanelManager.ClosePanel("CreateRolePanel");
     }
 
     void OnLSLoginSuccess(NetReceiver msg)
