@@ -1,5 +1,3 @@
-using Module.Log;
-using Net;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -27,6 +27,28 @@ public class ModelTopPanel : UIBase
         Refresh(netObj);
     }
 
+    private int m_reloadSkillID;
+
+    /// <summary>
+    /// The main player's weapon is reloading with skill skillId: its label shows "dtp_reload"
+    /// until that skill is over.
+    /// </summary>
+    public void GetWwaponBulletInfo(int skillId)
+    {
+        m_reloadSkillID = skillId;
+        Refresh(NetObjectManager.MainPlayer);
+    }
+
+    protected override void OnUpdate()
+    {
+        BaseEntity player = EntityManager.MainPlayer;
+        if (m_reloadSkillID != 0 && (player == null || !player.BelongSkill(m_reloadSkillID)))
+        {
+            m_reloadSkillID = 0;
+            Refresh(NetObjectManager.MainPlayer);
+        }
+    }
+
     private void Refresh(NetObject netObj)
     {
         if (netObj == null || m_template == null)
@@ -51,6 +73,10 @@ public class ModelTopPanel : UIBase
         if (!string.IsNullOrEmpty(guild))
         {
             text += "\n" + guild;
+        }
+        if (m_reloadSkillID != 0 && netObj == NetObjectManager.MainPlayer)
+        {
+            text += "\n" + GetLanguageText("dtp_reload");
         }
         SetText(label.GetComponent<Text>(), text);
     }

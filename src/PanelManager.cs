@@ -131,6 +131,12 @@ public class PanelManager : MonoBehaviourSingleton<PanelManager>
     }
 
     /// <summary>The open panel of that name, or null.</summary>
+    public static UIBase GetPanel(string name)
+    {
+        return GetPanel<UIBase>(name);
+    }
+
+    /// <summary>The open panel of that name, or null.</summary>
     public static T GetPanel<T>(string name) where T : UIBase
     {
         UIBase panel = Instance == null ? null : Instance.Find(name);

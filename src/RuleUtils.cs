@@ -132,6 +132,14 @@ public static class RuleUtils
     }
 
     /// <summary>
+    /// EntityManager.CollectEntities callback: collects the enemies of self.
+    /// </summary>
+    public static bool CollectEnemyEntitiesCallback(BaseEntity self, BaseEntity other)
+    {
+        return IsEnemy(self, other);
+    }
+
+    /// <summary>
     /// The entity itself, or a living one of the same camp.
     /// </summary>
     public static bool IsFriend(BaseEntity self, BaseEntity other)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -8,6 +9,9 @@ public class SimpleTween : MonoBehaviour
 {
     public float duration = 1f;
     public UnityEvent onFinish = new UnityEvent();
+    /// <summary>Key scales played across the tween, eased by scaleCurve; none leaves the scale alone.</summary>
+    public List<Vector2> Scale = new List<Vector2>();
+    public AnimationCurve scaleCurve;
 
     private float m_time;
     private bool m_playing;
@@ -20,6 +24,12 @@ public class SimpleTween : MonoBehaviour
         m_playing = true;
     }
 
+    public void SetTweenScale(List<Vector2> scale, AnimationCurve curve)
+    {
+        Scale = new List<Vector2>(scale);
+        scaleCurve = curve;
+    }
+
     void Update()
     {
         if (!m_playing)
@@ -27,6 +37,14 @@ public class SimpleTween : MonoBehaviour
             return;
         }
         m_time += Time.deltaTime;
+        if (Scale.Count > 0)
+        {
+            float progress = Mathf.Clamp01(m_time / duration);
+            float at = (scaleCurve != null ? scaleCurve.Evaluate(progress) : progress) * (Scale.Count - 1);
+            int i = Mathf.Clamp((int)at, 0, Scale.Count - 1);
+            Vector2 scale = i + 1 < Scale.Count ? Vector2.Lerp(Scale[i], Scale[i + 1], at - i) : Scale[i];
+            transform.localScale = new Vector3(scale.x, scale.y, 1f);
+        }
         if (m_time >= duration)
         {
             m_playing = false;

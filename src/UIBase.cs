@@ -179,6 +179,11 @@ public class UIBase : MonoBehaviour
         }
     }
 
+    protected void SetText(Transform t, object value)
+    {
+        SetText(t, value == null ? string.Empty : value.ToString());
+    }
+
     /// <summary>Sets the Text on the child at path under t.</summary>
     protected void SetText(Transform t, string path, object value)
     {
