@@ -8,10 +8,15 @@ using UnityEngine;
 /// local copy at client_config_local) and the versions the updater keeps. A value may name the
 /// app's folders as {0:persistentDataPath} or {0:streamingAssetsPath} and the time as {0:ticks};
 /// GetAttibute fills them in through PathFormatter.
+/// The versions are what this install has: the app's copy gives them, SaveClientConfig keeps them in
+/// PlayerPrefs, and a later text does not change them (the local copy is the downloaded remote
+/// config, written before its patch is installed).
 /// </summary>
 public static class GameInfoManager
 {
     private static Dictionary<string, string> m_attributes = new Dictionary<string, string>();
+    private static readonly string[] s_versionKeys = { "patch_version", "pack_version", "server_list_version", "sub_assets_version" };
+    private const string SavedPrefix = "updater_";
 
     public static void Init()
     {
@@ -33,8 +38,19 @@ public static class GameInfoManager
             }
             foreach (string key in data.Keys)
             {
+                if (m_attributes.ContainsKey(key) && System.Array.IndexOf(s_versionKeys, key) >= 0)
+                {
+                    continue;
+                }
                 JsonData value = data[key];
                 m_attributes[key] = value == null ? string.Empty : value.ToString();
+            }
+            foreach (string key in s_versionKeys)
+            {
+                if (PlayerPrefs.HasKey(SavedPrefix + key))
+                {
+                    m_attributes[key] = PlayerPrefs.GetString(SavedPrefix + key);
+                }
             }
             return true;
         }
@@ -62,10 +78,18 @@ public static class GameInfoManager
     }
 
     /// <summary>
-    /// Writes the attributes, versions included, to the local copy the next start reads.
+    /// Keeps the versions for the next start and writes the attributes to the local copy.
     /// </summary>
     public static void SaveClientConfig()
     {
+        foreach (string key in s_versionKeys)
+        {
+            string version;
+            if (m_attributes.TryGetValue(key, out version))
+            {
+                PlayerPrefs.SetString(SavedPrefix + key, version);
+            }
+        }
         string path = GetAttibute("client_config_local");
         if (string.IsNullOrEmpty(path))
         {
@@ -134,5 +158,11 @@ public static class GameInfoManager
     {
         get { return GetAttibuteLong("server_list_version"); }
         set { m_attributes["server_list_version"] = value.ToString(); }
+    }
+
+    public static int SubAssetsVersion
+    {
+        get { return GetAttibuteInt("sub_assets_version"); }
+        set { m_attributes["sub_assets_version"] = value.ToString(); }
     }
 }

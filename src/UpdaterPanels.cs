@@ -17,14 +17,26 @@ public class UpdaterPanels : MonoBehaviour
 
     public void ShowMsgLabel(string msg)
     {
-        msgLabel.text = msg;
+        Show(msgLabel, msg);
     }
 
     public void ShowProgress(float percent, string msg)
     {
         progressBar.gameObject.SetActive(true);
         progressBar.value = percent;
-        progressLabel.text = msg;
+        Show(progressLabel, msg);
+    }
+
+    /// <summary>
+    /// Sets the text; a new status is also logged, so a console run shows the steps.
+    /// </summary>
+    private void Show(Text label, string msg)
+    {
+        if (!string.IsNullOrEmpty(msg) && label.text != msg)
+        {
+            Debug.Log(msg);
+        }
+        label.text = msg;
     }
 
     public void ShowMsgBox(string msg, MsgCallBack ok, MsgCallBack cancel)
@@ -44,7 +56,7 @@ public class UpdaterPanels : MonoBehaviour
     private void OpenBox(string msg, MsgCallBack ok)
     {
         msgBox.SetActive(true);
-        msgBoxText.text = msg;
+        Show(msgBoxText, msg);
         okButton.onClick.RemoveAllListeners();
         okButton.onClick.AddListener(() => { msgBox.SetActive(false); ok(); });
     }

@@ -1,10 +1,11 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
 /// <summary>
 /// Unpacks the downloaded patch zips, in the order they were queued, from the cache folder into
-/// the patch folder; deleteZip removes each zip once it is unpacked.
+/// the patch folder, one a frame; deleteZip removes each zip once it is unpacked.
 /// </summary>
 public class ZipManager : MonoBehaviourSingleton<ZipManager>
 {
@@ -34,11 +35,20 @@ public class ZipManager : MonoBehaviourSingleton<ZipManager>
 
     public static void StartUnZips(string srcDir, string dstDir, bool deleteZip)
     {
-        try
+        Instance.StartCoroutine(Instance.UnZips(srcDir, dstDir, deleteZip));
+    }
+
+    /// <summary>
+    /// One zip a frame, so the name being unpacked is shown before it is done.
+    /// </summary>
+    private IEnumerator UnZips(string srcDir, string dstDir, bool deleteZip)
+    {
+        foreach (RequestFileInfo file in m_files.ToArray())
         {
-            foreach (RequestFileInfo file in m_files)
+            message = file.name;
+            yield return null;
+            try
             {
-                message = file.name;
                 string zip = Path.Combine(srcDir, file.name);
                 ZipFile.ExtractToDirectory(zip, dstDir, true);
                 if (deleteZip)
@@ -47,12 +57,13 @@ public class ZipManager : MonoBehaviourSingleton<ZipManager>
                 }
                 loadedSize += file.size;
             }
-            isDone = true;
+            catch (System.Exception e)
+            {
+                isError = true;
+                message = e.Message;
+                yield break;
+            }
         }
-        catch (System.Exception e)
-        {
-            isError = true;
-            message = e.Message;
-        }
+        isDone = true;
     }
 }

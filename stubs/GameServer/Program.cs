@@ -1,5 +1,7 @@
 // The stand-in game server: command line.
 //   dotnet run --project stubs/GameServer -- [--port N] [--protocol LSProtocol|Protobuf] [--world path]
+//                                            [--http-port N] [--http-root folder]
+// The HTTP side (default port 7080, folder www/) serves the updater's and the activities' files.
 // Lines typed on its console run as GM text on every connected client ("push <name>", "drop").
 using System;
 using System.Threading;
@@ -13,6 +15,8 @@ namespace StandInServer
             int port = 7000;
             GameProtocolType protocol = GameProtocolType.LSProtocol;
             string world = null;
+            int httpPort = 7080;
+            string httpRoot = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -20,13 +24,16 @@ namespace StandInServer
                     case "--port": port = int.Parse(args[i + 1]); break;
                     case "--protocol": protocol = (GameProtocolType)Enum.Parse(typeof(GameProtocolType), args[i + 1]); break;
                     case "--world": world = args[i + 1]; break;
+                    case "--http-port": httpPort = int.Parse(args[i + 1]); break;
+                    case "--http-root": httpRoot = args[i + 1]; break;
                     default:
-                        Console.Error.WriteLine("usage: GameServer [--port N] [--protocol LSProtocol|Protobuf] [--world path]");
+                        Console.Error.WriteLine("usage: GameServer [--port N] [--protocol LSProtocol|Protobuf] [--world path] [--http-port N] [--http-root folder]");
                         return 2;
                 }
             }
             Server server = new Server(port, protocol, world);
             server.Start();
+            new HttpSide(httpPort, httpRoot).Start();
             string line;
             while ((line = Console.ReadLine()) != null)
             {

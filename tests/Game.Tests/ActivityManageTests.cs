@@ -4,9 +4,11 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// NewActivityManage as GameLauncher starts it: the settings name the area and the loopback HTTP
-/// side (ActivityHttp in ActivityTests.cs); the check downloads what is newer, and every activity
-/// on the list is made with its template and answers from the main player's records.
+/// NewActivityManage as GameLauncher starts it, from the start: the shipped settings (fully_aid 1,
+/// activity_url) with the loopback address moved to the stand-in server's HTTP side on a free port,
+/// which serves the remote list (stubs/GameServer/www/activity/1): 1003 and 1005 at version 2 and a
+/// new 1006. The check downloads what is newer, and every activity on the list is made with its
+/// template and answers from the main player's records.
 /// </summary>
 [Collection("Config")]
 public class ActivityManageTests
@@ -15,14 +17,16 @@ public class ActivityManageTests
     public void TheListedActivitiesExistWithTheirTemplatesAndAnswerTheirQueries()
     {
         MonoBehaviourSingleton<ConfigManager>.CreateInstance();
-        using (ActivityHttp http = new ActivityHttp("8"))
+        StandInServer.HttpSide http = new StandInServer.HttpSide(0);
+        http.Log = line => { };
+        http.Start();
+        string oldPersistent = Environment.GetEnvironmentVariable("STANDIN_PERSISTENT");
+        Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "activity-tests-" + Guid.NewGuid().ToString("N")));
+        Application.StandInResetPaths();
         {
-            GameInfoManager.LoadClientConfigLocal("{\"fully_aid\":\"8\",\"activity_url\":\"" + http.Url + "\"}");
-            string folder = NewActivityVersionManage.persistentReleasePath + "8/Config/Activity";
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
+            string shipped = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "clientConfig.json"));
+            GameInfoManager.LoadClientConfigLocal(shipped.Replace("http://127.0.0.1:7080", http.Url));
+            string folder = NewActivityVersionManage.persistentReleasePath + "1/Config/Activity";
             NetObject player = new NetObject(90001L);
             DateTime start = new DateTime(2026, 12, 1);
             player.AddRecordRow("NewActivityRec", 0, new object[] { 1004, 2, start.ToOADate(), start.AddDays(30).ToOADate(), start.AddDays(31).ToOADate(), 1 });
@@ -77,6 +81,9 @@ public class ActivityManageTests
             {
                 NetObjectManager.RemoveSceneObject(player);
                 NetObjectManager.SetMainPlayerID(0);
+                http.Stop();
+                Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", oldPersistent);
+                Application.StandInResetPaths();
             }
         }
     }

@@ -33,6 +33,8 @@ public class BootTests
         Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         Application.StandInResetPaths();
         PlayerPrefs.StandInReload();
+        // No HTTP side here (UpdaterTests has it): local settings turn the update and the activity check off.
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "clientConfig.json"), "{\"use_update\":\"false\",\"activity_url\":\"\"}");
         Player.Errors.Clear();
         Host.FirstScene.Build();
         return Player.RunUntil(() => PanelManager.IsOpen("LoginPanel"), 1f / 30, 30f);
