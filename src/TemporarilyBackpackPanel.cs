@@ -82,6 +82,7 @@ public class TemporarilyBackpackPanel : UIBase
         // An amount of 1 or less shows no number.
         SetText(_item.cellmanifest.itemval, value <= 1 ? string.Empty : value.ToString() );
         string photoName = view.GetProperty<string>("Photo");
+        _item.cellmanifest.photo.gameObject.SetActive(true);
         SetPhoto(_item.cellmanifest.photo,photoName);
         int color = view.GetProperty<int>("Color");
         // Colors 0 and 1 both use the quality_1 frame.
