@@ -2,8 +2,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// The role's backpack: a cell for each worn piece (VIEW_ID_EQUIP) whose click shows its tip, and
-/// a quick-slot cell for each item in the tool bag (VIEW_ID_TOOL) whose click opens its info.
+/// The role's backpack, shown beside the bag (BackpackPanel closes both): a cell for each worn piece
+/// (VIEW_ID_EQUIP) whose click shows its tip with the bag's buttons, or its detail panel when the
+/// bag is closed, and a quick-slot cell for each item in the tool bag (VIEW_ID_TOOL) whose click
+/// opens its info.
 /// Both lists follow their views while open.
 /// </summary>
 public class RoleBackpackPanel : UIBase
@@ -78,7 +80,19 @@ public class RoleBackpackPanel : UIBase
             RoleBackpackCell cell = manifest.equipPool.FetchItem<RoleBackpackCell>();
             cell.cacheTransform.SetParent(manifest.equipBox, false);
             cell.setNetObj(equip);
-            SetButton(cell.GetComponent<TriggerListener>(), EventTriggerType.PointerClick, cell.ClickIconRoleMain);
+            SetButton(cell.GetComponent<TriggerListener>(), EventTriggerType.PointerClick, (type, go) =>
+            {
+                // Beside the open bag a worn piece shows its tip there; alone, its detail panel.
+                BackpackPanel bag = PanelManager.GetPanel<BackpackPanel>("BackpackPanel");
+                if (bag != null)
+                {
+                    bag.DoShowEquipInfoPanel(equip);
+                }
+                else
+                {
+                    cell.ClickIcon(type, go);
+                }
+            });
         }
         for (int i = 1; m_toolView != null && i <= m_toolView.Capacity; i++)
         {
