@@ -102,7 +102,7 @@ namespace Host
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("> no GM console yet: " + line);
+                    Report(line, CommandConsole.Run(line));
                     break;
             }
         }

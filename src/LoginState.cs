@@ -103,6 +103,11 @@ public class LoginState : IState
 
     void OnChangeScene(GameEventTypes eventType, params object[] args)
     {
+        // Any scene but the login scene (id 0) is the chosen role's world.
+        if (GameConvert.IntConvert(args[0]) != 0)
+        {
+            StateControllerManager.ChangeState(StateEnum.WORLD);
+        }
     }
 
     void OnEnterScene(GameEventTypes eventType, params object[] args)

@@ -22,7 +22,7 @@ using Xunit.Sdk;
 public class BootTests
 {
     const string Panel = "PanelManager/NORMAL/LoginPanel";
-    static readonly Lazy<bool> s_booted = new Lazy<bool>(Boot);
+    internal static readonly Lazy<bool> s_booted = new Lazy<bool>(Boot);
 
     /// <summary>
     /// Boots once (the game's managers are single instances), from a fresh persistent folder so
@@ -34,6 +34,13 @@ public class BootTests
         Application.StandInResetPaths();
         PlayerPrefs.StandInReload();
         Player.Errors.Clear();
+        // A ConfigManager left by earlier tests would let the launcher go on before it has read
+        // gameConfigure.json (the protocol): it makes its own.
+        if (ConfigManager.Instance != null)
+        {
+            UnityEngine.Object.DestroyImmediate(ConfigManager.Instance.gameObject);
+            ConfigManager.isDone = false;
+        }
         Host.FirstScene.Build();
         return Player.RunUntil(() => PanelManager.IsOpen("LoginPanel"), 1f / 30, 30f);
     }
@@ -116,14 +123,14 @@ public class BootTests
 }
 
 /// <summary>
-/// Runs the boot's collection after all others and orders its steps by name (Boot, Language,
+/// Runs the boot's collection after all others (then LoginTests, on the booted game) and orders its steps by name (Boot, Language,
 /// Login, Server: the server choice needs the logged-in panel).
 /// </summary>
 public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
