@@ -2,6 +2,8 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list.
+// A role whose connection closed in the world (without logout) is kept there: the account's next
+// login answers the role list and puts that role back in the world (the client's reconnect).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,6 +84,8 @@ namespace StandInServer
             {
             }
             Log("disconnected");
+            if (m_role != null)
+                m_server.KeepInWorld(m_account, m_role.RoleName);
             m_server.Remove(this);
             m_socket.Close();
         }
@@ -122,6 +126,9 @@ namespace StandInServer
                 case ClientKind.Login:
                     m_account = msg.Account;
                     SendRoles();
+                    string kept = m_server.TakeInWorld(m_account);
+                    if (kept != null)
+                        ChooseRole(kept);
                     break;
                 case ClientKind.CreateRole:
                     CreateRole(msg);
@@ -394,6 +401,20 @@ namespace StandInServer
                     break;
                 case "drop":
                     Drop();
+                    break;
+                case "relocate":
+                    Send("Relocate " + op.GetProperty("id").GetInt64(), m_wire.Relocate(op.GetProperty("id").GetInt64(), World.Position(op)));
+                    break;
+                case "move":
+                case "multiMove":
+                    List<object[]> moves = new List<object[]>();
+                    foreach (JsonElement move in name == "move" ? new[] { op } : op.GetProperty("moves").EnumerateArray().ToArray())
+                    {
+                        JsonElement mode;
+                        moves.Add(new object[] { move.GetProperty("id").GetInt64(), World.Position(move),
+                            move.TryGetProperty("mode", out mode) ? (MotionMode)Enum.Parse(typeof(MotionMode), mode.GetString()) : MotionMode.Move });
+                    }
+                    Send(string.Format("{0} {1}", name == "move" ? "Move" : "MultiMove", string.Join(" ", moves.Select(m => m[0]))), m_wire.Move(moves, name != "move", Flag(op, "compress")));
                     break;
                 default:
                     Log("unknown op in world.json: " + name);

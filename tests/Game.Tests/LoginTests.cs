@@ -82,6 +82,9 @@ public class LoginTests
     [Fact]
     public void A_NewAccount_CreateRole_RefusesAnEmptyName_ThenListsTheRole()
     {
+        // Back to the login as after a logout, whatever scene the earlier tests left.
+        StateControllerManager.ChangeState(StateEnum.LOGIN);
+        Assert.True(Until(() => PanelManager.IsOpen("LoginPanel")));
         ServerListCfgLoader servers = ConfigManager.Get<ServerListCfgLoader>();
         foreach (string key in servers.GetKeys())
         {
