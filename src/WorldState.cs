@@ -57,7 +57,10 @@ public class WorldState : IState
         }
         GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
         // The scene and its panels are up: the server may now send the scene's objects.
-        NetworkManager.SendReady();
+        if (NetworkManager.Connected)
+        {
+            NetworkManager.SendReady();
+        }
     }
 
     bool CanOpenPreLoadPanel(PreloadPanelCfg cfg, int enterId)
