@@ -36,13 +36,13 @@ public class LoginTests
         Assert.NotNull(s_server.Value);
     }
 
-    static string[] ServerLog()
+    internal static string[] ServerLog()
     {
         lock (s_serverLog) return s_serverLog.ToArray();
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    static bool Until(Func<bool> condition)
+    internal static bool Until(Func<bool> condition)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())

@@ -1,0 +1,168 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The bag panels in the world the login steps reached, against the same in-process stand-in
+/// server: the backpack, item info and tips, auto-sell and the overflow bag, opened as a player
+/// would (GM "openui") and driven through StandIn.Player. Steps run in name order on one world.
+/// </summary>
+[Collection("Bag")]
+[TestCaseOrderer("BootOrder", "Game.Tests")]
+public class BagTests
+{
+    const string Normal = "PanelManager/NORMAL/";
+
+    static string L(string key)
+    {
+        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
+    }
+
+    public BagTests()
+    {
+        Assert.True(BootTests.s_booted.Value, "the login panel did not open");
+        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG) != null), "not in the world");
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = Player.Find(Normal + path);
+        Assert.NotNull(go);
+        return go;
+    }
+
+    static void Click(GameObject go)
+    {
+        Assert.True(Player.Click(go), go.name);
+        Player.Frame(1f / 30);
+    }
+
+    static void Open(string panel)
+    {
+        Assert.True(CommandConsole.Run("openui " + panel));
+        Player.Frame(1f / 30);
+        Assert.True(PanelManager.IsOpen(panel));
+    }
+
+    /// <summary>Waits for the server to log the custom message received from the client.</summary>
+    static bool Received(string message)
+    {
+        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
+    }
+
+    static T Cell<T>(string scroll, int row) where T : Component
+    {
+        return Find(scroll + "/content").transform.GetChild(row).GetComponent<T>();
+    }
+
+    static string Text(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void A_Backpack_ListsTheBag_WearsAnItem_AndFollowsTheServer()
+    {
+        const string list = "BackpackPanel/VerticalScrollView";
+        Open("BackpackPanel");
+        Assert.Equal(8, Find(list + "/content").transform.childCount);
+        Assert.Equal("item_10001", Cell<BackItemCell>(list, 0).cellmanifest.photo.spriteName);
+        Assert.Equal("5", Cell<BackItemCell>(list, 0).cellmanifest.itemval.text);
+        // The bag's weapon (grade 20) beats the worn one (grade 10).
+        Assert.True(Cell<BackItemCell>(list, 1).cellmanifest.rise.gameObject.activeSelf);
+        Assert.Equal("item_10002", Cell<BackItemCell>(list, 7).cellmanifest.photo.spriteName);
+
+        Click(Cell<BackItemCell>(list, 1).gameObject);
+        Assert.True(PanelManager.IsOpen("ItemTipsPanel"));
+        Assert.Equal(new[] { L("tips_button_PutOnSell"), L("tips_button_Sell"), L("tips_button_Equip") }, new[] { "use", "resolve", "puton" }.Select(b => Text("ItemTipsPanel/btns/" + b + "/Text")));
+        Assert.False(Find("ItemTipsPanel/btns/putoff").activeSelf);
+        Click(Find("ItemTipsPanel/btns/puton"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(12, 2, 1, 1)"));
+        Assert.False(PanelManager.IsOpen("ItemTipsPanel"));
+
+        // Added at 5, removed from 2, and the last slot's amount changes.
+        CommandConsole.Run("gm push backpack");
+        Assert.True(LoginTests.Until(() => Cell<BackItemCell>(list, 4).cellmanifest.photo.spriteName == "equip_10004"));
+        Assert.True(LoginTests.Until(() => Cell<BackItemCell>(list, 7).cellmanifest.itemval.text == "99"));
+        Assert.Equal(string.Empty, Cell<BackItemCell>(list, 1).cellmanifest.photo.spriteName);
+    }
+
+    [Fact]
+    public void B_ItemInfo_ItemTips_WingTips_FromTheBagAndTheRoleBackpack()
+    {
+        // An item without actions gets the "where to get" links; a link opens its panel.
+        Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 3).gameObject);
+        Assert.Equal(ConfigManager.Get<LanguagePackLoader>().GetConfig("tips_func_10007"), Text("ItemTipsPanel/content/item_tips_1"));
+        Click(Find("ItemTipsPanel/hrefEventTrigger"));
+        Assert.Equal(L("href_photo_1"), Text("ItemTipsPanel/hrefEventPanel/content/0/photo_text"));
+        Click(Find("ItemTipsPanel/hrefEventPanel/content/0"));
+        Assert.True(PanelManager.IsOpen("TemporarilyBackpackPanel"));
+        PanelManager.ClosePanel("TemporarilyBackpackPanel");
+
+        // The worn wing beside the bag: the tip with the wing tips.
+        Open("RoleBackpackPanel");
+        GameObject wing = Find("RoleBackpackPanel/equipBox").transform.Cast<Transform>()
+            .First(t => t.GetComponent<RoleBackpackCell>().cellmanifest.equip_icon.spriteName == "equip_10005").gameObject;
+        Click(wing);
+        Assert.True(Find("ItemTipsPanel/WingTips").activeSelf);
+        Assert.Equal("40", Text("ItemTipsPanel/WingTips/Message/grade/score1/equip_Score"));
+        Assert.True(Find("ItemTipsPanel/WingTips/Message/equip_label").activeSelf);
+        Assert.Equal(L("name_10005"), Text("ItemTipsPanel/WingTips/Message/equip_name"));
+        PanelManager.ClosePanel("ItemTipsPanel");
+
+        // The medicine quick-slot cell opens the item info: use it, then discard part of the stack.
+        ItenSkillCell potion = Find("RoleBackpackPanel/ItemBox").GetComponentsInChildren<ItenSkillCell>()
+            .First(c => c.cellmanifest.medicinePhoto.spriteName == "item_10001");
+        int amount = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).GetViewObject(1).GetProperty<int>("Amount");
+        Assert.Equal(amount.ToString(), potion.cellmanifest.medicineNum.text);
+        Click(potion.gameObject);
+        Assert.Equal(L("item_name_10001"), Text("ItemInfoPanel/itemName"));
+        Assert.Equal(amount.ToString(), Text("ItemInfoPanel/itemNumValue"));
+        Click(Find("ItemInfoPanel/useButton"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
+        Click(Find("ItemInfoPanel/UnLoadButton"));
+        Find("ItemInfoPanel/BatchUsePanel/giveUpSlider").GetComponent<Slider>().value = 0.5f;
+        Assert.Equal(amount / 2 + "/" + amount, Text("ItemInfoPanel/BatchUsePanel/giveUpEquipNum"));
+        Click(Find("ItemInfoPanel/BatchUsePanel/ok"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_DELETEITEM(1, 1, " + amount / 2 + ")"));
+        Click(Find("ItemInfoPanel/exit"));
+        PanelManager.ClosePanel("RoleBackpackPanel");
+    }
+
+    [Fact]
+    public void C_AutoSell_ListsTheCandidates_CancelOne_SellsTheRest()
+    {
+        const string list = "SellEquipPanel/scroll";
+        Click(Find("BackpackPanel/sell"));
+        Assert.True(PanelManager.IsOpen("SellEquipPanel"));
+        // Equipment bag: 2 (grade 5 <= worn 10), 4 (another class) and the last slot 40.
+        Assert.Equal(3, Find(list + "/content").transform.childCount);
+        Assert.Equal("100", Text("SellEquipPanel/count"));
+        Click(Cell<SellBagItemCell>(list, 1).gameObject);
+        Assert.Equal("70", Text("SellEquipPanel/count"));
+        Click(Find("SellEquipPanel/sell"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_AUTO_SELL(2, 40)"));
+        Assert.False(PanelManager.IsOpen("SellEquipPanel"));
+    }
+
+    [Fact]
+    public void D_Overflow_ListsTakesOne_TakesAll_AndClosesWhenEmpty()
+    {
+        const string list = "TemporarilyBackpackPanel/ScrollView";
+        PanelManager.ClosePanel("BackpackPanel");
+        Open("TemporarilyBackpackPanel");
+        Assert.Equal("item_10001", Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.photo.spriteName);
+        Click(Cell<TemporarilyBackItemCell>(list, 0).gameObject);
+        Assert.True(Received("CLIENT_CUSTOMMSG_GET_SURPLUS_BAG_ONE_PART(1)"));
+        CommandConsole.Run("gm push takeOne");
+        Assert.True(LoginTests.Until(() => Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.itemval.text == string.Empty
+            && !Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.photo.gameObject.activeSelf));
+
+        Click(Find("TemporarilyBackpackPanel/extract"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_GET_SURPLUS_BAG()"));
+        CommandConsole.Run("gm push takeAll");
+        Assert.True(LoginTests.Until(() => !PanelManager.IsOpen("TemporarilyBackpackPanel")));
+        Assert.True(Received("CLIENT_CUSTOMMSG_ARANGEITEM(12, 1, 8)"));
+    }
+}
