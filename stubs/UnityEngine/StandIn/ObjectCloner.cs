@@ -121,8 +121,9 @@ namespace StandIn
                 foreach (object e in (IList)v) nl.Add(CloneValue(e, engineType, map));
                 return nl;
             }
-            if (t.IsValueType) return v;
-            // a plain class: field by field
+            // engine and system structs hold no object references; the game's [Serializable] structs may
+            if (t.IsValueType && (t.Assembly == s_engine || t.Assembly == typeof(object).Assembly)) return v;
+            // a plain class or game struct: field by field
             object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
             map[v] = copy;
