@@ -1,3 +1,4 @@
+using StandIn;
 using UnityEngine;
 
 /// <summary>
@@ -31,5 +32,31 @@ public class UiTests
         {
             LanguagePackLoader.curLanguageIndex = saved;
         }
+    }
+}
+
+/// <summary>
+/// Panels as the game opens them through PanelManager: a system tip shows in a free slot and hides
+/// after two seconds.
+/// </summary>
+[Collection("Config")]
+public class UiPanelTests
+{
+    public UiPanelTests()
+    {
+        MonoBehaviourSingleton<ConfigManager>.CreateInstance();
+        MonoBehaviourSingleton<PanelManager>.CreateInstance();
+    }
+
+    [Fact]
+    public void SystemTipShowsThenHidesAfterTwoSeconds()
+    {
+        GameItemUtil.ShowSystemMessage("hello");
+        GameObject panel = PanelManager.GetPanel<SystemMessagePanel>("SystemMessagePanel").gameObject;
+        Assert.Contains("[Text \"hello\"]", Player.Describe(panel));
+        Player.RunUntil(() => false, 0.1f, 1.9f);
+        Assert.Contains("hello", Player.Describe(panel));
+        Player.RunUntil(() => false, 0.1f, 0.3f);
+        Assert.DoesNotContain("hello", Player.Describe(panel));
     }
 }
