@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A step of a rule flow (flow_rush, flow_time, op_timer ...). Entering it executes it; a step that
-/// waits calls FinishFlow when done, which moves the rule that owns it (the nearest RuleBase above)
-/// on to its next step. A step needs a host: run without one it does nothing.
+/// waits calls FinishFlow when done, which moves a client-run rule (one with args, as a fake skill)
+/// on to its next step through the nearest RuleBase above. A server-driven skill runs its steps
+/// without args: the server's flow messages move it on. A step needs a host: without one it does
+/// nothing.
 /// </summary>
 public class FlowBase : ExeBase
 {
@@ -18,6 +20,10 @@ public class FlowBase : ExeBase
 
     protected void FinishFlow(BaseEntity host, int ruleConfigID, Dictionary<string, object> args)
     {
+        if (args == null)
+        {
+            return;
+        }
         RuleCfg node = Parent;
         while (node != null && !(node is RuleBase))
         {

@@ -14,6 +14,7 @@ public class WorldState : IState
 
     public void Exit()
     {
+        GameEventManager.UnregisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
         GameEventManager.UnregisterEvent(GameEventTypes.ChangeScene, OnChangeScene);
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
     }
@@ -22,10 +23,38 @@ public class WorldState : IState
     {
     }
 
+    private int m_sceneId;
+
     void OnEnterScene(GameEventTypes eventType, params object[] args)
     {
         // args[0] carries the scene id; a value that cannot be converted becomes 0.
-        int sceneId = GameConvert.IntConvert(args[0], 0);
+        m_sceneId = GameConvert.IntConvert(args[0], 0);
+        // The scene is up: the server may now send the scene's objects. The HUD panels read the
+        // main player, so they open once it is there.
+        if (NetworkManager.Connected)
+        {
+            NetworkManager.SendReady();
+        }
+        if (EntityManager.MainPlayer != null)
+        {
+            OpenPreloadPanels(m_sceneId);
+            return;
+        }
+        GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
+    }
+
+    void OnEntityCreated(GameEventTypes eventType, params object[] args)
+    {
+        if (!EntityManager.IsMainPlayer(args[0] as BaseEntity))
+        {
+            return;
+        }
+        GameEventManager.UnregisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
+        OpenPreloadPanels(m_sceneId);
+    }
+
+    void OpenPreloadPanels(int sceneId)
+    {
         Dictionary<string, PreloadPanelCfg> data = m_preloadPanelCfgLoader.GetData();
         // Opens every configured panel whose scene list contains this scene and is not already
         // open, then raises MainUIReady.
@@ -56,11 +85,6 @@ public class WorldState : IState
             }
         }
         GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
-        // The scene and its panels are up: the server may now send the scene's objects.
-        if (NetworkManager.Connected)
-        {
-            NetworkManager.SendReady();
-        }
     }
 
     bool CanOpenPreLoadPanel(PreloadPanelCfg cfg, int enterId)

@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Skills and combat in the world the login steps reached, against the same in-process stand-in
+/// server: the battle HUD, buffered casts, the server's rule and skill messages (pushed with
+/// "gm push"), floating combat text, target selection and the client-only fake skill. Steps run in
+/// name order on one world; the foe (2006) comes with the first push.
+/// </summary>
+[Collection("Combat")]
+[TestCaseOrderer("BootOrder", "Game.Tests")]
+public class CombatTests
+{
+    const string Hud = "PanelManager/LOW/DualTouchPanel/";
+    const string Damage = "PanelManager/NORMAL/BattleDamagePanel/content";
+    const long Foe = 2006;
+
+    public CombatTests()
+    {
+        Assert.True(BootTests.s_booted.Value, "the login panel did not open");
+        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && PanelManager.IsOpen("DualTouchPanel")), "not in the world");
+    }
+
+    static bool Until(System.Func<bool> condition)
+    {
+        return LoginTests.Until(condition);
+    }
+
+    static void Push(string name)
+    {
+        Assert.True(CommandConsole.Run("gm push " + name));
+    }
+
+    static int Sent(string message)
+    {
+        return LoginTests.ServerLog().Count(l => l.Contains("<- CUSTOM " + message));
+    }
+
+    static void Frames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 1f / 30)
+        {
+            Player.Frame(1f / 30);
+        }
+    }
+
+    static BaseEntity FoeEntity()
+    {
+        if (EntityManager.GetEntity(Foe) == null)
+        {
+            Push("foe");
+        }
+        Assert.True(Until(() => EntityManager.GetEntity(Foe) != null && EntityManager.GetEntity(Foe).Ready), "no foe");
+        return EntityManager.GetEntity(Foe);
+    }
+
+    static string Floating()
+    {
+        return Player.Describe(Player.Find(Damage));
+    }
+
+    [Fact]
+    public void A_Hud_ShowsTheRoleAndItsHp_AndItsAttackButtonSendsUseSkill()
+    {
+        NetObject player = NetObjectManager.MainPlayer;
+        Assert.Equal(player.GetProperty<string>("Name"), Player.Find(Hud + "selfhp/name").GetComponent<Text>().text);
+        string hp = player.GetProperty<long>("HP") + "/" + player.GetProperty<long>("MaxHP");
+        Assert.Equal(hp, Player.Find(Hud + "selfhp/hp/hp_value").GetComponent<Text>().text);
+
+        int before = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        Assert.True(Player.Click(Player.Find(Hud + "attack")));
+        // No weapon is active: the profession's first skill, at the player's facing and position.
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > before));
+    }
+
+    [Fact]
+    public void B_Foe_IsAutoTargetedInTheAttackCone_ShownInTheBossPanel_AndLockedFromTheHud()
+    {
+        BaseEntity foe = FoeEntity();
+        PlayerEntity me = EntityManager.MainPlayer;
+        Vector3 dir = foe.Position - me.Position;
+        dir.y = 0;
+        me.SetOrient(dir, true);
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_SELECT_TARGET(" + Foe + "L") > 0), "no auto target");
+        Assert.True(Until(() => PanelManager.IsOpen("TargetInfoPanel")));
+        Assert.Equal("Foe", Player.Find("PanelManager/LOW/TargetInfoPanel/name").GetComponent<Text>().text);
+
+        int locks = Sent("CLIENT_CUSTOMMSG_SELECT_TARGET(" + Foe + "L");
+        PanelManager.GetPanel<DualTouchPanel>("DualTouchPanel").TargetSelect();
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_SELECT_TARGET(" + Foe + "L") > locks));
+    }
+
+    [Fact]
+    public void C_BufferedCast_GoesIntoRangeThenSendsUseSkill_AndASkillOnCooldownIsRefused()
+    {
+        BaseEntity foe = FoeEntity();
+        PlayerEntity me = EntityManager.MainPlayer;
+        BehaviorBufferManager buffers = MonoBehaviourSingleton<BehaviorBufferManager>.Instance;
+        int before = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1001);
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > before), "no cast");
+        Assert.True(ConfigManager.Get<SkillMainCfgLoader>().CheckSkillSphere(me, foe, 1001), "not in range");
+
+        Push("cooldown");
+        Assert.True(Until(() => me.SkillIsCoolDown(1001)));
+        Frames(1f);
+        int sent = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1001);
+        Frames(1.5f);
+        Assert.Equal(sent, Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
+    }
+
+    [Fact]
+    public void D_ServerSkill_BeginAndFlowPlayTheAction_AProjectileFlies_AndTheEndStopsIt()
+    {
+        BaseEntity foe = FoeEntity();
+        Push("skill");
+        Assert.True(Until(() => foe.CurrentSkillID == 1001 && Player.Describe(foe.gameObject).Contains("layer1=Skill_0.Action_1")), "no skill action");
+        // The flow's finish step: a rush timer of 0.5 s.
+        Assert.NotNull(GameObject.Find("FlowAction-" + Foe + "-1001"));
+        Frames(0.7f);
+        Assert.Null(GameObject.Find("FlowAction-" + Foe + "-1001"));
+
+        Push("bullet");
+        Assert.True(Until(() => GameObject.Find("trajectory_1") != null), "no projectile");
+        Assert.NotNull(GameObject.Find("effect_3003"));
+        Assert.True(Until(() => GameObject.Find("effect_3004") != null), "no arrival");
+
+        Push("skillEnd");
+        Assert.True(Until(() => foe.CurrentSkillID == 0));
+        Assert.Contains("layer1=Empty", Player.Describe(foe.gameObject));
+    }
+
+    [Fact]
+    public void E_DamageBlocksAndHealing_ShowFloatingNumbers()
+    {
+        FoeEntity();
+        Push("damage");
+        LanguagePackLoader pack = ConfigManager.Get<LanguagePackLoader>();
+        Assert.True(Until(() => Floating().Contains("\"-120\"")), "no damage on the player");
+        Assert.True(Until(() => Floating().Contains(string.Format(pack.GetConfig("FightDmg_010"), 300))), "no crit on the foe");
+        Assert.True(Until(() => Floating().Contains(pack.GetConfig("FightDmg_006"))), "no miss");
+        Push("heal");
+        Assert.True(Until(() => Floating().Contains("\"+50\"")), "no heal");
+        // Each text goes back to the pool once played.
+        Frames(2f);
+        Assert.DoesNotContain("-120", Floating());
+    }
+
+    [Fact]
+    public void F_SkillError_IsShownToTheMainPlayer()
+    {
+        PanelManager.ClosePanel("SystemMessagePanel");
+        Push("skillError");
+        Assert.True(Until(() => PanelManager.IsOpen("SystemMessagePanel")
+            && Player.Describe(Player.Find("PanelManager/HIGH/SystemMessagePanel")).Contains("目标已经死亡")));
+    }
+
+    [Fact]
+    public void G_FakeSkill_RunsItsRuleUntilStoppedOrDone_ThenEnds()
+    {
+        PlayerEntity me = EntityManager.MainPlayer;
+        List<object> ended = new List<object>();
+        GameEventCallback onEnd = (type, args) => ended.Add(args[0]);
+        GameEventManager.RegisterEvent(GameEventTypes.ClientRuleEnd, onEnd);
+        try
+        {
+            me.PlayFakeSkill(9001);
+            Frames(0.5f);
+            Assert.Empty(ended);
+            me.StopCurrentFakeSkill();
+            Assert.True(Until(() => ended.Count == 1));
+
+            // An activity with nothing to start is over at once.
+            me.PlayFakeSkill(9002);
+            Assert.True(Until(() => ended.Count == 2));
+            Assert.Equal(new object[] { me, me }, ended.ToArray());
+        }
+        finally
+        {
+            GameEventManager.UnregisterEvent(GameEventTypes.ClientRuleEnd, onEnd);
+        }
+    }
+}
