@@ -89,7 +89,20 @@ public class BagTests
     }
 
     [Fact]
-    public void B_ItemInfo_ItemTips_WingTips_FromTheBagAndTheRoleBackpack()
+    public void B_Backpack_SellingAboveQuality2_AsksFirst()
+    {
+        // The armour the server added at slot 5 is of quality 3.
+        Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 4).gameObject);
+        Assert.Equal(L("tips_button_Sell"), Text("ItemTipsPanel/btns/use/Text"));
+        Click(Find("ItemTipsPanel/btns/use"));
+        Assert.Contains(L("name_10004"), Text("CommonMessagePanel/msg"));
+        Assert.DoesNotContain(LoginTests.ServerLog(), l => l.Contains("CLIENT_CUSTOMMSG_AUTO_SELL"));
+        Click(Find("CommonMessagePanel/ok"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_AUTO_SELL(5)"));
+    }
+
+    [Fact]
+    public void C_ItemInfo_ItemTips_WingTips_FromTheBagAndTheRoleBackpack()
     {
         // An item without actions gets the "where to get" links; a link opens its panel.
         Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 3).gameObject);
@@ -131,7 +144,7 @@ public class BagTests
     }
 
     [Fact]
-    public void C_AutoSell_ListsTheCandidates_CancelOne_SellsTheRest()
+    public void D_AutoSell_ListsTheCandidates_CancelOne_SellsTheRest()
     {
         const string list = "SellEquipPanel/scroll";
         Click(Find("BackpackPanel/sell"));
@@ -147,7 +160,20 @@ public class BagTests
     }
 
     [Fact]
-    public void D_Overflow_ListsTakesOne_TakesAll_AndClosesWhenEmpty()
+    public void E_AutoSell_ComparesWithWhatIsWornNow()
+    {
+        // The worn weapon goes from grade 10 to 20: the grade-15 weapon (slot 3) is a candidate too.
+        NetObject worn = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).GetViewObject(1);
+        CommandConsole.Run("gm push wearBetter");
+        Assert.True(LoginTests.Until(() => worn.GetProperty<int>("Grade") == 20));
+        Click(Find("BackpackPanel/sell"));
+        Assert.Equal(4, Find("SellEquipPanel/scroll/content").transform.childCount);
+        Assert.Equal("180", Text("SellEquipPanel/count"));
+        Click(Find("SellEquipPanel/exit"));
+    }
+
+    [Fact]
+    public void F_Overflow_ListsTakesOne_TakesAll_AndClosesWhenEmpty()
     {
         const string list = "TemporarilyBackpackPanel/ScrollView";
         PanelManager.ClosePanel("BackpackPanel");
