@@ -2,8 +2,8 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list.
-// A role whose connection closed in the world (without logout) is kept there: the account's next
-// login answers the role list and puts that role back in the world (the client's reconnect).
+// A role stays in the world until its logout: the account's next login answers the role list and
+// puts that role back in the world (the client's reconnect after a drop).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,8 +84,6 @@ namespace StandInServer
             {
             }
             Log("disconnected");
-            if (m_role != null)
-                m_server.KeepInWorld(m_account, m_role.RoleName);
             m_server.Remove(this);
             m_socket.Close();
         }
@@ -126,9 +124,9 @@ namespace StandInServer
                 case ClientKind.Login:
                     m_account = msg.Account;
                     SendRoles();
-                    string kept = m_server.TakeInWorld(m_account);
-                    if (kept != null)
-                        ChooseRole(kept);
+                    string inWorld = m_server.InWorld(m_account, null);
+                    if (inWorld != null)
+                        ChooseRole(inWorld);
                     break;
                 case ClientKind.CreateRole:
                     CreateRole(msg);
@@ -137,6 +135,7 @@ namespace StandInServer
                     List<RoleInfo> roles = m_server.Roles(m_account);
                     lock (roles)
                         roles.RemoveAll(r => r.RoleName == msg.Name);
+                    m_server.Save();
                     SendRoles();
                     break;
                 case ClientKind.ChooseRole:
@@ -179,6 +178,7 @@ namespace StandInServer
                     RoleGuid = m_server.NextGuid(),
                 });
             }
+            m_server.Save();
             SendRoles();
         }
 
@@ -192,6 +192,7 @@ namespace StandInServer
                 Send("ServerErrorCode " + ERROR_ROLE_NOT_FOUND, m_wire.ErrorCode(ERROR_ROLE_NOT_FOUND));
                 return;
             }
+            m_server.InWorld(m_account, m_role.RoleName);
             Send(string.Format("DeclarePropertyTable ({0})", World.Properties.Count), m_wire.DeclareProperties(World.Properties));
             Send(string.Format("DeclareRecordTable ({0})", World.Records.Count), m_wire.DeclareRecords(World.Records));
             JsonElement views;
@@ -298,6 +299,7 @@ namespace StandInServer
                     break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;
+                    m_server.InWorld(m_account, null);
                     m_waitingReady = false;
                     SendRoles();
                     break;

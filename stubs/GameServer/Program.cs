@@ -1,9 +1,12 @@
 // The stand-in game server: command line.
 //   dotnet run --project stubs/GameServer -- [--port N] [--protocol LSProtocol|Protobuf] [--world path]
-//                                            [--http-port N] [--http-root folder]
+//                                            [--http-port N] [--http-root folder] [--state path]
+// The accounts' roles are kept in the state file (default: standin-gameserver-<port>.json in the
+// temp folder), so a restarted server still knows them and the roles left in the world.
 // The HTTP side (default port 7080, folder www/) serves the updater's and the activities' files.
 // Lines typed on its console run as GM text on every connected client ("push <name>", "drop").
 using System;
+using System.IO;
 using System.Threading;
 
 namespace StandInServer
@@ -17,6 +20,7 @@ namespace StandInServer
             string world = null;
             int httpPort = 7080;
             string httpRoot = null;
+            string state = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -26,12 +30,14 @@ namespace StandInServer
                     case "--world": world = args[i + 1]; break;
                     case "--http-port": httpPort = int.Parse(args[i + 1]); break;
                     case "--http-root": httpRoot = args[i + 1]; break;
+                    case "--state": state = args[i + 1]; break;
                     default:
-                        Console.Error.WriteLine("usage: GameServer [--port N] [--protocol LSProtocol|Protobuf] [--world path] [--http-port N] [--http-root folder]");
+                        Console.Error.WriteLine("usage: GameServer [--port N] [--protocol LSProtocol|Protobuf] [--world path] [--http-port N] [--http-root folder] [--state path]");
                         return 2;
                 }
             }
             Server server = new Server(port, protocol, world);
+            server.StatePath = state ?? Path.Combine(Path.GetTempPath(), "standin-gameserver-" + port + ".json");
             server.Start();
             new HttpSide(httpPort, httpRoot).Start();
             string line;

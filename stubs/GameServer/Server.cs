@@ -1,10 +1,13 @@
-// The stand-in game server: listens on 127.0.0.1, keeps each account's roles in memory and runs
-// one ClientSession per connection. Usable in-process (tests: port 0 picks a free port).
+// The stand-in game server: listens on 127.0.0.1, keeps each account's roles (in memory, and in
+// the state file when one is given) and runs one ClientSession per connection. Usable in-process
+// (tests: port 0 picks a free port).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 
 namespace StandInServer
@@ -15,11 +18,14 @@ namespace StandInServer
         public readonly GameProtocolType Protocol;
         /// <summary>Where the log goes (every message received, a line per message sent).</summary>
         public Action<string> Log = Console.WriteLine;
+        /// <summary>Where the accounts' roles are kept across runs (null: in memory only).</summary>
+        public string StatePath;
 
         private readonly TcpListener m_listener;
         private readonly Dictionary<string, List<RoleInfo>> m_accounts = new Dictionary<string, List<RoleInfo>>();
         private readonly List<ClientSession> m_sessions = new List<ClientSession>();
         private readonly Dictionary<string, string> m_inWorld = new Dictionary<string, string>();
+        private static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { IncludeFields = true };
         private long m_nextGuid = 100001;
         private int m_nextSession = 1;
 
@@ -37,6 +43,7 @@ namespace StandInServer
 
         public void Start()
         {
+            Load();
             m_listener.Start();
             Thread accept = new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer accept" };
             accept.Start();
@@ -109,23 +116,51 @@ namespace StandInServer
             }
         }
 
-        /// <summary>The role stays in the world after its connection closed, until the account logs in again.</summary>
-        internal void KeepInWorld(string account, string roleName)
+        /// <summary>
+        /// Sets (a role name) or clears (null) the account's role in the world; returns the one it
+        /// had. Kept in the state file, so a restarted server still has it.
+        /// </summary>
+        internal string InWorld(string account, string roleName)
         {
-            lock (m_inWorld)
-                m_inWorld[account ?? string.Empty] = roleName;
-        }
-
-        /// <summary>The role the account left in the world (then forgotten), or null.</summary>
-        internal string TakeInWorld(string account)
-        {
+            string old;
             lock (m_inWorld)
             {
-                string role;
-                if (m_inWorld.TryGetValue(account ?? string.Empty, out role))
+                m_inWorld.TryGetValue(account ?? string.Empty, out old);
+                if (roleName == null)
                     m_inWorld.Remove(account ?? string.Empty);
-                return role;
+                else
+                    m_inWorld[account ?? string.Empty] = roleName;
             }
+            Save();
+            return old;
+        }
+
+        /// <summary>Writes the accounts' roles and the roles in the world to StatePath (if set).</summary>
+        internal void Save()
+        {
+            if (StatePath == null)
+                return;
+            lock (m_accounts)
+                lock (m_inWorld)
+                    File.WriteAllText(StatePath, JsonSerializer.Serialize(new State { Accounts = m_accounts, InWorld = m_inWorld }, s_json));
+        }
+
+        private void Load()
+        {
+            if (StatePath == null || !File.Exists(StatePath))
+                return;
+            State state = JsonSerializer.Deserialize<State>(File.ReadAllText(StatePath), s_json);
+            foreach (KeyValuePair<string, List<RoleInfo>> a in state.Accounts)
+                m_accounts[a.Key] = a.Value;
+            foreach (KeyValuePair<string, string> w in state.InWorld)
+                m_inWorld[w.Key] = w.Value;
+            m_nextGuid = Math.Max(m_nextGuid, m_accounts.Values.SelectMany(r => r).Select(r => r.RoleGuid).DefaultIfEmpty(0).Max());
+        }
+
+        private class State
+        {
+            public Dictionary<string, List<RoleInfo>> Accounts = new Dictionary<string, List<RoleInfo>>();
+            public Dictionary<string, string> InWorld = new Dictionary<string, string>();
         }
 
         public long NextGuid()
