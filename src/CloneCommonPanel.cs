@@ -1,18 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ProtoCmd;
-using EntityTransiton;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using User;
 using DG.Tweening;
 using System.Text.RegularExpressions;
 using System.Text;
 using System;
 using UnityEngine.Events;
-using UnityEngine.Purchasing;
 using LitJson;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]

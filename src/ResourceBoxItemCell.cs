@@ -1,4 +1,3 @@
-using MuGame;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;

@@ -36,6 +36,25 @@ public static class RuleUtils
     }
 
     /// <summary>
+    /// Splits an instance text's scene property token into the property and an optional operator
+    /// and operand: "Temp1+1" gives "Temp1", "+", "1"; "Difficulty" gives "Difficulty", "", "".
+    /// </summary>
+    public static void FormatCloneCommonSceneProperty(string expr, out string prop, out string op, out string operand)
+    {
+        prop = expr ?? string.Empty;
+        op = string.Empty;
+        operand = string.Empty;
+        int index = prop.IndexOfAny(new[] { '+', '-', '*', '/' });
+        if (index < 0)
+        {
+            return;
+        }
+        op = prop.Substring(index, 1);
+        operand = prop.Substring(index + 1);
+        prop = prop.Substring(0, index);
+    }
+
+    /// <summary>
     /// Whether the instance rule wants the clone info shown ("NeedCloneInfo" 1).
     /// </summary>
     public static bool CheckNeedCloneInfo(RuleCfg rule)

@@ -3,12 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the game's scenes: the login scene, and a world scene by its SceneList id (the scene
-/// named like its config key, "scene_{id}"). Raises ChangeScene before the load and EnterScene
-/// with the scene id once the scene is loaded; a new change stops a load still running.
+/// named like its config key, "scene_{id}"). Raises ExitScene when leaving an entered scene, then
+/// ChangeScene before the load and EnterScene with the scene id once the scene is loaded; a new
+/// change stops a load still running.
 /// </summary>
 public class SceneManager : MonoBehaviourSingleton<SceneManager>
 {
     private const string LoginSceneName = "Login";
+    private static bool s_entered;
 
     public static void ChangeLoginScene()
     {
@@ -28,8 +30,14 @@ public class SceneManager : MonoBehaviourSingleton<SceneManager>
 
     private IEnumerator LoadScene(string sceneName, int sceneId)
     {
+        if (s_entered)
+        {
+            s_entered = false;
+            GameEventManager.RaiseEventSync(GameEventTypes.ExitScene, sceneId);
+        }
         GameEventManager.RaiseEventSync(GameEventTypes.ChangeScene, sceneId);
         yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
+        s_entered = true;
         GameEventManager.RaiseEventSync(GameEventTypes.EnterScene, sceneId);
     }
 }

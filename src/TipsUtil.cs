@@ -45,4 +45,24 @@ public static class TipsUtil
     {
         ShowTipsByButtons(item, new List<BUTTON_CONTENT>(), new List<TipsCallBack>());
     }
+
+    /// <summary>
+    /// The tip without buttons for a config id (a drop or reward not in the bag); the held item
+    /// instead when one is given.
+    /// </summary>
+    public static void OnlyShowTipsByID(int configID, NetObject item)
+    {
+        if (item != null)
+        {
+            OnlyShowTipsByNetObj(item);
+            return;
+        }
+        ItemTipsPanel panel = PanelManager.OpenPanel<ItemTipsPanel>("ItemTipsPanel");
+        if (panel == null)
+        {
+            return;
+        }
+        ITEM_CLASSIFY type = ConfigManager.Get<SoulMainCfgLoader>().GetConfig(configID) != null ? ITEM_CLASSIFY.SOUL : ITEM_CLASSIFY.ITEM;
+        panel.ShowItemTips(configID, type, new List<string>(), new List<TipsCallBack>());
+    }
 }

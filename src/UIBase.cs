@@ -157,6 +157,21 @@ public class UIBase : MonoBehaviour
         SetActive(go, active);
     }
 
+    /// <summary>Shows or hides the child at path under root.</summary>
+    protected void SetActive(Transform root, string path, bool active)
+    {
+        Transform child = root == null ? null : root.Find(path);
+        if (child != null)
+        {
+            SetActive(child.gameObject, active);
+        }
+    }
+
+    protected void SetObjectActive(Transform root, string path, bool active)
+    {
+        SetActive(root, path, active);
+    }
+
     protected void SetText(Text text, string value)
     {
         if (text != null)
@@ -209,6 +224,15 @@ public class UIBase : MonoBehaviour
         if (image != null)
         {
             image.SetSpriteName(spriteName);
+        }
+    }
+
+    /// <summary>Sets the SImage on the transform itself.</summary>
+    protected void SetPhoto(Transform t, string spriteName)
+    {
+        if (t != null)
+        {
+            SetPhoto(t.GetComponent<SImage>(), spriteName);
         }
     }
 

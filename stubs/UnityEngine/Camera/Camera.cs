@@ -38,6 +38,18 @@ namespace UnityEngine
 
         public void ResetWorldToCameraMatrix() { m_worldToCamera = null; }
 
+        /// <summary>A world point in screen pixels (origin bottom-left); z is the depth in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 p = worldToCameraMatrix.MultiplyPoint(position);
+            float depth = -p.z;
+            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float d = Mathf.Abs(depth) < 1e-6f ? 1e-6f : depth;
+            float x = p.x / d / (tan * Screen.width / Screen.height);
+            float y = p.y / d / tan;
+            return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, depth);
+        }
+
         /// <summary>The ray from the camera through a screen pixel (origin bottom-left).</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
