@@ -3,14 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the game's scenes: the login scene, and a world scene by its SceneList id (the scene
-/// named like its config key, "scene_{id}"). Raises ExitScene when leaving an entered scene, then
+/// named like its config key, "scene_{id}"). Raises ExitScene (the scene left: its objects go) and
 /// ChangeScene before the load and EnterScene with the scene id once the scene is loaded; a new
 /// change stops a load still running.
 /// </summary>
 public class SceneManager : MonoBehaviourSingleton<SceneManager>
 {
     private const string LoginSceneName = "Login";
-    private static bool s_entered;
 
     public static void ChangeLoginScene()
     {
@@ -30,14 +29,9 @@ public class SceneManager : MonoBehaviourSingleton<SceneManager>
 
     private IEnumerator LoadScene(string sceneName, int sceneId)
     {
-        if (s_entered)
-        {
-            s_entered = false;
-            GameEventManager.RaiseEventSync(GameEventTypes.ExitScene, sceneId);
-        }
+        GameEventManager.RaiseEventSync(GameEventTypes.ExitScene, sceneId);
         GameEventManager.RaiseEventSync(GameEventTypes.ChangeScene, sceneId);
         yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
-        s_entered = true;
         GameEventManager.RaiseEventSync(GameEventTypes.EnterScene, sceneId);
     }
 }
