@@ -33,6 +33,8 @@ public class BootTests
         Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         Application.StandInResetPaths();
         PlayerPrefs.StandInReload();
+        // No HTTP side here (UpdaterTests has it): local settings turn the update and the activity check off.
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "clientConfig.json"), "{\"use_update\":\"false\",\"activity_url\":\"\"}");
         Player.Errors.Clear();
         // A ConfigManager left by earlier tests would let the launcher go on before it has read
         // gameConfigure.json (the protocol): it makes its own.
@@ -147,13 +149,13 @@ public class BootTests
 
 /// <summary>
 /// Runs the boot's collection after all others (then LoginTests, on the booted game) and orders its steps by name (Boot, Language,
-/// Login, Scene, Server: the server choice needs the logged-in panel).
+/// Login, Server: the server choice needs the logged-in panel).
 /// </summary>
 public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Settings") ? 4 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
