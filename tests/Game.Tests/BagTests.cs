@@ -89,8 +89,27 @@ public class BagTests
     }
 
     [Fact]
-    public void B_Backpack_SellingAboveQuality2_AsksFirst()
+    public void B_Backpack_Auction_Use_Sort_WingRefine_AndSellingAboveQuality2_AsksFirst()
     {
+        const string list = "BackpackPanel/VerticalScrollView";
+        Click(Cell<BackItemCell>(list, 0).gameObject);
+        Click(Find("ItemTipsPanel/btns/use"));
+        Assert.Equal(GameItemUtil.GetItemName(10001), Text("ExchangesDealUIPanel/name"));
+        PanelManager.ClosePanel("ExchangesDealUIPanel");
+        Click(Cell<BackItemCell>(list, 0).gameObject);
+        Click(Find("ItemTipsPanel/btns/puton"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_USEITEM(12, 1)"));
+
+        Click(Find("BackpackPanel/seiri"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_ARANGEITEM(12, 1, 8)"));
+        Assert.Equal(string.Format(L("BackpackPanel_text_1"), 5), Text("BackpackPanel/seiri/Text"));
+        Player.RunUntil(() => false, 1f / 30, 5.2f);
+        Assert.Equal(L("BackpackPanel_text_2"), Text("BackpackPanel/seiri/Text"));
+
+        PanelManager.GetPanel<BackpackPanel>("BackpackPanel").DoRefineWing();
+        Assert.Equal("WingRefiningPanel", PanelManager.GetPanel<EquipSelectPanel>("EquipSelectPanel").targetPanel);
+        PanelManager.ClosePanel("EquipSelectPanel");
+
         // The armour the server added at slot 5 is of quality 3.
         Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 4).gameObject);
         Assert.Equal(L("tips_button_Sell"), Text("ItemTipsPanel/btns/use/Text"));
