@@ -46,4 +46,6 @@ public enum CLIENT_CUSTOM_MESSAGE_ENUM
     CLIENT_CUSTOMMSG_ACTIVITY_PUSH = 40,
     CLIENT_CUSTOMMSG_OFFLINE_PUSH = 41,
     CLIENT_CUSTOMMSG_BOTHER_PUSH = 42,
+    /// <summary>Chat: channel, text[, the receiver's name on the Secret channel].</summary>
+    CLIENT_CUSTOMMSG_CHAT = 50,
 }

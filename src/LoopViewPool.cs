@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Pool of list cells. Items are made from the UI prefab "prefabName", child cells from
 /// "childPrefabNames[index]" (both loaded through PanelManager). A new cell is parented under the
-/// pool, gets pool set and Init run once; returned cells are hidden under the pool and reused.
+/// pool, gets pool set and Init then OnStart run once; returned cells are hidden under the pool and reused.
 /// </summary>
 public class LoopViewPool : MonoBehaviour
 {
@@ -94,6 +94,7 @@ public class LoopViewPool : MonoBehaviour
         cell.cacheRectTransform = go.GetComponent<RectTransform>();
         cell.cacheLayoutElement = go.GetComponent<UnityEngine.UI.LayoutElement>();
         cell.Init();
+        cell.OnStart();
         return cell;
     }
 

@@ -2,12 +2,16 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// A timed tween: Play starts it, and after duration seconds it stops and fires onFinish.
+/// A timed tween: Play starts it, and after duration seconds it stops and fires onFinish. Meanwhile
+/// target (if set) moves in its parent from `from` to `to` (a scrolling banner, a sliding window).
 /// </summary>
 public class SimpleTween : MonoBehaviour
 {
     public float duration = 1f;
     public UnityEvent onFinish = new UnityEvent();
+    public Transform target;
+    public Vector3 from;
+    public Vector3 to;
 
     private float m_time;
     private bool m_playing;
@@ -18,6 +22,7 @@ public class SimpleTween : MonoBehaviour
     {
         m_time = 0;
         m_playing = true;
+        Move();
     }
 
     void Update()
@@ -27,10 +32,19 @@ public class SimpleTween : MonoBehaviour
             return;
         }
         m_time += Time.deltaTime;
+        Move();
         if (m_time >= duration)
         {
             m_playing = false;
             onFinish.Invoke();
+        }
+    }
+
+    void Move()
+    {
+        if (target != null)
+        {
+            target.localPosition = Vector3.Lerp(from, to, duration > 0 ? m_time / duration : 1f);
         }
     }
 }

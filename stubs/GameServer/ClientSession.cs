@@ -296,6 +296,11 @@ namespace StandInServer
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_GM:
                     RunGm(args.Count > 1 ? Convert.ToString(args[1]) : string.Empty);
                     break;
+                case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_CHAT:
+                    // Plain echo: the text comes back on the sender's channel, said by the sender.
+                    if (m_role != null && args.Count > 2)
+                        SendCustom(new List<object> { (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT, Convert.ToInt32(args[1]), m_role.RoleName, Convert.ToString(args[2]), 0 }, false);
+                    break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;
                     m_waitingReady = false;
