@@ -1,0 +1,169 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Chat and messages in the world the login steps reached, against the same in-process stand-in
+/// server: the chat window (send, echo, channels, speaker layouts, voice rows), the city chat line,
+/// the system chat panel, the broadcast banner, the confirm dialog and the help popup. Steps run in
+/// name order on one world.
+/// </summary>
+[Collection("Chat")]
+[TestCaseOrderer("BootOrder", "Game.Tests")]
+public class ChatTests
+{
+    const string Chat = "PanelManager/NORMAL/ChatUIPanel/";
+
+    public ChatTests()
+    {
+        Assert.True(BootTests.s_booted.Value, "the login panel did not open");
+        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null), "not in the world");
+    }
+
+    static string L(string key)
+    {
+        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = Player.Find(path);
+        Assert.NotNull(go);
+        return go;
+    }
+
+    static void Click(string path)
+    {
+        Assert.True(Player.Click(Find(path)), path);
+        Player.Frame(1f / 30);
+    }
+
+    /// <summary>The chat messages the server received.</summary>
+    static string[] Sent()
+    {
+        return LoginTests.ServerLog().Where(l => l.Contains("<- CUSTOM CLIENT_CUSTOMMSG_CHAT")).ToArray();
+    }
+
+    /// <summary>The chat rows shown, oldest first: each row's speaker layout and texts.</summary>
+    static string[] Rows()
+    {
+        Transform content = Find(Chat + "chat/content").transform;
+        return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i))
+            .Where(row => row.gameObject.activeSelf)
+            .Select(row => Player.Describe(row.gameObject)).ToArray();
+    }
+
+    static void Tab(CHAT_CHANNEL channel)
+    {
+        Transform tabs = Find(Chat + "tabs/content").transform;
+        Transform tab = Enumerable.Range(0, tabs.childCount).Select(i => tabs.GetChild(i))
+            .First(t => t.Find("label").GetComponent<Text>().text == L("chat_channel_" + (int)channel));
+        Assert.True(Player.Click(tab.gameObject));
+        Player.Frame(1f / 30);
+    }
+
+    [Fact]
+    public void A_ChatWindow_RefusesAnEmptyMessage_SendsOne_AndListsTheEcho()
+    {
+        Assert.True(CommandConsole.Run("openui ChatUIPanel"));
+        Player.Frame(1f / 30);
+        Assert.Equal(CHAT_CHANNEL.World, PanelManager.GetPanel<ChatUIPanel>("ChatUIPanel").channel);
+
+        Player.Type(Find(Chat + "input"), "   ");
+        Click(Chat + "send");
+        Assert.Contains(L("chat_empty"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
+
+        Player.Type(Find(Chat + "input"), "hello world");
+        Click(Chat + "send");
+        Assert.True(LoginTests.Until(() => Rows().Any(r => r.Contains("hello world"))));
+        // Only the second message reached the server.
+        Assert.Contains("(0, \"hello world\")", Assert.Single(Sent()));
+        string row = Rows().Single();
+        Assert.Contains("ChatRoleCell", row);
+        Assert.Contains("[Text \"Hero\"]", row);
+        Assert.Equal(string.Empty, Find(Chat + "input").GetComponent<InputField>().text);
+
+        // Another channel has its own list.
+        Tab(CHAT_CHANNEL.Guild);
+        Assert.True(LoginTests.Until(() => Rows().Length == 0));
+        Tab(CHAT_CHANNEL.World);
+        Assert.True(LoginTests.Until(() => Rows().Length == 1));
+    }
+
+    [Fact]
+    public void B_ServerMessages_GoToTheirChannel_WithTheirSpeakerLayout()
+    {
+        Assert.True(CommandConsole.Run("gm push systemChat"));
+        Assert.True(CommandConsole.Run("gm push voiceChat"));
+        Assert.True(LoginTests.Until(() => Rows().Length == 2));
+        Assert.Contains("ChatOtherCell", Rows()[1]);
+        Assert.Contains("[Text \"12'345s\"]", Rows()[1]);
+        Assert.True(Player.Click(Find(Chat + "chat/content").transform.GetChild(1).Find("ChatOtherCell/content/voice").gameObject));
+        Assert.Equal("voice/1.amr", VoiceManager.playingURL);
+
+        // The system message went to the System channel only.
+        Assert.DoesNotContain(Rows(), r => r.Contains("Server maintenance"));
+        Tab(CHAT_CHANNEL.System);
+        Assert.True(LoginTests.Until(() => Rows().Length == 1));
+        Assert.Contains("ChatSystemCell", Rows()[0]);
+        Assert.Contains("Server maintenance at 6:00", Rows()[0]);
+        Click(Chat + "close");
+        Assert.False(PanelManager.IsOpen("ChatUIPanel"));
+    }
+
+    [Fact]
+    public void C_CityChatLine_OpensTheChatWindowOnItsChannel()
+    {
+        LoopViewPool pool = new GameObject("cityChat").AddComponent<LoopViewPool>();
+        pool.prefabName = "ChatInCityCell";
+        ChatInCityCell line = pool.FetchItem<ChatInCityCell>();
+        line.SetChannel(CHAT_CHANNEL.Guild);
+        line.cellmanifest.text.text = "Hero: hello";
+        Assert.True(Player.Click(line.cellmanifest.text.gameObject));
+        Player.Frame(1f / 30);
+        Assert.True(PanelManager.IsOpen("ChatUIPanel"));
+        Assert.Equal(CHAT_CHANNEL.Guild, PanelManager.GetPanel<ChatUIPanel>("ChatUIPanel").channel);
+        PanelManager.ClosePanel("ChatUIPanel");
+        Object.Destroy(pool.gameObject);
+    }
+
+    [Fact]
+    public void D_SystemChatPanel_Opens()
+    {
+        Assert.True(CommandConsole.Run("openui SystemChatPanel"));
+        Assert.True(PanelManager.IsOpen("SystemChatPanel"));
+        Assert.True(CommandConsole.Run("closeui SystemChatPanel"));
+    }
+
+    [Fact]
+    public void E_Broadcast_ScrollsAcrossTheBannerThenHides()
+    {
+        Assert.True(CommandConsole.Run("gm push broadcast"));
+        string shown = string.Format(L("broadcast_welcome"), "Hero");
+        Transform text = Find("PanelManager/HIGH/SystemMessagePanel/tips/text").transform;
+        Assert.True(LoginTests.Until(() => text.GetComponent<Text>().text == shown && text.gameObject.activeInHierarchy));
+        float x = text.localPosition.x;
+        Player.RunUntil(() => false, 0.1f, 1f);
+        Assert.True(text.localPosition.x < x);
+        Assert.True(Player.RunUntil(() => !text.gameObject.activeInHierarchy, 0.1f, 10f));
+    }
+
+    [Fact]
+    public void F_ConfirmDialog_OkRunsTheHandlerOnce_AndHelpPopupShowsItsText()
+    {
+        MessagePanel dialog = PanelManager.OpenPanel<MessagePanel>("MessagePanel", UILAYER.NORMAL, "Leave?");
+        int ok = 0;
+        dialog.OkMessageEvent += () => ok++;
+        Assert.Contains("[Text \"Leave?\"]", Player.Describe(dialog.gameObject));
+        Click("PanelManager/NORMAL/MessagePanel/okbtn");
+        Assert.Equal(1, ok);
+        Assert.False(PanelManager.IsOpen("MessagePanel"));
+
+        HintMainPanel hint = PanelManager.OpenPanel<HintMainPanel>("HintMainPanel");
+        hint.ShowHelpMessage("help_backpack");
+        Assert.Equal(L("help_backpack"), Find("PanelManager/NORMAL/HintMainPanel/scroll/content/helpText").GetComponent<Text>().text);
+        Click("PanelManager/NORMAL/HintMainPanel/confirm");
+        Assert.False(PanelManager.IsOpen("HintMainPanel"));
+    }
+}
