@@ -3,12 +3,16 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// A timed tween: Play starts it, and after duration seconds it stops and fires onFinish.
+/// A timed tween: Play starts it, and after duration seconds it stops and fires onFinish. Meanwhile
+/// target (if set) moves in its parent from `from` to `to` (a scrolling banner, a sliding window).
 /// </summary>
 public class SimpleTween : MonoBehaviour
 {
     public float duration = 1f;
     public UnityEvent onFinish = new UnityEvent();
+    public Transform target;
+    public Vector3 from;
+    public Vector3 to;
     /// <summary>Key scales played across the tween, eased by scaleCurve; none leaves the scale alone.</summary>
     public List<Vector2> Scale = new List<Vector2>();
     public AnimationCurve scaleCurve;
@@ -22,6 +26,7 @@ public class SimpleTween : MonoBehaviour
     {
         m_time = 0;
         m_playing = true;
+        Move();
     }
 
     public void SetTweenScale(List<Vector2> scale, AnimationCurve curve)
@@ -37,6 +42,7 @@ public class SimpleTween : MonoBehaviour
             return;
         }
         m_time += Time.deltaTime;
+        Move();
         if (Scale.Count > 0)
         {
             float progress = Mathf.Clamp01(m_time / duration);
@@ -49,6 +55,14 @@ public class SimpleTween : MonoBehaviour
         {
             m_playing = false;
             onFinish.Invoke();
+        }
+    }
+
+    void Move()
+    {
+        if (target != null)
+        {
+            target.localPosition = Vector3.Lerp(from, to, duration > 0 ? m_time / duration : 1f);
         }
     }
 }
