@@ -130,7 +130,7 @@ public class CombatTests
         Assert.True(Until(() => GameObject.Find("effect_3004") != null), "no arrival");
 
         Push("skillEnd");
-        Assert.True(Until(() => foe.CurrentSkillID == 0));
+        Assert.True(Until(() => foe.CurrentSkillID == -1));
         Assert.Contains("layer1=Empty", Player.Describe(foe.gameObject));
     }
 
