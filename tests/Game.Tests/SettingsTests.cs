@@ -253,7 +253,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void H_Reconnect_ToAServerThatLostTheRole_GoesToLoginAfterThreeSeconds()
+    public void H_Reconnect_ToAServerWithoutTheRole_EndsAtTheLoginPanel()
     {
         EnterWorld();
         Server restarted = new Server(0, GameProtocolType.LSProtocol) { Log = line => { } };
@@ -274,5 +274,9 @@ public class SettingsTests
         {
             restarted.Stop();
         }
+        // The role is still in the world on this class's server: a login puts it back (and leaves
+        // the game in the world for the steps after these).
+        EnterWorld();
+        Assert.False(PanelManager.IsOpen("ChooseRolePanel"));
     }
 }
