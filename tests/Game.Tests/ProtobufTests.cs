@@ -153,3 +153,69 @@ public class ProtobufTests
         }
     }
 }
+
+/// <summary>
+/// The F4 run in Protobuf mode, on the game the boot and login steps booted: the player changes
+/// account, the game switches to Protobuf as gameConfigure.json's protocolType would (InstSocket),
+/// and goes from the login panel into the world against a stand-in server started with Protobuf.
+/// Runs after the other collections (it leaves the game in Protobuf mode).
+/// </summary>
+[Collection("Protobuf")]
+public class ProtobufLoginTests
+{
+    [Fact]
+    public void LoginCreateRoleEnterTheWorldReplicationAndGmInProtobufMode()
+    {
+        Assert.True(BootTests.s_booted.Value, "the login panel did not open");
+        var log = new List<string>();
+        var server = new StandInServer.Server(0, GameProtocolType.Protobuf) { Log = l => { lock (log) log.Add(l); } };
+        server.Start();
+        try
+        {
+            // Change account (as the settings panel does) when connected, else straight to the login.
+            if (NetworkManager.Connected)
+            {
+                MonoBehaviourSingleton<DisconnectedManager>.Instance.DisconnectType = DisconnectedType.DisconnectedTypeChangeAccount;
+                NetworkManager.Disconnect();
+            }
+            else
+                StateControllerManager.ChangeState(StateEnum.LOGIN);
+            Assert.True(LoginTests.Until(() => PanelManager.IsOpen("LoginPanel")));
+            NetworkManager.InstSocket(GameProtocolType.Protobuf, NetworkManager.SyncInterval);
+            ServerListCfgLoader servers = ConfigManager.Get<ServerListCfgLoader>();
+            foreach (string key in servers.GetKeys())
+                servers.GetConfig(key).s_port = server.Port.ToString();
+
+            const string login = "PanelManager/NORMAL/LoginPanel/", choose = "PanelManager/NORMAL/ChooseRolePanel/";
+            if (StandIn.Player.Find(login + "Account").activeInHierarchy)
+            {
+                StandIn.Player.Type(StandIn.Player.Find(login + "Account/account"), "pbplayer");
+                StandIn.Player.Click(StandIn.Player.Find(login + "Account/login"));
+            }
+            StandIn.Player.Click(StandIn.Player.Find(login + "Patientia/enterGame"));
+            Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CreateRolePanel")));
+            StandIn.Player.Type(StandIn.Player.Find("PanelManager/NORMAL/CreateRolePanel/name"), "Hero");
+            StandIn.Player.Click(StandIn.Player.Find("PanelManager/NORMAL/CreateRolePanel/create"));
+            Assert.True(LoginTests.Until(() => PanelManager.IsOpen("ChooseRolePanel")));
+            Assert.Equal("Hero", StandIn.Player.Find(choose + "roles/0/name").GetComponent<UnityEngine.UI.Text>().text);
+
+            StandIn.Player.Click(StandIn.Player.Find(choose + "enter"));
+            Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && EntityManager.GetEntity(2001) != null));
+            Assert.IsType<WorldState>(StateControllerManager.CurrentState());
+            NetObject player = NetObjectManager.MainPlayer;
+            Assert.Equal("Hero", player.GetProperty<string>("Name"));
+            Assert.Equal(1000L, player.GetProperty<long>("HP"));
+            Assert.Equal("Guard", EntityManager.GetEntity(2001).NetObject.GetProperty<string>("Name"));
+            Assert.Equal(10002, NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).GetViewObject(2).ConfigID);
+            Assert.Equal(1, player.GetRecordRowNum("cooldown_rec"));
+
+            Assert.True(CommandConsole.Run("gm push level"));
+            Assert.True(LoginTests.Until(() => player.GetProperty<int>("Level") == 2));
+            lock (log) Assert.Contains(log, l => l.Contains("<- LOGIN account=\"" + User.account + "\""));
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+}
