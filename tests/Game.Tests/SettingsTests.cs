@@ -42,12 +42,12 @@ public class SettingsTests
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    static bool Until(Func<bool> condition)
+    static bool Until(Func<bool> condition, double seconds = 10)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            if (clock.Elapsed.TotalSeconds > 10)
+            if (clock.Elapsed.TotalSeconds > seconds)
             {
                 return false;
             }
@@ -105,7 +105,9 @@ public class SettingsTests
                 Assert.True(Until(() => PanelManager.IsOpen("ChooseRolePanel")));
             }
         }
-        if (PanelManager.IsOpen("ChooseRolePanel"))
+        // A role the server kept in the world comes back right after the role list: choose only
+        // when it does not.
+        if (PanelManager.IsOpen("ChooseRolePanel") && !Until(() => StateControllerManager.CurrentState() is WorldState, 1))
         {
             Click("PanelManager/NORMAL/ChooseRolePanel/enter");
         }
