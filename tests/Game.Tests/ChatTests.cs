@@ -166,4 +166,70 @@ public class ChatTests
         Click("PanelManager/NORMAL/HintMainPanel/confirm");
         Assert.False(PanelManager.IsOpen("HintMainPanel"));
     }
+
+    [Fact]
+    public void G_ChatView_KeepsAScreenfulOfRows_CountsTheRestAsHidden_AndCapsTheMessages()
+    {
+        // An upward chat list 200 high whose rows (ChatContentCell) are 80 high.
+        GameObject go = new GameObject("chatView", typeof(RectTransform));
+        go.SetActive(false);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(600, 200);
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(go.transform, false);
+        GameObject loading = new GameObject("loading", typeof(RectTransform));
+        loading.transform.SetParent(go.transform, false);
+        LoopViewPool pool = new GameObject("pool", typeof(RectTransform)).AddComponent<LoopViewPool>();
+        pool.transform.SetParent(go.transform, false);
+        pool.prefabName = "ChatContentCell";
+        ScrollRect scroll = go.AddComponent<ScrollRect>();
+        scroll.content = (RectTransform)content.transform;
+        ChatView view = go.AddComponent<ChatView>();
+        view.scrollRect = scroll;
+        view.pool = pool;
+        view.loadingContent = (RectTransform)loading.transform;
+        go.SetActive(true);
+        System.Collections.Generic.List<int> bound = new System.Collections.Generic.List<int>();
+        view.ItemShowHandler = (cell, index) => bound.Add(index);
+
+        view.Resume(10);
+        Player.Frame(1f / 30);
+        Assert.True(loading.activeSelf);
+        Assert.True(Player.RunUntil(() => !loading.activeSelf, 1f / 30, 5f));
+        Assert.Equal(Enumerable.Range(0, 10), bound);
+        // Rows out of view go back to the pool, one per end a frame.
+        Player.RunUntil(() => false, 1f / 30, 1f);
+        Assert.Equal(2, Enumerable.Range(0, content.transform.childCount).Count(i => content.transform.GetChild(i).gameObject.activeSelf));
+        Assert.Equal(8, view.hideCount);
+
+        for (int i = 0; i < 20; i++)
+        {
+            view.AddItem();
+            Player.Frame(1f / 30);
+        }
+        Assert.Equal(30, view.totalCount);
+        Assert.Equal(28, view.hideCount);
+        // A 31st message: the oldest is dropped and the newest takes the last place.
+        bound.Clear();
+        view.AddItem();
+        Player.Frame(1f / 30);
+        Assert.Equal(30, view.totalCount);
+        Assert.Equal(29, bound.First());
+        Assert.Equal(28, view.hideCount);
+        Object.Destroy(go);
+    }
+
+    [Fact]
+    public void H_ChatWindow_KeepsTheNewestTwentyMessagesOfAChannel()
+    {
+        PanelManager.OpenPanel("ChatUIPanel", UILAYER.NORMAL, CHAT_CHANNEL.Team);
+        for (int i = 0; i <= 20; i++)
+        {
+            Player.Type(Find(Chat + "input"), "m" + i);
+            Click(Chat + "send");
+        }
+        Assert.True(LoginTests.Until(() => Rows().Length == 20 && Rows()[19].Contains("\"m20\"")));
+        Assert.Contains("\"m1\"", Rows()[0]);
+        Assert.Equal(20, ChatModuleManager.GetChatData(CHAT_CHANNEL.Team).Count);
+        PanelManager.ClosePanel("ChatUIPanel");
+    }
 }
