@@ -854,6 +854,7 @@ public class PlayerEntity : BaseEntity
             AttackFieldOfView.transform.SetParent(AvatarRoot, false);
             AttackFieldOfView.viewAngle = GameConvert.FloatConvert(global.GetValue("AttackFieldOfView", "Angle"), 120f);
             AttackFieldOfView.viewRadius = GameConvert.FloatConvert(global.GetValue("AttackFieldOfView", "Radius"), 10f);
+            AttackFieldOfView.meshResolution = 0.1f;
             AttackFieldOfView.StartFieldOfView(false);
             // This sets isMainPlayer, which the fog check below reads, so it has to run before
             // that check.
