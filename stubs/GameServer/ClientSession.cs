@@ -201,10 +201,11 @@ namespace StandInServer
             EnterScene(World.Root.GetProperty("scene").GetProperty("config").GetInt32());
         }
 
-        private void EnterScene(int sceneConfig)
+        // The scene's properties: the op's own, else world.json's "scene" props.
+        private void EnterScene(int sceneConfig, JsonElement props = default(JsonElement))
         {
-            JsonElement props;
-            World.Root.GetProperty("scene").TryGetProperty("props", out props);
+            if (props.ValueKind != JsonValueKind.Object)
+                World.Root.GetProperty("scene").TryGetProperty("props", out props);
             Send(string.Format("EnterScene scene={0} player={1}", sceneConfig, PlayerId), m_wire.EnterScene(PlayerId, sceneConfig, World.Props(props)));
             m_waitingReady = true;
             // "contentsAfterReady": false sends the scene's contents at once instead.
@@ -397,7 +398,7 @@ namespace StandInServer
                     RecordOp(name, op);
                     break;
                 case "enter":
-                    EnterScene(op.GetProperty("config").GetInt32());
+                    EnterScene(op.GetProperty("config").GetInt32(), props);
                     break;
                 case "drop":
                     Drop();

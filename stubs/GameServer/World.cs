@@ -110,16 +110,22 @@ namespace StandInServer
                 case SC_DATA_TYPE_ENUM.SC_TYPE_WORD: return short.Parse(text, c);
                 case SC_DATA_TYPE_ENUM.SC_TYPE_DWORD: return int.Parse(text, c);
                 case SC_DATA_TYPE_ENUM.SC_TYPE_QWORD:
-                case SC_DATA_TYPE_ENUM.SC_TYPE_OBJECT: return long.Parse(text, c);
+                case SC_DATA_TYPE_ENUM.SC_TYPE_OBJECT: return text.StartsWith("now") ? Now(text.Substring(3)) : long.Parse(text, c);
                 case SC_DATA_TYPE_ENUM.SC_TYPE_FLOAT: return float.Parse(text, c);
                 case SC_DATA_TYPE_ENUM.SC_TYPE_DOUBLE: return double.Parse(text, c);
                 default: return text;
             }
         }
 
+        /// <summary>The server time (ms) plus an offset in ms ("", "+60000", "-5000").</summary>
+        private static long Now(string offset)
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + (offset.Length == 0 ? 0 : long.Parse(offset, CultureInfo.InvariantCulture));
+        }
+
         /// <summary>An untyped custom-message argument: a whole number is an int (a long when it
         /// does not fit), another number a float, text a string, true/false a bool; {"long": n},
-        /// {"double": n}, {"float": n} or {"int": n} choose the type; {"point": [x, z]} or [x, y, z]
+        /// {"double": n}, {"float": n} or {"int": n} choose the type, {"now": ms} is the server time plus ms (a long); {"point": [x, z]} or [x, y, z]
         /// is a point (sent in tenths).</summary>
         public static object Arg(JsonElement v)
         {
@@ -143,6 +149,7 @@ namespace StandInServer
                             case "double": return p.Value.GetDouble();
                             case "float": return p.Value.GetSingle();
                             case "int": return p.Value.GetInt32();
+                            case "now": return Now(p.Value.GetRawText());
                             case "point":
                                 List<float> xyz = new List<float>();
                                 foreach (JsonElement e in p.Value.EnumerateArray())
