@@ -5,6 +5,11 @@ public class MapNavigationUIPanel : UIBase
 {
     public bool isStart;
 
+    protected override void OnStart()
+    {
+        isStart = true;
+    }
+
     protected override void OnClose()
     {
         isStart = false;

@@ -68,7 +68,7 @@ public class NetTests
         List<RuleCfg> events = rules.GetRuleEventByScene(1);
         Assert.Single(events);
         Assert.Equal(2001, events[0].ID);
-        Assert.Empty(rules.GetRuleEventByScene(2));
+        Assert.Empty(rules.GetRuleEventByScene(3));
     }
 
     [Fact]

@@ -1,0 +1,145 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// F14 in the world the login steps reached, against the same in-process stand-in server: GM
+/// "push instance" enters the instance scene 2 (rule 2002), then each job's messages are pushed
+/// and their result read off the screen or the server's log. Steps run in name order on one world;
+/// the last one leaves the instance.
+/// </summary>
+[Collection("Instances")]
+[TestCaseOrderer("BootOrder", "Game.Tests")]
+public class InstanceTests
+{
+    const string Clone = "PanelManager/NORMAL/CloneCommonPanel/";
+
+    public InstanceTests()
+    {
+        Assert.True(BootTests.s_booted.Value, "the login panel did not open");
+        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null), "not in the world");
+    }
+
+    static string L(string key)
+    {
+        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
+    }
+
+    static void Push(string name)
+    {
+        Assert.True(CommandConsole.Run("gm push " + name));
+    }
+
+    static bool Received(string message)
+    {
+        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
+    }
+
+    static string TextOf(string path)
+    {
+        GameObject go = Player.Find(path);
+        Assert.NotNull(go);
+        return go.GetComponent<Text>().text;
+    }
+
+    static void Click(string path)
+    {
+        Assert.True(Player.Click(Player.Find(path)), path);
+        Player.Frame(1f / 30);
+    }
+
+    static void Wait(float seconds)
+    {
+        Player.RunUntil(() => false, 1f / 30, seconds);
+    }
+
+    [Fact]
+    public void A_InstanceEntry_WalksToTheBoss_CutsceneTeamOfflineExpQuiz()
+    {
+        Push("instance");
+        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 2 && EntityManager.MainPlayer != null && EntityManager.GetEntity(2001) != null));
+        // On entry the player sets off for the rule's boss (the guard, config 30001, at 5,0,5).
+        PlayerEntity me = EntityManager.MainPlayer;
+        Assert.True(LoginTests.Until(() => me.IsAutoMoving || Vector3.Distance(me.Position, new Vector3(5, 0, 5)) < 0.5f));
+        Assert.InRange(Vector3.Distance(me.AutoMovePath[me.AutoMovePath.Count - 1], new Vector3(5, 0, 5)), 0, 0.1f);
+
+        Push("cutscene");
+        Assert.True(Received("CLIENT_CUSTOMMSG_CUT_SCENES_OVER"));
+
+        Push("teamRequire");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CommonMessagePanel")));
+        Assert.Equal(L("public_39"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
+        Click("PanelManager/NORMAL/CommonMessagePanel/ok");
+        Assert.True(Received("CLIENT_CUSTOMMSG_TEAM_CREATE"));
+
+        Push("offlineExp");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("HangupExpUIPanel")));
+        string report = Player.Describe(Player.Find("PanelManager/HIGH/HangupExpUIPanel"));
+        Assert.Contains("Wolf", report);
+        Assert.Contains("12000", report);
+        Assert.Contains("01:00:00", report);
+        Push("offlineExpDone");
+        Assert.True(LoginTests.Until(() => !PanelManager.IsOpen("HangupExpUIPanel")));
+
+        Push("question");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("QuestionPanel")));
+        PanelManager.ClosePanel("QuestionPanel");
+    }
+
+    [Fact]
+    public void B_DungeonHud_TextsCountersTimerButtonsAndSkillIcon()
+    {
+        // Nothing in the tree opens the HUD; the GM console does, as the player is in the instance.
+        Assert.True(CommandConsole.Run("openui CloneCommonPanel"));
+        Wait(0.1f);
+        Assert.Equal(L("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
+        Assert.Equal(L("clone_text_2002_1").Replace("{1}", "3") + "\n" + L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", L("EmoshenyuanPanel_16")) + "\n",
+            TextOf(Clone + "CloneInfo/text"));
+        Assert.StartsWith(L("clone_level_1").Replace("{0}", "00:04:"), TextOf(Clone + "levelCounter/Text"));
+        Assert.Equal("clone_level_1", Player.Find(Clone + "levelCounter").GetComponent<SImage>().spriteName);
+
+        Push("cloneLevel");
+        Assert.True(LoginTests.Until(() => TextOf(Clone + "levelCounter/Text").StartsWith(L("clone_level_2").Replace("{0}", "00:0"))));
+        Assert.StartsWith(L("clone_text_2002_1").Replace("{1}", "5"), TextOf(Clone + "CloneInfo/text"));
+
+        Push("cloneTimer");
+        Assert.True(LoginTests.Until(() => Player.Find(Clone + "CloneInfo/Timer").activeSelf));
+        Wait(0.1f);
+        Assert.Contains(TextOf(Clone + "CloneInfo/Timer/Text"), new[] { "29", "30" }.Select(s => GameItemUtil.FormatStringByLanguage(L("clone_timer_min"), "1", s)));
+
+        Push("cloneBegin");
+        Assert.True(LoginTests.Until(() => Player.Find(Clone + "beginTime").activeSelf));
+        Assert.Equal("3", TextOf(Clone + "beginTime"));
+        Wait(1.1f);
+        Assert.Equal("2", TextOf(Clone + "beginTime"));
+        Wait(3f);
+        Assert.False(Player.Find(Clone + "beginTime").activeSelf);
+
+        // NanTian: inspire opens the buy-buff panel, the experience button the item shop; a
+        // successful inspire shows the new inspire level.
+        Click(Clone + "btns/inspire");
+        Assert.True(PanelManager.IsOpen("BuyBuffPanel"));
+        Click(Clone + "btns/expUp");
+        Assert.True(PanelManager.IsOpen("CommonbuyitemPanel"));
+        PanelManager.ClosePanel("SystemMessagePanel");
+        Push("cloneInspire");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("SystemMessagePanel")
+            && Player.Describe(Player.Find("PanelManager/HIGH/SystemMessagePanel")).Contains(GameItemUtil.GetLanguageThenFormat("system_91000016", "10%"))));
+        Assert.EndsWith(L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", "10%") + "\n", TextOf(Clone + "CloneInfo/text"));
+
+        // The skill the instance hands out (item 10021, skill rule 1001) flies in and lands.
+        Assert.Equal("skill_1001", Player.Find(Clone + "cloneImage").GetComponent<SImage>().spriteName);
+        Assert.True(Player.Find(Clone + "cloneImage").activeSelf);
+
+        // Exit asks first; during the finish countdown it quits at once.
+        Click(Clone + "exit");
+        Assert.True(PanelManager.IsOpen("CommonMessagePanel"));
+        Click("PanelManager/NORMAL/CommonMessagePanel/cancel");
+        Push("cloneFinish");
+        Assert.True(LoginTests.Until(() => new[] { "19", "18" }.Any(n => TextOf(Clone + "finishCounter/Text") == GameItemUtil.GetLanguageThenFormat("CloneCommonPanel_1", n))));
+        Click(Clone + "exit");
+        Assert.False(PanelManager.IsOpen("CommonMessagePanel"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_CLONE_QUIT"));
+    }
+}
