@@ -142,4 +142,97 @@ public class InstanceTests
         Assert.False(PanelManager.IsOpen("CommonMessagePanel"));
         Assert.True(Received("CLIENT_CUSTOMMSG_CLONE_QUIT"));
     }
+
+    [Fact]
+    public void C_ResourceBoxes_FromTheScenesRecord_PromptWithTheBoxsItems()
+    {
+        Push("walkToBox");
+        Assert.True(LoginTests.Until(() => Vector3.Distance(EntityManager.MainPlayer.Position, new Vector3(-20, 0, -20)) < 0.1f));
+        Push("boxes");
+        Assert.True(LoginTests.Until(() => ResourceBoxManager.ResourceBoxList.Count == 2 && PanelManager.IsOpen("PickUpPanel")
+            && Player.Find("PanelManager/NORMAL/PickUpPanel/pickUp").activeSelf));
+        const string Prompt = "PanelManager/NORMAL/PickUpPanel/pickUp/";
+        Assert.Equal(L("public_41"), TextOf(Prompt + "Text"));
+        Transform rows = Player.Find(Prompt + "items/content").transform;
+        Assert.Equal(2, rows.childCount);
+        Assert.Equal(GameItemUtil.GetItemName(10001), rows.GetChild(0).Find("name").GetComponent<Text>().text);
+        Assert.Equal("2", rows.GetChild(0).Find("number/Text").GetComponent<Text>().text);
+        Assert.Equal("item_10001", rows.GetChild(0).Find("icon/photo").GetComponent<SImage>().spriteName);
+        Assert.False(rows.GetChild(1).Find("number").gameObject.activeSelf);
+
+        Push("boxRemove");
+        Assert.True(LoginTests.Until(() => ResourceBoxManager.ResourceBoxList.Count == 1 && !Player.Find(Prompt).activeSelf));
+    }
+
+    [Fact]
+    public void D_ToxinCircle_FollowsTheSceneAndPointsToTheNextCircle()
+    {
+        Transform circle = Player.Find("ToxinCircle").transform;
+        Assert.NotNull(circle.Find("effect_5199001"));
+        Push("toxin");
+        Assert.True(LoginTests.Until(() => circle.position == new Vector3(10, 0, 5)));
+        Assert.Equal(new Vector3(80, 40, 80), circle.localScale);
+
+        // With the map up, the line points from the player (at -20,-20) to the next circle (30,0).
+        Assert.True(CommandConsole.Run("openui MapNavigationUIPanel"));
+        Wait(0.1f);
+        Transform line = MonoBehaviourSingleton<ToxinCircleManager>.Instance.GetComponentInChildren<LineRenderer>(true).transform;
+        Assert.True(line.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-20, 0.7f, -20), line.position);
+        float angle = Mathf.Atan2(20, 50) * Mathf.Rad2Deg;
+        Assert.InRange(Quaternion.Angle(line.rotation, Quaternion.Euler(90, 0, angle)), 0, 0.5f);
+        PanelManager.ClosePanel("MapNavigationUIPanel");
+    }
+
+    [Fact]
+    public void E_BossHomeCells_ShowADropsIconQualityAndStars_AndItsTip()
+    {
+        GameObject prefab = PanelManager.LoadPrefab("BossHomeDropCell");
+        BossHomeDropCell cell = Object.Instantiate(prefab).GetComponent<BossHomeDropCell>();
+        cell.Init();
+        CloneCommonPanel.SetDropItem(cell, 10005);
+        cell.SetItemValue("x1");
+        Assert.Equal("equip_10005", cell.cellmanifest.icon.spriteName);
+        Assert.Equal("quality_4", cell.cellmanifest.frame.spriteName);
+        Transform stars = cell.cellmanifest.starGo;
+        Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(1, 4).Select(i => stars.Find("star" + i).gameObject.activeSelf));
+        cell.ClickIcon(UnityEngine.EventSystems.EventTriggerType.PointerClick, cell.gameObject);
+        Assert.True(PanelManager.IsOpen("ItemTipsPanel"));
+        PanelManager.ClosePanel("ItemTipsPanel");
+        cell.Reset();
+        Assert.False(stars.Find("star1").gameObject.activeSelf);
+
+        BossHomeBossCell boss = Object.Instantiate(PanelManager.LoadPrefab("BossHomeBossCell")).GetComponent<BossHomeBossCell>();
+        boss.Init();
+        Assert.NotNull(boss.cellmanifest.levelText);
+        Object.Destroy(cell.gameObject);
+        Object.Destroy(boss.gameObject);
+    }
+
+    [Fact]
+    public void F_Drops_LabelsRemoveGiveUpPickupInRange_ClearedOnLeaving()
+    {
+        const string Labels = "PanelManager/LOW/DroppedItemPanel/";
+        Push("drops");
+        Assert.True(LoginTests.Until(() => Player.Find(Labels + "label_501") != null && Player.Find(Labels + "label_502") != null));
+        Assert.Equal(GameItemUtil.GetItemName(10020), TextOf(Labels + "label_501"));
+        Assert.Equal(new Vector3(20, 0, 20), Player.Find(Labels + "label_501").transform.position);
+        Push("dropRemove");
+        Assert.True(LoginTests.Until(() => Player.Find(Labels + "label_502") == null));
+
+        // A drop of the player's own, too far away, is given up until the server frees it.
+        Push("dropOwned");
+        Assert.True(Received("CLIENT_CUSTOMMSG_GIVEUP_PICKUP_DROP_ITEM(503"));
+        Push("dropGiveUp");
+        Assert.DoesNotContain(LoginTests.ServerLog(), l => l.Contains("<- CUSTOM CLIENT_CUSTOMMSG_PICKUP_DROP_ITEM(501"));
+        Push("walk");
+        Assert.True(Received("CLIENT_CUSTOMMSG_PICKUP_DROP_ITEM(501"));
+
+        // Leaving the instance clears the labels, the boxes and the circle.
+        Push("leave");
+        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 1 && EntityManager.MainPlayer != null));
+        Assert.Null(Player.Find(Labels + "label_501"));
+        Assert.Empty(ResourceBoxManager.ResourceBoxList);
+        Assert.Null(Player.Find("ToxinCircle").transform.Find("effect_5199001"));
+    }
 }
