@@ -136,7 +136,9 @@ public class BagTests
         Open("RoleBackpackPanel");
         GameObject wing = Find("RoleBackpackPanel/equipBox").transform.Cast<Transform>()
             .First(t => t.GetComponent<RoleBackpackCell>().cellmanifest.equip_icon.spriteName == "equip_10005").gameObject;
+        int errors = Player.Errors.Count;
         Click(wing);
+        Assert.Equal(errors, Player.Errors.Count);
         Assert.True(Find("ItemTipsPanel/WingTips").activeSelf);
         Assert.Equal("40", Text("ItemTipsPanel/WingTips/Message/grade/score1/equip_Score"));
         Assert.True(Find("ItemTipsPanel/WingTips/Message/equip_label").activeSelf);
