@@ -232,4 +232,15 @@ public class ChatTests
         Assert.Equal(20, ChatModuleManager.GetChatData(CHAT_CHANNEL.Team).Count);
         PanelManager.ClosePanel("ChatUIPanel");
     }
+
+    [Fact]
+    public void I_UntranslatedServerMessages_ATipShowsItsKey_ABroadcastIsDropped()
+    {
+        GameObject panel = Find("PanelManager/HIGH/SystemMessagePanel");
+        Assert.True(CommandConsole.Run("gm push untranslated"));
+        // The broadcast came first, so it has been handled once the tip shows.
+        Assert.True(LoginTests.Until(() => Player.Describe(panel).Contains("[Text \"no_such_tip\"]")));
+        Assert.False(Find("PanelManager/HIGH/SystemMessagePanel/tips").activeSelf);
+        Assert.DoesNotContain("no_such_broadcast", Player.Describe(panel));
+    }
 }
