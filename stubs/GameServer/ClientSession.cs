@@ -1,7 +1,8 @@
 // The stand-in game server: one connected client. Login answers the account's role list; create,
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
-// messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list.
+// messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
+// a chat message is echoed to the sender on its channel.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
 using System;
