@@ -1,7 +1,8 @@
 // The stand-in game server: one connected client. Login answers the account's role list; create,
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
-// messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list.
+// messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
+// a chat message is echoed to the sender on its channel.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
 using System;
@@ -202,10 +203,11 @@ namespace StandInServer
             EnterScene(World.Root.GetProperty("scene").GetProperty("config").GetInt32());
         }
 
-        private void EnterScene(int sceneConfig)
+        // The scene's properties: the op's own, else world.json's "scene" props.
+        private void EnterScene(int sceneConfig, JsonElement props = default(JsonElement))
         {
-            JsonElement props;
-            World.Root.GetProperty("scene").TryGetProperty("props", out props);
+            if (props.ValueKind != JsonValueKind.Object)
+                World.Root.GetProperty("scene").TryGetProperty("props", out props);
             Send(string.Format("EnterScene scene={0} player={1}", sceneConfig, PlayerId), m_wire.EnterScene(PlayerId, sceneConfig, World.Props(props)));
             m_waitingReady = true;
             // "contentsAfterReady": false sends the scene's contents at once instead.
@@ -404,7 +406,7 @@ namespace StandInServer
                     RecordOp(name, op);
                     break;
                 case "enter":
-                    EnterScene(op.GetProperty("config").GetInt32());
+                    EnterScene(op.GetProperty("config").GetInt32(), props);
                     break;
                 case "drop":
                     Drop();

@@ -42,12 +42,12 @@ public class SettingsTests
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    static bool Until(Func<bool> condition)
+    static bool Until(Func<bool> condition, double seconds = 10)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            if (clock.Elapsed.TotalSeconds > 10)
+            if (clock.Elapsed.TotalSeconds > seconds)
             {
                 return false;
             }
@@ -105,7 +105,9 @@ public class SettingsTests
                 Assert.True(Until(() => PanelManager.IsOpen("ChooseRolePanel")));
             }
         }
-        if (PanelManager.IsOpen("ChooseRolePanel"))
+        // A role the server kept in the world comes back right after the role list: choose only
+        // when it does not.
+        if (PanelManager.IsOpen("ChooseRolePanel") && !Until(() => StateControllerManager.CurrentState() is WorldState, 1))
         {
             Click("PanelManager/NORMAL/ChooseRolePanel/enter");
         }
@@ -253,7 +255,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void H_Reconnect_ToAServerThatLostTheRole_GoesToLoginAfterThreeSeconds()
+    public void H_Reconnect_ToAServerWithoutTheRole_EndsAtTheLoginPanel()
     {
         EnterWorld();
         Server restarted = new Server(0, GameProtocolType.LSProtocol) { Log = line => { } };
@@ -274,5 +276,9 @@ public class SettingsTests
         {
             restarted.Stop();
         }
+        // The role is still in the world on this class's server: a login puts it back (and leaves
+        // the game in the world for the steps after these).
+        EnterWorld();
+        Assert.False(PanelManager.IsOpen("ChooseRolePanel"));
     }
 }
