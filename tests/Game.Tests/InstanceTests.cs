@@ -134,7 +134,7 @@ public class InstanceTests
 
         // Exit asks first; during the finish countdown it quits at once.
         Click(Clone + "exit");
-        Assert.True(PanelManager.IsOpen("CommonMessagePanel"));
+        Assert.Equal(L("public_40"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
         Click("PanelManager/NORMAL/CommonMessagePanel/cancel");
         Push("cloneFinish");
         Assert.True(LoginTests.Until(() => new[] { "19", "18" }.Any(n => TextOf(Clone + "finishCounter/Text") == GameItemUtil.GetLanguageThenFormat("CloneCommonPanel_1", n))));
