@@ -145,6 +145,7 @@ public class GameLauncher : UnityEngine.MonoBehaviour
 
         MonoBehaviourSingleton<ServerTimeManager>.CreateInstance();
         MonoBehaviourSingleton<GuideManager>.CreateInstance();
+        MonoBehaviourSingleton<MissionEventManager>.CreateInstance();
         MonoBehaviourSingleton<ChangeStrongManager>.CreateInstance();
         MonoBehaviourSingleton<ClientModelManager>.CreateInstance();
         MonoBehaviourSingleton<ButtonControllerManager>.CreateInstance();

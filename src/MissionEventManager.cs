@@ -623,7 +623,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         // is found by the old one. For example, when exeID changes 5→6, lookup uses 5 and m_exeID
         // is then set to 6.
         int exeID = column == 1 ?
-            GameConvert.IntConvert((oldValue as List<object>)[1]) : GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 1));
+            GameConvert.IntConvert(oldValue) : GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 1));
         if (IsCompleteTakeEventExecute(ruleID, exeID))
         {
             return;
