@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// The role's backpack, shown beside the bag (BackpackPanel closes both): a cell for each worn piece
 /// (VIEW_ID_EQUIP) whose click shows its tip with the bag's buttons, or its detail panel when the
 /// bag is closed, and a quick-slot cell for each item in the tool bag (VIEW_ID_TOOL) whose click
-/// opens its info.
+/// opens its info. Cells are named after their slot ("equip8", "item1").
 /// Both lists follow their views while open.
 /// </summary>
 public class RoleBackpackPanel : UIBase
@@ -78,6 +78,7 @@ public class RoleBackpackPanel : UIBase
                 continue;
             }
             RoleBackpackCell cell = manifest.equipPool.FetchItem<RoleBackpackCell>();
+            cell.name = "equip" + i;
             cell.cacheTransform.SetParent(manifest.equipBox, false);
             cell.setNetObj(equip);
             SetButton(cell.GetComponent<TriggerListener>(), EventTriggerType.PointerClick, (type, go) =>
@@ -102,6 +103,7 @@ public class RoleBackpackPanel : UIBase
                 continue;
             }
             ItenSkillCell cell = manifest.equipPool.FetchChild<ItenSkillCell>(0);
+            cell.name = "item" + i;
             cell.cacheTransform.SetParent(manifest.ItemBox, false);
             int amount = item.GetProperty<int>("Amount", 0);
             SetText(cell.cellmanifest.medicineNum, amount <= 1 ? string.Empty : amount.ToString());

@@ -67,38 +67,38 @@ public class BagTests
         const string list = "BackpackPanel/VerticalScrollView";
         Open("BackpackPanel");
         Assert.Equal(8, Find(list + "/content").transform.childCount);
-        Assert.Equal("item_10001", Cell<BackItemCell>(list, 0).cellmanifest.photo.spriteName);
-        Assert.Equal("5", Cell<BackItemCell>(list, 0).cellmanifest.itemval.text);
+        Assert.Equal("item_10001", Cell<BackItemCell>(list, 1).cellmanifest.photo.spriteName);
+        Assert.Equal("5", Cell<BackItemCell>(list, 1).cellmanifest.itemval.text);
         // The bag's weapon (grade 20) beats the worn one (grade 10).
-        Assert.True(Cell<BackItemCell>(list, 1).cellmanifest.rise.gameObject.activeSelf);
+        Assert.True(Cell<BackItemCell>(list, 0).cellmanifest.rise.gameObject.activeSelf);
         Assert.Equal("item_10002", Cell<BackItemCell>(list, 7).cellmanifest.photo.spriteName);
 
-        Click(Cell<BackItemCell>(list, 1).gameObject);
+        Click(Cell<BackItemCell>(list, 0).gameObject);
         Assert.True(PanelManager.IsOpen("ItemTipsPanel"));
         Assert.Equal(new[] { L("tips_button_PutOnSell"), L("tips_button_Sell"), L("tips_button_Equip") }, new[] { "use", "resolve", "puton" }.Select(b => Text("ItemTipsPanel/btns/" + b + "/Text")));
         Assert.False(Find("ItemTipsPanel/btns/putoff").activeSelf);
         Click(Find("ItemTipsPanel/btns/puton"));
-        Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(12, 2, 1, 1)"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(12, 1, 1, 1)"));
         Assert.False(PanelManager.IsOpen("ItemTipsPanel"));
 
-        // Added at 5, removed from 2, and the last slot's amount changes.
+        // Added at 5, removed from 1, and the last slot's amount changes.
         CommandConsole.Run("gm push backpack");
         Assert.True(LoginTests.Until(() => Cell<BackItemCell>(list, 4).cellmanifest.photo.spriteName == "equip_10004"));
         Assert.True(LoginTests.Until(() => Cell<BackItemCell>(list, 7).cellmanifest.itemval.text == "99"));
-        Assert.Equal(string.Empty, Cell<BackItemCell>(list, 1).cellmanifest.photo.spriteName);
+        Assert.Equal(string.Empty, Cell<BackItemCell>(list, 0).cellmanifest.photo.spriteName);
     }
 
     [Fact]
     public void B_Backpack_Auction_Use_Sort_WingRefine_AndSellingAboveQuality2_AsksFirst()
     {
         const string list = "BackpackPanel/VerticalScrollView";
-        Click(Cell<BackItemCell>(list, 0).gameObject);
+        Click(Cell<BackItemCell>(list, 1).gameObject);
         Click(Find("ItemTipsPanel/btns/use"));
         Assert.Equal(GameItemUtil.GetItemName(10001), Text("ExchangesDealUIPanel/name"));
         PanelManager.ClosePanel("ExchangesDealUIPanel");
-        Click(Cell<BackItemCell>(list, 0).gameObject);
+        Click(Cell<BackItemCell>(list, 1).gameObject);
         Click(Find("ItemTipsPanel/btns/puton"));
-        Assert.True(Received("CLIENT_CUSTOMMSG_USEITEM(12, 1)"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_USEITEM(12, 2)"));
 
         Click(Find("BackpackPanel/seiri"));
         Assert.True(Received("CLIENT_CUSTOMMSG_ARANGEITEM(12, 1, 8)"));
@@ -134,8 +134,7 @@ public class BagTests
 
         // The worn wing beside the bag: the tip with the wing tips.
         Open("RoleBackpackPanel");
-        GameObject wing = Find("RoleBackpackPanel/equipBox").transform.Cast<Transform>()
-            .First(t => t.GetComponent<RoleBackpackCell>().cellmanifest.equip_icon.spriteName == "equip_10005").gameObject;
+        GameObject wing = Find("RoleBackpackPanel/equipBox/equip8");
         int errors = Player.Errors.Count;
         Click(wing);
         Assert.Equal(errors, Player.Errors.Count);
@@ -146,8 +145,8 @@ public class BagTests
         PanelManager.ClosePanel("ItemTipsPanel");
 
         // The medicine quick-slot cell opens the item info: use it, then discard part of the stack.
-        ItenSkillCell potion = Find("RoleBackpackPanel/ItemBox").GetComponentsInChildren<ItenSkillCell>()
-            .First(c => c.cellmanifest.medicinePhoto.spriteName == "item_10001");
+        ItenSkillCell potion = Find("RoleBackpackPanel/ItemBox/item1").GetComponent<ItenSkillCell>();
+        Assert.Equal("item_10001", potion.cellmanifest.medicinePhoto.spriteName);
         int amount = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).GetViewObject(1).GetProperty<int>("Amount");
         Assert.Equal(amount.ToString(), potion.cellmanifest.medicineNum.text);
         Click(potion.gameObject);
@@ -199,12 +198,12 @@ public class BagTests
         const string list = "TemporarilyBackpackPanel/ScrollView";
         PanelManager.ClosePanel("BackpackPanel");
         Open("TemporarilyBackpackPanel");
-        Assert.Equal("item_10001", Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.photo.spriteName);
-        Click(Cell<TemporarilyBackItemCell>(list, 0).gameObject);
-        Assert.True(Received("CLIENT_CUSTOMMSG_GET_SURPLUS_BAG_ONE_PART(1)"));
+        Assert.Equal("item_10001", Cell<TemporarilyBackItemCell>(list, 1).cellmanifest.photo.spriteName);
+        Click(Cell<TemporarilyBackItemCell>(list, 1).gameObject);
+        Assert.True(Received("CLIENT_CUSTOMMSG_GET_SURPLUS_BAG_ONE_PART(2)"));
         CommandConsole.Run("gm push takeOne");
-        Assert.True(LoginTests.Until(() => Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.itemval.text == string.Empty
-            && !Cell<TemporarilyBackItemCell>(list, 0).cellmanifest.photo.gameObject.activeSelf));
+        Assert.True(LoginTests.Until(() => Cell<TemporarilyBackItemCell>(list, 1).cellmanifest.itemval.text == string.Empty
+            && !Cell<TemporarilyBackItemCell>(list, 1).cellmanifest.photo.gameObject.activeSelf));
 
         Click(Find("TemporarilyBackpackPanel/extract"));
         Assert.True(Received("CLIENT_CUSTOMMSG_GET_SURPLUS_BAG()"));
