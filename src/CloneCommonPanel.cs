@@ -841,7 +841,7 @@ public class CloneCommonPanel : UIBase
             curNum = num;
             if (limit.Equals(num))
             {
-                PanelManager.ClosePanel("BuybuffPanel");
+                PanelManager.ClosePanel("BuyBuffPanel");
             }
         }
     }

@@ -127,6 +127,10 @@ public class InstanceTests
         Assert.True(LoginTests.Until(() => PanelManager.IsOpen("SystemMessagePanel")
             && Player.Describe(Player.Find("PanelManager/HIGH/SystemMessagePanel")).Contains(GameItemUtil.GetLanguageThenFormat("system_91000016", "10%"))));
         Assert.EndsWith(L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", "10%") + "\n", TextOf(Clone + "CloneInfo/text"));
+        // Reaching the limit (buy_buff_cfg row 0: 3) closes the buy-buff panel.
+        Assert.True(PanelManager.IsOpen("BuyBuffPanel"));
+        Push("cloneInspireMax");
+        Assert.True(LoginTests.Until(() => !PanelManager.IsOpen("BuyBuffPanel")));
 
         // The skill the instance hands out (item 10021, skill rule 1001) flies in and lands.
         Assert.Equal("skill_1001", Player.Find(Clone + "cloneImage").GetComponent<SImage>().spriteName);
