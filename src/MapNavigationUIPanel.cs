@@ -54,6 +54,11 @@ public class MapNavigationUIPanel : UIBase
         }
     }
 
+    protected override void OnStart()
+    {
+        isStart = true;
+    }
+
     protected override void OnClose()
     {
         isStart = false;
