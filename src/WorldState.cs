@@ -29,18 +29,21 @@ public class WorldState : IState
     {
         // args[0] carries the scene id; a value that cannot be converted becomes 0.
         m_sceneId = GameConvert.IntConvert(args[0], 0);
-        // The scene is up: the server may now send the scene's objects. The HUD panels read the
-        // main player, so they open once it is there.
+        // The HUD panels read the main player, so they open once it is there.
+        if (EntityManager.MainPlayer != null)
+        {
+            OpenPreloadPanels(m_sceneId);
+        }
+        else
+        {
+            GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
+        }
+        GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
+        // The scene and its panels are up: the server may now send the scene's objects.
         if (NetworkManager.Connected)
         {
             NetworkManager.SendReady();
         }
-        if (EntityManager.MainPlayer != null)
-        {
-            OpenPreloadPanels(m_sceneId);
-            return;
-        }
-        GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
     }
 
     void OnEntityCreated(GameEventTypes eventType, params object[] args)
@@ -57,7 +60,7 @@ public class WorldState : IState
     {
         Dictionary<string, PreloadPanelCfg> data = m_preloadPanelCfgLoader.GetData();
         // Opens every configured panel whose scene list contains this scene and is not already
-        // open, then raises MainUIReady.
+        // open.
         foreach (KeyValuePair<string, PreloadPanelCfg> pair in data)
         {
             PreloadPanelCfg cfg = pair.Value;
@@ -84,7 +87,6 @@ public class WorldState : IState
                 PanelManager.OpenPanel(cfg.Name, layer);
             }
         }
-        GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
     }
 
     bool CanOpenPreLoadPanel(PreloadPanelCfg cfg, int enterId)

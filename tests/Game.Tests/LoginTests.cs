@@ -134,8 +134,9 @@ public class LoginTests
         GameEventManager.RegisterEvent(GameEventTypes.MainUIReady, onReady);
         PanelManager.ClosePanel("SystemMessagePanel");
         Click(Choose + "enter");
-        // The player and the NPC come after the client's ready.
-        Assert.True(Until(() => uiReady && EntityManager.GetEntity(2001) != null));
+        // The player and the NPC come after the client's ready; the HUD panels open once the
+        // player is there.
+        Assert.True(Until(() => uiReady && EntityManager.GetEntity(2001) != null && PanelManager.IsOpen("DualTouchPanel")));
         GameEventManager.UnregisterEvent(GameEventTypes.MainUIReady, onReady);
 
         Assert.IsType<WorldState>(StateControllerManager.CurrentState());
