@@ -12,7 +12,7 @@ namespace Host
 {
     /// <summary>
     /// `dotnet run --project host`: builds the first scene, then runs frames at the game's frame
-    /// rate. Between frames it runs the console's lines: click PATH, type PATH TEXT, show [PATH],
+    /// rate. Between frames it runs the console's lines: click PATH, type PATH TEXT, show [-p] [PATH] (-p: with positions),
     /// wait SECONDS, quit. A path is an object path from a root, e.g. "PanelRoot/LoginPanel/Login";
     /// quote it if it holds spaces. Other lines go to the game's GM console (CommandConsole).
     /// </summary>
@@ -85,13 +85,18 @@ namespace Host
                     Report(line, Player.Type(Player.Find(path), words.Count > 2 ? string.Join(" ", words.GetRange(2, words.Count - 2)) : string.Empty));
                     break;
                 case "show":
+                    bool positions = path == "-p";
+                    if (positions)
+                    {
+                        path = words.Count > 2 ? words[2] : null;
+                    }
                     GameObject root = path == null ? null : Player.Find(path);
                     if (path != null && root == null)
                     {
                         Report(line, false);
                         break;
                     }
-                    Console.Write(Player.Describe(root));
+                    Console.Write(Player.Describe(root, positions));
                     break;
                 case "wait":
                     float seconds;

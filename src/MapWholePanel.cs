@@ -1,5 +1,3 @@
-using Module.Log;
-using Net;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -586,7 +584,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     {
         m_player.UnregisterPropertyChange(OnPropertyChange);
         NetObjectManager.Scene.UnregisterPropertyChange(ScenePropertyChange);
-        NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, PlayerBoreMessage);
+        NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, PlayerBoreMessage);
     }
 
     /// <summary>

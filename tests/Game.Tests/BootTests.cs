@@ -155,7 +155,7 @@ public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Map") ? 4 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase

@@ -37,6 +37,7 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public Vector2 scrollDelta { get; set; }
         public GameObject pointerEnter { get; set; }
+        public Camera enterEventCamera { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }

@@ -12,6 +12,8 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
 
         public Material[] sharedMaterials
         {

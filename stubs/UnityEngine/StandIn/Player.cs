@@ -125,18 +125,24 @@ namespace StandIn
 
         /// <summary>The active hierarchy under root (every root object if null) as indented text, one object a line,
         /// each followed by its components' descriptions in brackets.</summary>
-        public static string Describe(GameObject root = null)
+        public static string Describe(GameObject root = null) { return Describe(root, false); }
+
+        /// <summary>As Describe; with positions, each object moved from its parent's origin also shows its local x,y as @(x,y).</summary>
+        public static string Describe(GameObject root, bool positions)
         {
             var sb = new StringBuilder();
-            if (root != null) Describe(root, 0, sb);
-            else foreach (GameObject r in SceneRegistry.Roots) Describe(r, 0, sb);
+            if (root != null) Describe(root, 0, sb, positions);
+            else foreach (GameObject r in SceneRegistry.Roots) Describe(r, 0, sb, positions);
             return sb.ToString();
         }
 
-        static void Describe(GameObject go, int depth, StringBuilder sb)
+        static void Describe(GameObject go, int depth, StringBuilder sb, bool positions)
         {
             if (go == null || !go.activeSelf) return;
             sb.Append(' ', depth * 2).Append(go.name);
+            Vector3 lp = go.transform.localPosition;
+            if (positions && (lp.x != 0f || lp.y != 0f))
+                sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " @({0:0.#},{1:0.#})", lp.x, lp.y));
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (c is Behaviour b && !b.enabled) continue;
@@ -145,7 +151,7 @@ namespace StandIn
                 if (!string.IsNullOrEmpty(d)) sb.Append(" [").Append(d).Append(']');
             }
             sb.Append('\n');
-            foreach (Transform t in go.transform) Describe(t.gameObject, depth + 1, sb);
+            foreach (Transform t in go.transform) Describe(t.gameObject, depth + 1, sb, positions);
         }
 
         /// <summary>An object by path from a root ("Canvas/LoginPanel/Ok"), active ones first; a bare name as GameObject.Find.</summary>
