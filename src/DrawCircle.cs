@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// A zone ring on the map: the circle at CirclePoint (world) with radius (world metres), drawn into
-/// this object's LineRenderer in map space, moved by mapPos and, with isLimit, kept inside
-/// UpperLeftPos..LowerRightPos. With UpdateMapFogRadius set it passes its map radius to
-/// mapFogControl once.
+/// A zone ring on a map. CirclePoint (world x/z) and radius (world units) are converted to map
+/// points; the object moves to the ring's centre (plus mapPos, the map's offset) and its
+/// LineRenderer gets the ring's points around it, kept inside UpperLeftPos..LowerRightPos when
+/// isLimit is set. A ring given a MapFogControl pushes its map radius to the fog whenever
+/// UpdateMapFogRadius is set.
 /// </summary>
 public class DrawCircle : MonoBehaviour
 {
@@ -17,38 +18,56 @@ public class DrawCircle : MonoBehaviour
     public Vector3 UpperLeftPos;
     public Vector3 LowerRightPos;
     public Vector3 mapPos;
-    public int segments = 60;
+    public int segments = 64;
+
+    private LineRenderer m_line;
+
+    /// <summary>The ring's centre and radius in map units, as last drawn.</summary>
+    public Vector3 mapCenter { get; private set; }
+    public float mapRadius { get; private set; }
 
     void Update()
     {
+        if (NetObjectManager.Scene == null)
+        {
+            return;
+        }
         Vector3 center = GameItemUtil.WorldPosTranslateToMapPoint(CirclePoint);
-        float mapRadius = (GameItemUtil.WorldPosTranslateToMapPoint(CirclePoint + Vector3.right * radius) - center).magnitude;
+        Vector3 edge = GameItemUtil.WorldPosTranslateToMapPoint(CirclePoint + new Vector3(radius, 0, 0));
+        mapCenter = center + mapPos;
+        mapRadius = Mathf.Abs(edge.x - center.x);
+        transform.localPosition = mapCenter;
+
         if (UpdateMapFogRadius && mapFogControl != null)
         {
             mapFogControl.SetRadius(mapRadius);
             UpdateMapFogRadius = false;
         }
-        LineRenderer line = GetComponent<LineRenderer>();
-        if (line == null)
+
+        if (m_line == null)
+        {
+            m_line = GetComponent<LineRenderer>();
+        }
+        if (m_line == null)
         {
             return;
         }
-        line.enabled = IsNeedLineRender;
-        if (!IsNeedLineRender)
+        if (!IsNeedLineRender || mapRadius <= 0)
         {
+            m_line.positionCount = 0;
             return;
         }
-        line.positionCount = segments + 1;
+        m_line.positionCount = segments + 1;
         for (int i = 0; i <= segments; i++)
         {
-            float angle = Mathf.PI * 2 * i / segments;
-            Vector3 p = center + mapPos + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * mapRadius;
+            float a = 2 * Mathf.PI * i / segments;
+            Vector3 p = mapCenter + new Vector3(Mathf.Cos(a) * mapRadius, Mathf.Sin(a) * mapRadius, 0);
             if (isLimit)
             {
                 p.x = Mathf.Clamp(p.x, UpperLeftPos.x, LowerRightPos.x);
                 p.y = Mathf.Clamp(p.y, LowerRightPos.y, UpperLeftPos.y);
             }
-            line.SetPosition(i, p);
+            m_line.SetPosition(i, p - mapCenter);
         }
     }
 }

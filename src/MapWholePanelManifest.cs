@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The whole map's widgets: the team list, the spawn point markers, the enemy reveal controls, the
-/// map image, the two zone rings and the fog.
+/// 功能说明:MapWholePanel面板显示布局
 /// </summary>
 public class MapWholePanelManifest
 {
@@ -11,24 +10,24 @@ public class MapWholePanelManifest
     public LoopVerticalScrollView teamScrollView;
     [UIManifestComment("出生点")]
     public Transform startPoint;
-    [UIManifestComment("出生点提示")]
+    [UIManifestComment("设置出生点提示")]
     public Transform tipStartPoint;
-    [UIManifestComment("敌人出生点")]
+    [UIManifestComment("查看敌人出生点")]
     public Transform enemyInfo;
-    [UIManifestComment("显示敌人出生点")]
+    [UIManifestComment("展开的说明")]
     public Transform openDrop;
-    [UIManifestComment("打开")]
+    [UIManifestComment("已开启查看")]
     public Transform open;
     [UIManifestComment("地图")]
     public Transform Map;
-    [UIManifestComment("花费")]
+    [UIManifestComment("查看花费")]
     public Text costCoin;
-    [UIManifestComment("拥有")]
+    [UIManifestComment("自己的银币")]
     public Text selfCoin;
-    [UIManifestComment("目标圈")]
+    [UIManifestComment("下一个安全区")]
     public DrawCircle CirclePoint;
-    [UIManifestComment("当前圈")]
+    [UIManifestComment("当前安全区")]
     public DrawCircle ShrunkOnRing;
-    [UIManifestComment("迷雾")]
+    [UIManifestComment("地图迷雾")]
     public MapFogControl mapFogControl;
 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A team_rec row as the whole map shows it: the member's role guid, name, portrait, position and
-/// facing.
+/// A teammate as read from a team_rec row: role guid, name, portrait, world position and facing.
 /// </summary>
 public class TeamPlayerInfo
 {
