@@ -108,7 +108,7 @@ public class EntityServerActionMovement : EntityMovementBase
         float totalTime = deltaDistance / moveSpeed;
         if (totalTime > TIMEOUT)
             totalTime = TIMEOUT;
-        float curDistance = deltaDistance * elapsed * elapsed / (totalTime * totalTime);
+        float curDistance = Mathf.Min(deltaDistance, deltaDistance * elapsed * elapsed / (totalTime * totalTime));
         Vector3 pos = source + deltaDir * curDistance;
         NavMeshHit hit;
         // Each point is pulled onto the nav mesh within 2 units. If none is found, the raw point
@@ -181,7 +181,7 @@ public class EntityServerActionMovement : EntityMovementBase
         if (totalTime > TIMEOUT)
             totalTime = TIMEOUT;
         // Linear motion. In the example above, the entity would be 2 units along at 1 s.
-        float curDistance = deltaDistance * elapsed / totalTime;
+        float curDistance = Mathf.Min(deltaDistance, deltaDistance * elapsed / totalTime);
         Vector3 pos = source + deltaDir * curDistance;
         NavMeshHit hit;
         if (NavMesh.SamplePosition(pos, out hit, 2.0f, NavMesh.AllAreas))

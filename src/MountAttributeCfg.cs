@@ -6,4 +6,6 @@ public class MountAttributeCfg
 {
     public int ID;
     public int MountEffect;     // effect played on the mount while ridden
+    public string ModelName;    // the mount's model (models/mdl_{ModelName}.bundle)
+    public string Controller;   // the mount's animator controller
 }

@@ -146,14 +146,14 @@ public class BootTests
 }
 
 /// <summary>
-/// Runs the boot's collection after all others (then LoginTests, on the booted game) and orders its steps by name (Boot, Language,
+/// Runs the boot's collection after all others (then LoginTests, on the booted game, then the in-world collections named "... World") and orders its steps by name (Boot, Language,
 /// Login, Scene, Server: the server choice needs the logged-in panel).
 /// </summary>
 public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("World") ? 3 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase

@@ -36,7 +36,7 @@ public class LoginTests
         Assert.NotNull(s_server.Value);
     }
 
-    static string[] ServerLog()
+    internal static string[] ServerLog()
     {
         lock (s_serverLog) return s_serverLog.ToArray();
     }
