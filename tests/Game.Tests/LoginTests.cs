@@ -42,7 +42,7 @@ public class LoginTests
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    static bool Until(Func<bool> condition)
+    internal static bool Until(Func<bool> condition)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
