@@ -249,9 +249,10 @@ public class MovementTests
     [Fact]
     public void L_Visibility_AFarEntityIsHiddenUntilItComesBack()
     {
-        MoveWalkerTo(new Vector3(20, 0, 20));
-        Assert.True(Until(() => !Walker.IsVisible));
         MoveWalkerTo(new Vector3(6, 0, 6));
+        Me.SetPosition(Walker.Position + new Vector3(25, 0, 0));
+        Assert.True(Until(() => !Walker.IsVisible));
+        Me.SetPosition(Walker.Position + new Vector3(2, 0, 0));
         Assert.True(Until(() => Walker.IsVisible));
     }
 
