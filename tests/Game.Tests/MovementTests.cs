@@ -150,6 +150,14 @@ public class MovementTests
     }
 
     [Fact]
+    public void C_EquipInfoRow_ShowsTheSlotsWeaponModel()
+    {
+        // Slot 2 (not the active one) shows the sword's RightWeapon model.
+        Push("weapon");
+        Assert.True(Until(() => Me.GetComponentsInChildren<Transform>().Any(t => t.name == "effect_10003")));
+    }
+
+    [Fact]
     public void D_ServerMove_WalksTheNpcThereAtItsSpeed()
     {
         MoveWalkerTo(new Vector3(6, 0, 6));
@@ -281,5 +289,20 @@ public class MovementTests
         Assert.True(Until(() => Logged("CLIENT_CUSTOMMSG_SUISHEN_STORE_BUY(2, 5)") > 0));
         Push("potion");
         Assert.True(Until(() => Logged("CLIENT_CUSTOMMSG_USEITEM(2, 4)") > 0));
+    }
+
+    [Fact]
+    public void O_NpcWithATarget_BlendsItsStepSidewaysToTheTarget()
+    {
+        MoveWalkerTo(new Vector3(6, 0, 6));
+        Push("aim");
+        // The target behind on the left (x and z both lower), the walk ahead to the right (7, 5):
+        // the target lies 71.6 degrees round from the walk, a mostly sideways, slightly forward step.
+        Me.SetPosition(Walker.Position + new Vector3(-1, 0, -2));
+        Animator animator = Walker.GetComponentInChildren<Animator>();
+        Push("npcMove");
+        Assert.True(Until(() => animator.GetFloat(EntityRunMovement.MOVE_TYPE_X_STRING) != 0));
+        Assert.Equal(-71 / 90f, animator.GetFloat(EntityRunMovement.MOVE_TYPE_X_STRING), 3);
+        Assert.Equal(1 - 71 / 90f, animator.GetFloat(EntityRunMovement.MOVE_TYPE_Y_STRING), 3);
     }
 }
