@@ -28,7 +28,8 @@ public class DrawCircle : MonoBehaviour
 
     void Update()
     {
-        if (NetObjectManager.Scene == null)
+        // Only a scene with a map (a scene_list_cfg row) has map points.
+        if (NetObjectManager.Scene == null || ConfigManager.Get<SceneListCfgLoader>().GetConfig("scene_" + NetObjectManager.Scene.ConfigID) == null)
         {
             return;
         }

@@ -91,7 +91,7 @@ public class MapNavigationUIPanel : UIBase
     private void UpdateSelfPos()
     {
         PlayerEntity player = EntityManager.MainPlayer;
-        if (player == null)
+        if (player == null || !HasMap())
         {
             return;
         }
@@ -110,6 +110,12 @@ public class MapNavigationUIPanel : UIBase
         }
         SetText(manifest.m_mapPos, string.Format("{0},{1}", Mathf.RoundToInt(newPos.x), Mathf.RoundToInt(newPos.z)));
         SetSafeDistance();
+    }
+
+    /// <summary>Only a scene with a map (a scene_list_cfg row) has map points.</summary>
+    private static bool HasMap()
+    {
+        return NetObjectManager.Scene != null && ConfigManager.Get<SceneListCfgLoader>().GetConfig("scene_" + NetObjectManager.Scene.ConfigID) != null;
     }
 
     private void SetSafeDistance()
@@ -159,6 +165,10 @@ public class MapNavigationUIPanel : UIBase
     public void UpdateTeamPlayerPos()
     {
         NetObject player = NetObjectManager.MainPlayer;
+        if (!HasMap())
+        {
+            return;
+        }
         m_teamGuids.Clear();
         int rowNum = player == null ? 0 : player.GetRecordRowNum("team_rec");
         List<KeyValuePair<long, Vector3>> rows = new List<KeyValuePair<long, Vector3>>();
