@@ -715,7 +715,7 @@ public class LobbyFriendPanel : UIBase
                     E_Letter m_letter = new E_Letter(mPlayer, row);
                     // Inserting at 0 keeps the newest-first order that GetAllMail built.
                     m_letterList.Insert(0, m_letter);
-                    manifest.m_mailScrollView.Add();
+                    manifest.m_mailScrollView.Add(0);
                     // The insert moves every existing letter down one place, so the selection
                     // index moves with it to stay on the same letter.
                     m_selectMail++;

@@ -4,12 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
-using protocol.custom;
-using protocol.game;
-using Assets.Scripts.UI;
 using XLua;
-using StaffMeshingTools;
-using protocol.login;
 
 /// <summary>
 /// Control references for the garage screen, filled from panelData by ReadManifest in Init. The six

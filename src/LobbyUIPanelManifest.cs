@@ -1,16 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using protocol.game;
-using Welrovo.Util;
-using Welrovo.GameData;
-using Welrovo.Game;
-using protocol.message;
-using Welrovo.Audio;
-using Welrovo.Mission;
-using Welrovo.Task;
-using protocol.custom;
-using client;
-using Assets.Scripts.UI;
 using XLua;
 
 /// <summary>

@@ -144,6 +144,22 @@ public class UIBase : MonoBehaviour
         listener.userData = userData;
     }
 
+    /// <summary>Removes the listener's binding of that event type.</summary>
+    protected void SetButtonRemove(TriggerListener listener, EventTriggerType type)
+    {
+        if (listener != null)
+        {
+            listener.SetListener(type, null);
+        }
+    }
+
+    /// <summary>The component on the child at path under root, or null.</summary>
+    protected T GetComponentInChildren<T>(Transform root, string path) where T : Component
+    {
+        Transform child = root == null ? null : root.Find(path);
+        return child == null ? null : child.GetComponent<T>();
+    }
+
     protected void SetActive(GameObject go, bool active)
     {
         if (go != null && go.activeSelf != active)

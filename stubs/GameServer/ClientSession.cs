@@ -2,7 +2,8 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
-// a chat message is echoed to the sender on its channel.
+// a chat message is echoed to the sender on its channel; other messages named in world.json's
+// "answers" are answered with that push list.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
 using System;
@@ -309,6 +310,13 @@ namespace StandInServer
                     m_server.InWorld(m_account, null);
                     m_waitingReady = false;
                     SendRoles();
+                    break;
+                default:
+                    // world.json's "answers": a client message name -> the push list answering it.
+                    JsonElement answers, push;
+                    string msgName = ((CLIENT_CUSTOM_MESSAGE_ENUM)Convert.ToInt32(args[0])).ToString();
+                    if (World.Root.TryGetProperty("answers", out answers) && answers.TryGetProperty(msgName, out push))
+                        RunGm("push " + push.GetString());
                     break;
             }
         }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The store (opened by name when gold runs short). Its prefab holds what it shows.
+/// </summary>
+public class StorePanel : UIBase
+{
+}
