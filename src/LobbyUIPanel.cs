@@ -5,7 +5,8 @@ using XLua;
 
 /// <summary>
 /// The lobby screen: the player's name, portrait, rank and coins (kept up to date from the player's
-/// properties), the world chat, and the mode list that OpenMode shows and hides.
+/// properties), the world chat, the mode list that OpenMode shows and hides, and the buttons that
+/// open the friends panel and the garage.
 /// </summary>
 [Hotfix(HotfixFlag.Stateless)]
 public class LobbyUIPanel : UIBase
@@ -71,6 +72,22 @@ public class LobbyUIPanel : UIBase
     void OnClickOpenMode(EventTriggerType type, GameObject go)
     {
         SetActive(manifest.AllModes.gameObject, !manifest.AllModes.gameObject.activeSelf);
+    }
+
+    /// <summary>The friends button: opens LobbyFriendPanel on its friend list.</summary>
+    public void OnClickFriends(EventTriggerType type, GameObject go)
+    {
+        LobbyFriendPanel panel = PanelManager.OpenPanel<LobbyFriendPanel>("LobbyFriendPanel", UILAYER.NORMAL);
+        if (panel != null)
+        {
+            panel.FriendPanelOpen();
+        }
+    }
+
+    /// <summary>The garage button: opens LobbyRobotSelectPanel.</summary>
+    public void OnClickGarage(EventTriggerType type, GameObject go)
+    {
+        PanelManager.OpenPanel("LobbyRobotSelectPanel", UILAYER.NORMAL);
     }
 
     /// <summary>Rows are the newest totalCount messages of the world channel.</summary>
