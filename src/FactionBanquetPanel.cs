@@ -103,7 +103,7 @@ public class FactionBanquetPanel : UIBase
     /// </summary>
     private void InitData()
     {
-        NetObject playerNetObj = NetObjectManager.MainPlayer;
+        NetObject playerNetObj = NetObjectManager.Scene;
         int palyerCount = playerNetObj.GetProperty<int>("PlayerCount", 0);
         SetText(manifest.playerCountText, palyerCount);
         int expBouns = NetObjectManager.Scene.GetProperty<int>("ExpBonusRate", 0);
@@ -262,7 +262,7 @@ public class FactionBanquetPanel : UIBase
             Transform answer = manifest.Answers.GetChild(choice);
             Answer tempAnswer = answerList[randIndex];
             answerList.RemoveAt(randIndex);
-            Text text = answer.GetComponentInChildren<Text>();
+            Text text = answer.GetComponentInChildren<Text>(true);
             SetText(text, GameItemUtil.GetLanguage(tempAnswer.language));
             m_answerDic.Add(choice++, tempAnswer);
         }
@@ -439,6 +439,11 @@ public class FactionBanquetPanel : UIBase
     {
         // 查询自己是否喝过酒，初始化喝酒次数和经验
         NetObject scene = NetObjectManager.Scene;
+        // Opened on MainUIReady, before the server has sent this scene's player.
+        if (NetObjectManager.MainPlayer == null)
+        {
+            return;
+        }
         int totalCount = scene.GetRecordRowNum(QUESTION_DRINKING_REC_PTR);
         long rGuid = NetObjectManager.MainPlayer.GetProperty<long>("RGuid", 0);
         for (int i = 0; i < totalCount; i++)

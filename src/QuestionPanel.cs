@@ -201,7 +201,9 @@ public class QuestionPanel:UIBase
 	/// </summary>
 	void GetPlayerAnswer()
 	{
-		if (isflag == false)
+		// Init ran when the panel was first made, maybe before this scene's player arrived.
+		player = EntityManager.MainPlayer;
+		if (isflag == false || player == null)
 			return;
 		if (Vector3.Distance(player.transform.position, m_posA) <= m_curRule.LocationRange)
 		{

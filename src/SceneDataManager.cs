@@ -587,7 +587,7 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 
 	private bool EnterPrepareScene(NetObject scene)
 	{
-		return true;
+		return this.IsPrepareScene(scene);
 	}
 
 	public bool IsPrepareScene(NetObject netObject)
