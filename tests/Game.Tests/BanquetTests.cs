@@ -59,6 +59,7 @@ public class BanquetTests
     [Fact]
     public void A_BanquetDrinking_PlayerCountDrinkOnceAndTheDrinkRow()
     {
+        System.IO.File.AppendAllText("/tmp/banquet-dbg.txt", "A " + EntityManager.MainPlayer.Ready + " " + EntityManager.MainPlayer.CurMovementMode + "\n");
         Push("banquet");
         Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 3 && PanelManager.IsOpen("FactionBanquetPanel") && EntityManager.MainPlayer != null));
         Assert.True(Player.Find(Banquet + "statueView").activeSelf);
