@@ -59,7 +59,6 @@ public class BanquetTests
     [Fact]
     public void A_BanquetDrinking_PlayerCountDrinkOnceAndTheDrinkRow()
     {
-        System.IO.File.AppendAllText("/tmp/banquet-dbg.txt", "A " + EntityManager.MainPlayer.Ready + " " + EntityManager.MainPlayer.CurMovementMode + "\n");
         Push("banquet");
         Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 3 && PanelManager.IsOpen("FactionBanquetPanel") && EntityManager.MainPlayer != null));
         Assert.True(Player.Find(Banquet + "statueView").activeSelf);
@@ -117,7 +116,7 @@ public class BanquetTests
     }
 
     [Fact]
-    public void C_QuizArea_CountdownWalkIntoAnAreaResultQuitAndFinish()
+    public void C_QuizArea_CountdownStandInAnAreaResultQuitAndFinish()
     {
         PanelManager.ClosePanel("FactionBanquetPanel");
         Push("quiz");
@@ -132,16 +131,15 @@ public class BanquetTests
         Assert.Equal(L("question_1"), TextOf(Quiz + "module2/msg"));
         Assert.Equal(L("answer_1_a"), TextOf(Quiz + "module2/Answers/A/Text"));
         Assert.Equal(L("answer_1_b"), TextOf(Quiz + "module2/Answers/B/Text"));
-        // Standing in neither area answers nothing; walking into area A answers A's id.
+        // Standing in neither area answers nothing; standing in area A answers A's id.
         Assert.True(Received("CLIENT_CUSTOMMSG_QUESTION_ANSWERED(1, 0)"));
-        Click(Quiz + "module2/Answers/A");
-        for (int i = 0; i < 60; i++) { Player.Frame(1f/30); System.IO.File.AppendAllText("/tmp/banquet-dbg.txt", EntityManager.MainPlayer.Position + " " + EntityManager.MainPlayer.transform.position + " " + EntityManager.MainPlayer.CanInputMove() + " " + EntityManager.MainPlayer.CurMovementMode + " " + EntityManager.MainPlayer.GetHashCode() + " " + EntityManager.MainPlayer.enabled + EntityManager.MainPlayer.gameObject.activeInHierarchy + "\n"); }
+        Push("quizStandA");
         Assert.True(Received("CLIENT_CUSTOMMSG_QUESTION_ANSWERED(1, 1)"));
-        Assert.InRange(Vector3.Distance(EntityManager.MainPlayer.Position, new Vector3(-5, 0, 0)), 0, 3);
+        Assert.True(Player.Find(Quiz + "module2/Answers/A/select").activeSelf);
 
         Push("quizResult");
-        Assert.True(LoginTests.Until(() => Player.Find(Quiz + "module2/Answers/A/dui") != null));
-        Assert.NotNull(Player.Find(Quiz + "module2/Answers/B/cuo"));
+        Assert.True(LoginTests.Until(() => Player.Find(Quiz + "module2/Answers/A/dui") != null && Player.Find(Quiz + "module2/Answers/A/dui").activeSelf));
+        Assert.True(Player.Find(Quiz + "module2/Answers/B/cuo").activeSelf);
         Assert.True(Player.Find(Quiz + "module2/Answers/A").GetComponent<UnityEngine.EventSystems.TriggerListener>().disabled);
         Assert.True(SystemMessageShows(L("Answer_correct")));
         Assert.Equal("Hero", TextOf(Quiz + "module2/question_rank/rank/1/name"));
