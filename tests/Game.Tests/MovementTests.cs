@@ -231,7 +231,8 @@ public class MovementTests
     {
         Thread.Sleep(300);
         int before = Logged("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, ");
-        Me.MoveTo(Me.Position + new Vector3(2, 0, 0));
+        Vector3 dest = Me.Position + new Vector3(10, 0, 0);
+        Me.MoveTo(dest);
         for (int i = 0; i < 30; i++)
         {
             Player.Frame(Frame);
@@ -240,6 +241,11 @@ public class MovementTests
         // gameConfigure.json's syncInterval is 0.2 s: one second of frames sends it 4 or 5 times.
         Assert.InRange(Logged("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, ") - before, 4, 5);
         Me.StopMove();
+        Vector3 stopped = Me.Position;
+        Player.Frame(Frame);
+        // Stopped half way: it stays there.
+        Assert.Equal(stopped, Me.Position);
+        Assert.InRange(Vector3.Distance(stopped, dest), 4, 6);
     }
 
     [Fact]
