@@ -119,6 +119,19 @@ public class MapTests
         Assert.True(LoginTests.Until(() => At(Whole + "map/startPoint") == new Vector2(-100, 200)));
         Assert.True(Find(Whole + "map/startPoint").activeSelf);
 
+        // Short of the reveal's price (rule 49): a message, and nothing is asked of the server.
+        Push("mapPoor");
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin") == 100));
+        OpenWholeMap();
+        Click(Whole + "enemyInfo");
+        GameObject tips = Find("PanelManager/HIGH/SystemMessagePanel");
+        Assert.Contains(GameItemUtil.GetLanguage("public_39"), Player.Describe(tips));
+        Assert.False(Find(Whole + "enemyInfo/open").activeSelf);
+        Push("mapRich");
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin") == 1000));
+        OpenWholeMap();
+        Assert.DoesNotContain(LoginTests.ServerLog(), l => l.Contains("LOOK_BORN"));
+
         Click(Whole + "enemyInfo");
         Assert.True(Received("CLIENT_CUSTOMMSG_LOOK_BORN"));
         Assert.True(Find(Whole + "enemyInfo/open").activeSelf);
