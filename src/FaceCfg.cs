@@ -1,5 +1,5 @@
 /// <summary>
-/// face_cfg.xml row: a portrait id and its photo sprite.
+/// A portrait (Exported/face_cfg.xml): its id and sprite.
 /// </summary>
 public class FaceCfg
 {

@@ -1,7 +1,8 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Player portraits keyed by face id.
+/// The portraits (Exported/face_cfg.xml) by id; null for an unknown id.
 /// </summary>
 public class FaceCfgLoader : ConfigLoaderBase
 {
@@ -9,7 +10,7 @@ public class FaceCfgLoader : ConfigLoaderBase
 
     protected override void OnLoad()
     {
-        ReadConfig<FaceCfg>("Exported/face_cfg.xml", OnReadRow, "config.bundle");
+        ReadConfig<FaceCfg>("Exported/face_cfg.xml", new Action<FaceCfg>(OnReadRow), "config.bundle");
     }
 
     private void OnReadRow(FaceCfg row)
@@ -22,13 +23,10 @@ public class FaceCfgLoader : ConfigLoaderBase
         m_data.Clear();
     }
 
-    /// <summary>
-    /// Null for an unknown face id.
-    /// </summary>
     public FaceCfg GetConfig(int id)
     {
-        FaceCfg data;
-        m_data.TryGetValue(id, out data);
-        return data;
+        FaceCfg cfg;
+        m_data.TryGetValue(id, out cfg);
+        return cfg;
     }
 }
