@@ -14,6 +14,12 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public RenderTexture targetTexture { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public float farClipPlane { get; set; } = 1000f;
+
+        /// <summary>Nothing is drawn outside Unity.</summary>
+        public void Render() { }
+        public void RenderWithShader(Shader shader, string replacementTag) { }
 
         /// <summary>The first enabled, active camera tagged "MainCamera".</summary>
         public static Camera main
