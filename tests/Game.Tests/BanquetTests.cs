@@ -116,7 +116,21 @@ public class BanquetTests
     }
 
     [Fact]
-    public void C_QuizArea_CountdownStandInAnAreaResultQuitAndFinish()
+    public void C_BanquetMidway_ShowsTheLiveQuestionWithTheTimeLeft()
+    {
+        Push("banquetMidway");
+        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.GetProperty<int>("QuestionIndex") == 2 && PanelManager.IsOpen("FactionBanquetPanel")
+            && TextOf(Banquet + "questionGo/schedule") == "2/3"));
+        Assert.Equal(L("question_3"), TextOf(Banquet + "questionGo/question"));
+        // AskTime 20 s, asked 5 s before the entry: about 15 s are left, and the quiz is still on.
+        Player.Frame(1f / 30);
+        Assert.Contains(TextOf(Banquet + "questionGo/restTime"), new[] { 15, 14, 13 }.Select(n => L("QuestionPanel_5", n.ToString())));
+        Assert.True(Player.Find(Banquet + "statueView").activeSelf);
+        Assert.False(Player.Find(Banquet + "finishView").activeSelf);
+    }
+
+    [Fact]
+    public void D_QuizArea_CountdownStandInAnAreaResultQuitAndFinish()
     {
         PanelManager.ClosePanel("FactionBanquetPanel");
         Push("quiz");
