@@ -147,8 +147,9 @@ public class BanquetTests
         Assert.Equal(L("answer_1_b"), TextOf(Quiz + "module2/Answers/B/Text"));
         // Standing in neither area answers nothing; standing in area A answers A's id.
         Assert.True(Received("CLIENT_CUSTOMMSG_QUESTION_ANSWERED(1, 0)"));
-        Push("quizStandA");
+        Click(Quiz + "module2/Answers/A");
         Assert.True(Received("CLIENT_CUSTOMMSG_QUESTION_ANSWERED(1, 1)"));
+        Assert.InRange(Vector3.Distance(EntityManager.MainPlayer.Position, new Vector3(-5, 0, 0)), 0, 3);
         Assert.True(Player.Find(Quiz + "module2/Answers/A/select").activeSelf);
 
         Push("quizResult");
