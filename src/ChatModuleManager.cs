@@ -100,6 +100,8 @@ public class ChatModuleManager : MonoBehaviourSingleton<ChatModuleManager>
         {
             list.RemoveAt(0);
         }
-        GameEventManager.RaiseEvent(GameEventTypes.ChatData, data.channel);
+        // At once (this runs on the main thread): a chat list binds its rows from this list by its
+        // own count, which must not fall behind the list's.
+        GameEventManager.RaiseEventSync(GameEventTypes.ChatData, data.channel);
     }
 }

@@ -14,6 +14,19 @@ using Xunit.Sdk;
 [assembly: TestCollectionOrderer("BootOrder", "Game.Tests")]
 
 /// <summary>
+/// The run's own persistent folder from the start, so no test reads another run's files or those
+/// of a host started by hand (the default one, standin-persistent in the temp folder).
+/// </summary>
+static class TestRun
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void OwnPersistentFolder()
+    {
+        Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+    }
+}
+
+/// <summary>
 /// The start as the player sees it: the host's first scene, frames at the game's rate until the
 /// login panel, then the panel's account, server and language choices, all through StandIn.Player.
 /// </summary>

@@ -276,6 +276,13 @@ public class SettingsTests
         {
             restarted.Stop();
         }
+        // That connection's drop at the login panel loads the login scene once more
+        // (LoginDisconnected): log in only after it.
+        bool reloaded = false;
+        GameEventCallback onEnter = (type, args) => reloaded = true;
+        GameEventManager.RegisterEvent(GameEventTypes.EnterScene, onEnter);
+        Assert.True(Until(() => reloaded));
+        GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, onEnter);
         // The role is still in the world on this class's server: a login puts it back (and leaves
         // the game in the world for the steps after these).
         EnterWorld();
