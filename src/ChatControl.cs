@@ -87,8 +87,7 @@ public class ChatControl : MonoBehaviour
 
     /// <summary>
     /// Only raises the count; the cell is built later in LateUpdate. When full, the oldest message
-    /// goes first, so a 21st message with maxCount 20 still leaves 20. RemoveItem(0) needs at least
-    /// one created cell.
+    /// goes first, so a 21st message with maxCount 20 still leaves 20.
     /// </summary>
     public void AddItem()
     {
@@ -123,6 +122,11 @@ public class ChatControl : MonoBehaviour
     void RemoveItem(int index)
     {
         totalCount--;
+        // Cells come one a frame: a message dropped before its cell was built has none to put back.
+        if (index >= mActiveCells.Count)
+        {
+            return;
+        }
         LoopViewPoolCell cell = mActiveCells[index];
         pool.PutItem<LoopViewPoolCell>(cell.cacheObejct);
         mActiveCells.RemoveAt(index);
