@@ -122,7 +122,7 @@ public class ChatControl : MonoBehaviour
     void RemoveItem(int index)
     {
         totalCount--;
-        // Cells come one a frame: a message dropped before its cell was built has none to put back.
+        // A burst of messages can come before the cell is built; then there is none to give back.
         if (index >= mActiveCells.Count)
         {
             return;
