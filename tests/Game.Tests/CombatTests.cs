@@ -105,12 +105,13 @@ public class CombatTests
         Assert.True(ConfigManager.Get<SkillMainCfgLoader>().CheckSkillSphere(me, foe, 1001), "not in range");
 
         Push("cooldown");
-        Assert.True(Until(() => me.SkillIsCoolDown(1001)));
-        Frames(1f);
+        Assert.True(Until(() => me.SkillIsCoolDown(1001) && !me.RequestUseSkill));
         int sent = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
         buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1001);
         Frames(1.5f);
         Assert.Equal(sent, Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
+        Push("cooldownOff");
+        Assert.True(Until(() => !me.SkillIsCoolDown(1001)));
     }
 
     [Fact]
@@ -183,5 +184,101 @@ public class CombatTests
         {
             GameEventManager.UnregisterEvent(GameEventTypes.ClientRuleEnd, onEnd);
         }
+    }
+    [Fact]
+    public void H_Hud_MedicineSlot_ShowsTheBagsPotions_AndUsesTheirSkill()
+    {
+        Push("potions");
+        Assert.True(Until(() => Player.Find(Hud + "ItemSkill/TriggerButton").activeInHierarchy));
+        Assert.Equal("3", Player.Find(Hud + "ItemSkill/TriggerButton/DeselectLabel").GetComponent<Text>().text);
+        int before = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        Assert.True(Player.Click(Player.Find(Hud + "ItemSkill/TriggerButton")));
+        // The potion's item skill (pubg_item_skill_cfg 10001).
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > before));
+    }
+
+    [Fact]
+    public void I_RuleMessage_ExecuteIdsRunOnEveryTarget_AndAHostCodeOnTheHost()
+    {
+        List<string> seen = new List<string>();
+        GameEventCallback onMiss = (type, args) => seen.Add("miss " + args[0] + ">" + args[1]);
+        GameEventCallback onDizz = (type, args) => seen.Add("dizz " + args[0] + ">" + args[1]);
+        GameEventManager.RegisterEvent(GameEventTypes.SkillMiss, onMiss);
+        GameEventManager.RegisterEvent(GameEventTypes.SkillDizz, onDizz);
+        try
+        {
+            // host, rule, isSndList false, withExecuteID, no custom params, one host entry (custom
+            // code DIZZ); one execute id (custom code MISS); then the plain targets.
+            QuickVarList msg = QuickVarList.Get();
+            msg.Clear();
+            foreach (object v in new object[] { Foe, 1001, false, true, false, 1, false, 0x8000 | 221, 1, 0x8000 | 220, 1001L, 2002L })
+            {
+                msg.WriteObject(v);
+            }
+            RuleProtocolProcessor.OnRuleMessageProcessor(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_SEND, msg);
+            Frames(0.1f);
+        }
+        finally
+        {
+            GameEventManager.UnregisterEvent(GameEventTypes.SkillMiss, onMiss);
+            GameEventManager.UnregisterEvent(GameEventTypes.SkillDizz, onDizz);
+        }
+        Assert.Equal(new[] { "dizz 2006>2006", "miss 2006>1001", "miss 2006>2002" }, seen.ToArray());
+    }
+
+    [Fact]
+    public void J_CastRules_NoTargetStyle_HelpfulOnNoFriend_BreakLevel_AndWalkingInFromAfar()
+    {
+        PlayerEntity me = EntityManager.MainPlayer;
+        BehaviorBufferManager buffers = MonoBehaviourSingleton<BehaviorBufferManager>.Instance;
+        // Skill 1003 (style 6) is cast at once without a target: the player does not go anywhere.
+        Vector3 at = me.Position;
+        int style6 = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,");
+        buffers.ClearCurrentBehavior();
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1003);
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,") > style6));
+        Assert.Equal(at, me.Position);
+        // A sent cast blocks the next one until the server answers or a second has passed.
+        Assert.True(Until(() => !me.RequestUseSkill));
+
+        // Skill 1002 helps: with no friendly target it is dropped.
+        int helpful = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1002,");
+        buffers.ClearCurrentBehavior();
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1002);
+        Frames(1f);
+        Assert.Equal(helpful, Sent("CLIENT_CUSTOMMSG_USE_SKILL(1002,"));
+
+        // While the player's own skill 1001 (break level 1) runs, 1001 waits; 1003 (level 3) breaks it.
+        Push("playerSkill");
+        Assert.True(Until(() => me.CurrentSkillID == 1001));
+        int again = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        buffers.ClearCurrentBehavior();
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1001);
+        Frames(1f);
+        Assert.Equal(again, Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
+        int breaks = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,");
+        buffers.ClearCurrentBehavior();
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1003);
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,") > breaks));
+        Assert.True(Until(() => !me.RequestUseSkill));
+        Push("playerSkillEnd");
+        Assert.True(Until(() => me.CurrentSkillID == -1));
+
+        // Beyond the rush distance the player walks to its nearest enemy before casting.
+        Push("faraway");
+        Assert.True(Until(() => me.Position.x > 100));
+        BaseEntity enemy = RuleUtils.GetNearestEnemy(me);
+        float far = RuleUtils.GetEntityDistance(me, enemy);
+        int walked = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        buffers.ClearCurrentBehavior();
+        buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1001);
+        Frames(1f);
+        Assert.InRange(RuleUtils.GetEntityDistance(me, enemy), 0, far - 0.5f);
+        Assert.Equal(walked, Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
+        buffers.ClearCurrentBehavior();
+        me.StopAutoMove();
+        me.StopMove();
+        Push("home");
+        Assert.True(Until(() => me.Position.x < 1));
     }
 }
