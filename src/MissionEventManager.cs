@@ -562,6 +562,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         m_player = null;
         m_playerEntity = null;
         m_currentScene = null;
+        m_groupMainEventID = 0;
     }
 
     private static void HandleMissionEventChanged(int ruleID, MissionEventChangedType missionEventType)
@@ -576,6 +577,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
 
     private static void HandleMissionEventChanged(MissionEvent missionEvent, MissionEventChangedType missionEventType)
     {
+        Debug.LogFormat("Mission {0}: rule {1} {2}", missionEventType, missionEvent.m_ruleID, missionEvent.GetExeText());
 
         if (onMissionInfoChanged != null)
         {
@@ -744,6 +746,16 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
 
     public void Update()
     {
+        // The main player comes on the client's ready, after EnterScene: its records are read once
+        // it is there.
+        if (m_player == null && m_currentScene != null && NetObjectManager.MainPlayer != null)
+        {
+            m_player = NetObjectManager.MainPlayer;
+            m_player.RegisterRecordChange(EVENT_RECORD_REC_STR, OnEventRecordRecChangeCallback);
+            m_player.RegisterRecordChange(EVENT_PUSH_REC_STR, OnEventPushRecChangeCallback);
+            InitMissions();
+            m_playerEntity = EntityManager.MainPlayer;
+        }
         if (m_playerEntity == null)
             return;
         // Callbacks raised from this loop must not add or remove missions, because changing a
