@@ -3,18 +3,49 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Head-top labels of players: one label (a copy of the "label" child) per object, showing its name
-/// and grade, with its guild's name on a second line; refreshed when those properties change.
+/// Head-top labels: one pooled cell over each entity, from the pool under "labels" (child prefab 0
+/// ModelTopImageCell for players, 1 ModelTopNameCell for other NPCs, 2 ModelTopCell for fighting
+/// NPCs, 3 ModelTopGuardCell for fighting NPCs of the main player's camp). A label is made when its
+/// entity is created and returned when it goes; it shows the name with the grade and, for players,
+/// the guild's name on a second line, refreshed when those properties change; the bars show HP.
 /// </summary>
 public class ModelTopPanel : UIBase
 {
-    private GameObject m_template;
-    private readonly Dictionary<long, GameObject> m_labels = new Dictionary<long, GameObject>();
+    private const int PLAYER_CELL = 0;
+    private const int NPC_CELL = 1;
+    private const int MONSTER_CELL = 2;
+    private const int GUARD_CELL = 3;
+
+    private LoopViewPool m_pool;
+    private RectTransform m_root;
+    private readonly Dictionary<long, LoopViewPoolCell> m_labels = new Dictionary<long, LoopViewPoolCell>();
 
     protected override void Init()
     {
-        m_template = GetTargetGameObject("label");
-        SetActive(m_template, false);
+        m_pool = GetTargetComponent<LoopViewPool>("labels");
+        m_root = m_pool.GetComponent<RectTransform>();
+    }
+
+    protected override void OnStart()
+    {
+        List<BaseEntity> entities = new List<BaseEntity>();
+        EntityManager.CollectEntities(e => e.Ready, ref entities);
+        foreach (BaseEntity entity in entities)
+        {
+            AddLabel(entity);
+        }
+    }
+
+    protected override void Register()
+    {
+        GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
+        GameEventManager.RegisterEvent(GameEventTypes.EntityDestroy, OnEntityDestroy);
+    }
+
+    protected override void UnRegister()
+    {
+        GameEventManager.UnregisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
+        GameEventManager.UnregisterEvent(GameEventTypes.EntityDestroy, OnEntityDestroy);
     }
 
     public void PlayerChangeNameOrGradeID(NetObject netObj)
@@ -27,19 +58,58 @@ public class ModelTopPanel : UIBase
         Refresh(netObj);
     }
 
-    private void Refresh(NetObject netObj)
+    private void OnEntityCreated(GameEventTypes eventType, object[] args)
     {
-        if (netObj == null || m_template == null)
+        AddLabel(args[0] as BaseEntity);
+    }
+
+    private void OnEntityDestroy(GameEventTypes eventType, object[] args)
+    {
+        BaseEntity entity = args[0] as BaseEntity;
+        LoopViewPoolCell cell;
+        if (entity == null || entity.NetObject == null || !m_labels.TryGetValue(entity.NetObject.ID, out cell))
         {
             return;
         }
-        GameObject label;
-        if (!m_labels.TryGetValue(netObj.ID, out label) || label == null)
+        m_labels.Remove(entity.NetObject.ID);
+        cell.Reset();
+        m_pool.PutChild(cell, cell.childindex);
+    }
+
+    private void AddLabel(BaseEntity entity)
+    {
+        if (entity == null || entity.NetObject == null || m_labels.ContainsKey(entity.NetObject.ID))
         {
-            label = (GameObject)Instantiate(m_template, cacheTransform, false);
-            label.name = "label_" + netObj.ID;
-            label.SetActive(true);
-            m_labels[netObj.ID] = label;
+            return;
+        }
+        int kind = NPC_CELL;
+        if (entity is PlayerEntity)
+        {
+            kind = PLAYER_CELL;
+        }
+        else if (entity.NetObject.GetProperty<int>("NpcType", 0) == 5)
+        {
+            NetObject player = NetObjectManager.MainPlayer;
+            int camp = entity.NetObject.GetProperty<int>("Camp", 0);
+            kind = camp != 0 && player != null && camp == player.GetProperty<int>("Camp", 0) ? GUARD_CELL : MONSTER_CELL;
+        }
+        LoopViewPoolCell cell = m_pool.FetchChild<LoopViewPoolCell>(kind);
+        if (cell == null)
+        {
+            return;
+        }
+        cell.childindex = kind;
+        cell.cacheObejct.name = "label_" + entity.NetObject.ID;
+        m_labels[entity.NetObject.ID] = cell;
+        Refresh(entity.NetObject);
+    }
+
+    private void Refresh(NetObject netObj)
+    {
+        LoopViewPoolCell cell;
+        if (netObj == null || !m_labels.TryGetValue(netObj.ID, out cell))
+        {
+            return;
         }
         string text = GameConvert.StringConvert(netObj.GetProperty<object>("Name", string.Empty));
         int grade = GameConvert.IntConvert(netObj.GetProperty<object>("GradeID", 0));
@@ -52,6 +122,52 @@ public class ModelTopPanel : UIBase
         {
             text += "\n" + guild;
         }
-        SetText(label.GetComponent<Text>(), text);
+        if (cell is ModelTopImageCell)
+        {
+            SetText(((ModelTopImageCell)cell).cellmanifest.startName, text);
+        }
+        else if (cell is ModelTopNameCell)
+        {
+            SetText(((ModelTopNameCell)cell).cellmanifest.nameText, text);
+        }
+        else if (cell is ModelTopCell)
+        {
+            SetText(((ModelTopCell)cell).cellmanifest.nameText, text);
+        }
+        else if (cell is ModelTopGuardCell)
+        {
+            SetText(((ModelTopGuardCell)cell).cellmanifest.nametText, text);
+        }
+    }
+
+    /// <summary>
+    /// Keeps each label over its entity's head and the fighting NPCs' bars at their HP share.
+    /// </summary>
+    protected override void OnUpdate()
+    {
+        Camera camera = Camera.main;
+        foreach (KeyValuePair<long, LoopViewPoolCell> pair in m_labels)
+        {
+            BaseEntity entity = EntityManager.GetEntity(pair.Key);
+            if (entity == null || entity.NetObject == null)
+            {
+                continue;
+            }
+            Slider bar = pair.Value is ModelTopCell ? ((ModelTopCell)pair.Value).cellmanifest.slider
+                : pair.Value is ModelTopGuardCell ? ((ModelTopGuardCell)pair.Value).cellmanifest.guardSlider : null;
+            long maxHp = GameConvert.LongConvert(entity.NetObject.GetProperty<object>("MaxHP", 0));
+            if (bar != null && maxHp > 0)
+            {
+                bar.value = (float)GameConvert.LongConvert(entity.NetObject.GetProperty<object>("HP", 0)) / maxHp;
+            }
+            Transform head = entity.FindBindPoint("head_01");
+            if (camera == null || head == null)
+            {
+                continue;
+            }
+            Vector2 pos;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(m_root, camera.WorldToScreenPoint(head.position), PanelManager.uiCamera, out pos);
+            pair.Value.cacheRectTransform.anchoredPosition = pos;
+        }
     }
 }
