@@ -58,6 +58,18 @@ public class ModelTopPanel : UIBase
         Refresh(netObj);
     }
 
+    private int m_reloadSkillID;
+
+    /// <summary>
+    /// The main player's weapon is reloading with skill skillId: its label shows "dtp_reload"
+    /// until that skill is over.
+    /// </summary>
+    public void GetWwaponBulletInfo(int skillId)
+    {
+        m_reloadSkillID = skillId;
+        Refresh(NetObjectManager.MainPlayer);
+    }
+
     private void OnEntityCreated(GameEventTypes eventType, object[] args)
     {
         AddLabel(args[0] as BaseEntity);
@@ -122,6 +134,10 @@ public class ModelTopPanel : UIBase
         {
             text += "\n" + guild;
         }
+        if (m_reloadSkillID != 0 && netObj == NetObjectManager.MainPlayer)
+        {
+            text += "\n" + GetLanguageText("dtp_reload");
+        }
         if (cell is ModelTopImageCell)
         {
             SetText(((ModelTopImageCell)cell).cellmanifest.startName, text);
@@ -145,6 +161,12 @@ public class ModelTopPanel : UIBase
     /// </summary>
     protected override void OnUpdate()
     {
+        BaseEntity player = EntityManager.MainPlayer;
+        if (m_reloadSkillID != 0 && (player == null || !player.BelongSkill(m_reloadSkillID)))
+        {
+            m_reloadSkillID = 0;
+            Refresh(NetObjectManager.MainPlayer);
+        }
         Camera camera = Camera.main;
         foreach (KeyValuePair<long, LoopViewPoolCell> pair in m_labels)
         {

@@ -14,6 +14,19 @@ using Xunit.Sdk;
 [assembly: TestCollectionOrderer("BootOrder", "Game.Tests")]
 
 /// <summary>
+/// The run's own persistent folder from the start, so no test reads another run's files or those
+/// of a host started by hand (the default one, standin-persistent in the temp folder).
+/// </summary>
+static class TestRun
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void OwnPersistentFolder()
+    {
+        Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+    }
+}
+
+/// <summary>
 /// The start as the player sees it: the host's first scene, frames at the game's rate until the
 /// login panel, then the panel's account, server and language choices, all through StandIn.Player.
 /// </summary>
@@ -155,7 +168,7 @@ public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Chat") ? 4 : c.DisplayName.EndsWith("Results") ? 4.3 : c.DisplayName.EndsWith("Instances") ? 4.5 : c.DisplayName.EndsWith("Banquet") ? 4.6 : c.DisplayName.EndsWith("World") ? 4.7 : c.DisplayName.EndsWith("Lobby") ? 4.8 : c.DisplayName.EndsWith("Settings") ? 5 : c.DisplayName.EndsWith("Map") ? 3.5 : c.DisplayName.EndsWith("Protobuf") ? 9 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Chat") ? 4 : c.DisplayName.EndsWith("Instances") ? 4.5 : c.DisplayName.EndsWith("Banquet") ? 4.6 : c.DisplayName.EndsWith("World") ? 4.7 : c.DisplayName.EndsWith("Lobby") ? 4.8 : c.DisplayName.EndsWith("Combat") ? 4.2 : c.DisplayName.EndsWith("Results") ? 4.3 : c.DisplayName.EndsWith("Settings") ? 5 : c.DisplayName.EndsWith("Map") ? 3.5 : c.DisplayName.EndsWith("Protobuf") ? 9 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
