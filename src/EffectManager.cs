@@ -8,7 +8,7 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
 {
     public static EffectObject Play(int effectID, Transform parent, EffectRuntimeQuality quality)
     {
-        EffectObject effect = Create(effectID);
+        EffectObject effect = Create(effectID, quality);
         if (effect != null && parent != null)
         {
             effect.transform.SetParent(parent, false);
@@ -31,7 +31,7 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
 
     public static EffectObject Play(int effectID, Vector3 position, Quaternion rotation, EffectRuntimeQuality quality)
     {
-        EffectObject effect = Create(effectID);
+        EffectObject effect = Create(effectID, quality);
         if (effect != null)
         {
             effect.transform.position = position;
@@ -57,7 +57,8 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
         effect = null;
     }
 
-    private static EffectObject Create(int effectID)
+    /// <summary>The model's optional parts (EffectQualitySwitcher) show only at High quality.</summary>
+    private static EffectObject Create(int effectID, EffectRuntimeQuality quality)
     {
         if (effectID <= 0)
         {
@@ -67,6 +68,13 @@ public class EffectManager : MonoBehaviourSingleton<EffectManager>
         GameObject go = new GameObject(string.Format("effect_{0}", effectID));
         EffectObject effect = go.AddComponent<EffectObject>();
         effect.Load(effectID, prefab);
+        if (effect.Model != null)
+        {
+            foreach (EffectQualitySwitcher switcher in effect.Model.GetComponentsInChildren<EffectQualitySwitcher>(true))
+            {
+                switcher.SetQuality(quality);
+            }
+        }
         return effect;
     }
 }

@@ -54,12 +54,17 @@ public class EffectObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the effect: particles stop emitting and the effect goes at the end of the frame.
+    /// Ends the effect: particles stop emitting, fade-outs (EffectFadeOut) begin, and the effect
+    /// goes at the end of the frame.
     /// </summary>
     public void Stop()
     {
         if (Model != null)
         {
+            foreach (EffectFadeOut fade in Model.GetComponentsInChildren<EffectFadeOut>(true))
+            {
+                fade.BeginFadeOut();
+            }
             ParticleSystem[] systems = Model.GetComponentsInChildren<ParticleSystem>(true);
             for (int i = 0; i < systems.Length; i++)
             {

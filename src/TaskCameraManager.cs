@@ -69,6 +69,12 @@ public class TaskCameraManager : ManagerTemplate<TaskCameraManager>
         }
 
         taskNpcObj.SetLayer(LayerMask.NameToLayer("TaskNPC"));
+        // The camera faces the NPC from `distance` in front, turned by yRotation, aimed at its head.
+        Vector3 aim = taskNpcObj.Position + Vector3.up * lookAtHeight;
+        Vector3 pos = aim + Quaternion.Euler(0, yRotation, 0) * (taskNpcObj.Rotation * Vector3.forward) * distance;
+        taskCameraObj.transform.position = pos;
+        taskCameraObj.transform.rotation = Quaternion.LookRotation(aim - pos);
+        taskCameraObj.SetActive(true);
         PanelManager.HideAllPanel();
     }
 

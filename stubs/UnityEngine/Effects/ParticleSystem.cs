@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.ParticleSystem (engine stand-in): whether it loops, how long one cycle
-// lasts; stopping only ends emission, which nothing here shows.
+// lasts; stopping ends emission (isEmitting), which nothing here shows.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -7,6 +7,8 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
 
-        public void Stop(bool withChildren = true) { }
+        public bool isEmitting { get; private set; } = true;
+
+        public void Stop(bool withChildren = true) { isEmitting = false; }
     }
 }
