@@ -221,11 +221,14 @@ public class VisualTests
     [Fact]
     public void G_StretchedBillboard_KeepsItsParentsForwardUpAndFacesTheCamera()
     {
-        GameObject camGo = new GameObject("BillboardCamera", typeof(Camera));
-        camGo.tag = "MainCamera";
-        camGo.transform.position = new Vector3(10, 0, 0);
+        // The scene's main camera if it has one (scene 1 does), else one made here.
+        GameObject camGo = Camera.main == null ? new GameObject("BillboardCamera", typeof(Camera)) : null;
+        if (camGo != null)
+        {
+            camGo.tag = "MainCamera";
+        }
         GameObject parent = new GameObject("Beam");
-        parent.transform.rotation = Quaternion.Euler(0, 0, 0);
+        parent.transform.position = Camera.main.transform.position - new Vector3(10, 0, 0);
         GameObject board = new GameObject("Board");
         board.transform.SetParent(parent.transform, false);
         board.AddComponent<StrechedBillboard>();
@@ -239,7 +242,10 @@ public class VisualTests
         }
         finally
         {
-            UnityEngine.Object.Destroy(camGo);
+            if (camGo != null)
+            {
+                UnityEngine.Object.Destroy(camGo);
+            }
             UnityEngine.Object.Destroy(parent);
         }
     }
