@@ -115,10 +115,10 @@ public class LobbyRobotSelectPanel : UIBase
         // Must run before SetRobotItem, because OnItemShow reads InstalledRobot and
         // curSelectRobotID for every cell it shows.
         InstalledRobot = IsInsTallRobot(out curSelectRobotID);
-        SetRobotItem();
         knifeIma = GetTargetComponent<Image>("horse_RawImage/Image/knife/bg");
         gunIma = GetTargetComponent<Image>("horse_RawImage/Image/gun/bg");
         bombIma = GetTargetComponent<Image>("horse_RawImage/Image/bomb/bg");
+        SetRobotItem();
         ShowTips();
     }
     /// <summary>

@@ -188,4 +188,115 @@ public class LobbyTests
         Assert.Equal("2", Find(Friends + "List/InfoBar/MailList/num").GetComponent<Text>().text);
         Assert.Empty(Player.Errors);
     }
+
+    /// <summary>The garage row of the named robot (its photo, child 0, is named after the row's index).</summary>
+    static Transform RobotRow(string name)
+    {
+        return Row(Garage + "robots/content", name).transform;
+    }
+
+    [Fact]
+    public void D_Garage_ListsTheRobots_BuyOneWithCoins_ThenEquipIt()
+    {
+        Open("LobbyRobotSelectPanel");
+        string[] robots = Rows(Garage + "robots/content");
+        Assert.Equal(3, robots.Length);
+        Assert.Contains(L("lrsp_unload"), robots[0]);
+        Assert.False(RobotRow(L("equip_name_1")).Find("buy").gameObject.activeSelf);
+        Assert.True(RobotRow(L("equip_name_20002")).Find("buy").gameObject.activeSelf);
+
+        // A robot not owned opens the buy sheet with its store prices.
+        Click(RobotRow(L("equip_name_20002")).GetChild(0).gameObject);
+        Assert.True(Find(Garage + "buyRoot").activeSelf);
+        Assert.Equal(L("equip_name_20002"), Find(Garage + "buyRoot/robot/name").GetComponent<Text>().text);
+        Assert.Equal("300", Find(Garage + "buyRoot/scb/value").GetComponent<Text>().text);
+        Assert.Equal("500", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
+
+        // Silver (the button is named after store row 17): the server answers with the robot in
+        // the equipment bag and the coins taken.
+        Click(Garage + "buyRoot/scb/17");
+        Assert.True(Received("CLIENT_CUSTOMMSG_STORE_BUY(17, 1)"));
+        Assert.True(LoginTests.Until(() => !Find(Garage + "buyRoot").activeSelf));
+        Assert.False(RobotRow(L("equip_name_20002")).Find("buy").gameObject.activeSelf);
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin") == 700));
+
+        // Choosing the owned robot moves it from the bag (index 20) to the robot slot and shows it.
+        Click(RobotRow(L("equip_name_20002")).GetChild(0).gameObject);
+        Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(6, 20, 1, 7)"));
+        Assert.Equal(20002, NetObjectManager.MainPlayer.GetProperty<int>("BodyID"));
+        Assert.True(LoginTests.Until(() => Find(Garage + "horse_RawImage").GetComponent<UIModel>().isDone));
+        Assert.True(Find(Garage + "horse_RawImage/Image/knife/bg").activeSelf);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void E_Garage_LinkedWeaponsGoOn_SlotsShowAndOpenTheirInfo_WeaponBuySheet()
+    {
+        Open("LobbyRobotSelectPanel");
+        // The server puts the robot in its slot, then a linked knife lands in the bag: it is moved
+        // to the knife slot (3). A gun in slot 4 is shown and opens its info.
+        Push("robotEquipped");
+        Push("robotWeapons");
+        Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(6, 21, 1, 3)"));
+        Assert.True(LoginTests.Until(() => Find(Garage + "horse_RawImage/Image/gun/icon").activeSelf));
+        Assert.False(Find(Garage + "horse_RawImage/Image/gun/bg").activeSelf);
+        Click(Garage + "horse_RawImage/Image/gun/icon");
+        EquipInfoPanel info = PanelManager.GetPanel<EquipInfoPanel>("EquipInfoPanel");
+        Assert.NotNull(info);
+        Assert.Equal(TIP_POS.TIP_DOWN, info.tipPos);
+        PanelManager.ClosePanel("EquipInfoPanel");
+
+        // The empty missile slot sells the robot's linked missile.
+        Click(Garage + "horse_RawImage/Image/bomb/buy");
+        Assert.True(Find(Garage + "buyRoot/weapon").activeSelf);
+        Assert.False(Find(Garage + "buyRoot/robot").activeSelf);
+        Assert.Equal(L("item_name_20013"), Find(Garage + "buyRoot/weapon/name").GetComponent<Text>().text);
+        Assert.Equal("100", Find(Garage + "buyRoot/scb/value").GetComponent<Text>().text);
+        Assert.Equal("10", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
+        Click(Garage + "buyRoot/close");
+        Assert.False(Find(Garage + "buyRoot").activeSelf);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void F_Garage_TooFewGoldCoins_SaysSoAndOpensTheStore()
+    {
+        Open("LobbyRobotSelectPanel");
+        Click(RobotRow(L("equip_name_20001")).GetChild(0).gameObject);
+        Assert.Equal("300", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("GoldCoin") == 100));
+        // The gold button is named after store row 12; the request is still sent.
+        Click(Garage + "buyRoot/gcb/12");
+        Assert.True(Received("CLIENT_CUSTOMMSG_STORE_BUY(12, 1)"));
+        Assert.Contains(L("public_34"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
+        Assert.True(PanelManager.IsOpen("StorePanel"));
+        PanelManager.ClosePanel("StorePanel");
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void G_Lobby_ShowsThePlayerAndCoins_TogglesTheModes_OpensFriendsAndGarage()
+    {
+        PanelManager.ClosePanel("LobbyFriendPanel");
+        PanelManager.ClosePanel("LobbyRobotSelectPanel");
+        Open("LobbyUIPanel");
+        const string Lobby = "PanelManager/NORMAL/LobbyUIPanel/";
+        Assert.Equal(NetObjectManager.MainPlayer.GetProperty<string>("Name"), Find(Lobby + "player/name").GetComponent<Text>().text);
+        Assert.Equal("700", Find(Lobby + "coins/silver").GetComponent<Text>().text);
+        Assert.Equal("100", Find(Lobby + "coins/gold").GetComponent<Text>().text);
+        Push("lobbyCoins");
+        Assert.True(LoginTests.Until(() => Find(Lobby + "coins/silver").GetComponent<Text>().text == "900"));
+        Assert.Equal("150", Find(Lobby + "coins/gold").GetComponent<Text>().text);
+
+        Assert.False(Find(Lobby + "AllModes").activeSelf);
+        Click(Lobby + "OpenMode");
+        Assert.True(Find(Lobby + "AllModes").activeSelf);
+
+        Click(Lobby + "friends");
+        Assert.True(PanelManager.IsOpen("LobbyFriendPanel"));
+        Assert.Equal(3, Rows(Friends + "List/FriendList/scroll/content").Length);
+        Click(Lobby + "garage");
+        Assert.True(PanelManager.IsOpen("LobbyRobotSelectPanel"));
+        Assert.Empty(Player.Errors);
+    }
 }
