@@ -15,6 +15,9 @@ public class ResultTests
 {
     const string Labels = "PanelManager/LOW/ModelTopPanel/labels/";
     const string Record = "PanelManager/NORMAL/BattleRecordPanel/";
+    const string Lost = "PanelManager/NORMAL/FightLostPanel/";
+    const string Won = "PanelManager/NORMAL/FightWinPanel/";
+    const string Gain = "PanelManager/NORMAL/GainPointPanel/";
 
     public ResultTests()
     {
@@ -87,5 +90,63 @@ public class ResultTests
         Assert.Equal("1", TextOf(Record + "battle/value"));
         Assert.Equal((0f).ToString("0.00%"), TextOf(Record + "rate/value"));
         PanelManager.ClosePanel("BattleRecordPanel");
+    }
+
+    [Fact]
+    public void Result1_ALossOpensTheLossScreenFourSecondsLaterWithTheRankAndTheCoinChange()
+    {
+        Push("mapSolo");
+        int coin = NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin", 0);
+        Push("matchLost");
+        Assert.False(PanelManager.IsOpen("FightLostPanel"));
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("FightLostPanel")), "no loss screen");
+        Assert.True(Find(Lost + "oneplayer").activeSelf);
+        Assert.False(Find(Lost + "teamplayer").activeSelf);
+        Assert.Equal("7", TextOf(Lost + "oneplayer/message/Text"));
+        Assert.Equal((1200 - coin).ToString(), TextOf(Lost + "oneplayer/coin/Text"));
+        Assert.Equal(Lang("flp_rank"), TextOf(Lost + "oneplayer/message/title"));
+        Assert.Equal(NetObjectManager.MainPlayer.GetProperty<string>("Name", null), TextOf(Lost + "playname"));
+        Assert.True(LoginTests.Until(() => Player.Describe(Find(Lost)).Contains("Image [Image face_1]")));
+    }
+
+    [Fact]
+    public void Result2_GoingOnShowsThePointGainSweepingIntoTheNextRank()
+    {
+        Assert.True(PanelManager.IsOpen("FightLostPanel"));
+        Click(Lost + "close");
+        Assert.False(PanelManager.IsOpen("FightLostPanel"));
+        Assert.True(PanelManager.IsOpen("GainPointPanel"));
+        // world.json: rank 2 with 550 points, band 300..600 (grade_point_cfg), this match +80.
+        Assert.Equal("80", TextOf(Gain + "point"));
+        Assert.Equal(Lang("pubgrank_2"), TextOf(Gain + "title"));
+        Slider slider = Find(Gain + "slider").GetComponent<Slider>();
+        Assert.True(System.Math.Abs(slider.value - 250f / 300) < 0.02f, slider.value.ToString());
+        for (int i = 0; i < 75; i++)
+        {
+            Player.Frame(1f / 30);
+        }
+        // 630 points: 30 into the next band 600..1000.
+        Assert.True(System.Math.Abs(slider.value - 30f / 400) < 0.02f, slider.value.ToString());
+        Assert.Equal(Lang("pubgrank_3"), TextOf(Gain + "title"));
+        Assert.True(LoginTests.Until(() => Player.Describe(Find(Gain)).Contains("next [Image rank_3]")));
+        Assert.True(Find(Gain + "rank/current").GetComponent<CanvasGroup>().alpha < 0.1f);
+        Click(Gain + "exit");
+        Assert.True(LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM CLIENT_CUSTOMMSG_CLONE_QUIT"))));
+        Assert.False(PanelManager.IsOpen("GainPointPanel"));
+    }
+
+    [Fact]
+    public void Result3_AWinInATeamShowsEachMembersKillsFromTheTeamRecord()
+    {
+        Push("mapTeam");
+        Push("matchWon");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("FightWinPanel")), "no win screen");
+        Assert.False(Find(Won + "oneplayer").activeSelf);
+        Assert.Equal("Mate", TextOf(Won + "teamplayer/player1/name"));
+        Assert.Equal("4", TextOf(Won + "teamplayer/player1/Text"));
+        Assert.Equal("2", TextOf(Won + "teamplayer/player2/Text"));
+        Assert.False(Find(Won + "teamplayer/player3").activeSelf);
+        Push("mapSolo");
+        PanelManager.ClosePanel("FightWinPanel");
     }
 }
