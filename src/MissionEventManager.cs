@@ -577,7 +577,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
 
     private static void HandleMissionEventChanged(MissionEvent missionEvent, MissionEventChangedType missionEventType)
     {
-        Debug.LogFormat("Mission {0}: rule {1} {2}", missionEventType, missionEvent.m_ruleID, missionEvent.GetExeText());
+        Debug.LogFormat("Mission {0}: rule {1} {2}", missionEventType, missionEvent.m_ruleID, missionEvent.GetRuleText());
 
         if (onMissionInfoChanged != null)
         {
