@@ -424,4 +424,58 @@ public class VisualTests
         Assert.Equal(0f, cloud.GetComponent<CanvasGroup>().alpha, 3);
         UnityEngine.Object.Destroy(cloud);
     }
+
+    [Fact]
+    public void N_SkillAreaOutline_DrawsTheBoxInFrontOfTheCasterWidenedByItsCollideRadius()
+    {
+        DebugShowSkillSphere.ShowSkillSphere(9003, Me);
+        System.Reflection.FieldInfo field = typeof(DebugShowSkillSphere).GetField("vectorLine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Vectrosity.VectorLine line = (Vectrosity.VectorLine)field.GetValue(null);
+        Assert.NotNull(line);
+        float collide = GameConvert.FloatConvert(Me.NetObject.GetPropertyUnsafe("CollideRadius"));
+        collide = collide <= 0 ? 0.5f : collide;
+        float width = 2 + collide, depth = 3 + collide;
+        Vector3 src = Me.Position + Vector3.up * 0.1f;
+        Vector3 right = Me.transform.right, forward = Me.transform.forward;
+        right.y = 0; forward.y = 0;
+        right.Normalize(); forward.Normalize();
+        Vector3[] p = line.points3;
+        Assert.Equal(5, p.Length);
+        Near(src - right * width / 2, p[0]);
+        Near(src + right * width / 2, p[1]);
+        Near(src + right * width / 2 + forward * depth, p[2]);
+        Near(src - right * width / 2 + forward * depth, p[3]);
+        Near(p[0], p[4]);
+        DebugShowSkillSphere.EndSkillSphere();
+        Assert.Null(field.GetValue(null));
+    }
+
+    [Fact]
+    public void O_FreeCamController_ZoomsInAndPitchesLevelWithTheTouchAxes()
+    {
+        GameObject go = new GameObject("OrbitCamera", typeof(Camera));
+        FreeCamThirdPersonController orbit = go.AddComponent<FreeCamThirdPersonController>();
+        orbit.SetControlTarget(Me, go.GetComponent<Camera>());
+        try
+        {
+            InputManager.UpdateAxis(InputManager.zoomAxisName, 1f);
+            InputManager.UpdateAxis(InputManager.touchYAxisName, 1f);
+            Player.Frame(Frame);
+            InputManager.UpdateAxis(InputManager.zoomAxisName, 0f);
+            InputManager.UpdateAxis(InputManager.touchYAxisName, 0f);
+            Frames(2.5f);
+            // Zoom clamps at the 2.5 minimum, the pitch at 0: the camera sits level, 2.5 away.
+            Vector3 offset = go.transform.position - Me.Position;
+            Assert.Equal(2.5f, offset.magnitude, 1);
+            Assert.Equal(0f, offset.y, 1);
+            Near((-offset + Vector3.up * 2f).normalized, go.transform.forward, 0.01f);
+        }
+        finally
+        {
+            InputManager.UpdateAxis(InputManager.zoomAxisName, 0f);
+            InputManager.UpdateAxis(InputManager.touchYAxisName, 0f);
+            UnityEngine.Object.Destroy(go);
+            Player.Frame(Frame);
+        }
+    }
 }
