@@ -478,4 +478,33 @@ public class VisualTests
             Player.Frame(Frame);
         }
     }
+
+    [Fact]
+    public void P_Carousel_ScrollsUpAndSendsTheTopSlotToTheBottomEvery120()
+    {
+        GameObject view = new GameObject("Carousel", typeof(RectTransform));
+        GameObject list = new GameObject("List", typeof(RectTransform));
+        list.transform.SetParent(view.transform, false);
+        for (int i = 0; i < 10; i++)
+        {
+            GameObject slot = new GameObject("slot" + i, typeof(RectTransform));
+            slot.transform.SetParent(list.transform, false);
+            slot.transform.localPosition = new Vector3(0, -120 * i, 0);
+        }
+        CenterOnChild carousel = list.AddComponent<CenterOnChild>();
+        carousel.ScrollView = view.GetComponent<RectTransform>();
+        List<string> fronts = new List<string>();
+        carousel.onChildCenterFinished = go => fronts.Add(go.name);
+        Player.Frame(Frame);
+        for (int i = 0; i < 6; i++)
+        {
+            carousel.CenterOn(list.transform.GetChild(0), 40);
+        }
+        // 240 up: two slots passed, each going 1200 below where it was.
+        Assert.Equal(240f, list.transform.localPosition.y, 3);
+        Assert.Equal(new[] { "slot1", "slot2" }, fronts);
+        Assert.Equal(new[] { "slot0", "slot1" }, new[] { list.transform.GetChild(8).name, list.transform.GetChild(9).name });
+        Assert.Equal(-1320f, list.transform.Find("slot1").localPosition.y, 3);
+        UnityEngine.Object.Destroy(view);
+    }
 }
