@@ -79,6 +79,9 @@ public class GainPointPanel : UIBase
         // points give 0.5.
         manifest.slider.value = (float)(m_pubgPoint - m_lastPoint)/(float)(m_curMaxPoint - m_lastPoint);
 
+        // A reused panel starts the sweep and the title swap over.
+        count = 0;
+        stopChange = 0;
         startChange = true;
 
         float sliderValue = (float)(m_pubgPoint  + valueChage - m_lastPoint) / (float)(m_curMaxPoint - m_lastPoint);

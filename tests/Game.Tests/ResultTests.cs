@@ -147,6 +147,21 @@ public class ResultTests
         Assert.Equal("2", TextOf(Won + "teamplayer/player2/Text"));
         Assert.False(Find(Won + "teamplayer/player3").activeSelf);
         Push("mapSolo");
-        PanelManager.ClosePanel("FightWinPanel");
+    }
+
+    [Fact]
+    public void Result4_TheSecondMatchesPointGainSweepsAgain()
+    {
+        Assert.True(PanelManager.IsOpen("FightWinPanel"));
+        Click(Won + "close");
+        Slider slider = Find(Gain + "slider").GetComponent<Slider>();
+        Assert.True(System.Math.Abs(slider.value - 250f / 300) < 0.02f, slider.value.ToString());
+        for (int i = 0; i < 75; i++)
+        {
+            Player.Frame(1f / 30);
+        }
+        Assert.True(System.Math.Abs(slider.value - 30f / 400) < 0.02f, slider.value.ToString());
+        Assert.Equal(Lang("pubgrank_3"), TextOf(Gain + "title"));
+        Click(Gain + "exit");
     }
 }
