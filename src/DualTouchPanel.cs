@@ -445,10 +445,10 @@ public class DualTouchPanel : UIBase
                 {
                     if (m_verticalScrollView.gameObject.activeInHierarchy)
                     {
-                        RectTransform temp = m_verticalScrollView.GetRect(medicineListS.Count);
+                        RectTransform temp = m_verticalScrollView.GetRect(medicineListS.Count - 1);
                         if (temp != null)
                         {
-                            ItemShowHandler(temp.GetComponent<LoopViewPoolCell>(), medicineListS.Count);
+                            ItemShowHandler(temp.GetComponent<LoopViewPoolCell>(), medicineListS.Count - 1);
                         }
                         else
                         {
