@@ -90,8 +90,9 @@ namespace StandInServer
             {
                 // Stop() closed the listener.
             }
-            catch (ObjectDisposedException)
+            catch (InvalidOperationException)
             {
+                // Disposed, or stopped before this thread began to accept ("not listening").
             }
         }
 

@@ -179,8 +179,10 @@ public class VisualTests
     [Fact]
     public void E_WeaponModel_DrawsATrailRibbonBetweenItsBaseAndTip()
     {
+        // A weapon shown before (MovementTests) has its trail too: wait for the pushed row.
+        int equipRows = Me.NetObject.GetRecordRowNum("equip_info_rec");
         Push("weapon");
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<WeaponTrail>() != null
+        Assert.True(Until(() => Me.NetObject.GetRecordRowNum("equip_info_rec") > equipRows && UnityEngine.Object.FindObjectOfType<WeaponTrail>() != null
             && UnityEngine.Object.FindObjectOfType<WeaponTrail>().GetComponent<MeshFilter>() != null
             && UnityEngine.Object.FindObjectOfType<WeaponTrail>().GetComponent<MeshFilter>().mesh.vertices.Length > 3));
         Frames(0.2f);
