@@ -330,36 +330,29 @@ public class VisualTests
     }
 
     [Fact]
-    public void K_TouchInput_AShortPressClicks_AHeldOneIsAJoystick()
+    public void K_HudTouchArea_AShortPressClicks_AHeldOneIsAJoystick()
     {
-        GameObject go = new GameObject("TouchArea", typeof(RectTransform), typeof(Image));
-        UITouchInput touch = go.AddComponent<UITouchInput>();
-        try
-        {
-            Player.Frame(Frame);
-            Assert.True(Player.Click(go));
-            Assert.Equal(new Vector2(640, 360), InputManager.lastScreenTouchPosition);
-            Assert.False(InputManager.GetButton(InputManager.touchScreenName));
-            Assert.False(InputManager.GetButton(InputManager.clickButtonName));
+        Assert.True(PanelManager.IsOpen("DualTouchPanel"));
+        GameObject go = Player.Find("PanelManager/LOW/DualTouchPanel/touch");
+        UITouchInput touch = go.GetComponent<UITouchInput>();
+        Assert.True(Player.Click(go));
+        Assert.Equal(new Vector2(640, 360), InputManager.lastScreenTouchPosition);
+        Assert.False(InputManager.GetButton(InputManager.touchScreenName));
+        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
 
-            PointerEventData held = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(10, 20) };
-            touch.OnPointerDown(held);
-            Assert.True(InputManager.GetButton(InputManager.touchScreenName));
-            Frames(0.2f);
-            touch.OnPointerUp(held);
-            Assert.False(InputManager.GetButton(InputManager.touchScreenName));
-            Assert.False(InputManager.GetButton(InputManager.clickButtonName));
+        PointerEventData held = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(10, 20) };
+        touch.OnPointerDown(held);
+        Assert.True(InputManager.GetButton(InputManager.touchScreenName));
+        Frames(0.2f);
+        touch.OnPointerUp(held);
+        Assert.False(InputManager.GetButton(InputManager.touchScreenName));
+        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
 
-            touch.OnPointerDown(held);
-            touch.OnPointerUp(held);
-            Assert.True(InputManager.GetButton(InputManager.clickButtonName));
-            touch.OnPointerClick(held);
-            Assert.False(InputManager.GetButton(InputManager.clickButtonName));
-        }
-        finally
-        {
-            UnityEngine.Object.Destroy(go);
-        }
+        touch.OnPointerDown(held);
+        touch.OnPointerUp(held);
+        Assert.True(InputManager.GetButton(InputManager.clickButtonName));
+        touch.OnPointerClick(held);
+        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
     }
 
     [Fact]
@@ -451,28 +444,26 @@ public class VisualTests
     }
 
     [Fact]
-    public void O_FreeCamController_ZoomsInAndPitchesLevelWithTheTouchAxes()
+    public void O_FreeCamController_PitchesLevelWithTheTouchAxisAtItsDistance()
     {
         GameObject go = new GameObject("OrbitCamera", typeof(Camera));
         FreeCamThirdPersonController orbit = go.AddComponent<FreeCamThirdPersonController>();
         orbit.SetControlTarget(Me, go.GetComponent<Camera>());
         try
         {
-            InputManager.UpdateAxis(InputManager.zoomAxisName, 1f);
+            // (The zoom axis belongs to the HUD's touch area, which sets it from pinches each frame.)
             InputManager.UpdateAxis(InputManager.touchYAxisName, 1f);
             Player.Frame(Frame);
-            InputManager.UpdateAxis(InputManager.zoomAxisName, 0f);
             InputManager.UpdateAxis(InputManager.touchYAxisName, 0f);
             Frames(2.5f);
-            // Zoom clamps at the 2.5 minimum, the pitch at 0: the camera sits level, 2.5 away.
+            // The pitch clamps at 0: the camera sits level, at its distance of 5.
             Vector3 offset = go.transform.position - Me.Position;
-            Assert.Equal(2.5f, offset.magnitude, 1);
+            Assert.Equal(5f, offset.magnitude, 1);
             Assert.Equal(0f, offset.y, 1);
             Near((-offset + Vector3.up * 2f).normalized, go.transform.forward, 0.01f);
         }
         finally
         {
-            InputManager.UpdateAxis(InputManager.zoomAxisName, 0f);
             InputManager.UpdateAxis(InputManager.touchYAxisName, 0f);
             UnityEngine.Object.Destroy(go);
             Player.Frame(Frame);
