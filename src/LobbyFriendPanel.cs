@@ -326,13 +326,14 @@ public class LobbyFriendPanel : UIBase
         {
             return;
         }
-        if (manifest.triggerListenerGroup.selectedTrigger != manifest.friend)
+        if (manifest.triggerListenerGroup.selectedTrigger != manifest.friend || info == null)
         {
             return;
         }
         m_chatList.Clear();
         m_chatList = ChatModuleManager.GetSecretChatData(NetObjectManager.MainPlayer.GetProperty<string>("Name"));
         m_chatList.AddRange(ChatModuleManager.GetSecretChatData(info.friendName));
+        m_chatList.Sort(SortIntegratedData);
         manifest.chatControl.AddItem();
     }
 

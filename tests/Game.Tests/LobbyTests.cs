@@ -80,6 +80,17 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A0_Friends_APrivateMessageBeforeAnyFriendIsChosen_IsKeptWithoutError()
+    {
+        Open("LobbyFriendPanel");
+        Click(Friends + "tabs/friend");
+        Push("friendSays");
+        Assert.True(LoginTests.Until(() => ChatModuleManager.GetSecretChatData("Alice").Count > 0));
+        Player.Frame(1f / 30);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void A_Friends_ListFromTheRecord_AndPrivateChatThroughTheChatModule()
     {
         Open("LobbyFriendPanel");
@@ -100,6 +111,7 @@ public class LobbyTests
         Assert.False(PanelManager.IsOpen("SocialManuPanel"));
         Assert.Equal("Alice", Find(Friends + "List/InfoBar/playerChat/name").GetComponent<Text>().text);
 
+        // Alice spoke before (A0): the two sides are merged by time, so the own echo shows after her.
         Player.Type(Find(Friends + "List/InfoBar/playerChat/input"), "hi Alice");
         Click(Friends + "List/InfoBar/playerChat/send");
         Assert.True(Received("CLIENT_CUSTOMMSG_CHAT(3, \"hi Alice\", \"Alice\")"));
