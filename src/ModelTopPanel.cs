@@ -77,9 +77,10 @@ public class ModelTopPanel : UIBase
 
     private void OnEntityDestroy(GameEventTypes eventType, object[] args)
     {
+        // Raised just before the entity's object is destroyed, so it may already compare equal to null.
         BaseEntity entity = args[0] as BaseEntity;
         LoopViewPoolCell cell;
-        if (entity == null || entity.NetObject == null || !m_labels.TryGetValue(entity.NetObject.ID, out cell))
+        if (ReferenceEquals(entity, null) || entity.NetObject == null || !m_labels.TryGetValue(entity.NetObject.ID, out cell))
         {
             return;
         }

@@ -72,6 +72,24 @@ public class ResultTests
     }
 
     [Fact]
+    public void Labels_AFightingNpcOfThePlayersCampGetsAGuardBarAndAGoneEntityGivesItsLabelBack()
+    {
+        Push("guardian");
+        Assert.True(LoginTests.Until(() => Player.Find(Labels + "label_2008") != null), "no label over the guardian");
+        ModelTopGuardCell guard = Find(Labels + "label_2008").GetComponent<ModelTopGuardCell>();
+        Assert.NotNull(guard);
+        Player.Frame(1f / 30);
+        Assert.Equal(0.25f, guard.cellmanifest.guardSlider.value, 3);
+        Assert.Equal("Guardian", guard.cellmanifest.nametText.text);
+        Push("guardianGone");
+        Assert.True(LoginTests.Until(() => !guard.gameObject.activeSelf), "the label stayed");
+        // The cell went back to the pool and comes out again for the next guardian.
+        Push("guardian");
+        Assert.True(LoginTests.Until(() => guard.gameObject.activeSelf && guard.name == "label_2008"));
+        Push("guardianGone");
+    }
+
+    [Fact]
     public void Record_OpenUiShowsTheTotalsAndEachModeFromThePlayersRecords()
     {
         Assert.True(CommandConsole.Run("openui BattleRecordPanel"));
