@@ -856,6 +856,10 @@ public class PlayerEntity : BaseEntity
             AttackFieldOfView.viewRadius = GameConvert.FloatConvert(global.GetValue("AttackFieldOfView", "Radius"), 10f);
             AttackFieldOfView.meshResolution = 0.1f;
             AttackFieldOfView.StartFieldOfView(false);
+            // The scene's main camera follows the main player and moves it from the joystick's axes.
+            Camera mainCamera = Camera.main;
+            if (mainCamera != null && mainCamera.GetComponent<FixedCamThirdPersonController>() == null)
+                mainCamera.gameObject.AddComponent<FixedCamThirdPersonController>().SetControlTarget(this, mainCamera);
             // This sets isMainPlayer, which the fog check below reads, so it has to run before
             // that check.
             InitBlanceHP();

@@ -73,6 +73,8 @@ public class UITouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         if (m_pointerDownEventDatas.Count == 0)
         {
             InputManager.Released(InputManager.touchScreenName);
+            InputManager.UpdateAxis(InputManager.horizontalAxisName, 0f);
+            InputManager.UpdateAxis(InputManager.verticalAxisName, 0f);
             if (!m_isjoystick)
             {
                 InputManager.Pressed(InputManager.clickButtonName);
@@ -85,6 +87,10 @@ public class UITouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     {
         if (m_pointerDownEventDatas.Count == 1)
         {
+            // One finger dragged from where it pressed is the movement joystick.
+            Vector2 dir = (eventdata.position - eventdata.pressPosition).normalized;
+            InputManager.UpdateAxis(InputManager.horizontalAxisName, dir.x);
+            InputManager.UpdateAxis(InputManager.verticalAxisName, dir.y);
         }
     }
 

@@ -500,4 +500,31 @@ public class VisualTests
         Assert.Equal(-1320f, list.transform.Find("slot1").localPosition.y, 3);
         UnityEngine.Object.Destroy(view);
     }
+
+    [Fact]
+    public void Q_HudJoystick_DragUpWalksTheMainPlayer_AndTheMainCameraFollows()
+    {
+        UITouchInput touch = Player.Find("PanelManager/LOW/DualTouchPanel/touch").GetComponent<UITouchInput>();
+        Camera cam = Camera.main;
+        Assert.NotNull(cam.GetComponent<FixedCamThirdPersonController>());
+        Thread.Sleep(300);
+        int sent = LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, "));
+        Vector3 start = Me.Position;
+        PointerEventData finger = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 200), pressPosition = new Vector2(200, 200) };
+        touch.OnPointerDown(finger);
+        Frames(0.2f);
+        finger.position = new Vector2(200, 300);
+        touch.OnDrag(finger);
+        Frames(0.5f);
+        touch.OnPointerUp(finger);
+        Assert.Equal(0f, InputManager.GetAxis(InputManager.verticalAxisName));
+        Frames(0.2f);
+        Thread.Sleep(300);
+        // Up on the stick is the camera's forward: +z under the fixed camera's yaw 270.
+        Assert.True(Me.Position.z > start.z + 0.5f, start + " -> " + Me.Position);
+        Assert.True(LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, ")) > sent);
+        Vector3 offset = cam.transform.position - Me.CameraAimPosition;
+        Assert.Equal(0f, offset.x, 2);
+        Assert.True(offset.y > 0 && offset.z < 0, offset.ToString());
+    }
 }
