@@ -1,8 +1,26 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's input. IsMoveByClickScreen is set while the main player walks to a point
-/// clicked on the screen; an automatic move clears it.
+/// clicked on the screen; an automatic move clears it. The virtual axes (the joystick's
+/// horizontal and vertical) hold what the touch controls last set, 0 when untouched.
 /// </summary>
 public class InputManager : MonoBehaviourSingleton<InputManager>
 {
     public static bool IsMoveByClickScreen;
+    public static string horizontalAxisName = "Horizontal";
+    public static string verticalAxisName = "Vertical";
+
+    private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+
+    public static float GetAxis(string name)
+    {
+        float value;
+        return name != null && s_axes.TryGetValue(name, out value) ? value : 0f;
+    }
+
+    public static void UpdateAxis(string name, float value)
+    {
+        s_axes[name] = value;
+    }
 }

@@ -17,6 +17,8 @@ public abstract class LoopScrollView : MonoBehaviour
     /// <summary>Cells per row (grid lists); 1 for a plain list.</summary>
     public int contentConstraintCount = 1;
     public bool horizontal;
+    /// <summary>Whether the player may scroll it up and down (the guide locks it).</summary>
+    public bool vertical = true;
 
     /// <summary>-1 when rows run downward (vertical), 1 when they run rightward.</summary>
     protected int directionSign = 0;

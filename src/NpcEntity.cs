@@ -282,6 +282,10 @@ public class NpcEntity : BaseEntity
         object oldVal, object newVal)
     {
         base.OnPropertyChange(netObj, propName, oldVal, newVal);
+        if (propName == "Dead" && (byte)newVal > 0)
+        {
+            GameEventManager.RaiseEvent(GameEventTypes.KillNpc, netObj.ConfigID);
+        }
 
         switch (propName)
         {

@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Opens, closes and finds panels by name. A panel's prefab is the asset of the same name in the
 /// bundle "ui/panel/{name}.bundle" (lower case); it is made once, parented under its layer's root
-/// and kept (hidden) when closed. Cells of pooled lists load the same way.
+/// and kept (hidden) when closed. Cells of pooled lists load the same way. Opening and closing raise
+/// OpenPanelEvent and ClosePanelEvent with the panel's name.
 /// </summary>
 public class PanelManager : MonoBehaviourSingleton<PanelManager>
 {
@@ -77,6 +78,7 @@ public class PanelManager : MonoBehaviourSingleton<PanelManager>
         panel.gameObject.SetActive(true);
         panel.transform.SetAsLastSibling();
         panel.DoOpen(args);
+        GameEventManager.RaiseEvent(GameEventTypes.OpenPanelEvent, name);
         return panel;
     }
 
@@ -90,6 +92,7 @@ public class PanelManager : MonoBehaviourSingleton<PanelManager>
         }
         panel.DoClose();
         panel.gameObject.SetActive(false);
+        GameEventManager.RaiseEvent(GameEventTypes.ClosePanelEvent, name);
     }
 
     /// <summary>Closes the panel, destroys it and lets its bundle go unless it is preserved.</summary>

@@ -1082,6 +1082,7 @@ public class PlayerEntity : BaseEntity
         UpdateHP();
         UpdateMovementMode();
         UpdateSkillTimeOut();
+        UpdateSmart();
     }
 
     protected override void OnLateUpdate()

@@ -34,8 +34,8 @@ public class SmartActionSell : SmartActionBase
 
         NetView netView = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG);
         ArrayList objList = new ArrayList();
-        // Slot 0 is never examined, so an item there is not sold.
-        for(int i = 1; i < netView.Capacity; ++i)
+        // Slots run 1..Capacity.
+        for(int i = 1; i <= netView.Capacity; ++i)
         {
             NetObject netObj = netView.GetViewObject(i);
             if(null == netObj)

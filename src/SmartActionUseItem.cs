@@ -65,7 +65,7 @@ public class SmartActionUseItem : SmartActionBase
                     continue;
                 }
 
-                for(int j = 0; j < netView.Capacity; ++j)
+                for(int j = 1; j <= netView.Capacity; ++j)
                 {
                     NetObject netObject = netView.GetViewObject(j);
                     if(null == netObject)
@@ -84,9 +84,8 @@ public class SmartActionUseItem : SmartActionBase
                         continue;
                     }
 
-                    // The first argument is the position in viewIDList, not the view ID itself;
-                    // only the first match is used.
-                    UseItem(i, j);
+                    // Only the first match is used.
+                    UseItem(viewIDList[i], j);
                     return true;
                 }
             }
@@ -101,7 +100,7 @@ public class SmartActionUseItem : SmartActionBase
                     continue;
                 }
 
-                for(int j = 0; j < netView.Capacity; ++j)
+                for(int j = 1; j <= netView.Capacity; ++j)
                 {
                     NetObject netObject = netView.GetViewObject(j);
                     if(null == netObject)
@@ -114,7 +113,7 @@ public class SmartActionUseItem : SmartActionBase
                         continue;
                     }
 
-                    UseItem(i, j);
+                    UseItem(viewIDList[i], j);
                     return true;
                 }
             }

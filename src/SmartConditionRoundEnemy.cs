@@ -1,7 +1,7 @@
 using System.Xml;
 using UnityEngine;
 /// <summary>
-/// Passes when RuleUtils.GetNearestEnemy finds any enemy for the owner.
+/// Passes when the owner's nearest enemy (RuleUtils.GetNearestEnemy) is within "round".
 /// </summary>
 [XLua.Hotfix]
 public class SmartConditionRoundEnemy : SmartConditionBase
@@ -42,7 +42,7 @@ public class SmartConditionRoundEnemy : SmartConditionBase
         }
 
         BaseEntity target = RuleUtils.GetNearestEnemy(owner);
-        if (target == null)
+        if (target == null || RuleUtils.GetEntityDistance(owner, target) > roundNumber)
         {
             return false;
         }

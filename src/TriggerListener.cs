@@ -8,7 +8,8 @@ namespace UnityEngine.EventSystems
     /// The game's click source. Code binds callbacks per event type (UIBase.SetButton); a prefab can
     /// instead name a public method in "handler", which is looked up on the nearest UIBase above and
     /// called with (EventTriggerType, GameObject). A disabled listener ignores clicks. Selection shows
-    /// "selectGo" (if set) and is exclusive inside a TriggerListenerGroup.
+    /// "selectGo" (if set) and is exclusive inside a TriggerListenerGroup. Every click first raises
+    /// ClickWidget with the object's name (the guide and the Smart conditions watch it).
     /// </summary>
     public class TriggerListener : MonoBehaviour, IPointerClickHandler
     {
@@ -47,6 +48,7 @@ namespace UnityEngine.EventSystems
             {
                 group.selectedTrigger = this;
             }
+            GameEventManager.RaiseEventSync(GameEventTypes.ClickWidget, name);
             Fire(EventTriggerType.PointerClick);
         }
 

@@ -2,7 +2,7 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the player, the other objects and the player's records. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
-// a chat message is echoed to the sender on its channel.
+// a chat message is echoed to the sender on its channel, a target choice sets the player's Target.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
 using System;
@@ -303,6 +303,11 @@ namespace StandInServer
                     // Plain echo: the text comes back on the sender's channel, said by the sender.
                     if (m_role != null && args.Count > 2)
                         SendCustom(new List<object> { (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT, Convert.ToInt32(args[1]), m_role.RoleName, Convert.ToString(args[2]), 0 }, false);
+                    break;
+                case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_SELECT_TARGET:
+                    // The chosen object becomes the player's Target (0 clears it).
+                    if (m_role != null && args.Count > 1)
+                        Send(string.Format("SetObjectProperty {0} {1}", ObjectIDTypes.SceneObject, PlayerId), m_wire.SetObjectProperties(ObjectIDTypes.SceneObject, PlayerId, World.Props(default(JsonElement), "Target", Convert.ToInt64(args[1]))));
                     break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;

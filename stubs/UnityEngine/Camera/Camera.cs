@@ -11,6 +11,9 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public float fieldOfView { get; set; } = 60f;
+        public float orthographicSize { get; set; } = 5f;
+        public RenderTexture targetTexture { get; set; }
+        public bool useOcclusionCulling { get; set; } = true;
 
         /// <summary>The first enabled, active camera tagged "MainCamera".</summary>
         public static Camera main
