@@ -460,7 +460,11 @@ public class PlayerEntity : BaseEntity
     /// </summary>
     public bool RunningSmart(int id)
     {
+        if (currentSmart != null)
+            StopSmart();
         currentSmart = ConfigManager.Get<SmartCfgLoader>().GetSmart(id);
+        if (currentSmart == null)
+            return false;
         if (smartArgs == null)
             smartArgs = new SmartArgs();
         smartArgs.Owner = this;
@@ -473,6 +477,8 @@ public class PlayerEntity : BaseEntity
     {
         // The stop event is raised while HasSmart is still true.
         GameEventManager.RaiseEvent(GameEventTypes.StopSmart, this);
+        if (currentSmart != null)
+            currentSmart.OnLevel(smartArgs);
         currentSmart = null;
     }
     public bool HasSmart()
