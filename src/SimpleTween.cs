@@ -5,8 +5,10 @@ using UnityEngine.Events;
 /// <summary>
 /// A timed tween: Play starts it, and after duration seconds it stops and fires onFinish. Meanwhile
 /// target (if set) moves in its parent from `from` to `to` (a scrolling banner, a sliding window).
-/// With keys set (SetTweenScale, SetTweenPosition: the guide's pulse and bounce) it instead runs
-/// through them once per duration, over and over, until Reset.
+/// With scale keys set, the object's scale runs through them along scaleCurve (linear without
+/// one); a looping tween starts again instead of finishing, and playOnEnable starts it when shown.
+/// Offset keys (SetTweenPosition) move the object from where it was, the same way; Reset stops and
+/// puts it back.
 /// </summary>
 public class SimpleTween : MonoBehaviour
 {
@@ -15,14 +17,67 @@ public class SimpleTween : MonoBehaviour
     public Transform target;
     public Vector3 from;
     public Vector3 to;
+    public List<Vector2> scale = new List<Vector2>();
+    public AnimationCurve scaleCurve;
+    public bool loop;
+    public bool playOnEnable;
 
     private float m_time;
     private bool m_playing;
-    private List<Vector2> m_scales;
     private List<Vector2> m_offsets;
     private Vector3 m_basePosition;
 
     public bool isPlaying { get { return m_playing; } }
+
+    public List<Vector2> Scale { get { return scale; } }
+
+    /// <summary>Replaces the scale keys (and the curve, if one is given) and applies the first key.</summary>
+    public void SetTweenScale(List<Vector2> scales, AnimationCurve curve = null)
+    {
+        scale = new List<Vector2>(scales);
+        if (curve != null)
+        {
+            scaleCurve = curve;
+        }
+        m_time = 0;
+        ApplyScale(0);
+    }
+
+    /// <summary>Replaces the offset keys (x, y from where the object is now) and applies the first.</summary>
+    public void SetTweenPosition(List<Vector2> offsets)
+    {
+        if (m_offsets == null)
+        {
+            m_basePosition = transform.localPosition;
+        }
+        m_offsets = new List<Vector2>(offsets);
+        m_time = 0;
+        ApplyOffset(0);
+    }
+
+    /// <summary>Stops and drops the keys: the object is back at scale 1 and its first place.</summary>
+    public void Reset()
+    {
+        m_playing = false;
+        if (m_offsets != null)
+        {
+            transform.localPosition = m_basePosition;
+        }
+        if (scale != null && scale.Count > 0)
+        {
+            transform.localScale = Vector3.one;
+        }
+        scale = new List<Vector2>();
+        m_offsets = null;
+    }
+
+    void OnEnable()
+    {
+        if (playOnEnable)
+        {
+            Play();
+        }
+    }
 
     public void Play()
     {
@@ -38,73 +93,51 @@ public class SimpleTween : MonoBehaviour
             return;
         }
         m_time += Time.deltaTime;
-        if (m_scales != null || m_offsets != null)
+        if (loop && m_time >= duration)
         {
-            m_time = duration > 0 ? m_time % duration : 0f;
+            m_time -= duration;
         }
         Move();
-        if (m_time >= duration && m_scales == null && m_offsets == null)
+        if (!loop && m_time >= duration)
         {
             m_playing = false;
             onFinish.Invoke();
         }
     }
 
-    /// <summary>Scale keys (x, y) for this object, played in order.</summary>
-    public void SetTweenScale(List<Vector2> scales)
-    {
-        m_scales = scales;
-    }
-
-    /// <summary>Offsets (x, y) from where this object is now, played in order.</summary>
-    public void SetTweenPosition(List<Vector2> offsets)
-    {
-        if (m_offsets == null)
-        {
-            m_basePosition = transform.localPosition;
-        }
-        m_offsets = offsets;
-    }
-
-    /// <summary>Stops, drops the keys and puts the object back at its scale 1 and first place.</summary>
-    public void Reset()
-    {
-        m_playing = false;
-        if (m_offsets != null)
-        {
-            transform.localPosition = m_basePosition;
-        }
-        if (m_scales != null)
-        {
-            transform.localScale = Vector3.one;
-        }
-        m_scales = null;
-        m_offsets = null;
-    }
-
-    static Vector2 Key(List<Vector2> keys, float t)
-    {
-        float at = t * (keys.Count - 1);
-        int i = Mathf.Min((int)at, keys.Count - 2);
-        return i < 0 ? keys[0] : Vector2.Lerp(keys[i], keys[i + 1], at - i);
-    }
-
     void Move()
     {
-        float t = duration > 0 ? m_time / duration : 1f;
-        if (m_scales != null && m_scales.Count > 0)
-        {
-            Vector2 scale = Key(m_scales, t);
-            transform.localScale = new Vector3(scale.x, scale.y, 1f);
-        }
-        if (m_offsets != null && m_offsets.Count > 0)
-        {
-            Vector2 offset = Key(m_offsets, t);
-            transform.localPosition = m_basePosition + new Vector3(offset.x, offset.y, 0f);
-        }
+        float t = duration > 0 ? Mathf.Clamp01(m_time / duration) : 1f;
         if (target != null)
         {
-            target.localPosition = Vector3.Lerp(from, to, duration > 0 ? m_time / duration : 1f);
+            target.localPosition = Vector3.Lerp(from, to, t);
         }
+        ApplyScale(t);
+        ApplyOffset(t);
+    }
+
+    private void ApplyOffset(float t)
+    {
+        if (m_offsets == null || m_offsets.Count == 0)
+        {
+            return;
+        }
+        float pos = t * (m_offsets.Count - 1);
+        int i = Mathf.Min((int)pos, m_offsets.Count - 1);
+        Vector2 o = i + 1 < m_offsets.Count ? Vector2.Lerp(m_offsets[i], m_offsets[i + 1], pos - i) : m_offsets[i];
+        transform.localPosition = m_basePosition + new Vector3(o.x, o.y, 0f);
+    }
+
+    private void ApplyScale(float t)
+    {
+        if (scale == null || scale.Count == 0)
+        {
+            return;
+        }
+        float c = scaleCurve != null && scaleCurve.length > 0 ? scaleCurve.Evaluate(t) : t;
+        float pos = Mathf.Clamp01(c) * (scale.Count - 1);
+        int i = Mathf.Min((int)pos, scale.Count - 1);
+        Vector2 s = i + 1 < scale.Count ? Vector2.Lerp(scale[i], scale[i + 1], pos - i) : scale[i];
+        transform.localScale = new Vector3(s.x, s.y, 1f);
     }
 }
