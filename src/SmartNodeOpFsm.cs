@@ -27,7 +27,8 @@ public class SmartNodeOpFsm : SmartNodeBase
         base.OnEntry(args);
 
         // Entering always starts at the first child. With no children, ChangeFSM leaves the state
-        // unchanged.
+        // unchanged. A state from an earlier run was left with the node, it gets no second OnLevel.
+        currentActiviChild = null;
         ChangeFSM(0, args);
     }
 

@@ -155,7 +155,7 @@ public class BootOrder : ITestCollectionOrderer, ITestCaseOrderer
 {
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
     {
-        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Chat") ? 4 : c.DisplayName.EndsWith("Instances") ? 4.5 : c.DisplayName.EndsWith("Smart") ? 4.7 : c.DisplayName.EndsWith("World") ? 4.7 : c.DisplayName.EndsWith("Settings") ? 5 : c.DisplayName.EndsWith("Map") ? 3.5 : c.DisplayName.EndsWith("Protobuf") ? 9 : 0);
+        return testCollections.OrderBy(c => c.DisplayName.EndsWith("Boot") ? 1 : c.DisplayName.EndsWith("Login") ? 2 : c.DisplayName.EndsWith("Bag") ? 3 : c.DisplayName.EndsWith("Chat") ? 4 : c.DisplayName.EndsWith("Instances") ? 4.5 : c.DisplayName.EndsWith("Smart") ? 4.8 : c.DisplayName.EndsWith("World") ? 4.7 : c.DisplayName.EndsWith("Settings") ? 5 : c.DisplayName.EndsWith("Map") ? 3.5 : c.DisplayName.EndsWith("Protobuf") ? 9 : 0);
     }
 
     public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase

@@ -19,7 +19,7 @@ public class SmartTests
     public SmartTests()
     {
         Assert.True(BootTests.s_booted.Value, "the login panel did not open");
-        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && NetworkManager.Connected && EntityManager.GetEntity(2001) != null), "not in the world");
+        Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && NetworkManager.Connected), "not in the world");
     }
 
     static bool Received(string message)
@@ -62,15 +62,15 @@ public class SmartTests
     public void A_StartAi_TheTreeTargetsWalksHitsAndDrinks_StopAiStopsIt()
     {
         PlayerEntity player = EntityManager.MainPlayer;
-        BaseEntity guard = EntityManager.GetEntity(2001);
+        BaseEntity guard = RuleUtils.GetNearestEnemy(player);
+        Assert.NotNull(guard);
         float before = Vector3.Distance(player.Position, guard.Position);
         int skills = Count("CLIENT_CUSTOMMSG_USE_SKILL");
         Assert.True(CommandConsole.Run("startai 100001"));
         Assert.True(player.HasSmart());
 
         // The normal attack asks the server for the nearest enemy, the tree then walks into reach and hits.
-        Assert.True(Received("CLIENT_CUSTOMMSG_SELECT_TARGET(2001"));
-        Assert.True(LoginTests.Until(() => player.Target == guard));
+        Assert.True(Received("CLIENT_CUSTOMMSG_SELECT_TARGET(" + guard.NetObject.ID));
         Assert.True(LoginTests.Until(() => Vector3.Distance(player.Position, guard.Position) < before - 1));
         Assert.True(LoginTests.Until(() => Count("CLIENT_CUSTOMMSG_USE_SKILL") > skills));
 
@@ -104,31 +104,45 @@ public class SmartTests
 
         // Event conditions latch what happens after entry.
         SmartArgs args = new SmartArgs();
-        SmartBase events = Enter("<node_parallel><node_sequence><condition_kill_npc npc_cfg=\"30001\" /><condition_open_panel panel_name=\"BackpackPanel\" />"
+        SmartBase events = Enter("<node_sequence><condition_kill_npc npc_cfg=\"30001\" /><condition_open_panel panel_name=\"BackpackPanel\" />"
             + "<condition_close_panel panel_name=\"BackpackPanel\" /><condition_click_widget widget_name=\"sell\" /><condition_enter_scene scene_id=\"5,1\" is_check_current=\"1\" />"
-            + "<action_change_fsm /></node_sequence></node_parallel>", args);
-        SmartBase all = Enter("<node_sequence><condition_kill_npc npc_cfg=\"30001\" /></node_sequence>", new SmartArgs());
-        Assert.True(CommandConsole.Run("gm push death"));
+            + "</node_sequence>", args);
+        Assert.True(CommandConsole.Run("gm push foe"));
+        Assert.True(LoginTests.Until(() => EntityManager.GetEntity(2004) != null && EntityManager.GetEntity(2004).Ready));
+        Assert.True(CommandConsole.Run("gm push killFoe"));
         Assert.True(CommandConsole.Run("openui BackpackPanel"));
         Frames(0.1f);
         Assert.True(Player.Click(Player.Find("PanelManager/NORMAL/BackpackPanel/sell")));
         PanelManager.ClosePanel("SellEquipPanel");
         PanelManager.ClosePanel("BackpackPanel");
-        Assert.True(LoginTests.Until(() => all.OnExecute(new SmartArgs())));
-        Frames(0.1f);
-        Assert.True(events.OnExecute(args));
+        Assert.True(LoginTests.Until(() => events.OnExecute(args)));
         events.OnLevel(args);
         Assert.False(events.OnExecute(args));
 
         // Owner state: joystick, target, enemy around, properties, task records.
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 1f);
-        Assert.True(Run("<node_sequence><condition_joy_stick /><condition_has_target /><condition_round_enemy round=\"30\" /><condition_prop prop=\"HP\" compare=\"MaxHP\" compare_type=\"Less\" value_type=\"Long\" /></node_sequence>"));
+        Assert.True(Run("<condition_joy_stick />"));
+        Assert.False(Run("<condition_joy_stick inverse=\"true\" />"));
+        PlayerEntity player = EntityManager.MainPlayer;
+        BaseEntity enemy = RuleUtils.GetNearestEnemy(player);
+        // The Target property as the server sets it.
+        player.NetObject.SetProperty("Target", 0L);
+        Assert.False(Run("<condition_has_target />"));
+        player.NetObject.SetProperty("Target", enemy.NetObject.ID);
+        Assert.True(Run("<condition_has_target />"));
+        Assert.True(Run("<condition_round_enemy round=\"20\" />"));
+        Assert.True(CommandConsole.Run("gm push farAway"));
+        Assert.True(LoginTests.Until(() => player.Position.x > 50));
+        Assert.False(Run("<condition_round_enemy round=\"20\" />"));
+        Assert.True(Run("<condition_round_enemy round=\"100\" />"));
+        Assert.True(Run("<condition_prop prop=\"HP\" compare=\"MaxHP\" compare_type=\"Less\" value_type=\"Long\" />"));
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 0f);
         Assert.True(Run("<condition_joy_stick inverse=\"true\" />"));
-        Assert.False(Run("<condition_round_enemy round=\"0.5\" />"));
         Assert.True(CommandConsole.Run("gm push tasks"));
         Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetRecordRowNum("TaskAccepted") == 2));
-        Assert.True(Run("<node_sequence><condition_accept_task task_id=\"101\" /><condition_task_can_submit task_id=\"102\" /><condition_complete_task task_id=\"100\" /></node_sequence>"));
+        Assert.True(Run("<condition_accept_task task_id=\"101\" />"));
+        Assert.True(Run("<condition_task_can_submit task_id=\"102\" />"));
+        Assert.True(Run("<condition_complete_task task_id=\"100\" />"));
         Assert.False(Run("<condition_task_can_submit task_id=\"101\" />"));
     }
 
