@@ -25,6 +25,7 @@ public class SimpleTween : MonoBehaviour
     private float m_time;
     private bool m_playing;
     private List<Vector2> m_offsets;
+    private List<float> m_alphas;
     private Vector3 m_basePosition;
 
     public bool isPlaying { get { return m_playing; } }
@@ -53,6 +54,14 @@ public class SimpleTween : MonoBehaviour
         m_offsets = new List<Vector2>(offsets);
         m_time = 0;
         ApplyOffset(0);
+    }
+
+    /// <summary>Replaces the alpha keys (a CanvasGroup's, else the Graphic's) and applies the first.</summary>
+    public void SetTweenAlpha(List<float> alphas)
+    {
+        m_alphas = new List<float>(alphas);
+        m_time = 0;
+        ApplyAlpha(0);
     }
 
     /// <summary>Stops and drops the keys: the object is back at scale 1 and its first place.</summary>
@@ -114,6 +123,31 @@ public class SimpleTween : MonoBehaviour
         }
         ApplyScale(t);
         ApplyOffset(t);
+        ApplyAlpha(t);
+    }
+
+    private void ApplyAlpha(float t)
+    {
+        if (m_alphas == null || m_alphas.Count == 0)
+        {
+            return;
+        }
+        float pos = t * (m_alphas.Count - 1);
+        int i = Mathf.Min((int)pos, m_alphas.Count - 1);
+        float a = i + 1 < m_alphas.Count ? Mathf.Lerp(m_alphas[i], m_alphas[i + 1], pos - i) : m_alphas[i];
+        CanvasGroup group = GetComponent<CanvasGroup>();
+        if (group != null)
+        {
+            group.alpha = a;
+            return;
+        }
+        UnityEngine.UI.Graphic graphic = GetComponent<UnityEngine.UI.Graphic>();
+        if (graphic != null)
+        {
+            Color c = graphic.color;
+            c.a = a;
+            graphic.color = c;
+        }
     }
 
     private void ApplyOffset(float t)

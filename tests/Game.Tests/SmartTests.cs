@@ -107,9 +107,9 @@ public class SmartTests
         SmartBase events = Enter("<node_sequence><condition_kill_npc npc_cfg=\"30001\" /><condition_open_panel panel_name=\"BackpackPanel\" />"
             + "<condition_close_panel panel_name=\"BackpackPanel\" /><condition_click_widget widget_name=\"sell\" /><condition_enter_scene scene_id=\"5,1\" is_check_current=\"1\" />"
             + "</node_sequence>", args);
-        Assert.True(CommandConsole.Run("gm push foe"));
+        Assert.True(CommandConsole.Run("gm push smartFoe"));
         Assert.True(LoginTests.Until(() => EntityManager.GetEntity(2004) != null && EntityManager.GetEntity(2004).Ready));
-        Assert.True(CommandConsole.Run("gm push killFoe"));
+        Assert.True(CommandConsole.Run("gm push smartFoeDies"));
         Assert.True(CommandConsole.Run("openui BackpackPanel"));
         Frames(0.1f);
         Assert.True(Player.Click(Player.Find("PanelManager/NORMAL/BackpackPanel/sell")));
