@@ -1,9 +1,9 @@
 // The stand-in game server: one connected client. Login answers the account's role list; create,
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
-// the client's ready then brings the player, the other objects and the player's records. Custom
+// the client's ready then brings the scene's records, the player, its records and the other objects. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
-// a chat message is echoed to the sender on its channel, a target choice sets the player's Target;
-// other messages named in world.json's "answers" are answered with that push list.
+// a chat message is echoed to the sender on its channel; other messages named in world.json's
+// "answers" are answered with that push list.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
 using System;
@@ -217,25 +217,32 @@ namespace StandInServer
                 SendSceneContents();
         }
 
-        // After the client's ready: the player (named after the chosen role), its records, the
-        // other objects.
+        // After the client's ready: the scene's records, the player (named after the chosen role),
+        // its records, the other objects.
         private void SendSceneContents()
         {
             m_waitingReady = false;
+            SendRecords(World.Root.GetProperty("scene"), ObjectIDTypes.Scene, 0);
             JsonElement player = World.Root.GetProperty("player");
             AddObject(player, "Name", m_role.RoleName);
-            JsonElement records;
-            if (player.TryGetProperty("records", out records))
-                foreach (JsonProperty rec in records.EnumerateObject())
-                {
-                    List<object[]> rows = World.Rows(rec.Name, rec.Value);
-                    Send(string.Format("RecordAddRow {0} rows={1}", rec.Name, rows.Count),
-                        m_wire.RecordAddRow(ObjectIDTypes.SceneObject, PlayerId, World.RecordIndex(rec.Name), 0, rows, false));
-                }
+            SendRecords(player, ObjectIDTypes.SceneObject, PlayerId);
             JsonElement objects;
             if (World.Root.TryGetProperty("objects", out objects))
                 foreach (JsonElement obj in objects.EnumerateArray())
                     AddObject(obj);
+        }
+
+        // The "records" of a world.json object ({name: rows}), each added from row 0.
+        private void SendRecords(JsonElement owner, ObjectIDTypes type, long id)
+        {
+            JsonElement records;
+            if (owner.TryGetProperty("records", out records))
+                foreach (JsonProperty rec in records.EnumerateObject())
+                {
+                    List<object[]> rows = World.Rows(rec.Name, rec.Value);
+                    Send(string.Format("RecordAddRow {0} rows={1}", rec.Name, rows.Count),
+                        m_wire.RecordAddRow(type, id, World.RecordIndex(rec.Name), 0, rows, false));
+                }
         }
 
         private void AddObject(JsonElement obj, params object[] extra)
@@ -304,11 +311,6 @@ namespace StandInServer
                     // Plain echo: the text comes back on the sender's channel, said by the sender.
                     if (m_role != null && args.Count > 2)
                         SendCustom(new List<object> { (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT, Convert.ToInt32(args[1]), m_role.RoleName, Convert.ToString(args[2]), 0 }, false);
-                    break;
-                case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_SELECT_TARGET:
-                    // The chosen object becomes the player's Target (0 clears it).
-                    if (m_role != null && args.Count > 1)
-                        Send(string.Format("SetObjectProperty {0} {1}", ObjectIDTypes.SceneObject, PlayerId), m_wire.SetObjectProperties(ObjectIDTypes.SceneObject, PlayerId, World.Props(default(JsonElement), "Target", Convert.ToInt64(args[1]))));
                     break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;

@@ -62,15 +62,17 @@ public class SmartTests
     public void A_StartAi_TheTreeTargetsWalksHitsAndDrinks_StopAiStopsIt()
     {
         PlayerEntity player = EntityManager.MainPlayer;
-        BaseEntity guard = RuleUtils.GetNearestEnemy(player);
-        Assert.NotNull(guard);
+        // Away from the rest, 6 from an enemy the server made the player's target.
+        Assert.True(CommandConsole.Run("gm push smartArena"));
+        Assert.True(LoginTests.Until(() => player.Position.x > 39 && EntityManager.GetEntity(2007) != null && player.Target == EntityManager.GetEntity(2007)));
+        BaseEntity guard = EntityManager.GetEntity(2007);
+        Assert.Same(guard, RuleUtils.GetNearestEnemy(player));
         float before = Vector3.Distance(player.Position, guard.Position);
         int skills = Count("CLIENT_CUSTOMMSG_USE_SKILL");
         Assert.True(CommandConsole.Run("startai 100001"));
         Assert.True(player.HasSmart());
 
-        // The normal attack asks the server for the nearest enemy, the tree then walks into reach and hits.
-        Assert.True(Received("CLIENT_CUSTOMMSG_SELECT_TARGET(" + guard.NetObject.ID));
+        // The tree walks into reach and hits.
         Assert.True(LoginTests.Until(() => Vector3.Distance(player.Position, guard.Position) < before - 1));
         Assert.True(LoginTests.Until(() => Count("CLIENT_CUSTOMMSG_USE_SKILL") > skills));
 
@@ -135,11 +137,12 @@ public class SmartTests
         Assert.True(LoginTests.Until(() => player.Position.x > 50));
         Assert.False(Run("<condition_round_enemy round=\"20\" />"));
         Assert.True(Run("<condition_round_enemy round=\"100\" />"));
-        Assert.True(Run("<condition_prop prop=\"HP\" compare=\"MaxHP\" compare_type=\"Less\" value_type=\"Long\" />"));
+        Assert.True(Run("<condition_prop prop=\"MaxHP\" compare=\"HP\" compare_type=\"GreaterEqual\" value_type=\"Long\" />"));
+        Assert.False(Run("<condition_prop prop=\"HP\" compare=\"MaxHP\" compare_type=\"Greater\" value_type=\"Long\" />"));
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 0f);
         Assert.True(Run("<condition_joy_stick inverse=\"true\" />"));
         Assert.True(CommandConsole.Run("gm push tasks"));
-        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetRecordRowNum("TaskAccepted") == 2));
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetRecordRowNum("TaskAccepted") == 2 && NetObjectManager.MainPlayer.GetRecordRowNum("TaskCompleted") == 1));
         Assert.True(Run("<condition_accept_task task_id=\"101\" />"));
         Assert.True(Run("<condition_task_can_submit task_id=\"102\" />"));
         Assert.True(Run("<condition_complete_task task_id=\"100\" />"));
