@@ -15,6 +15,9 @@ public class ResultTests
 {
     const string Labels = "PanelManager/LOW/ModelTopPanel/labels/";
     const string Record = "PanelManager/NORMAL/BattleRecordPanel/";
+    const string Lost = "PanelManager/NORMAL/FightLostPanel/";
+    const string Won = "PanelManager/NORMAL/FightWinPanel/";
+    const string Gain = "PanelManager/NORMAL/GainPointPanel/";
 
     public ResultTests()
     {
@@ -69,6 +72,24 @@ public class ResultTests
     }
 
     [Fact]
+    public void Labels_AFightingNpcOfThePlayersCampGetsAGuardBarAndAGoneEntityGivesItsLabelBack()
+    {
+        Push("guardian");
+        Assert.True(LoginTests.Until(() => Player.Find(Labels + "label_2008") != null), "no label over the guardian");
+        ModelTopGuardCell guard = Find(Labels + "label_2008").GetComponent<ModelTopGuardCell>();
+        Assert.NotNull(guard);
+        Player.Frame(1f / 30);
+        Assert.Equal(0.25f, guard.cellmanifest.guardSlider.value, 3);
+        Assert.Equal("Guardian", guard.cellmanifest.nametText.text);
+        Push("guardianGone");
+        Assert.True(LoginTests.Until(() => !guard.gameObject.activeSelf), "the label stayed");
+        // The cell went back to the pool and comes out again for the next guardian.
+        Push("guardian");
+        Assert.True(LoginTests.Until(() => guard.gameObject.activeSelf && guard.name == "label_2008"));
+        Push("guardianGone");
+    }
+
+    [Fact]
     public void Record_OpenUiShowsTheTotalsAndEachModeFromThePlayersRecords()
     {
         Assert.True(CommandConsole.Run("openui BattleRecordPanel"));
@@ -87,5 +108,78 @@ public class ResultTests
         Assert.Equal("1", TextOf(Record + "battle/value"));
         Assert.Equal((0f).ToString("0.00%"), TextOf(Record + "rate/value"));
         PanelManager.ClosePanel("BattleRecordPanel");
+    }
+
+    [Fact]
+    public void Result1_ALossOpensTheLossScreenFourSecondsLaterWithTheRankAndTheCoinChange()
+    {
+        Push("mapSolo");
+        int coin = NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin", 0);
+        Push("matchLost");
+        Assert.False(PanelManager.IsOpen("FightLostPanel"));
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("FightLostPanel")), "no loss screen");
+        Assert.True(Find(Lost + "oneplayer").activeSelf);
+        Assert.False(Find(Lost + "teamplayer").activeSelf);
+        Assert.Equal("7", TextOf(Lost + "oneplayer/message/Text"));
+        Assert.Equal((1200 - coin).ToString(), TextOf(Lost + "oneplayer/coin/Text"));
+        Assert.Equal(Lang("flp_rank"), TextOf(Lost + "oneplayer/message/title"));
+        Assert.Equal(NetObjectManager.MainPlayer.GetProperty<string>("Name", null), TextOf(Lost + "playname"));
+        Assert.True(LoginTests.Until(() => Player.Describe(Find(Lost)).Contains("Image [Image face_1]")));
+    }
+
+    [Fact]
+    public void Result2_GoingOnShowsThePointGainSweepingIntoTheNextRank()
+    {
+        Assert.True(PanelManager.IsOpen("FightLostPanel"));
+        Click(Lost + "close");
+        Assert.False(PanelManager.IsOpen("FightLostPanel"));
+        Assert.True(PanelManager.IsOpen("GainPointPanel"));
+        // world.json: rank 2 with 550 points, band 300..600 (grade_point_cfg), this match +80.
+        Assert.Equal("80", TextOf(Gain + "point"));
+        Assert.Equal(Lang("pubgrank_2"), TextOf(Gain + "title"));
+        Slider slider = Find(Gain + "slider").GetComponent<Slider>();
+        Assert.True(System.Math.Abs(slider.value - 250f / 300) < 0.02f, slider.value.ToString());
+        for (int i = 0; i < 75; i++)
+        {
+            Player.Frame(1f / 30);
+        }
+        // 630 points: 30 into the next band 600..1000.
+        Assert.True(System.Math.Abs(slider.value - 30f / 400) < 0.02f, slider.value.ToString());
+        Assert.Equal(Lang("pubgrank_3"), TextOf(Gain + "title"));
+        Assert.True(LoginTests.Until(() => Player.Describe(Find(Gain)).Contains("next [Image rank_3]")));
+        Assert.True(Find(Gain + "rank/current").GetComponent<CanvasGroup>().alpha < 0.1f);
+        Click(Gain + "exit");
+        Assert.True(LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM CLIENT_CUSTOMMSG_CLONE_QUIT"))));
+        Assert.False(PanelManager.IsOpen("GainPointPanel"));
+    }
+
+    [Fact]
+    public void Result3_AWinInATeamShowsEachMembersKillsFromTheTeamRecord()
+    {
+        Push("mapTeam");
+        Push("matchWon");
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("FightWinPanel")), "no win screen");
+        Assert.False(Find(Won + "oneplayer").activeSelf);
+        Assert.Equal("Mate", TextOf(Won + "teamplayer/player1/name"));
+        Assert.Equal("4", TextOf(Won + "teamplayer/player1/Text"));
+        Assert.Equal("2", TextOf(Won + "teamplayer/player2/Text"));
+        Assert.False(Find(Won + "teamplayer/player3").activeSelf);
+        Push("mapSolo");
+    }
+
+    [Fact]
+    public void Result4_TheSecondMatchesPointGainSweepsAgain()
+    {
+        Assert.True(PanelManager.IsOpen("FightWinPanel"));
+        Click(Won + "close");
+        Slider slider = Find(Gain + "slider").GetComponent<Slider>();
+        Assert.True(System.Math.Abs(slider.value - 250f / 300) < 0.02f, slider.value.ToString());
+        for (int i = 0; i < 75; i++)
+        {
+            Player.Frame(1f / 30);
+        }
+        Assert.True(System.Math.Abs(slider.value - 30f / 400) < 0.02f, slider.value.ToString());
+        Assert.Equal(Lang("pubgrank_3"), TextOf(Gain + "title"));
+        Click(Gain + "exit");
     }
 }
