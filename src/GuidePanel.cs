@@ -496,6 +496,9 @@ public class GuidePanel : UIBase
             curGuideObjArgs = slideObject.name;
             SetSlide(true);
         }
+        // The next guide locks the scroll view under its own target.
+        curGuideObjArgs = string.Empty;
+        slideObject = null;
 
         PanelManager.ClosePanel("GuidePanel");
     }
