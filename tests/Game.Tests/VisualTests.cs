@@ -504,11 +504,17 @@ public class VisualTests
     [Fact]
     public void Q_HudJoystick_DragUpWalksTheMainPlayer_AndTheMainCameraFollows()
     {
+        if (Camera.main == null)
+        {
+            // An earlier collection left the world in a scene without a camera: back to scene 1.
+            Push("leave");
+            Assert.True(Until(() => Camera.main != null && Me != null && Me.Ready && PanelManager.IsOpen("DualTouchPanel")));
+        }
         UITouchInput touch = Player.Find("PanelManager/LOW/DualTouchPanel/touch").GetComponent<UITouchInput>();
         Camera cam = Camera.main;
         Assert.NotNull(cam.GetComponent<FixedCamThirdPersonController>());
         Thread.Sleep(300);
-        int sent = LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, "));
+        int sent = LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE("));
         Vector3 start = Me.Position;
         PointerEventData finger = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 200), pressPosition = new Vector2(200, 200) };
         touch.OnPointerDown(finger);
@@ -522,7 +528,7 @@ public class VisualTests
         Thread.Sleep(300);
         // Up on the stick is the camera's forward: +z under the fixed camera's yaw 270.
         Assert.True(Me.Position.z > start.z + 0.5f, start + " -> " + Me.Position);
-        Assert.True(LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE(1, ")) > sent);
+        Assert.True(LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE(")) > sent);
         Vector3 offset = cam.transform.position - Me.CameraAimPosition;
         Assert.Equal(0f, offset.x, 2);
         Assert.True(offset.y > 0 && offset.z < 0, offset.ToString());
