@@ -92,6 +92,18 @@ public class SmartTests
     }
 
     [Fact]
+    public void A2_ArrivingWhereTheSceneWalkedThePlayer_StartsTheBattleTree()
+    {
+        PlayerEntity player = EntityManager.MainPlayer;
+        Assert.False(player.HasSmart());
+        Vector3 to = player.Position + new Vector3(3, 0, 0);
+        MonoBehaviourSingleton<SceneDataManager>.Instance.StartPersonalBossMove(to, 0, true);
+        Assert.True(LoginTests.Until(() => player.HasSmart()));
+        Assert.True(Vector3.Distance(player.Position, to) < 1);
+        Assert.True(CommandConsole.Run("stopai"));
+    }
+
+    [Fact]
     public void B_Trees_ActionsSendTheirRequests_ConditionsSeeTheirEvents()
     {
         // The item in the bag's last slot is found and used by its view id.
