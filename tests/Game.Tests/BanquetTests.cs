@@ -134,7 +134,8 @@ public class BanquetTests
     {
         PanelManager.ClosePanel("FactionBanquetPanel");
         Push("quiz");
-        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 3 && PanelManager.IsOpen("QuestionPanel") && EntityManager.MainPlayer != null));
+        // Ready: a player still loading does not walk when an area is clicked.
+        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 3 && PanelManager.IsOpen("QuestionPanel") && EntityManager.MainPlayer != null && EntityManager.MainPlayer.Ready));
         // The start is 10 s after the entry: the pre-start countdown.
         Assert.True(LoginTests.Until(() => TextOf(Quiz + "module1/count").Length > 0));
         Assert.Contains(TextOf(Quiz + "module1/count"), Enumerable.Range(1, 10).Select(s => L("QuestionPanel_6", s.ToString())));
