@@ -15,13 +15,15 @@ using Xunit.Sdk;
 
 /// <summary>
 /// The run's own persistent folder from the start, so no test reads another run's files or those
-/// of a host started by hand (the default one, standin-persistent in the temp folder).
+/// of a host started by hand (the default one, standin-persistent in the temp folder); and the
+/// clone's own Assets, whatever STANDIN_ASSETS a shell has set.
 /// </summary>
 static class TestRun
 {
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void OwnPersistentFolder()
     {
+        Environment.SetEnvironmentVariable("STANDIN_ASSETS", null);
         Environment.SetEnvironmentVariable("STANDIN_PERSISTENT", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
     }
 }
