@@ -46,8 +46,7 @@ public class BanquetTests
 
     static void Click(string path)
     {
-        Assert.True(Player.Click(Player.Find(path)), path);
-        Player.Frame(1f / 30);
+        LoginTests.Click(path);
     }
 
     static bool SystemMessageShows(string text)

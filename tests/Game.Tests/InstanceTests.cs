@@ -45,8 +45,7 @@ public class InstanceTests
 
     static void Click(string path)
     {
-        Assert.True(Player.Click(Player.Find(path)), path);
-        Player.Frame(1f / 30);
+        LoginTests.Click(path);
     }
 
     static void Wait(float seconds)

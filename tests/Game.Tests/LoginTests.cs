@@ -42,12 +42,12 @@ public class LoginTests
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    internal static bool Until(Func<bool> condition)
+    internal static bool Until(Func<bool> condition, double seconds = 10)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            if (clock.Elapsed.TotalSeconds > 10)
+            if (clock.Elapsed.TotalSeconds > seconds)
             {
                 return false;
             }
@@ -57,7 +57,7 @@ public class LoginTests
         return true;
     }
 
-    static void Click(string path)
+    internal static void Click(string path)
     {
         Assert.True(Player.Click(Player.Find(path)), path);
         Player.Frame(1f / 30);

@@ -55,19 +55,9 @@ public class MovementTests
     }
 
     /// <summary>Frames until the condition holds, for up to 10 s of real time.</summary>
-    static bool Until(Func<bool> condition)
+    static bool Until(Func<bool> condition, double seconds = 10)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!condition())
-        {
-            if (clock.Elapsed.TotalSeconds > 10)
-            {
-                return false;
-            }
-            Player.Frame(Frame);
-            Thread.Sleep(2);
-        }
-        return true;
+        return LoginTests.Until(condition, seconds);
     }
 
     /// <summary>The longest distance the entity covers in one frame until the condition holds.</summary>

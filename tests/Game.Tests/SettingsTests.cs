@@ -44,23 +44,12 @@ public class SettingsTests
     /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
     static bool Until(Func<bool> condition, double seconds = 10)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!condition())
-        {
-            if (clock.Elapsed.TotalSeconds > seconds)
-            {
-                return false;
-            }
-            Player.Frame(1f / 30);
-            Thread.Sleep(2);
-        }
-        return true;
+        return LoginTests.Until(condition, seconds);
     }
 
     static void Click(string path)
     {
-        Assert.True(Player.Click(Player.Find(path)), path);
-        Player.Frame(1f / 30);
+        LoginTests.Click(path);
     }
 
     static string TextOf(string path)

@@ -45,19 +45,9 @@ public class VisualTests
         Assert.True(Until(() => LoginTests.ServerLog().Count(l => l.Contains("GM push " + name)) > before), name);
     }
 
-    static bool Until(Func<bool> condition)
+    static bool Until(Func<bool> condition, double seconds = 10)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!condition())
-        {
-            if (clock.Elapsed.TotalSeconds > 10)
-            {
-                return false;
-            }
-            Player.Frame(Frame);
-            Thread.Sleep(2);
-        }
-        return true;
+        return LoginTests.Until(condition, seconds);
     }
 
     static void Frames(float seconds)
