@@ -12,9 +12,9 @@ namespace Host
 {
     /// <summary>
     /// `dotnet run --project host`: builds the first scene, then runs frames at the game's frame
-    /// rate. Between frames it runs the console's lines: click PATH, type PATH TEXT, show [-p] [PATH] (-p: with positions),
-    /// wait SECONDS, quit. A path is an object path from a root, e.g. "PanelRoot/LoginPanel/Login";
-    /// quote it if it holds spaces. Other lines go to the game's GM console (CommandConsole).
+    /// rate. Between frames it runs the console's lines: click PATH [DX DY], drag PATH DX DY [SECONDS], type PATH TEXT,
+    /// show [-p] [PATH] (-p: with positions), wait SECONDS, quit. A path is an object path from a root, e.g.
+    /// "PanelRoot/LoginPanel/Login" (a step NAME#N: the N-th child named NAME); quote it if it holds spaces. Other lines go to the game's GM console (CommandConsole).
     /// </summary>
     public static class Program
     {
@@ -79,7 +79,10 @@ namespace Host
             switch (command)
             {
                 case "click":
-                    Report(line, Player.Click(Player.Find(path)));
+                    Report(line, Player.Click(Player.Find(path), new Vector2(Number(words, 2, 0f), Number(words, 3, 0f))));
+                    break;
+                case "drag":
+                    Report(line, Player.Drag(Player.Find(path), new Vector2(Number(words, 2, 0f), Number(words, 3, 0f)), Number(words, 4, 0.5f)));
                     break;
                 case "type":
                     Report(line, Player.Type(Player.Find(path), words.Count > 2 ? string.Join(" ", words.GetRange(2, words.Count - 2)) : string.Empty));
@@ -99,9 +102,7 @@ namespace Host
                     Console.Write(Player.Describe(root, positions));
                     break;
                 case "wait":
-                    float seconds;
-                    float.TryParse(path, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
-                    s_waitUntil = Time.time + seconds;
+                    s_waitUntil = Time.time + Number(words, 1, 0f);
                     break;
                 case "quit":
                     Application.Quit();
@@ -115,6 +116,13 @@ namespace Host
         static void Report(string line, bool done)
         {
             Console.WriteLine(done ? "> ok: " + line : "> failed: " + line);
+        }
+
+        /// <summary>The i-th word as a number, or otherwise.</summary>
+        static float Number(List<string> words, int i, float otherwise)
+        {
+            float value;
+            return i < words.Count && float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : otherwise;
         }
 
         /// <summary>Words split at spaces; "a quoted part" stays one word.</summary>

@@ -500,19 +500,13 @@ public class VisualTests
             Push("leave");
             Assert.True(Until(() => Camera.main != null && Me != null && Me.Ready && PanelManager.IsOpen("DualTouchPanel")));
         }
-        UITouchInput touch = Player.Find("PanelManager/LOW/DualTouchPanel/touch").GetComponent<UITouchInput>();
+        GameObject touch = Player.Find("PanelManager/LOW/DualTouchPanel/touch");
         Camera cam = Camera.main;
         Assert.NotNull(cam.GetComponent<FixedCamThirdPersonController>());
         Thread.Sleep(300);
         int sent = LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_REQUEST_MOVE("));
         Vector3 start = Me.Position;
-        PointerEventData finger = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 200), pressPosition = new Vector2(200, 200) };
-        touch.OnPointerDown(finger);
-        Frames(0.2f);
-        finger.position = new Vector2(200, 300);
-        touch.OnDrag(finger);
-        Frames(0.5f);
-        touch.OnPointerUp(finger);
+        Assert.True(Player.Drag(touch, new Vector2(0, 100), 0.7f));
         Assert.Equal(0f, InputManager.GetAxis(InputManager.verticalAxisName));
         Frames(0.2f);
         Thread.Sleep(300);

@@ -4,6 +4,7 @@
 //  - Clicks: Click(go) finds, from go up through its parents, the first object with an enabled IPointerDownHandler /
 //    IPointerClickHandler (as Unity's EventSystem does) and calls OnPointerDown, OnPointerUp, OnPointerClick on it with
 //    one PointerEventData. UI stand-ins (Button, Toggle, ...) implement IPointerClickHandler like Unity's do.
+//    Drag(go, by, seconds) runs frames and delivers the down/begin-drag/drag/up/end-drag calls the same way.
 //  - Typing: Type(go, text) calls ITextInput.StandInType(text) on go's components (InputField implements it).
 //  - Describe: each component's Component.StandInDescribe() (null = nothing to show) is written after the object's name.
 //  - OnFrame / NextFrame(action): run every frame / once next frame, after Update, before coroutines resume
@@ -94,16 +95,12 @@ namespace StandIn
             Lifecycle.BroadcastAll("OnApplicationQuit");
         }
 
-        /// <summary>Pointer down, up and click on go (bubbling to parents like Unity). False if nothing handled it.</summary>
-        public static bool Click(GameObject go)
+        /// <summary>Pointer down, up and click on go (bubbling to parents like Unity), the pointer at go's screen point
+        /// plus offset. False if nothing handled it.</summary>
+        public static bool Click(GameObject go, Vector2 offset = default(Vector2))
         {
             if (go == null || !go.activeInHierarchy) { Debug.LogWarning("StandIn: cannot click " + (go == null ? "null" : go.name + " (inactive)")); return false; }
-            var data = new PointerEventData(EventSystem.current)
-            {
-                pointerId = -1, button = PointerEventData.InputButton.Left, clickCount = 1, eligibleForClick = true,
-                position = new Vector2(Screen.width / 2f, Screen.height / 2f), pointerEnter = go, rawPointerPress = go, clickTime = Time.unscaledTime
-            };
-            data.pressPosition = data.position;
+            PointerEventData data = Pointer(go, offset);
             GameObject down = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             GameObject clickTarget = Handler<IPointerClickHandler>(go);
             GameObject press = down ?? clickTarget;
@@ -112,6 +109,45 @@ namespace StandIn
             if (press.activeInHierarchy) Execute<IPointerUpHandler>(press, h => h.OnPointerUp(data), false);
             if (clickTarget != null && clickTarget == press && press.activeInHierarchy) Execute<IPointerClickHandler>(press, h => h.OnPointerClick(data), false);
             return true;
+        }
+
+        /// <summary>Pointer down on go, begin-drag, then frames (of the last frame's length) over seconds, each followed by a
+        /// drag event moving the pointer its share of by (screen pixels); pointer up, end-drag (as Unity's EventSystem:
+        /// handlers found from go up, no click). False if nothing handled it.</summary>
+        public static bool Drag(GameObject go, Vector2 by, float seconds = 0.5f)
+        {
+            if (go == null || !go.activeInHierarchy) { Debug.LogWarning("StandIn: cannot drag " + (go == null ? "null" : go.name + " (inactive)")); return false; }
+            PointerEventData data = Pointer(go, Vector2.zero);
+            data.pointerPress = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            data.pointerDrag = Handler<IDragHandler>(go);
+            data.dragging = data.pointerDrag != null;
+            data.eligibleForClick = false;
+            if (data.dragging) Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data), false);
+            float dt = Time.unscaledDeltaTime > 0f ? Time.unscaledDeltaTime : 1f / 30;
+            int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / dt));
+            for (int i = 0; i < frames && Frame(dt); i++)
+            {
+                data.delta = by / frames;
+                data.position += data.delta;
+                if (data.dragging && data.pointerDrag.activeInHierarchy) Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data), false);
+            }
+            if (data.pointerPress != null) Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data), false);
+            if (data.dragging) Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data), false);
+            return data.pointerPress != null || data.dragging;
+        }
+
+        // A left-button pointer on go at its screen point (the UI's world (0,0) is the screen's centre, as in
+        // RectTransformUtility) plus offset.
+        static PointerEventData Pointer(GameObject go, Vector2 offset)
+        {
+            Vector3 at = go.transform.position;
+            var data = new PointerEventData(EventSystem.current)
+            {
+                pointerId = -1, button = PointerEventData.InputButton.Left, clickCount = 1, eligibleForClick = true,
+                position = new Vector2(at.x + Screen.width / 2f, at.y + Screen.height / 2f) + offset, pointerEnter = go, rawPointerPress = go, clickTime = Time.unscaledTime
+            };
+            data.pressPosition = data.position;
+            return data;
         }
 
         /// <summary>Types text into the ITextInput component (InputField) on go. False if there is none.</summary>
@@ -154,7 +190,8 @@ namespace StandIn
             foreach (Transform t in go.transform) Describe(t.gameObject, depth + 1, sb, positions);
         }
 
-        /// <summary>An object by path from a root ("Canvas/LoginPanel/Ok"), active ones first; a bare name as GameObject.Find.</summary>
+        /// <summary>An object by path from a root ("Canvas/LoginPanel/Ok"), active ones first; a bare name as GameObject.Find.
+        /// A step NAME#N is the N-th (from 1) of the children named NAME.</summary>
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
@@ -165,12 +202,21 @@ namespace StandIn
             foreach (GameObject r in SceneRegistry.Roots)
             {
                 if (r.name != first) continue;
-                Transform t = slash < 0 ? r.transform : r.transform.Find(path.Substring(slash + 1));
+                Transform t = r.transform;
+                foreach (string step in slash < 0 ? new string[0] : path.Substring(slash + 1).Split('/')) if (t != null) t = Child(t, step);
                 if (t == null) continue;
                 if (t.gameObject.activeInHierarchy) return t.gameObject;
                 fallback = fallback ?? t.gameObject;
             }
             return fallback ?? GameObject.Find(path);
+        }
+
+        static Transform Child(Transform parent, string step)
+        {
+            int hash = step.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(step.Substring(hash + 1), out n)) return parent.Find(step);
+            foreach (Transform c in parent) if (c.name == step.Substring(0, hash) && --n == 0) return c;
+            return null;
         }
 
         /// <summary>Forgets every object, coroutine, invoke, error and the time (a fresh run, for tests).</summary>
