@@ -111,7 +111,7 @@ public class MapTests
         OpenWholeMap();
         Click(Whole + "tipStartPoint");
         Assert.True(Received("CLIENT_CUSTOMMSG_CLONE_SET_BORN(0, 0, 0)"));
-        // The map is not dragged: the screen's middle is the map's middle, world (0, 0).
+        // The map is not dragged: a click on map_pic lands on its middle, world (0, 0).
         Click(Whole + "map/map_pic");
         Assert.True(Received("CLIENT_CUSTOMMSG_CLONE_SET_BORN(1, 0, 0)"));
 
