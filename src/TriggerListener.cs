@@ -76,6 +76,12 @@ namespace UnityEngine.EventSystems
 
         public void DoSelect()
         {
+            TriggerListenerGroup group = GetComponentInParent<TriggerListenerGroup>();
+            if (group != null && group.selectedTrigger != this)
+            {
+                group.selectedTrigger = this;
+                return;
+            }
             m_selected = true;
             if (selectGo != null)
             {

@@ -311,4 +311,22 @@ public class LobbyTests
         Assert.True(PanelManager.IsOpen("LobbyRobotSelectPanel"));
         Assert.Empty(Player.Errors);
     }
+
+    [Fact]
+    public void H_LobbyFriends_ChosenFriendsLineAndOnesOwn_ShowInTheConversation()
+    {
+        PanelManager.ClosePanel("LobbyFriendPanel");
+        PanelManager.ClosePanel("LobbyRobotSelectPanel");
+        Open("LobbyUIPanel");
+        Click("PanelManager/NORMAL/LobbyUIPanel/friends");
+        Click(Row(Friends + "List/FriendList/scroll/content", "Alice"));
+        Click("PanelManager/NORMAL/SocialManuPanel/bg/chat");
+        const string Chat = Friends + "List/InfoBar/playerChat/";
+        Player.Type(Find(Chat + "input"), "from the lobby");
+        Click(Chat + "send");
+        Assert.True(LoginTests.Until(() => Rows(Chat + "chat/content").Last().Contains("from the lobby")));
+        Push("friendSays");
+        Assert.True(LoginTests.Until(() => Rows(Chat + "chat/content").Last().Contains("Hi there!")));
+        Assert.Empty(Player.Errors);
+    }
 }
