@@ -93,12 +93,12 @@ public class LobbyUIPanel : UIBase
     /// <summary>Rows are the newest totalCount messages of the world channel.</summary>
     void OnChatShow(LoopViewPoolCell item, int index)
     {
-        ChatContentCell cell = item as ChatContentCell;
+        ChatInCityCell cell = item as ChatInCityCell;
         cell.Reset();
         ChatData data = m_chatList[m_chatList.Count - manifest.chatView.totalCount + index];
-        ChatContentChildCell childcell = cell.GetChild<ChatContentChildCell>((int)data.speaker);
-        childcell.SetMsg(data.text);
-        SetText(childcell.cellmanifest.roleName, data.speakerName);
+        cell.SetChannel(CHAT_CHANNEL.World);
+        SetText(cell.cellmanifest.channelIcon, GetLanguageText("chat_channel_" + (int)CHAT_CHANNEL.World));
+        SetText(cell.cellmanifest.text, data.speakerName + ": " + data.text);
         cell.name = index.ToString();
         cell.LayoutRebuild();
     }

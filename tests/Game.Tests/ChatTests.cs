@@ -113,19 +113,17 @@ public class ChatTests
     }
 
     [Fact]
-    public void C_CityChatLine_OpensTheChatWindowOnItsChannel()
+    public void C_LobbyCityChatLine_ShowsAWorldLine_AndOpensTheChatWindowOnWorld()
     {
-        LoopViewPool pool = new GameObject("cityChat").AddComponent<LoopViewPool>();
-        pool.prefabName = "ChatInCityCell";
-        ChatInCityCell line = pool.FetchItem<ChatInCityCell>();
-        line.SetChannel(CHAT_CHANNEL.Guild);
-        line.cellmanifest.text.text = "Hero: hello";
-        Assert.True(Player.Click(line.cellmanifest.text.gameObject));
+        Assert.True(CommandConsole.Run("openui LobbyUIPanel"));
+        GameObject lines = Find("PanelManager/NORMAL/LobbyUIPanel/chat/content");
+        Assert.True(LoginTests.Until(() => Player.Describe(lines).Contains("[Text \"Hero: hello world\"]")));
+        Assert.True(Player.Click(lines.transform.GetChild(0).Find("text").gameObject));
         Player.Frame(1f / 30);
         Assert.True(PanelManager.IsOpen("ChatUIPanel"));
-        Assert.Equal(CHAT_CHANNEL.Guild, PanelManager.GetPanel<ChatUIPanel>("ChatUIPanel").channel);
+        Assert.Equal(CHAT_CHANNEL.World, PanelManager.GetPanel<ChatUIPanel>("ChatUIPanel").channel);
         PanelManager.ClosePanel("ChatUIPanel");
-        Object.Destroy(pool.gameObject);
+        PanelManager.ClosePanel("LobbyUIPanel");
     }
 
     [Fact]
