@@ -45,4 +45,5 @@ public class EquipMainCfg
     public int WingEffects;
     /// <summary>The detail panel a worn piece opens (EquipInfoPanel, InfoMeleePanel, ...); empty for none.</summary>
     public string Prefabs;
+    public string Script;
 }

@@ -300,6 +300,12 @@ public class ItemTipsPanel : UIBase
         {
             case ITEM_CLASSIFY.ITEM:
                 ItemMainCfg itemcfg = ConfigManager.Get<ItemMainCfgLoader>().GetValue(netobj.ConfigID);
+                EquipMainCfg equipcfg = ConfigManager.Get<EquipMainCfgLoader>().GetValue(netobj.ConfigID);
+                if (itemcfg == null && equipcfg != null)
+                {
+                    // Equipment has no item row: its own name, icon, quality and tip texts.
+                    itemcfg = new ItemMainCfg { ID = equipcfg.ID, Color = equipcfg.Color, Photo = equipcfg.Photo, ItemBaseTips = equipcfg.ItemBaseTips, ItemFunctionTips = equipcfg.ItemFunctionTips };
+                }
                 if (itemcfg == null)
                     return;
                 RefreshPanel();

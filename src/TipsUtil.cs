@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Opens the item tip (ItemTipsPanel) for an item, with or without action buttons. Button i shows
-/// the language text "tips_button_{BUTTON_CONTENT}" and runs callback i. Equipment has no item
-/// row, so its tip is cleared and, for a wing, the wing tips in it show the wing.
+/// the language text "tips_button_{BUTTON_CONTENT}" and runs callback i. Equipment's tip shows its
+/// own row (it has no item row) and, for a wing, the wing tips in it show the wing.
 /// </summary>
 public static class TipsUtil
 {

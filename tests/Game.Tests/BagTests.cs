@@ -193,6 +193,30 @@ public class BagTests
     }
 
     [Fact]
+    public void E_EquipmentTipAfterAPotion_WornPieceWithTheBagClosed_AutoSellTree()
+    {
+        const string list = "BackpackPanel/VerticalScrollView";
+        Click(Cell<BackItemCell>(list, 1).gameObject);
+        Assert.Contains(L("name_10001"), Text("ItemTipsPanel/item_name"));
+        // The armour the server added at slot 5.
+        Click(Cell<BackItemCell>(list, 4).gameObject);
+        Assert.Contains(L("name_10004"), Text("ItemTipsPanel/item_name"));
+        Assert.Equal("equip_10004", Find("ItemTipsPanel/item_icon").GetComponent<SImage>().spriteName);
+        PanelManager.ClosePanel("ItemTipsPanel");
+        PanelManager.ClosePanel("BackpackPanel");
+
+        Open("RoleBackpackPanel");
+        Click(Find("RoleBackpackPanel/equipBox/equip1"));
+        Assert.Contains(L("name_10003"), Text("EquipInfoPanel/name"));
+        PanelManager.ClosePanel("EquipInfoPanel");
+        PanelManager.ClosePanel("RoleBackpackPanel");
+
+        // Equipment bag: the green (2, 3, 4, 40) and white (5) pieces, not the blue one (1).
+        Assert.True(SmartTests.Run("<action_sell />"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_AUTO_SELL(2, 3, 4, 5, 40)"));
+    }
+
+    [Fact]
     public void F_Overflow_ListsTakesOne_TakesAll_AndClosesWhenEmpty()
     {
         const string list = "TemporarilyBackpackPanel/ScrollView";

@@ -49,7 +49,7 @@ public class SmartTests
         return tree;
     }
 
-    static bool Run(string xml)
+    internal static bool Run(string xml)
     {
         SmartArgs args = new SmartArgs();
         SmartBase tree = Enter(xml, args);
