@@ -97,6 +97,11 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		mainPlayer.RunningSmart(100001);
 	}
 
+	private void Update()
+	{
+		this.UpdateAutoMove();
+	}
+
 	/// <summary>
 	/// Catches a target that spawns after it was requested. SetAutoMoveEntity clears the ID, so
 	/// only the first match is taken.

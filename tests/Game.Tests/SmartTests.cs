@@ -104,6 +104,23 @@ public class SmartTests
     }
 
     [Fact]
+    public void A3_AWalkTowardAnEntityThatAppears_StopsNearIt_AndStartsTheBattleTree()
+    {
+        PlayerEntity player = EntityManager.MainPlayer;
+        Assert.True(CommandConsole.Run("gm push smartArena"));
+        Assert.True(LoginTests.Until(() => player.Position.x > 39 && player.Position.x < 41));
+        // Walking to x 60 for config 30002, which appears at x 52 on the way (no collide radii:
+        // the walk stops within 2 of it).
+        MonoBehaviourSingleton<SceneDataManager>.Instance.StartPersonalBossMove(new Vector3(60, 0, 40), 30002, true);
+        Assert.True(player.IsAutoMoving);
+        Assert.True(CommandConsole.Run("gm push smartTracked"));
+        Assert.True(LoginTests.Until(() => player.HasSmart()));
+        float d = Vector3.Distance(player.Position, EntityManager.GetEntity(2009).Position);
+        Assert.True(d <= 2.1f, "stopped at " + d);
+        Assert.True(CommandConsole.Run("stopai"));
+    }
+
+    [Fact]
     public void B_Trees_ActionsSendTheirRequests_ConditionsSeeTheirEvents()
     {
         // The item in the bag's last slot is found and used by its view id.
