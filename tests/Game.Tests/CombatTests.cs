@@ -89,7 +89,7 @@ public class CombatTests
         Assert.Equal("Foe", Player.Find("PanelManager/LOW/TargetInfoPanel/name").GetComponent<Text>().text);
 
         int locks = Sent("CLIENT_CUSTOMMSG_SELECT_TARGET(" + Foe + "L");
-        PanelManager.GetPanel<DualTouchPanel>("DualTouchPanel").TargetSelect();
+        Assert.True(Player.Click(Player.Find(Hud + "target")));
         Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_SELECT_TARGET(" + Foe + "L") > locks));
     }
 

@@ -19,9 +19,18 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
+        // A persistent call as a prefab sets it (Instantiate keeps it): m_MethodName, without arguments,
+        // on m_Target; it runs before the listeners added in code.
+        public Object m_Target;
+        public string m_MethodName;
+
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (UnityAction call in Snapshot()) call(); }
+        public void Invoke()
+        {
+            if (m_Target != null) m_Target.GetType().GetMethod(m_MethodName, Type.EmptyTypes).Invoke(m_Target, null);
+            foreach (UnityAction call in Snapshot()) call();
+        }
     }
 
     [Serializable]
