@@ -409,16 +409,38 @@ namespace StandInServer
             return End(BeginRecord(119, type, id, record));
         }
 
-        // RuleReader.ReadVarlist's tags: top two bits pick number / string, bit 32 says another
-        // value follows, the low five bits the number type or the string's byte length.
+        // RuleReader.ReadVarlist's tags: top two bits pick number / object id / string / rule
+        // record, bit 32 says another value follows, the low five bits the number type or the
+        // string's byte length. A rule message (201-211) goes as one rule record after its type.
         public byte[] Custom(IList<object> args, bool compress)
         {
+            int type = Convert.ToInt32(args[0]);
+            if (type > 200 && type < 212)
+                args = new object[] { args[0], RuleRecord(args) };
             NetSender s = Begin(124);
-            for (int i = 0; i < args.Count; i++)
+            Values(s, args, 0);
+            return End(s, compress);
+        }
+
+        // args[from..] as tagged values; returns the end.
+        private static int Values(NetSender s, IList<object> args, int from)
+        {
+            for (int i = from; i < args.Count; i++)
             {
                 int more = i < args.Count - 1 ? 32 : 0;
                 switch (args[i])
                 {
+                    case ulong o:
+                        WriteObject(s, (long)o, more);
+                        break;
+                    case byte[] rec:
+                        // the record's length in the tag (31: in a word after it), then its bytes
+                        s.WriteInt8((byte)(192 | more | Math.Min(rec.Length, 31)));
+                        if (rec.Length >= 31)
+                            s.WriteUInt16((ushort)rec.Length);
+                        foreach (byte b in rec)
+                            s.WriteInt8(b);
+                        break;
                     case bool b:
                         s.WriteInt8((byte)((b ? (int)MSG_NUMBER_TYPE.MSG_NUMBER_TRUE : (int)MSG_NUMBER_TYPE.MSG_NUMBER_FALSE) | more));
                         break;
@@ -462,7 +484,79 @@ namespace StandInServer
                         break;
                 }
             }
-            return End(s, compress);
+            return args.Count;
+        }
+
+        // An object id as RuleReader reads it: four bytes each for the low and the high part.
+        private static void WriteObject(NetSender s, long id, int more)
+        {
+            s.WriteInt8((byte)(64 | more | 15));
+            s.WriteUInt32((uint)id);
+            s.WriteUInt32((uint)(id >> 32));
+        }
+
+        // The flat list the rule processor reads (host, rule, detailed/ids/params flags, entry
+        // count, params, entries, execute ids, targets) packed as RuleReader's rule record. As in
+        // the flat list, a params list runs to the end of the args.
+        private static byte[] RuleRecord(IList<object> a)
+        {
+            NetSender s = new NetSender();
+            WriteObject(s, Convert.ToInt64(a[1]), 0);
+            s.WriteInt8((byte)MSG_NUMBER_TYPE.MSG_NUMBER_INT32);
+            s.WriteInt32(Convert.ToInt32(a[2]));
+            bool detailed = (bool)a[3], ids = (bool)a[4], param = (bool)a[5];
+            int count = Convert.ToInt32(a[6]), i = 7;
+            s.WriteInt8((byte)((detailed ? 128 : 0) | (ids ? 64 : 0) | (param ? 32 : 0) | count));
+            if (param)
+                i = Values(s, a, i);
+            if (count > 0)
+                i = Entries(s, a, i, count);
+            if (ids && i < a.Count)
+            {
+                int n = Convert.ToInt32(a[i++]);
+                s.WriteInt8((byte)n);
+                for (; n > 0; n--)
+                    s.WriteUInt16((ushort)Convert.ToInt32(a[i++]));
+            }
+            while (i < a.Count)
+            {
+                WriteObject(s, Convert.ToInt64(a[i++]), 0);
+                if (!detailed)
+                    continue;
+                bool fromTo = (bool)a[i++], hurt = (bool)a[i++], host = (bool)a[i++];
+                // damage as INT32, or code 7: no damage
+                int flags = (fromTo ? 8 : 0) | (host ? 16 : 0) | (hurt ? (int)MSG_DAMAGE_TYPE.MSG_DAMAGE_INT32 : 7);
+                if (hurt)
+                    flags |= ((bool)a[i++] ? 128 : 0) | ((bool)a[i++] ? 64 : 0) | ((bool)a[i++] ? 32 : 0);
+                s.WriteInt8((byte)flags);
+                if (hurt)
+                    s.WriteInt32(Convert.ToInt32(a[i++]));
+                if (host)
+                {
+                    int n = Convert.ToInt32(a[i++]);
+                    s.WriteInt8((byte)n);
+                    i = Entries(s, a, i, n);
+                }
+            }
+            return Unescape(End(s));
+        }
+
+        // Message entries (custom flag, code, params): a byte of the flags, then each code as a word
+        // and its params. Only the last entry can have params (they run to the end).
+        private static int Entries(NetSender s, IList<object> a, int i, int count)
+        {
+            int bits = 0;
+            for (int k = 0; k < count; k++)
+                bits |= (bool)a[i + 2 * k] ? 1 << k : 0;
+            s.WriteInt8((byte)bits);
+            for (int k = 0; k < count; k++)
+            {
+                bool custom = (bool)a[i++];
+                s.WriteUInt16((ushort)Convert.ToInt32(a[i++]));
+                if (custom)
+                    i = Values(s, a, i);
+            }
+            return i;
         }
 
         public byte[] ErrorCode(int code)

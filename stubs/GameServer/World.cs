@@ -126,7 +126,7 @@ namespace StandInServer
         /// <summary>An untyped custom-message argument: a whole number is an int (a long when it
         /// does not fit), another number a float, text a string, true/false a bool; {"long": n},
         /// {"double": n}, {"float": n} or {"int": n} choose the type, {"now": ms} is the server time plus ms (a long); {"point": [x, z]} or [x, y, z]
-        /// is a point (sent in tenths).</summary>
+        /// is a point (sent in tenths); {"object": n} is an object id (a ulong, sent as an object id).</summary>
         public static object Arg(JsonElement v)
         {
             switch (v.ValueKind)
@@ -146,6 +146,7 @@ namespace StandInServer
                         switch (p.Name)
                         {
                             case "long": return p.Value.GetInt64();
+                            case "object": return (ulong)p.Value.GetInt64();
                             case "double": return p.Value.GetDouble();
                             case "float": return p.Value.GetSingle();
                             case "int": return p.Value.GetInt32();
