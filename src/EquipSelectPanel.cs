@@ -4,10 +4,4 @@
 /// </summary>
 public class EquipSelectPanel : UIBase
 {
-    public string targetPanel;
-
-    protected override void OnStart()
-    {
-        targetPanel = m_data != null && m_data.Length > 0 ? m_data[0] as string : null;
-    }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// The player's input. IsMoveByClickScreen is set while the main player walks to a point
 /// clicked on the screen; an automatic move clears it. The virtual axes (the joystick's
 /// horizontal and vertical, the zoom, the touch drag) hold what the touch controls last set, 0 when
-/// untouched; the virtual buttons are down between Pressed and Released.
+/// untouched. Nothing here reads the virtual buttons (the screen touch, the click).
 /// </summary>
 public class InputManager : MonoBehaviourSingleton<InputManager>
 {
@@ -20,8 +20,6 @@ public class InputManager : MonoBehaviourSingleton<InputManager>
     /// <summary>Where the screen was last touched (UITouchInput), in screen pixels.</summary>
     public static UnityEngine.Vector2 lastScreenTouchPosition;
 
-    private static readonly HashSet<string> s_pressed = new HashSet<string>();
-
     private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
     public static float GetAxis(string name)
@@ -35,19 +33,11 @@ public class InputManager : MonoBehaviourSingleton<InputManager>
         s_axes[name] = value;
     }
 
-    /// <summary>A virtual button (the screen touch, the click) goes down until Released.</summary>
     public static void Pressed(string name)
     {
-        s_pressed.Add(name);
     }
 
     public static void Released(string name)
     {
-        s_pressed.Remove(name);
-    }
-
-    public static bool GetButton(string name)
-    {
-        return name != null && s_pressed.Contains(name);
     }
 }

@@ -21,9 +21,6 @@ namespace UnityEngine.EventSystems
         public object userData;
 
         private readonly Dictionary<EventTriggerType, Action<EventTriggerType, GameObject>> m_callbacks = new Dictionary<EventTriggerType, Action<EventTriggerType, GameObject>>();
-        private bool m_selected;
-
-        public bool isSelected { get { return m_selected; } }
 
         public void SetListener(EventTriggerType type, Action<EventTriggerType, GameObject> cb)
         {
@@ -82,7 +79,6 @@ namespace UnityEngine.EventSystems
                 group.selectedTrigger = this;
                 return;
             }
-            m_selected = true;
             if (selectGo != null)
             {
                 selectGo.SetActive(true);
@@ -91,7 +87,6 @@ namespace UnityEngine.EventSystems
 
         public void DoDeselect()
         {
-            m_selected = false;
             if (selectGo != null)
             {
                 selectGo.SetActive(false);

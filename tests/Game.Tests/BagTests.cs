@@ -107,7 +107,7 @@ public class BagTests
         Assert.Equal(L("BackpackPanel_text_2"), Text("BackpackPanel/seiri/Text"));
 
         PanelManager.GetPanel<BackpackPanel>("BackpackPanel").DoRefineWing();
-        Assert.Equal("WingRefiningPanel", PanelManager.GetPanel<EquipSelectPanel>("EquipSelectPanel").targetPanel);
+        Assert.True(PanelManager.IsOpen("EquipSelectPanel"));
         PanelManager.ClosePanel("EquipSelectPanel");
 
         // The armour the server added at slot 5 is of quality 3.

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -99,8 +101,12 @@ public class ChatTests
         Assert.True(LoginTests.Until(() => Rows().Length == 2));
         Assert.Contains("ChatOtherCell", Rows()[1]);
         Assert.Contains("[Text \"12'345s\"]", Rows()[1]);
+        List<string> logged = new List<string>();
+        Action<LogType, string> onLog = (type, text) => logged.Add(text);
+        Player.Logged += onLog;
         Assert.True(Player.Click(Find(Chat + "chat/content").transform.GetChild(1).Find("ChatOtherCell/content/voice").gameObject));
-        Assert.Equal("voice/1.amr", VoiceManager.playingURL);
+        Player.Logged -= onLog;
+        Assert.Contains("Voice play voice/1.amr", logged);
 
         // The system message went to the System channel only.
         Assert.DoesNotContain(Rows(), r => r.Contains("Server maintenance"));
@@ -213,7 +219,7 @@ public class ChatTests
         Assert.Equal(30, view.totalCount);
         Assert.Equal(29, bound.First());
         Assert.Equal(28, view.hideCount);
-        Object.Destroy(go);
+        UnityEngine.Object.Destroy(go);
     }
 
     [Fact]

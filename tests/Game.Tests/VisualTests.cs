@@ -322,32 +322,6 @@ public class VisualTests
     }
 
     [Fact]
-    public void K_HudTouchArea_AShortPressClicks_AHeldOneIsAJoystick()
-    {
-        Assert.True(PanelManager.IsOpen("DualTouchPanel"));
-        GameObject go = Player.Find("PanelManager/LOW/DualTouchPanel/touch");
-        UITouchInput touch = go.GetComponent<UITouchInput>();
-        Assert.True(Player.Click(go));
-        Assert.Equal(new Vector2(640, 360), InputManager.lastScreenTouchPosition);
-        Assert.False(InputManager.GetButton(InputManager.touchScreenName));
-        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
-
-        PointerEventData held = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(10, 20) };
-        touch.OnPointerDown(held);
-        Assert.True(InputManager.GetButton(InputManager.touchScreenName));
-        Frames(0.2f);
-        touch.OnPointerUp(held);
-        Assert.False(InputManager.GetButton(InputManager.touchScreenName));
-        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
-
-        touch.OnPointerDown(held);
-        touch.OnPointerUp(held);
-        Assert.True(InputManager.GetButton(InputManager.clickButtonName));
-        touch.OnPointerClick(held);
-        Assert.False(InputManager.GetButton(InputManager.clickButtonName));
-    }
-
-    [Fact]
     public void L_DragAndDrop_ACopyFollowsThePointerAndTheDropReportsBoth()
     {
         GameObject range = new GameObject("Range", typeof(RectTransform));
