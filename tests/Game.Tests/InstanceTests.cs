@@ -183,7 +183,7 @@ public class InstanceTests
         Assert.True(line.gameObject.activeSelf);
         Assert.Equal(new Vector3(-20, 0.7f, -20), line.position);
         float angle = Mathf.Atan2(20, 50) * Mathf.Rad2Deg;
-        Assert.InRange(Quaternion.Angle(line.rotation, Quaternion.Euler(90, 0, angle)), 0, 0.5f);
+        Assert.InRange(Mathf.Abs(Quaternion.Dot(line.rotation, Quaternion.Euler(90, 0, angle))), 0.99999f, 1.0001f);
         PanelManager.ClosePanel("MapNavigationUIPanel");
     }
 

@@ -60,7 +60,7 @@ public class MapTests
     static Vector2 At(string path)
     {
         Vector3 p = Find(path).transform.localPosition;
-        return new Vector2(Mathf.Round(p.x), Mathf.Round(p.y));
+        return new Vector2((float)System.Math.Round(p.x), (float)System.Math.Round(p.y));
     }
 
     static void OpenWholeMap()

@@ -103,11 +103,11 @@ public class MovementTests
 
         BaseEntity second = EntityManager.GetEntity(1002);
         Assert.IsType<PlayerEntity>(second);
-        Assert.Equal("Player", LayerMask.LayerToName(second.gameObject.layer));
+        Assert.Equal(LayerMask.NameToLayer("Player"), second.gameObject.layer);
         Assert.Equal(new Vector3(3, 0, 3), second.Position);
         Assert.Equal(MovementMode.Run, second.CurMovementMode);
         Assert.IsType<NpcEntity>(Walker);
-        Assert.Equal("NPC", LayerMask.LayerToName(Walker.gameObject.layer));
+        Assert.Equal(LayerMask.NameToLayer("NPC"), Walker.gameObject.layer);
         Assert.Equal(4f, Walker.MoveSpeed);
         Assert.NotNull(Me.GetComponent<MovementObserver>());
         Assert.Null(second.GetComponent<MovementObserver>());
@@ -167,7 +167,7 @@ public class MovementTests
         Assert.True(Until(() => !Near(Walker.Position, new Vector3(6, 0, 6))));
         Assert.True(Near(Walker.Position, new Vector3(20, 0, 20)));
         Vector3 facing = new Vector3(Mathf.Cos(1.5f), 0, Mathf.Sin(1.5f));
-        Assert.True(Until(() => Vector3.Angle(Walker.transform.forward, facing) < 1f));
+        Assert.True(Until(() => Vector3.Dot(Walker.transform.forward, facing) > 0.9998f));
     }
 
     [Fact]
@@ -270,7 +270,7 @@ public class MovementTests
         Push("pet");
         Assert.True(Until(() => Me.GetPetEntity() != null && Me.GetPetEntity().Ready));
         BaseEntity pet = Me.GetPetEntity();
-        Assert.Equal("Pet", LayerMask.LayerToName(pet.gameObject.layer));
+        Assert.Equal(LayerMask.NameToLayer("Pet"), pet.gameObject.layer);
 
         Vector3 dest = Me.Position + new Vector3(0, 0, 6);
         Me.MoveTo(dest);

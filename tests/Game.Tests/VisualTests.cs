@@ -172,11 +172,11 @@ public class VisualTests
         // A weapon shown before (MovementTests) has its trail too: wait for the pushed row.
         int equipRows = Me.NetObject.GetRecordRowNum("equip_info_rec");
         Push("weapon");
-        Assert.True(Until(() => Me.NetObject.GetRecordRowNum("equip_info_rec") > equipRows && UnityEngine.Object.FindObjectOfType<WeaponTrail>() != null
-            && UnityEngine.Object.FindObjectOfType<WeaponTrail>().GetComponent<MeshFilter>() != null
-            && UnityEngine.Object.FindObjectOfType<WeaponTrail>().GetComponent<MeshFilter>().mesh.vertices.Length > 3));
+        Assert.True(Until(() => Me.NetObject.GetRecordRowNum("equip_info_rec") > equipRows && Trail() != null
+            && Trail().GetComponent<MeshFilter>() != null
+            && Trail().GetComponent<MeshFilter>().mesh.vertices.Length > 3));
         Frames(0.2f);
-        WeaponTrail trail = UnityEngine.Object.FindObjectOfType<WeaponTrail>();
+        WeaponTrail trail = Trail();
         Mesh mesh = trail.GetComponent<MeshFilter>().mesh;
         Vector3[] v = mesh.vertices;
         int rows = v.Length / 3;
@@ -191,8 +191,10 @@ public class VisualTests
         Near(trail.baseTransform.position, v[v.Length - 3]);
         Near(trail.tipTransform.position, v[v.Length - 1]);
         Assert.Equal(1f, Vector3.Distance(v[v.Length - 3], v[v.Length - 1]), 3);
-        Assert.True(trail.baseTransform.IsChildOf(Me.transform));
+        Assert.Same(Me.transform, trail.baseTransform.root);
     }
+
+    static WeaponTrail Trail() { return (WeaponTrail)SceneRegistry.FindObjectsOfType(typeof(WeaponTrail), false).FirstOrDefault(); }
 
     [Fact]
     public void F_Effect_LowQualityHidesItsOptionalPart_StopFadesItsParticlesOut()
@@ -229,8 +231,8 @@ public class VisualTests
             Frames(2 * Frame);
             // Up is the parent's forward (+z); forward runs from the camera (at +x) through the
             // board, so the quad's visible side (-forward) faces the camera.
-            Near(Vector3.forward, board.transform.up);
-            Near(Vector3.left, board.transform.forward);
+            Near(Vector3.forward, board.transform.rotation * Vector3.up);
+            Near(-Vector3.right, board.transform.forward);
         }
         finally
         {

@@ -23,7 +23,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { m_parameters[name] = value; }
         public float GetFloat(string name) { object v; return m_parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public void SetFloat(string name, float value) { m_parameters[name] = value; }
-        public int GetInteger(string name) { object v; return m_parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetInteger(string name, int value) { m_parameters[name] = value; }
         public void SetTrigger(string name) { m_parameters[name] = true; }
 

@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0ul); }
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
             string full = Path.GetFullPath(path.StartsWith("file://") ? path.Substring(7) : path);
@@ -45,19 +44,7 @@ namespace UnityEngine
             }
             return s_loaded[full] = new AssetBundle(full);
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return LoadFromFileAsync(path, 0u); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc)
-        {
-            var req = new AssetBundleCreateRequest();
-            Player.NextFrame(() => { req.assetBundle = LoadFromFile(path, crc); req.StandInComplete(); });
-            return req;
-        }
 
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-        public string[] GetAllAssetNames() { return m_names.ToArray(); }
-        public bool Contains(string assetName) { return m_files.ContainsKey(assetName); }
-
-        public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
         public T LoadAsset<T>(string assetName) where T : Object { return (T)LoadAsset(assetName, typeof(T)); }
         public Object LoadAsset(string assetName, Type type)
         {
@@ -68,22 +55,11 @@ namespace UnityEngine
             return o;
         }
 
-        public AssetBundleRequest LoadAssetAsync(string assetName) { return LoadAssetAsync(assetName, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string assetName) { return LoadAssetAsync(assetName, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string assetName, Type type)
         {
             var req = new AssetBundleRequest();
             Player.NextFrame(() => { req.asset = LoadAsset(assetName, type); req.StandInComplete(); });
             return req;
-        }
-
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-        public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
-        public Object[] LoadAllAssets(Type type)
-        {
-            var list = new List<Object>();
-            foreach (string n in m_names) { Object o = LoadAsset(n, type); if (o != null && type.IsInstanceOfType(o)) list.Add(o); }
-            return list.ToArray();
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -93,20 +69,10 @@ namespace UnityEngine
             m_cache.Clear();
             m_destroyed = true;
         }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in new List<AssetBundle>(s_loaded.Values)) b.Unload(unloadAllObjects);
-        }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets { get { return asset != null ? new[] { asset } : new Object[0]; } }
     }
 }

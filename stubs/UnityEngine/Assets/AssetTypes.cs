@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.TextAsset, Texture, Texture2D, AudioClip and ScriptableObject (engine stand-in):
+// Stand-in for UnityEngine.TextAsset, Texture and ScriptableObject (engine stand-in):
 // TextAsset holds a file's text; the art types are blank placeholders carrying the asked name.
-using System;
 using System.Text;
 
 namespace UnityEngine
@@ -19,7 +18,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, bom, m_bytes.Length - bom);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -29,20 +27,7 @@ namespace UnityEngine
         public virtual int height { get; set; } = 1;
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        internal Texture2D() { }
-    }
-
-    public class AudioClip : Object
-    {
-        public float length { get { return 0f; } }
-    }
-
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
     }
 }

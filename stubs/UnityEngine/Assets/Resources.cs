@@ -39,8 +39,5 @@ namespace UnityEngine
             }
             return wantPrefab ? prefab ?? text : text ?? prefab;
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.StandInComplete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -4,13 +4,9 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : System.IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
         internal AndroidJavaObject() { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
         public T GetStatic<T>(string fieldName) { return Empty<T>(); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Empty<T>(); }
-        public void CallStatic(string methodName, params object[] args) { }
         public void Dispose() { }
         static T Empty<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T); }
     }

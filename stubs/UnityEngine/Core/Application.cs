@@ -39,16 +39,12 @@ namespace UnityEngine
                 return s_persistent;
             }
         }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 
         /// <summary>Forgets the cached paths (tests that change STANDIN_ASSETS / STANDIN_PERSISTENT).</summary>
         public static void StandInResetPaths() { s_dataPath = null; s_persistent = null; }
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() { Player.QuitRequested = true; }
     }

@@ -30,7 +30,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy
         {
@@ -81,15 +80,7 @@ namespace UnityEngine
             foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components) if (c.GetType().Name == type && !c.m_destroyed) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { var l = new List<T>(); Collect(this, typeof(T), false, true, l); return l.ToArray(); }
-        public Component[] GetComponents(Type type) { var l = new List<Component>(); Collect(this, type, false, true, l); return l.ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); Collect(this, typeof(T), false, true, results); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
@@ -98,9 +89,6 @@ namespace UnityEngine
             return l.Count > 0 ? l[0] : null;
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(this, typeof(T), true, includeInactive, l); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(this, typeof(T), true, includeInactive, results); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { var l = new List<Component>(); Collect(this, type, true, includeInactive, l); return l.ToArray(); }
 
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
         public Component GetComponentInParent(Type type)
@@ -108,13 +96,6 @@ namespace UnityEngine
             for (Transform t = m_transform; t != null; t = t.m_parent)
                 if (t.m_gameObject.activeInHierarchy) { Component c = t.m_gameObject.GetComponent(type); if (c != null) return c; }
             return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.activeInHierarchy) Collect(t.m_gameObject, typeof(T), false, true, l);
-            return l.ToArray();
         }
 
         // Depth-first, the object itself first, like Unity.
@@ -126,16 +107,6 @@ namespace UnityEngine
             if (!children) return;
             foreach (Transform ch in go.m_transform.m_children.ToArray()) Collect(ch.m_gameObject, type, true, includeInactive, into);
         }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool found = false;
-            foreach (Component c in m_components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_destroyed) found |= Lifecycle.Send(mb, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>Finds an active object by name, or by path "a/b/c" from a root ("/a/b" = root only).</summary>
         public static GameObject Find(string name)
@@ -187,14 +158,5 @@ namespace UnityEngine
             foreach (GameObject go in SceneRegistry.AllGameObjects(false)) if (go.tag == tag) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (GameObject go in SceneRegistry.AllGameObjects(false)) if (go.tag == tag) l.Add(go);
-            return l.ToArray();
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

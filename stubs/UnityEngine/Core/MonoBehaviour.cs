@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         internal bool m_awoken, m_started, m_onEnabled;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine, null); }
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
@@ -18,18 +16,9 @@ namespace UnityEngine
             var e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
             return Scheduler.Start(this, e, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine, null, null); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, null, routine, null); }
         public void StopCoroutine(string methodName) { Scheduler.Stop(this, null, null, methodName); }
         public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Scheduler.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool m_destroyed;
 
         public virtual string name { get { return m_name; } set { m_name = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return m_id; }
         public override int GetHashCode() { return m_id; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_destroyed; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -49,18 +47,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Clone(original, parent, instantiateInWorldSpace); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = (T)Clone(original, parent, false);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-        public static Object Instantiate(Object original) { return Clone(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation, null); }
 
         static Object Clone(Object original, Transform parent, bool worldSpace)
         {
@@ -78,22 +64,5 @@ namespace UnityEngine
             copy.name = go.name + "(Clone)";
             return original is GameObject ? copy : (Object)map[original];
         }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in SceneRegistry.FindObjectsOfType(type, false)) return o;
-            return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in SceneRegistry.FindObjectsOfType(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
-        }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(SceneRegistry.FindObjectsOfType(type, false)).ToArray(); }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

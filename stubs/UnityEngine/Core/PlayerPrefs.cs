@@ -35,8 +35,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_store = new Store(); Save(); }
         public static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(Data)); }
 
         /// <summary>Forgets the loaded values so the next call reads the file again (tests changing STANDIN_PERSISTENT).</summary>

@@ -16,22 +16,17 @@ namespace UnityEngine
             }
         }
         public static string deviceModel { get { return "StandIn PC"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     public static class Caching
     {
         public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
-        public static bool ClearCache() { return true; }
     }
 
     public struct LayerMask
     {
         static readonly List<string> s_names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
         public int value { get; set; }
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 
         public static int NameToLayer(string layerName)
         {
@@ -41,13 +36,6 @@ namespace UnityEngine
             if (s_names.Count >= 32) return -1;
             s_names.Add(layerName);
             return s_names.Count - 1;
-        }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_names.Count ? s_names[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
         }
     }
 }
@@ -59,7 +47,5 @@ namespace UnityEngine.Profiling
         static uint s_tempAllocator = 4 * 1024 * 1024;
         public static uint GetTempAllocatorSize() { return s_tempAllocator; }
         public static bool SetTempAllocatorRequestedSize(uint size) { s_tempAllocator = size; return true; }
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }

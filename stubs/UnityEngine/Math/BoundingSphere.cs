@@ -5,7 +5,5 @@ namespace UnityEngine
     {
         public Vector3 position;
         public float radius;
-
-        public BoundingSphere(Vector3 pos, float rad) { position = pos; radius = rad; }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
-
         /// <summary>Returns a value in [0, 1].</summary>
         public static float value { get { return (float)s_Random.NextDouble(); } }
 

@@ -10,8 +10,6 @@ public class UITweener : MonoBehaviour
     float mFactor;
     float mDirection = 1f;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(false); } }
-
     /// <summary>Puts the tween back at its start for the current direction.</summary>
     public void ResetToBeginning()
     {

@@ -46,11 +46,9 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone { get { return m_task.IsCompleted && Time.frameCount > m_frame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
         public string error { get { return isDone ? m_task.Result.error : null; } }
         public byte[] bytes { get { return isDone ? m_task.Result.bytes ?? new byte[0] : new byte[0]; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text
         {
             get

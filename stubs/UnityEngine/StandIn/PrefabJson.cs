@@ -37,15 +37,6 @@ namespace StandIn
             }
         }
 
-        /// <summary>A live object in the active scene from a JSON file (Awake/OnEnable run), keeping the JSON name.</summary>
-        public static GameObject Spawn(string file)
-        {
-            GameObject asset = Load(file);
-            GameObject live = Object.Instantiate(asset);
-            live.name = asset.name;
-            return live;
-        }
-
         static GameObject Build(JsonElement e, Transform parent, List<(Component, JsonElement)> fields)
         {
             string name = e.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject";

@@ -20,18 +20,8 @@ namespace StandIn
         /// <summary>Live root objects (all scenes, DontDestroyOnLoad included), in creation order.</summary>
         public static IReadOnlyList<GameObject> Roots { get { return s_roots; } }
 
-        /// <summary>The scene a root object belongs to ("DontDestroyOnLoad" once marked so).</summary>
-        public static string SceneOf(GameObject go) { return go.transform.root.gameObject.m_scene; }
-
         /// <summary>Moves a root object to another scene.</summary>
         public static void MoveToScene(GameObject go, string scene) { go.transform.root.gameObject.m_scene = scene; }
-
-        /// <summary>Destroys at once every root object of the named scene (a scene unload or a single-mode load).</summary>
-        public static void UnloadScene(string scene)
-        {
-            foreach (GameObject go in s_roots.ToArray())
-                if (go.m_scene == scene) Lifecycle.DestroyGameObject(go);
-        }
 
         /// <summary>Destroys every root object except DontDestroyOnLoad ones.</summary>
         public static void UnloadAllScenes()

@@ -106,11 +106,6 @@ namespace StandIn
             s_invokes.RemoveAll(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
         }
 
-        public static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Exists(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
-        }
-
         public static void RunInvokes()
         {
             foreach (Pending p in s_invokes.ToArray())

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
         public Camera worldCamera { get; set; }
 
         /// <summary>Nothing is drawn, so there is nothing to bring up to date.</summary>
@@ -14,7 +12,5 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

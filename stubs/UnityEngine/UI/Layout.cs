@@ -10,12 +10,8 @@ namespace UnityEngine.UI
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
-        public Vector2 velocity { get; set; }
         /// <summary>1 is the top, 0 the bottom.</summary>
         public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
-
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class LayoutElement : UIBehaviour
@@ -26,15 +22,10 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public void SetLayoutHorizontal() { }
         public void SetLayoutVertical() { }
     }
 
     public class RectMask2D : UIBehaviour
-    {
-    }
-
-    public class Mask : UIBehaviour
     {
     }
 
