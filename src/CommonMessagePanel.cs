@@ -7,6 +7,7 @@ using UnityEngine.UI;
 /// A confirm box: shows a text with an OK button and, when a cancel action is given, a cancel button.
 /// Either button closes the panel, then runs its action.
 /// </summary>
+[XLua.Hotfix]
 public class CommonMessagePanel : UIBase
 {
     private Text m_msg;

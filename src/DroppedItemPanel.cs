@@ -6,6 +6,7 @@ using UnityEngine.UI;
 /// The names shown over dropped items: one label (a copy of the "label" child) per drop key, placed at
 /// the drop's world position.
 /// </summary>
+[XLua.Hotfix]
 public class DroppedItemPanel : UIBase
 {
     private GameObject m_template;

@@ -2,6 +2,7 @@
 /// The detail panel of a piece of equipment (EquipMainCfg.Prefabs names it): InitInfo shows the
 /// item's name and icon; tipPos is the side of the cell it shows on.
 /// </summary>
+[XLua.Hotfix]
 public class EquipInfoPanel : UIBase
 {
     public TIP_POS tipPos;

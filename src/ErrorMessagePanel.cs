@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// ErrorMessagePanelEnumMessage kind shows the message text, and the panel closes itself after
 /// showTime seconds.
 /// </summary>
+[XLua.Hotfix]
 public class ErrorMessagePanel : UIBase
 {
     public float showTime = 2f;

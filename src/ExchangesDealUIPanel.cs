@@ -2,6 +2,7 @@
 /// The auction house's selling panel, opened with the item, its view id and its slot: shows the
 /// item to put on auction.
 /// </summary>
+[XLua.Hotfix]
 public class ExchangesDealUIPanel : UIBase
 {
     protected override void OnStart()

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// The offline (hang-up) report: ShowFunction1 shows the full record (killer, experience, time,
 /// coins), ShowFunction the short one (experience, time, coins and their kind).
 /// </summary>
+[XLua.Hotfix]
 public class HangupExpUIPanel : UIBase
 {
     public void ShowFunction1(OfflineExp exp)

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// The loading screen: shows LoadingMsg (child "msg") and, when useImage is set, the background
 /// image (child "bg"). It closes itself once a scene has been entered.
 /// </summary>
+[XLua.Hotfix]
 public class LoadingPanel : UIBase
 {
     public bool useImage;

@@ -9,6 +9,7 @@ using UnityEngine.UI;
 /// entity is created and returned when it goes; it shows the name with the grade and, for players,
 /// the guild's name on a second line, refreshed when those properties change; the bars show HP.
 /// </summary>
+[XLua.Hotfix]
 public class ModelTopPanel : UIBase
 {
     private const int PLAYER_CELL = 0;

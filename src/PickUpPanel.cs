@@ -6,6 +6,7 @@ using UnityEngine;
 /// "pickUp" child when pickUpGoIsVisible, labelled with the box text or the item's name, and lists
 /// the box's items ("id,count;id,count") in ResourceBoxItemCell rows.
 /// </summary>
+[XLua.Hotfix]
 public class PickUpPanel : UIBase
 {
     public bool pickUpGoIsVisible;

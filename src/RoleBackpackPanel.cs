@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 /// opens its info. Cells are named after their slot ("equip8", "item1").
 /// Both lists follow their views while open.
 /// </summary>
+[XLua.Hotfix]
 public class RoleBackpackPanel : UIBase
 {
     [UIComponentManifest(typeof(RoleBackpackPanelManifest))]

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 /// The menu of a player clicked in a social list: the player's portrait and name, and private chat,
 /// which opens the chat with that player in LobbyFriendPanel and closes the menu.
 /// </summary>
+[XLua.Hotfix]
 public class SocialManuPanel : UIBase
 {
     [UIComponentManifest(typeof(SocialManuPanelManifest))]

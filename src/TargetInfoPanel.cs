@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// The info of the enemy player or boss in range (TargetSelectManager opens it with the entity):
 /// its name, level and HP bar, kept up to date while the panel is open.
 /// </summary>
+[XLua.Hotfix]
 public class TargetInfoPanel : UIBase
 {
     private Text m_name;
