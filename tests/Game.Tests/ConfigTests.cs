@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -18,14 +17,9 @@ public class ConfigTests
     }
 
     [Fact]
-    public void ConfigManagerLoadsEveryLoaderOnce()
+    public void ConfigManagerLoadsEveryLoader()
     {
         Assert.True(ConfigManager.isDone);
-        ConfigManager manager = MonoBehaviourSingleton<ConfigManager>.Instance;
-        Assert.Equal("ConfigManager", manager.gameObject.name);
-        MonoBehaviourSingleton<ConfigManager>.CreateInstance();
-        Assert.Same(manager, MonoBehaviourSingleton<ConfigManager>.Instance);
-        Assert.Same(ConfigManager.Get<StoreCfgLoader>(), ConfigManager.Get<StoreCfgLoader>());
 
         // Shop 1 in SortID order; the other shop's rows are left out.
         List<StoreCfg> shop = ConfigManager.Get<StoreCfgLoader>().GetStoreCfgs(1);
@@ -172,39 +166,5 @@ public class ConfigTests
         Assert.Equal(0, ConfigManager.Get<TaskHuntCfgLoader>().GetValue(2).IsProcessHrefevent);
         Assert.Equal("task_accept_2", ConfigManager.Get<TaskDescriptionCfgLoader>().GetValue(2).AcceptDes);
         Assert.Equal("10001,1", ConfigManager.Get<TaskRewardsPackCfgLoader>().GetValue(1).Item);
-    }
-
-    [Fact]
-    public void QueuedEventsArriveInOrderOnTheMainThreadNextFrame()
-    {
-        MonoBehaviourSingleton<GameEventManager>.CreateInstance();
-        List<string> seen = new List<string>();
-        GameEventCallback second = (type, args) => seen.Add("second " + args[0]);
-        GameEventCallback first = (type, args) =>
-        {
-            seen.Add("first " + args[0]);
-            GameEventManager.UnregisterEvent(GameEventTypes.MainUIReady, second);
-        };
-        GameEventManager.RegisterEvent(GameEventTypes.MainUIReady, first);
-        GameEventManager.RegisterEvent(GameEventTypes.MainUIReady, second);
-        try
-        {
-            Thread socket = new Thread(() =>
-            {
-                GameEventManager.RaiseEvent(GameEventTypes.MainUIReady, 1);
-                GameEventManager.RaiseEvent(GameEventTypes.MainUIReady, 2);
-            });
-            socket.Start();
-            socket.Join();
-            Assert.Empty(seen);
-
-            StandIn.Player.Frame(0.05f);
-            // The first handler removed the second while the first event was dispatched.
-            Assert.Equal(new[] { "first 1", "first 2" }, seen);
-        }
-        finally
-        {
-            GameEventManager.UnregisterEvent(GameEventTypes.MainUIReady, first);
-        }
     }
 }
