@@ -120,20 +120,20 @@ namespace StandIn
             PointerEventData data = Pointer(go, Vector2.zero);
             data.pointerPress = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             data.pointerDrag = Handler<IDragHandler>(go);
-            data.dragging = data.pointerDrag != null;
+            bool dragging = data.pointerDrag != null;
             data.eligibleForClick = false;
-            if (data.dragging) Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data), false);
+            if (dragging) Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data), false);
             float dt = Time.unscaledDeltaTime > 0f ? Time.unscaledDeltaTime : 1f / 30;
             int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / dt));
             for (int i = 0; i < frames && Frame(dt); i++)
             {
-                data.delta = by / frames;
+                data.delta = by * (1f / frames);
                 data.position += data.delta;
-                if (data.dragging && data.pointerDrag.activeInHierarchy) Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data), false);
+                if (dragging && data.pointerDrag.activeInHierarchy) Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data), false);
             }
             if (data.pointerPress != null) Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data), false);
-            if (data.dragging) Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data), false);
-            return data.pointerPress != null || data.dragging;
+            if (dragging) Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data), false);
+            return data.pointerPress != null || dragging;
         }
 
         // A left-button pointer on go at its screen point (the UI's world (0,0) is the screen's centre, as in
