@@ -361,7 +361,7 @@ public class DualTouchPanel : UIBase
         {
             return null;
         }
-        for (int i = 0; i < m_surplusView.Capacity; i++)
+        for (int i = 1; i <= m_surplusView.Capacity; i++)
         {
             NetObject obj = m_surplusView.GetViewObject(i);
             if (obj == null)
@@ -517,7 +517,7 @@ public class DualTouchPanel : UIBase
     void BagIsHaveOBJ()
     {
         int index = 0;
-        for (int i = 0; i < m_surplusView.Capacity; i++)
+        for (int i = 1; i <= m_surplusView.Capacity; i++)
         {
             NetObject viewObject = m_surplusView.GetViewObject(i);
             if (viewObject != null)
@@ -702,7 +702,7 @@ public class DualTouchPanel : UIBase
             {
                 bombID = configObj.Skill;
 
-                for (int j = 0; j < m_surplusView.Capacity; j++)
+                for (int j = 1; j <= m_surplusView.Capacity; j++)
                 {
                     NetObject Tobj = m_surplusView.GetViewObject(j);
                     if (Tobj == null)
@@ -1128,7 +1128,7 @@ public class DualTouchPanel : UIBase
 
             m_equipView.RegisterViewChange(EquipViewChangeCallBack);
 
-            for (int i = 0; i < m_equipView.Capacity; i++)
+            for (int i = 1; i <= m_equipView.Capacity; i++)
             {
                 NetObject tempObj = m_equipView.GetViewObject(i);
                 // Equip slots 1 to 4 map to WeaponGoS[slot - 1] and its "Weapon_slot/Text" label.
@@ -1148,7 +1148,7 @@ public class DualTouchPanel : UIBase
         {
             m_surplusView.RegisterViewChange(SurplusViewChangeCallBack);
 
-            for (int i = 0; i < m_surplusView.Capacity; i++)
+            for (int i = 1; i <= m_surplusView.Capacity; i++)
             {
                 NetObject tempObj = m_surplusView.GetViewObject(i);
                 if (tempObj != null)
@@ -1168,7 +1168,7 @@ public class DualTouchPanel : UIBase
         {
             m_surplusView.RegisterViewChange(NetViewChangeCallback);
 
-            for (int i = 0; i < m_surplusView.Capacity; i++)
+            for (int i = 1; i <= m_surplusView.Capacity; i++)
             {
                 NetObject tempObj = m_surplusView.GetViewObject(i);
                 if (tempObj == null)
@@ -1183,6 +1183,13 @@ public class DualTouchPanel : UIBase
                 }
 
                 tempObj.RegisterPropertyChange(PropChangeCallBack);
+            }
+            // As the bag's change callbacks do: the item skill panel and the first potion.
+            BagIsHaveOBJ();
+            curSelectNetObj = GetFirstMedicine();
+            if (curSelectNetObj != null)
+            {
+                SetTriggerButton(curSelectNetObj);
             }
         }
         #endregion
@@ -1210,7 +1217,7 @@ public class DualTouchPanel : UIBase
         {
             m_equipView.UnregisterViewChange(EquipViewChangeCallBack);
 
-            for (int i = 0; i < m_equipView.Capacity; i++)
+            for (int i = 1; i <= m_equipView.Capacity; i++)
             {
                 NetObject tempObj = m_equipView.GetViewObject(i);
                 if (tempObj != null && IsHaveBulletsWeapon(tempObj.ConfigID))
@@ -1225,7 +1232,7 @@ public class DualTouchPanel : UIBase
         {
             m_surplusView.UnregisterViewChange(SurplusViewChangeCallBack);
 
-            for (int i = 0; i < m_surplusView.Capacity; i++)
+            for (int i = 1; i <= m_surplusView.Capacity; i++)
             {
                 NetObject tempObj = m_surplusView.GetViewObject(i);
                 if (tempObj != null)
@@ -1245,7 +1252,7 @@ public class DualTouchPanel : UIBase
         {
             m_surplusView.UnregisterViewChange(NetViewChangeCallback);
 
-            for (int i = 0; i < m_surplusView.Capacity; i++)
+            for (int i = 1; i <= m_surplusView.Capacity; i++)
             {
                 NetObject tempObj = m_surplusView.GetViewObject(i);
                 if (tempObj == null)

@@ -7,8 +7,9 @@ using UnityEngine;
 /// <summary>
 /// Opens, closes and finds panels by name. A panel's prefab is the asset of the same name in the
 /// bundle "ui/panel/{name}.bundle" (lower case); it is made once, parented under its layer's root
-/// and kept (hidden) when closed. Cells of pooled lists load the same way. Opening and closing raise
-/// OpenPanelEvent and ClosePanelEvent with the panel's name.
+/// and kept (hidden) when closed, until DestroyPanel or a scene change destroys it. Cells of pooled
+/// lists load the same way. Opening and closing raise OpenPanelEvent and ClosePanelEvent with the
+/// panel's name.
 /// </summary>
 public class PanelManager : MonoBehaviourSingleton<PanelManager>
 {
@@ -116,6 +117,25 @@ public class PanelManager : MonoBehaviourSingleton<PanelManager>
             if (bundle != null)
             {
                 bundle.Unload(false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Destroys the panels of the LOW and NORMAL layers when the game leaves a scene (the next
+    /// scene makes its own); HIGH ones (loading, the reconnect's prompts, system messages) stay.
+    /// </summary>
+    public static void DestroyScenePanels()
+    {
+        if (Instance == null)
+        {
+            return;
+        }
+        foreach (UIBase panel in new List<UIBase>(Instance.m_panels.Values))
+        {
+            if (panel != null && panel.transform.parent != Instance.m_layers[UILAYER.HIGH])
+            {
+                DestroyPanel(panel.panelName);
             }
         }
     }

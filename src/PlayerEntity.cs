@@ -296,7 +296,7 @@ public class PlayerEntity : BaseEntity
             return -1;
         ItemMainCfg findCfg = null;
         int findIndex = -1;
-        for (int i = 0; i < mapView.Capacity; i++)
+        for (int i = 1; i <= mapView.Capacity; i++)
         {
             NetObject no = mapView.GetViewObject(i);
             if(no == null)

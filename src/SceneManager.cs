@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the game's scenes: the login scene, and a world scene by its SceneList id (the scene
-/// named like its config key, "scene_{id}"). Raises ExitScene (the scene left: its objects go) and
-/// ChangeScene before the load and EnterScene with the scene id once the scene is loaded; a new
-/// change stops a load still running.
+/// named like its config key, "scene_{id}"). Destroys the scene's panels and raises ExitScene (the
+/// scene left: its objects go) and ChangeScene before the load, EnterScene with the scene id once
+/// the scene is loaded; a new change stops a load still running.
 /// </summary>
 public class SceneManager : MonoBehaviourSingleton<SceneManager>
 {
@@ -29,6 +29,7 @@ public class SceneManager : MonoBehaviourSingleton<SceneManager>
 
     private IEnumerator LoadScene(string sceneName, int sceneId)
     {
+        PanelManager.DestroyScenePanels();
         GameEventManager.RaiseEventSync(GameEventTypes.ExitScene, sceneId);
         GameEventManager.RaiseEventSync(GameEventTypes.ChangeScene, sceneId);
         yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);

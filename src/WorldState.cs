@@ -38,8 +38,7 @@ public class WorldState : IState
         {
             GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCreated);
         }
-        GameEventManager.RaiseEvent(GameEventTypes.MainUIReady);
-        // The scene and its panels are up: the server may now send the scene's objects.
+        // The scene is up: the server may now send the scene's objects, the main player first.
         if (NetworkManager.Connected)
         {
             NetworkManager.SendReady();
@@ -48,7 +47,8 @@ public class WorldState : IState
 
     void OnEntityCreated(GameEventTypes eventType, params object[] args)
     {
-        if (!EntityManager.IsMainPlayer(args[0] as BaseEntity))
+        // The main player's own event may come after the scene it was made in was left.
+        if (EntityManager.MainPlayer == null)
         {
             return;
         }
@@ -60,7 +60,7 @@ public class WorldState : IState
     {
         Dictionary<string, PreloadPanelCfg> data = m_preloadPanelCfgLoader.GetData();
         // Opens every configured panel whose scene list contains this scene and is not already
-        // open.
+        // open, then raises MainUIReady.
         foreach (KeyValuePair<string, PreloadPanelCfg> pair in data)
         {
             PreloadPanelCfg cfg = pair.Value;
@@ -87,6 +87,8 @@ public class WorldState : IState
                 PanelManager.OpenPanel(cfg.Name, layer);
             }
         }
+        // At once: the objects that come with the main player are created after it.
+        GameEventManager.RaiseEventSync(GameEventTypes.MainUIReady);
     }
 
     bool CanOpenPreLoadPanel(PreloadPanelCfg cfg, int enterId)

@@ -153,6 +153,10 @@ public class BootTests
     [Fact]
     public void Server_ChoosingAnotherServerChangesTheShownName()
     {
+        // The scene step's changes destroyed the login panel (and left the login state): a new one.
+        StateControllerManager.ChangeState(StateEnum.LOGIN);
+        Assert.True(Player.RunUntil(() => PanelManager.IsOpen("LoginPanel"), 1f / 30, 5f));
+        Click("Account/login");
         Click("Patientia/chooseServer");
         GameObject cell = Find("server/list/content").GetComponentsInChildren<Text>().First(t => t.text == "Local Server 1").gameObject;
         Assert.True(Player.Click(cell));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -89,8 +90,8 @@ public class InstanceTests
     [Fact]
     public void B_DungeonHud_TextsCountersTimerButtonsAndSkillIcon()
     {
-        // Nothing in the tree opens the HUD; the GM console does, as the player is in the instance.
-        Assert.True(CommandConsole.Run("openui CloneCommonPanel"));
+        // The instance scene's preload list opens the HUD.
+        Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CloneCommonPanel")));
         Wait(0.1f);
         Assert.Equal(L("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
         Assert.Equal(L("clone_text_2002_1").Replace("{1}", "3") + "\n" + L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", L("EmoshenyuanPanel_16")) + "\n",
@@ -237,5 +238,37 @@ public class InstanceTests
         Assert.Null(Player.Find(Labels + "label_501"));
         Assert.Empty(ResourceBoxManager.ResourceBoxList);
         Assert.Null(Player.Find("ToxinCircle").transform.Find("effect_5199001"));
+    }
+
+    [Fact]
+    public void G_SceneChange_TheInstanceOpensItsHud_AndLeavingDestroysTheScenesPanels()
+    {
+        List<string> exceptions = new List<string>();
+        System.Action<LogType, string> onLog = (type, text) => { if (type == LogType.Exception) exceptions.Add(text); };
+        Player.Logged += onLog;
+        try
+        {
+            Push("potions");
+            Assert.True(LoginTests.Until(() => PanelManager.IsOpen("DualTouchPanel")));
+            UIBase hud = PanelManager.GetPanel("DualTouchPanel");
+            Push("instance");
+            Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CloneCommonPanel")));
+            Assert.Equal(L("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
+            // The world's HUD went with its scene; the instance's own one offers the bag's potions.
+            Assert.True(hud == null && PanelManager.IsOpen("DualTouchPanel"));
+            NetView bag = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG);
+            Assert.Equal(bag.CountViewObjectConfigID(10001).ToString(), TextOf("PanelManager/LOW/DualTouchPanel/ItemSkill/TriggerButton/DeselectLabel"));
+            Assert.True(CommandConsole.Run("openui SystemSelectPanel"));
+
+            Push("leave");
+            Assert.True(LoginTests.Until(() => NetObjectManager.Scene.ConfigID == 1 && PanelManager.IsOpen("DualTouchPanel")));
+            Assert.Null(Player.Find(Clone));
+            Assert.Null(Player.Find("PanelManager/NORMAL/SystemSelectPanel"));
+        }
+        finally
+        {
+            Player.Logged -= onLog;
+        }
+        Assert.Empty(exceptions);
     }
 }

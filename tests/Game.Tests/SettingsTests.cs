@@ -219,8 +219,14 @@ public class SettingsTests
 
         activity.GetChild(1).Find("Slider").GetComponent<Slider>().value = 1;
         Player.Type(Player.Find(Push + "bother/endHour"), "07");
-        PanelManager.DestroyPanel("SystemPushPanel");
-        Assert.True(Until(() => ServerLog().Any(l => l.Contains("CLIENT_CUSTOMMSG_OFFLINE_PUSH"))));
+        // Changing role leaves the world scene: its panels are destroyed, only the role list and
+        // the HIGH layer's are left.
+        Assert.True(CommandConsole.Run("openui SystemSelectPanel"));
+        Click(Setting + "changeRole");
+        Assert.True(Until(() => PanelManager.IsOpen("ChooseRolePanel") && ServerLog().Any(l => l.Contains("CLIENT_CUSTOMMSG_OFFLINE_PUSH"))));
+        Transform normal = Player.Find("PanelManager/NORMAL").transform;
+        Assert.Equal(0, Player.Find("PanelManager/LOW").transform.childCount);
+        Assert.Equal(new[] { "ChooseRolePanel" }, Enumerable.Range(0, normal.childCount).Select(i => normal.GetChild(i).name));
         Assert.Contains(ServerLog(), l => l.Contains("CLIENT_CUSTOMMSG_BOTHER_PUSH") && l.Contains("79200") && l.Contains("25200"));
         Assert.Contains(ServerLog(), l => l.Contains("CLIENT_CUSTOMMSG_ACTIVITY_PUSH(1, 1, 2, 1)"));
     }
@@ -276,5 +282,27 @@ public class SettingsTests
         // the game in the world for the steps after these).
         EnterWorld();
         Assert.False(PanelManager.IsOpen("ChooseRolePanel"));
+    }
+
+    [Fact]
+    public void I_Reconnect_TheHudIsMadeAnewForTheNewPlayer_AndOffersTheBagsPotions()
+    {
+        const string Hud = "PanelManager/LOW/DualTouchPanel/";
+        EnterWorld();
+        Assert.True(Until(() => PanelManager.IsOpen("DualTouchPanel")));
+        UIBase before = PanelManager.GetPanel("DualTouchPanel");
+        Assert.True(CommandConsole.Run("gm drop"));
+        Assert.True(Until(() => PanelManager.IsOpen("CommonMessagePanel")));
+        Click(Message + "ok");
+        Assert.True(Until(() => PanelManager.GetPanel("DualTouchPanel") != null && PanelManager.GetPanel("DualTouchPanel") != before));
+        // The new HUD shows the new player and the bag's potion (slot 2).
+        Assert.True(Until(() => TextOf(Hud + "ItemSkill/TriggerButton/DeselectLabel") == "5"));
+        Assert.True(CommandConsole.Run("gm push level"));
+        Assert.True(Until(() => TextOf(Hud + "selfhp/hp/hp_value") == "900/" + NetObjectManager.MainPlayer.GetProperty<long>("MaxHP")));
+        // With it gone, the potion in the bag's last slot takes its place.
+        Assert.True(CommandConsole.Run("gm push lastPotion"));
+        Assert.True(CommandConsole.Run("gm push takeOne"));
+        Assert.True(Until(() => TextOf(Hud + "ItemSkill/TriggerButton/DeselectLabel") == "2"));
+        Assert.True(Player.Find(Hud + "ItemSkill/TriggerButton").activeInHierarchy);
     }
 }
