@@ -97,9 +97,13 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		mainPlayer.RunningSmart(100001);
 	}
 
+	// Between scenes there is no main player to walk.
 	private void Update()
 	{
-		this.UpdateAutoMove();
+		if (EntityManager.MainPlayer != null)
+		{
+			this.UpdateAutoMove();
+		}
 	}
 
 	/// <summary>
