@@ -439,11 +439,6 @@ public class FactionBanquetPanel : UIBase
     {
         // 查询自己是否喝过酒，初始化喝酒次数和经验
         NetObject scene = NetObjectManager.Scene;
-        // Opened on MainUIReady, before the server has sent this scene's player.
-        if (NetObjectManager.MainPlayer == null)
-        {
-            return;
-        }
         int totalCount = scene.GetRecordRowNum(QUESTION_DRINKING_REC_PTR);
         long rGuid = NetObjectManager.MainPlayer.GetProperty<long>("RGuid", 0);
         for (int i = 0; i < totalCount; i++)
