@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// The bag panels in the world the login steps reached, against the same in-process stand-in
@@ -43,12 +44,6 @@ public class BagTests
         Assert.True(CommandConsole.Run("openui " + panel));
         Player.Frame(1f / 30);
         Assert.True(PanelManager.IsOpen(panel));
-    }
-
-    /// <summary>Waits for the server to log the custom message received from the client.</summary>
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
     static T Cell<T>(string scroll, int row) where T : Component

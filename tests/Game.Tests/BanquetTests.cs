@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// F16 in the world the earlier collections left: GM "push banquet" enters scene 3 as the faction
@@ -25,28 +26,6 @@ public class BanquetTests
     static string L(string key, params string[] args)
     {
         return GameItemUtil.GetLanguageThenFormat(key, args);
-    }
-
-    static void Push(string name)
-    {
-        Assert.True(CommandConsole.Run("gm push " + name));
-    }
-
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
-    }
-
-    static string TextOf(string path)
-    {
-        GameObject go = Player.Find(path);
-        Assert.NotNull(go);
-        return go.GetComponent<Text>().text;
-    }
-
-    static void Click(string path)
-    {
-        LoginTests.Click(path);
     }
 
     static bool SystemMessageShows(string text)

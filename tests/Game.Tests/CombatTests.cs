@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// Skills and combat in the world the login steps reached, against the same in-process stand-in
@@ -27,11 +28,6 @@ public class CombatTests
     static bool Until(System.Func<bool> condition)
     {
         return LoginTests.Until(condition);
-    }
-
-    static void Push(string name)
-    {
-        Assert.True(CommandConsole.Run("gm push " + name));
     }
 
     static int Sent(string message)

@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// F14 in the world the login steps reached, against the same in-process stand-in server: GM
@@ -25,28 +26,6 @@ public class InstanceTests
     static string L(string key)
     {
         return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
-    }
-
-    static void Push(string name)
-    {
-        Assert.True(CommandConsole.Run("gm push " + name));
-    }
-
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
-    }
-
-    static string TextOf(string path)
-    {
-        GameObject go = Player.Find(path);
-        Assert.NotNull(go);
-        return go.GetComponent<Text>().text;
-    }
-
-    static void Click(string path)
-    {
-        LoginTests.Click(path);
     }
 
     static void Wait(float seconds)

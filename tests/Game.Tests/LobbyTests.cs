@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// The lobby in the world the login steps reached, against the same in-process stand-in server:
@@ -51,17 +52,6 @@ public class LobbyTests
         Assert.True(CommandConsole.Run("openui " + panel));
         Player.Frame(1f / 30);
         Assert.True(PanelManager.IsOpen(panel));
-    }
-
-    static void Push(string name)
-    {
-        Assert.True(CommandConsole.Run("gm push " + name));
-    }
-
-    /// <summary>Waits for the server to log the custom message received from the client.</summary>
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
     /// <summary>The shown rows of a list, each as its screen text.</summary>

@@ -63,9 +63,21 @@ public class LoginTests
         Player.Frame(1f / 30);
     }
 
-    static string TextOf(string path)
+    internal static string TextOf(string path)
     {
         return Player.Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>Runs `gm push name`: the stand-in server sends that list of world.json.</summary>
+    internal static void Push(string name)
+    {
+        Assert.True(CommandConsole.Run("gm push " + name));
+    }
+
+    /// <summary>Waits until the server has logged the client's custom message (its start).</summary>
+    internal static bool Received(string message)
+    {
+        return Until(() => ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
     static string Language(string key)

@@ -3,6 +3,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// The maps in the world the login steps reached (scene 1: world -100..100 on a 1000-unit map, so
@@ -50,11 +51,6 @@ public class MapTests
         // The server logs the GM line, then what it sends; a few frames more let the client take it in.
         Assert.True(LoginTests.Until(() => LoginTests.ServerLog().SkipWhile(l => !l.Contains(gm)).Skip(1).Any(l => l.Contains("-> "))), name);
         Frames(5);
-    }
-
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
     static Vector2 At(string path)

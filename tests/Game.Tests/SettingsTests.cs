@@ -8,6 +8,7 @@ using StandIn;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// Disconnect and reconnect, and the settings panels, on the booted game (after the login steps),
@@ -45,16 +46,6 @@ public class SettingsTests
     static bool Until(Func<bool> condition, double seconds = 10)
     {
         return LoginTests.Until(condition, seconds);
-    }
-
-    static void Click(string path)
-    {
-        LoginTests.Click(path);
-    }
-
-    static string TextOf(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
     }
 
     static string Language(string key)

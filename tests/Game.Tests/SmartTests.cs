@@ -5,6 +5,7 @@ using System.Xml;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// Smart trees for the main player in the world the login steps reached (GM startai/stopai, trees
@@ -20,11 +21,6 @@ public class SmartTests
     {
         Assert.True(BootTests.s_booted.Value, "the login panel did not open");
         Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && NetworkManager.Connected), "not in the world");
-    }
-
-    static bool Received(string message)
-    {
-        return LoginTests.Until(() => LoginTests.ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
     static int Count(string message)
