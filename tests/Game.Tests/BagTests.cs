@@ -15,11 +15,6 @@ public class BagTests
 {
     const string Normal = "PanelManager/NORMAL/";
 
-    static string L(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
-    }
-
     public BagTests()
     {
         Assert.True(BootTests.s_booted.Value, "the login panel did not open");
@@ -70,7 +65,7 @@ public class BagTests
 
         Click(Cell<BackItemCell>(list, 0).gameObject);
         Assert.True(PanelManager.IsOpen("ItemTipsPanel"));
-        Assert.Equal(new[] { L("tips_button_PutOnSell"), L("tips_button_Sell"), L("tips_button_Equip") }, new[] { "use", "resolve", "puton" }.Select(b => Text("ItemTipsPanel/btns/" + b + "/Text")));
+        Assert.Equal(new[] { Language("tips_button_PutOnSell"), Language("tips_button_Sell"), Language("tips_button_Equip") }, new[] { "use", "resolve", "puton" }.Select(b => Text("ItemTipsPanel/btns/" + b + "/Text")));
         Assert.False(Find("ItemTipsPanel/btns/putoff").activeSelf);
         Click(Find("ItemTipsPanel/btns/puton"));
         Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(12, 1, 1, 1)"));
@@ -97,9 +92,9 @@ public class BagTests
 
         Click(Find("BackpackPanel/seiri"));
         Assert.True(Received("CLIENT_CUSTOMMSG_ARANGEITEM(12, 1, 8)"));
-        Assert.Equal(string.Format(L("BackpackPanel_text_1"), 5), Text("BackpackPanel/seiri/Text"));
+        Assert.Equal(string.Format(Language("BackpackPanel_text_1"), 5), Text("BackpackPanel/seiri/Text"));
         Player.RunUntil(() => false, 1f / 30, 5.2f);
-        Assert.Equal(L("BackpackPanel_text_2"), Text("BackpackPanel/seiri/Text"));
+        Assert.Equal(Language("BackpackPanel_text_2"), Text("BackpackPanel/seiri/Text"));
 
         PanelManager.GetPanel<BackpackPanel>("BackpackPanel").DoRefineWing();
         Assert.True(PanelManager.IsOpen("EquipSelectPanel"));
@@ -107,9 +102,9 @@ public class BagTests
 
         // The armour the server added at slot 5 is of quality 3.
         Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 4).gameObject);
-        Assert.Equal(L("tips_button_Sell"), Text("ItemTipsPanel/btns/use/Text"));
+        Assert.Equal(Language("tips_button_Sell"), Text("ItemTipsPanel/btns/use/Text"));
         Click(Find("ItemTipsPanel/btns/use"));
-        Assert.Contains(L("name_10004"), Text("CommonMessagePanel/msg"));
+        Assert.Contains(Language("name_10004"), Text("CommonMessagePanel/msg"));
         Assert.DoesNotContain(LoginTests.ServerLog(), l => l.Contains("CLIENT_CUSTOMMSG_AUTO_SELL"));
         Click(Find("CommonMessagePanel/ok"));
         Assert.True(Received("CLIENT_CUSTOMMSG_AUTO_SELL(5)"));
@@ -122,7 +117,7 @@ public class BagTests
         Click(Cell<BackItemCell>("BackpackPanel/VerticalScrollView", 3).gameObject);
         Assert.Equal(ConfigManager.Get<LanguagePackLoader>().GetConfig("tips_func_10007"), Text("ItemTipsPanel/content/item_tips_1"));
         Click(Find("ItemTipsPanel/hrefEventTrigger"));
-        Assert.Equal(L("href_photo_1"), Text("ItemTipsPanel/hrefEventPanel/content/0/photo_text"));
+        Assert.Equal(Language("href_photo_1"), Text("ItemTipsPanel/hrefEventPanel/content/0/photo_text"));
         Click(Find("ItemTipsPanel/hrefEventPanel/content/0"));
         Assert.True(PanelManager.IsOpen("TemporarilyBackpackPanel"));
         PanelManager.ClosePanel("TemporarilyBackpackPanel");
@@ -136,7 +131,7 @@ public class BagTests
         Assert.True(Find("ItemTipsPanel/WingTips").activeSelf);
         Assert.Equal("40", Text("ItemTipsPanel/WingTips/Message/grade/score1/equip_Score"));
         Assert.True(Find("ItemTipsPanel/WingTips/Message/equip_label").activeSelf);
-        Assert.Equal(L("name_10005"), Text("ItemTipsPanel/WingTips/Message/equip_name"));
+        Assert.Equal(Language("name_10005"), Text("ItemTipsPanel/WingTips/Message/equip_name"));
         PanelManager.ClosePanel("ItemTipsPanel");
 
         // The medicine quick-slot cell opens the item info: use it, then discard part of the stack.
@@ -145,7 +140,7 @@ public class BagTests
         int amount = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).GetViewObject(1).GetProperty<int>("Amount");
         Assert.Equal(amount.ToString(), potion.cellmanifest.medicineNum.text);
         Click(potion.gameObject);
-        Assert.Equal(L("item_name_10001"), Text("ItemInfoPanel/itemName"));
+        Assert.Equal(Language("item_name_10001"), Text("ItemInfoPanel/itemName"));
         Assert.Equal(amount.ToString(), Text("ItemInfoPanel/itemNumValue"));
         Click(Find("ItemInfoPanel/useButton"));
         Assert.True(Received("CLIENT_CUSTOMMSG_USE_SKILL(1001,"));
@@ -192,17 +187,17 @@ public class BagTests
     {
         const string list = "BackpackPanel/VerticalScrollView";
         Click(Cell<BackItemCell>(list, 1).gameObject);
-        Assert.Contains(L("name_10001"), Text("ItemTipsPanel/item_name"));
+        Assert.Contains(Language("name_10001"), Text("ItemTipsPanel/item_name"));
         // The armour the server added at slot 5.
         Click(Cell<BackItemCell>(list, 4).gameObject);
-        Assert.Contains(L("name_10004"), Text("ItemTipsPanel/item_name"));
+        Assert.Contains(Language("name_10004"), Text("ItemTipsPanel/item_name"));
         Assert.Equal("equip_10004", Find("ItemTipsPanel/item_icon").GetComponent<SImage>().spriteName);
         PanelManager.ClosePanel("ItemTipsPanel");
         PanelManager.ClosePanel("BackpackPanel");
 
         Open("RoleBackpackPanel");
         Click(Find("RoleBackpackPanel/equipBox/equip1"));
-        Assert.Contains(L("name_10003"), Text("EquipInfoPanel/name"));
+        Assert.Contains(Language("name_10003"), Text("EquipInfoPanel/name"));
         PanelManager.ClosePanel("EquipInfoPanel");
         PanelManager.ClosePanel("RoleBackpackPanel");
 

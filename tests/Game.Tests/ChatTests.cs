@@ -4,6 +4,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using static LoginTests;
 
 /// <summary>
 /// Chat and messages in the world the login steps reached, against the same in-process stand-in
@@ -21,11 +22,6 @@ public class ChatTests
     {
         Assert.True(BootTests.s_booted.Value, "the login panel did not open");
         Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null), "not in the world");
-    }
-
-    static string L(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
     }
 
     static GameObject Find(string path)
@@ -60,7 +56,7 @@ public class ChatTests
     {
         Transform tabs = Find(Chat + "tabs/content").transform;
         Transform tab = Enumerable.Range(0, tabs.childCount).Select(i => tabs.GetChild(i))
-            .First(t => t.Find("label").GetComponent<Text>().text == L("chat_channel_" + (int)channel));
+            .First(t => t.Find("label").GetComponent<Text>().text == Language("chat_channel_" + (int)channel));
         Assert.True(Player.Click(tab.gameObject));
         Player.Frame(1f / 30);
     }
@@ -74,7 +70,7 @@ public class ChatTests
 
         Player.Type(Find(Chat + "input"), "   ");
         Click(Chat + "send");
-        Assert.Contains(L("chat_empty"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
+        Assert.Contains(Language("chat_empty"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
 
         Player.Type(Find(Chat + "input"), "hello world");
         Click(Chat + "send");
@@ -144,7 +140,7 @@ public class ChatTests
     public void E_Broadcast_ScrollsAcrossTheBannerThenHides()
     {
         Assert.True(CommandConsole.Run("gm push broadcast"));
-        string shown = string.Format(L("broadcast_welcome"), "Hero");
+        string shown = string.Format(Language("broadcast_welcome"), "Hero");
         Transform text = Find("PanelManager/HIGH/SystemMessagePanel/tips/text").transform;
         Assert.True(LoginTests.Until(() => text.GetComponent<Text>().text == shown && text.gameObject.activeInHierarchy));
         float x = text.localPosition.x;
@@ -166,7 +162,7 @@ public class ChatTests
 
         HintMainPanel hint = PanelManager.OpenPanel<HintMainPanel>("HintMainPanel");
         hint.ShowHelpMessage("help_backpack");
-        Assert.Equal(L("help_backpack"), Find("PanelManager/NORMAL/HintMainPanel/scroll/content/helpText").GetComponent<Text>().text);
+        Assert.Equal(Language("help_backpack"), Find("PanelManager/NORMAL/HintMainPanel/scroll/content/helpText").GetComponent<Text>().text);
         Click("PanelManager/NORMAL/HintMainPanel/confirm");
         Assert.False(PanelManager.IsOpen("HintMainPanel"));
     }

@@ -23,11 +23,6 @@ public class InstanceTests
         Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null), "not in the world");
     }
 
-    static string L(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
-    }
-
     static void Wait(float seconds)
     {
         Player.RunUntil(() => false, 1f / 30, seconds);
@@ -48,7 +43,7 @@ public class InstanceTests
 
         Push("teamRequire");
         Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CommonMessagePanel")));
-        Assert.Equal(L("public_39"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
+        Assert.Equal(Language("public_39"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
         Click("PanelManager/NORMAL/CommonMessagePanel/ok");
         Assert.True(Received("CLIENT_CUSTOMMSG_TEAM_CREATE"));
 
@@ -72,20 +67,20 @@ public class InstanceTests
         // The instance scene's preload list opens the HUD.
         Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CloneCommonPanel")));
         Wait(0.1f);
-        Assert.Equal(L("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
-        Assert.Equal(L("clone_text_2002_1").Replace("{1}", "3") + "\n" + L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", L("EmoshenyuanPanel_16")) + "\n",
+        Assert.Equal(Language("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
+        Assert.Equal(Language("clone_text_2002_1").Replace("{1}", "3") + "\n" + Language("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", Language("EmoshenyuanPanel_16")) + "\n",
             TextOf(Clone + "CloneInfo/text"));
-        Assert.StartsWith(L("clone_level_1").Replace("{0}", "00:04:"), TextOf(Clone + "levelCounter/Text"));
+        Assert.StartsWith(Language("clone_level_1").Replace("{0}", "00:04:"), TextOf(Clone + "levelCounter/Text"));
         Assert.Equal("clone_level_1", Player.Find(Clone + "levelCounter").GetComponent<SImage>().spriteName);
 
         Push("cloneLevel");
-        Assert.True(LoginTests.Until(() => TextOf(Clone + "levelCounter/Text").StartsWith(L("clone_level_2").Replace("{0}", "00:0"))));
-        Assert.StartsWith(L("clone_text_2002_1").Replace("{1}", "5"), TextOf(Clone + "CloneInfo/text"));
+        Assert.True(LoginTests.Until(() => TextOf(Clone + "levelCounter/Text").StartsWith(Language("clone_level_2").Replace("{0}", "00:0"))));
+        Assert.StartsWith(Language("clone_text_2002_1").Replace("{1}", "5"), TextOf(Clone + "CloneInfo/text"));
 
         Push("cloneTimer");
         Assert.True(LoginTests.Until(() => Player.Find(Clone + "CloneInfo/Timer").activeSelf));
         Wait(0.1f);
-        Assert.Contains(TextOf(Clone + "CloneInfo/Timer/Text"), new[] { "29", "30" }.Select(s => GameItemUtil.FormatStringByLanguage(L("clone_timer_min"), "1", s)));
+        Assert.Contains(TextOf(Clone + "CloneInfo/Timer/Text"), new[] { "29", "30" }.Select(s => GameItemUtil.FormatStringByLanguage(Language("clone_timer_min"), "1", s)));
 
         Push("cloneBegin");
         Assert.True(LoginTests.Until(() => Player.Find(Clone + "beginTime").activeSelf));
@@ -105,7 +100,7 @@ public class InstanceTests
         Push("cloneInspire");
         Assert.True(LoginTests.Until(() => PanelManager.IsOpen("SystemMessagePanel")
             && Player.Describe(Player.Find("PanelManager/HIGH/SystemMessagePanel")).Contains(GameItemUtil.GetLanguageThenFormat("system_91000016", "10%"))));
-        Assert.EndsWith(L("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", "10%") + "\n", TextOf(Clone + "CloneInfo/text"));
+        Assert.EndsWith(Language("clone_text_2002_2").Replace("{INSPIRE_GLOBAL}", "10%") + "\n", TextOf(Clone + "CloneInfo/text"));
         // Reaching the limit (buy_buff_cfg row 0: 3) closes the buy-buff panel.
         Assert.True(PanelManager.IsOpen("BuyBuffPanel"));
         Push("cloneInspireMax");
@@ -117,7 +112,7 @@ public class InstanceTests
 
         // Exit asks first; during the finish countdown it quits at once.
         Click(Clone + "exit");
-        Assert.Equal(L("public_40"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
+        Assert.Equal(Language("public_40"), TextOf("PanelManager/NORMAL/CommonMessagePanel/msg"));
         Click("PanelManager/NORMAL/CommonMessagePanel/cancel");
         Push("cloneFinish");
         Assert.True(LoginTests.Until(() => new[] { "19", "18" }.Any(n => TextOf(Clone + "finishCounter/Text") == GameItemUtil.GetLanguageThenFormat("CloneCommonPanel_1", n))));
@@ -135,7 +130,7 @@ public class InstanceTests
         Assert.True(LoginTests.Until(() => ResourceBoxManager.ResourceBoxList.Count == 2 && PanelManager.IsOpen("PickUpPanel")
             && Player.Find("PanelManager/NORMAL/PickUpPanel/pickUp").activeSelf));
         const string Prompt = "PanelManager/NORMAL/PickUpPanel/pickUp/";
-        Assert.Equal(L("public_41"), TextOf(Prompt + "Text"));
+        Assert.Equal(Language("public_41"), TextOf(Prompt + "Text"));
         Transform rows = Player.Find(Prompt + "items/content").transform;
         Assert.Equal(2, rows.childCount);
         Assert.Equal(GameItemUtil.GetItemName(10001), rows.GetChild(0).Find("name").GetComponent<Text>().text);
@@ -232,7 +227,7 @@ public class InstanceTests
             UIBase hud = PanelManager.GetPanel("DualTouchPanel");
             Push("instance");
             Assert.True(LoginTests.Until(() => PanelManager.IsOpen("CloneCommonPanel")));
-            Assert.Equal(L("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
+            Assert.Equal(Language("clone_title_2002"), TextOf(Clone + "CloneInfo/title"));
             // The world's HUD went with its scene; the instance's own one offers the bag's potions.
             Assert.True(hud == null && PanelManager.IsOpen("DualTouchPanel"));
             NetView bag = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG);

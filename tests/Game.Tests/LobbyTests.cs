@@ -24,11 +24,6 @@ public class LobbyTests
         Player.Errors.Clear();
     }
 
-    static string L(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
-    }
-
     static GameObject Find(string path)
     {
         GameObject go = Player.Find(path);
@@ -88,10 +83,10 @@ public class LobbyTests
         string[] friends = Rows(Friends + "List/FriendList/scroll/content");
         Assert.Equal(2, friends.Length);
         Assert.Contains("Alice", friends[0]);
-        Assert.Contains(L("state_online"), friends[0]);
-        Assert.Contains(L("pubgrank_2"), friends[0]);
+        Assert.Contains(Language("state_online"), friends[0]);
+        Assert.Contains(Language("pubgrank_2"), friends[0]);
         Assert.Contains("Bob", friends[1]);
-        Assert.Contains(L("state_offline"), friends[1]);
+        Assert.Contains(Language("state_offline"), friends[1]);
         Assert.Equal("2", Find(Friends + "List/FriendList/num").GetComponent<Text>().text);
 
         // A friend's menu: private chat opens the conversation with that friend.
@@ -119,7 +114,7 @@ public class LobbyTests
         string[] requests = Rows(Friends + "List/InfoBar/BeAddedlist/scroll/content");
         Assert.Single(requests);
         Assert.Contains("Carol", requests[0]);
-        Assert.Contains(L("lfp_friend_added"), requests[0]);
+        Assert.Contains(Language("lfp_friend_added"), requests[0]);
         Click(Row(Friends + "List/InfoBar/BeAddedlist/scroll/content", "Carol").transform.Find("agree").gameObject);
         Assert.True(Received("CLIENT_CUSTOMMSG_FRIEND(3, \"Carol\", 0)"));
 
@@ -136,7 +131,7 @@ public class LobbyTests
         Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/FindFriendList/grid").Length == 2));
         string[] around = Rows(Friends + "List/InfoBar/FindFriendList/grid");
         Assert.Contains("Erin", around[0]);
-        Assert.Contains(L("pubgrank_3"), around[0]);
+        Assert.Contains(Language("pubgrank_3"), around[0]);
         Assert.Contains("Frank", around[1]);
         Click(Row(Friends + "List/InfoBar/FindFriendList/grid", "Erin").transform.Find("Button").gameObject);
         Assert.True(Received("CLIENT_CUSTOMMSG_FRIEND(2, \"Erin\")"));
@@ -164,9 +159,9 @@ public class LobbyTests
         string[] letters = Rows(Friends + "List/InfoBar/MailList/scroll/content");
         Assert.Equal(2, letters.Length);
         Assert.Contains("Season reward", letters[0]);
-        Assert.Contains(L("lfp_mail_noread"), letters[0]);
+        Assert.Contains(Language("lfp_mail_noread"), letters[0]);
         Assert.Contains("Welcome", letters[1]);
-        Assert.Contains(L("lfp_mail_read"), letters[1]);
+        Assert.Contains(Language("lfp_mail_read"), letters[1]);
         Assert.True(Find(Friends + "List/InfoBar/MailList/scroll/content").transform.GetChild(0).Find("icon").gameObject.activeSelf);
         Assert.False(Find(Friends + "List/InfoBar/MailList/scroll/content").transform.GetChild(1).Find("icon").gameObject.activeSelf);
 
@@ -176,7 +171,7 @@ public class LobbyTests
         Assert.True(Received("CLIENT_CUSTOMMSG_READ_LETTER(7002L)"));
         Assert.True(Received("CLIENT_CUSTOMMSG_GET_LETTER_APPENDIX(0, 7002L)"));
         Push("mailClaimed");
-        Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/MailList/scroll/content")[0].Contains(L("lfp_mail_read"))));
+        Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/MailList/scroll/content")[0].Contains(Language("lfp_mail_read"))));
 
         // A new letter comes first; delete sends the shown letter's id.
         Push("mail");
@@ -203,14 +198,14 @@ public class LobbyTests
         Open("LobbyRobotSelectPanel");
         string[] robots = Rows(Garage + "robots/content");
         Assert.Equal(3, robots.Length);
-        Assert.Contains(L("lrsp_unload"), robots[0]);
-        Assert.False(RobotRow(L("equip_name_1")).Find("buy").gameObject.activeSelf);
-        Assert.True(RobotRow(L("equip_name_20002")).Find("buy").gameObject.activeSelf);
+        Assert.Contains(Language("lrsp_unload"), robots[0]);
+        Assert.False(RobotRow(Language("equip_name_1")).Find("buy").gameObject.activeSelf);
+        Assert.True(RobotRow(Language("equip_name_20002")).Find("buy").gameObject.activeSelf);
 
         // A robot not owned opens the buy sheet with its store prices.
-        Click(RobotRow(L("equip_name_20002")).GetChild(0).gameObject);
+        Click(RobotRow(Language("equip_name_20002")).GetChild(0).gameObject);
         Assert.True(Find(Garage + "buyRoot").activeSelf);
-        Assert.Equal(L("equip_name_20002"), Find(Garage + "buyRoot/robot/name").GetComponent<Text>().text);
+        Assert.Equal(Language("equip_name_20002"), Find(Garage + "buyRoot/robot/name").GetComponent<Text>().text);
         Assert.Equal("300", Find(Garage + "buyRoot/scb/value").GetComponent<Text>().text);
         Assert.Equal("500", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
 
@@ -219,11 +214,11 @@ public class LobbyTests
         Click(Garage + "buyRoot/scb/17");
         Assert.True(Received("CLIENT_CUSTOMMSG_STORE_BUY(17, 1)"));
         Assert.True(LoginTests.Until(() => !Find(Garage + "buyRoot").activeSelf));
-        Assert.False(RobotRow(L("equip_name_20002")).Find("buy").gameObject.activeSelf);
+        Assert.False(RobotRow(Language("equip_name_20002")).Find("buy").gameObject.activeSelf);
         Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("SilverCoin") == 700));
 
         // Choosing the owned robot moves it from the bag (index 20) to the robot slot and shows it.
-        Click(RobotRow(L("equip_name_20002")).GetChild(0).gameObject);
+        Click(RobotRow(Language("equip_name_20002")).GetChild(0).gameObject);
         Assert.True(Received("CLIENT_CUSTOMMSG_MOVEITEM(6, 20, 1, 7)"));
         Assert.Equal(20002, NetObjectManager.MainPlayer.GetProperty<int>("BodyID"));
         Assert.True(LoginTests.Until(() => Find(Garage + "horse_RawImage").GetComponent<UIModel>().isDone));
@@ -252,7 +247,7 @@ public class LobbyTests
         Click(Garage + "horse_RawImage/Image/bomb/buy");
         Assert.True(Find(Garage + "buyRoot/weapon").activeSelf);
         Assert.False(Find(Garage + "buyRoot/robot").activeSelf);
-        Assert.Equal(L("item_name_20013"), Find(Garage + "buyRoot/weapon/name").GetComponent<Text>().text);
+        Assert.Equal(Language("item_name_20013"), Find(Garage + "buyRoot/weapon/name").GetComponent<Text>().text);
         Assert.Equal("100", Find(Garage + "buyRoot/scb/value").GetComponent<Text>().text);
         Assert.Equal("10", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
         Click(Garage + "buyRoot/close");
@@ -264,13 +259,13 @@ public class LobbyTests
     public void F_Garage_TooFewGoldCoins_SaysSoAndOpensTheStore()
     {
         Open("LobbyRobotSelectPanel");
-        Click(RobotRow(L("equip_name_20001")).GetChild(0).gameObject);
+        Click(RobotRow(Language("equip_name_20001")).GetChild(0).gameObject);
         Assert.Equal("300", Find(Garage + "buyRoot/gcb/value").GetComponent<Text>().text);
         Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("GoldCoin") == 100));
         // The gold button is named after store row 12; the request is still sent.
         Click(Garage + "buyRoot/gcb/12");
         Assert.True(Received("CLIENT_CUSTOMMSG_STORE_BUY(12, 1)"));
-        Assert.Contains(L("public_34"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
+        Assert.Contains(Language("public_34"), Player.Describe(Find("PanelManager/HIGH/SystemMessagePanel")));
         Assert.True(PanelManager.IsOpen("StorePanel"));
         PanelManager.ClosePanel("StorePanel");
         Assert.Empty(Player.Errors);

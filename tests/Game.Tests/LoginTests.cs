@@ -80,7 +80,7 @@ public class LoginTests
         return Until(() => ServerLog().Any(l => l.Contains("<- CUSTOM " + message)));
     }
 
-    static string Language(string key)
+    internal static string Language(string key)
     {
         return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using static LoginTests;
 
 /// <summary>
 /// F17 in the world the login steps reached, against LoginTests' in-process server: the missions
@@ -37,11 +38,6 @@ public class MissionTests
     {
         Assert.True(BootTests.s_booted.Value, "the login panel did not open");
         Assert.True(s_world.Value, "the world was not entered");
-    }
-
-    static string L(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
     }
 
     static bool Changed(MissionEventChangedType type, int ruleID)
@@ -150,9 +146,9 @@ public class MissionTests
     {
         Enter();
         MissionEvent guard = MissionEventManager.FindMissionByRuleID(5001);
-        Assert.Equal(L("mission_5001"), guard.GetRuleText());
-        string kill = GameItemUtil.FormatStringByLanguage(L("mission_kill"), L("30001"), "2", "5");
-        string spring = GameItemUtil.FormatStringByLanguage(L("mission_spring"), "0", "1");
+        Assert.Equal(Language("mission_5001"), guard.GetRuleText());
+        string kill = GameItemUtil.FormatStringByLanguage(Language("mission_kill"), Language("30001"), "2", "5");
+        string spring = GameItemUtil.FormatStringByLanguage(Language("mission_spring"), "0", "1");
         Assert.Equal(kill, MissionEventManager.FindMissionExecute(5001, 1).GetExeText());
         Assert.Equal(spring + ";" + kill, guard.GetExeText());
         Assert.Equal(-1f, guard.GetEventSchedule());
