@@ -152,7 +152,7 @@ public class SettingsTests
         Slider music = Player.Find(Setting + "music/volume").GetComponent<Slider>();
         Click(Setting + "music/on");
         Assert.Equal(0f, AudioManager.MusicVolume);
-        music.value = 0.5f;
+        Assert.True(Player.Click(music.gameObject));
         Assert.Equal(0f, AudioManager.MusicVolume);
         Click(Setting + "music/on");
         Assert.Equal(0.5f, AudioManager.MusicVolume);
@@ -208,7 +208,7 @@ public class SettingsTests
         Assert.Equal("Bag full while idle", offline.GetChild(1).Find("name").GetComponent<Text>().text);
         Assert.Equal("22", Player.Find(Push + "bother/beginHour").GetComponent<InputField>().text);
 
-        activity.GetChild(1).Find("Slider").GetComponent<Slider>().value = 1;
+        Assert.True(Player.Click(activity.GetChild(1).Find("Slider").gameObject, new Vector2(50, 0)));
         Player.Type(Player.Find(Push + "bother/endHour"), "07");
         // Changing role leaves the world scene: its panels are destroyed, only the role list and
         // the HIGH layer's are left.

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI.Selectable, Button, Toggle, ToggleGroup, Slider and InputField (engine
 // stand-in): state holders with their events. StandIn.Player.Click reaches Button and Toggle through
-// IPointerClickHandler; StandIn.Player.Type reaches InputField through StandIn.ITextInput.
+// IPointerClickHandler, Slider through IPointerDownHandler (and Drag through IDragHandler);
+// StandIn.Player.Type reaches InputField through StandIn.ITextInput.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -69,7 +70,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IPointerDownHandler, IDragHandler
     {
         public class SliderEvent : UnityEvent<float> { }
 
@@ -89,6 +90,21 @@ namespace UnityEngine.UI
                 m_Value = v;
                 onValueChanged.Invoke(v);
             }
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData) { SetFromPointer(eventData); }
+
+        public virtual void OnDrag(PointerEventData eventData) { SetFromPointer(eventData); }
+
+        // The pointer's place across the rect: its left edge is minValue, its right edge maxValue.
+        void SetFromPointer(PointerEventData eventData)
+        {
+            if (!Usable) return;
+            var rt = (RectTransform)transform;
+            Vector2 local;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, eventData.position, null, out local);
+            Rect r = rt.rect;
+            value = Mathf.Lerp(minValue, maxValue, (local.x - r.x) / r.width);
         }
 
         public override string StandInDescribe() { return "Slider " + m_Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture); }
