@@ -232,6 +232,11 @@ public class InstanceTests
             Assert.True(hud == null && PanelManager.IsOpen("DualTouchPanel"));
             NetView bag = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG);
             Assert.Equal(bag.CountViewObjectConfigID(10001).ToString(), TextOf("PanelManager/LOW/DualTouchPanel/ItemSkill/TriggerButton/DeselectLabel"));
+            // The instance's camera places the damage numbers.
+            Push("foe");
+            Assert.True(LoginTests.Until(() => EntityManager.GetEntity(2006) != null && EntityManager.GetEntity(2006).Ready));
+            Push("damage");
+            Assert.True(LoginTests.Until(() => Player.Describe(Player.Find("PanelManager/NORMAL/BattleDamagePanel/content")).Contains("\"-120\"")));
             Assert.True(CommandConsole.Run("openui SystemSelectPanel"));
 
             Push("leave");
