@@ -31,12 +31,6 @@ public class ChatTests
         return go;
     }
 
-    static void Click(string path)
-    {
-        Assert.True(Player.Click(Find(path)), path);
-        Player.Frame(1f / 30);
-    }
-
     /// <summary>The chat messages the server received.</summary>
     static string[] Sent()
     {

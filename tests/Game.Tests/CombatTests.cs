@@ -25,11 +25,6 @@ public class CombatTests
         Assert.True(LoginTests.Until(() => EntityManager.MainPlayer != null && PanelManager.IsOpen("DualTouchPanel")), "not in the world");
     }
 
-    static bool Until(System.Func<bool> condition)
-    {
-        return LoginTests.Until(condition);
-    }
-
     static int Sent(string message)
     {
         return LoginTests.ServerLog().Count(l => l.Contains("<- CUSTOM " + message));

@@ -30,12 +30,6 @@ public class MapTests
         return go;
     }
 
-    static void Click(string path)
-    {
-        Assert.True(Player.Click(Find(path)), path);
-        Player.Frame(1f / 30);
-    }
-
     static void Frames(int n)
     {
         for (int i = 0; i < n; i++)

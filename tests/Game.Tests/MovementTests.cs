@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using StandIn;
 using UnityEngine;
+using static LoginTests;
 
 /// <summary>
 /// Entities and how they move, in the world LoginTests entered (entered here first when run on
@@ -52,12 +53,6 @@ public class MovementTests
         int before = Logged("GM push " + name);
         Assert.True(CommandConsole.Run("gm push " + name));
         Assert.True(Until(() => Logged("GM push " + name) > before), name);
-    }
-
-    /// <summary>Frames until the condition holds, for up to 10 s of real time.</summary>
-    static bool Until(Func<bool> condition, double seconds = 10)
-    {
-        return LoginTests.Until(condition, seconds);
     }
 
     /// <summary>The longest distance the entity covers in one frame until the condition holds.</summary>

@@ -42,17 +42,6 @@ public class SettingsTests
         lock (s_serverLog) return s_serverLog.ToArray();
     }
 
-    /// <summary>Frames until the condition holds, for up to 10 s of real time (the server answers on its threads).</summary>
-    static bool Until(Func<bool> condition, double seconds = 10)
-    {
-        return LoginTests.Until(condition, seconds);
-    }
-
-    static string Language(string key)
-    {
-        return ConfigManager.Get<LanguagePackLoader>().GetConfig(key);
-    }
-
     /// <summary>
     /// Into the world on this class's server as account "settings" (role "Sage"), from wherever the
     /// game is: the login panel, the role list, or already in the world.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using StandIn;
 using UnityEngine;
+using static LoginTests;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -43,11 +44,6 @@ public class VisualTests
         int before = LoginTests.ServerLog().Count(l => l.Contains("GM push " + name));
         Assert.True(CommandConsole.Run("gm push " + name));
         Assert.True(Until(() => LoginTests.ServerLog().Count(l => l.Contains("GM push " + name)) > before), name);
-    }
-
-    static bool Until(Func<bool> condition, double seconds = 10)
-    {
-        return LoginTests.Until(condition, seconds);
     }
 
     static void Frames(float seconds)
