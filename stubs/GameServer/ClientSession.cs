@@ -2,7 +2,7 @@
 // delete and choose work on it; choose declares the tables, sends the views and EnterScene, and
 // the client's ready then brings the scene's records, the player, its records and the other objects. Custom
 // messages: the server-time query is answered, GM text is run (RunGm), logout answers the role list,
-// a chat message is echoed to the sender on its channel; other messages named in world.json's
+// a chat message is echoed to the sender on its channel, a weapon switch sets ActiveWeapon; other messages named in world.json's
 // "answers" are answered with that push list.
 // A role stays in the world until its logout: the account's next login answers the role list and
 // puts that role back in the world (the client's reconnect after a drop).
@@ -312,6 +312,11 @@ namespace StandInServer
                     if (m_role != null && args.Count > 2)
                         SendCustom(new List<object> { (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT, Convert.ToInt32(args[1]), m_role.RoleName, Convert.ToString(args[2]), 0 }, false);
                     break;
+                case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_CHANGE_WEAPONE:
+                    // The weapon switch: the player's ActiveWeapon becomes the asked equip slot.
+                    if (m_role != null && args.Count > 1)
+                        Send("SetObjectProperty SceneObject " + PlayerId, m_wire.SetObjectProperties(ObjectIDTypes.SceneObject, PlayerId, World.Props(default(JsonElement), "ActiveWeapon", Convert.ToInt32(args[1]))));
+                    break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;
                     m_server.InWorld(m_account, null);
@@ -377,7 +382,7 @@ namespace StandInServer
                     JsonElement values;
                     if (op.TryGetProperty("args", out values))
                         foreach (JsonElement v in values.EnumerateArray())
-                            args.Add(World.Arg(v));
+                            args.Add(v.ValueKind == JsonValueKind.Object && v.TryGetProperty("role", out _) ? m_role.RoleName : World.Arg(v));
                     SendCustom(args, Flag(op, "compress"));
                     break;
                 case "error":

@@ -63,7 +63,7 @@ public class CombatTests
 
         int before = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
         Assert.True(Player.Click(Player.Find(Hud + "attack")));
-        // No weapon is active: the profession's first skill, at the player's facing and position.
+        // The active weapon's skill (slot 1, weapon 10003), at the player's facing and position.
         Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > before));
     }
 

@@ -150,8 +150,8 @@ public class ConfigTests
     public void WeaponSkillsAreFoundThroughTheWeaponsEquipRow()
     {
         WeaponSkillLoader weapons = ConfigManager.Get<WeaponSkillLoader>();
-        Assert.Equal(new[] { 1001, 1002 }, weapons.GetWeaponSkillList(10003));
-        Assert.Equal("", weapons.GetWeaponReloadSkillID(10003));
+        Assert.Equal(new[] { 1001 }, weapons.GetWeaponSkillList(10003));
+        Assert.Equal("1011", weapons.GetWeaponReloadSkillID(10003));
         Assert.Null(weapons.GetValue(10001));
     }
 

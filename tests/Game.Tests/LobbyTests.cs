@@ -243,7 +243,9 @@ public class LobbyTests
         Assert.Equal(TIP_POS.TIP_DOWN, info.tipPos);
         PanelManager.ClosePanel("EquipInfoPanel");
 
-        // The empty missile slot sells the robot's linked missile.
+        // The empty missile slot (the world's throwable gone) sells the robot's linked missile.
+        Push("bombGone");
+        Assert.True(LoginTests.Until(() => Find(Garage + "horse_RawImage/Image/bomb/bg").activeSelf));
         Click(Garage + "horse_RawImage/Image/bomb/buy");
         Assert.True(Find(Garage + "buyRoot/weapon").activeSelf);
         Assert.False(Find(Garage + "buyRoot/robot").activeSelf);
