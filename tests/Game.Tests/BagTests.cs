@@ -225,4 +225,35 @@ public class BagTests
         Assert.True(LoginTests.Until(() => !PanelManager.IsOpen("TemporarilyBackpackPanel")));
         Assert.True(Received("CLIENT_CUSTOMMSG_ARANGEITEM(12, 1, 8)"));
     }
+
+    [Fact]
+    public void G_WearCheck_NamesTheMissingPoints_SpendsThem_ThenWears()
+    {
+        const string list = "BackpackPanel/VerticalScrollView";
+        Push("needyArmor");
+        Open("BackpackPanel");
+        Assert.True(LoginTests.Until(() => Cell<BackItemCell>(list, 4).cellmanifest.photo.spriteName == "equip_10009"));
+        // The armour needs 20 Strength and the player has no points: the dialog only tells so.
+        Click(Cell<BackItemCell>(list, 4).gameObject);
+        Click(Find("ItemTipsPanel/btns/use"));
+        string need = string.Format(Language("PanelTextTools_110"), 20, Language("Strength"));
+        Assert.StartsWith(Language("PanelTextTools_109") + need, Text("CommonMessagePanel/msg"));
+        Assert.False(Find("CommonMessagePanel/cancel").activeSelf);
+        Click(Find("CommonMessagePanel/ok"));
+
+        // With 25 points the dialog offers to spend 20 (PROP_POINT); the server's spending brings the wear dialog.
+        Push("points");
+        Assert.True(LoginTests.Until(() => NetObjectManager.MainPlayer.GetProperty<int>("PropPoint") == 25));
+        Click(Cell<BackItemCell>(list, 4).gameObject);
+        Click(Find("ItemTipsPanel/btns/use"));
+        Assert.Contains(Language("PanelTextTools_114"), Text("CommonMessagePanel/msg"));
+        Click(Find("CommonMessagePanel/ok"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_PROP_POINT(\"StrengthAdd\", 20)"));
+        int moves = LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_MOVEITEM(12, 5, 1, 2)"));
+        Push("pointsSpent");
+        Assert.True(LoginTests.Until(() => Player.Find(Normal + "CommonMessagePanel/msg") != null && Text("CommonMessagePanel/msg") == Language("PanelTextTools_116")));
+        Click(Find("CommonMessagePanel/ok"));
+        Assert.True(LoginTests.Until(() => LoginTests.ServerLog().Count(l => l.Contains("CLIENT_CUSTOMMSG_MOVEITEM(12, 5, 1, 2)")) > moves));
+        PanelManager.ClosePanel("BackpackPanel");
+    }
 }

@@ -272,4 +272,79 @@ public class CombatTests
         Push("home");
         Assert.True(Until(() => me.Position.x < 1));
     }
+
+    static int ActiveWeapon()
+    {
+        return NetObjectManager.MainPlayer.GetProperty<int>("ActiveWeapon", 0);
+    }
+
+    [Fact]
+    public void K_WeaponPad_SwitchesToTheThrowableAndBack_AndAnEmptyMagazineReloadsFirst()
+    {
+        const string w1 = Hud + "WeaponPad/w1/";
+        // Opening, the HUD made slot 1 (weapon 10003) active and loaded it with its reload skill.
+        Assert.True(Received("CLIENT_CUSTOMMSG_CHANGE_WEAPONE(1)"));
+        Assert.True(Received("CLIENT_CUSTOMMSG_USE_SKILL(1011,"));
+        Assert.True(Until(() => ActiveWeapon() == 1));
+        int carried = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG).CountViewObjectConfigID(10040);
+        Assert.Equal("30/" + carried, TextOf(w1 + "Weapon_1/Text"));
+
+        // The throwable in slot 5 shows the bag's count; the attack throws it (skill 1012).
+        Assert.True(Player.Find(Hud + "bomb").activeSelf);
+        Assert.Equal("3", TextOf(Hud + "bomb/Image/Text"));
+        Click(Hud + "bomb");
+        Assert.True(Until(() => ActiveWeapon() == 5));
+        int thrown = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1012,");
+        Click(Hud + "attack");
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1012,") > thrown));
+        Assert.True(Until(() => !EntityManager.MainPlayer.RequestUseSkill));
+
+        // Back to the gun: its skill again.
+        Click(w1 + "Weapon_1");
+        Assert.True(Until(() => ActiveWeapon() == 1));
+        Assert.False(Player.Find(w1 + "reload").activeSelf);
+        int shots = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,");
+        Click(Hud + "attack");
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > shots));
+
+        // An empty magazine shows the reload label; the next attack reloads, then fires.
+        Push("clipEmpty");
+        Assert.True(Until(() => Player.Find(w1 + "reload").activeSelf));
+        Assert.Equal("0/" + carried, TextOf(w1 + "Weapon_1/Text"));
+        int before = ServerLog().Length;
+        Click(Hud + "attack");
+        Assert.True(Until(() => ServerLog().Skip(before).Any(l => l.Contains("USE_SKILL(1001,"))));
+        string[] sent = ServerLog().Skip(before).Where(l => l.Contains("<- CUSTOM CLIENT_CUSTOMMSG_USE_SKILL(")).ToArray();
+        Assert.Contains("USE_SKILL(1011,", sent[0]);
+        Assert.Contains("USE_SKILL(1001,", sent[1]);
+        Push("clipFull");
+        Assert.True(Until(() => !Player.Find(w1 + "reload").activeSelf));
+    }
+
+    [Fact]
+    public void L_MatchInfo_PlayersLeft_Kills_TheKillFeed_AndTheSeedCountdown()
+    {
+        const string info = Hud + "BattleNumInfo/";
+        Push("matchFight");
+        Assert.True(Until(() => Player.Find(info + "kill").activeSelf && TextOf(info + "left/num") == "15"));
+        Assert.False(Player.Find(Hud + "CountDown").activeSelf);
+        Push("rival");
+        Assert.True(Until(() => EntityManager.GetEntity(1003) != null));
+        // The player's kill in the feed, a death outside the safe area, and the rival player's death: two kills.
+        Push("kills");
+        Push("kill");
+        Assert.True(Until(() => TextOf(info + "kill/num") == "2"));
+        string feed = Player.Describe(Player.Find(Hud + "PKMessage/content"));
+        Assert.Contains(NetObjectManager.MainPlayer.GetProperty<string>("Name") + " " + Language("kill_hit") + " Rival", feed);
+        Assert.Contains("Wanderer " + Language("out_of_safe"), feed);
+
+        // A match entered in its seed phase counts rule 999001's wait down from the scene's StartTime.
+        Push("matchSeed");
+        Assert.True(Until(() => PanelManager.IsOpen("DualTouchPanel") && Player.Find(Hud + "CountDown").activeInHierarchy
+            && TextOf(Hud + "CountDown/GameObject/num") != string.Empty));
+        int first = int.Parse(TextOf(Hud + "CountDown/GameObject/num"));
+        Assert.InRange(first, 20, 30);
+        Assert.Equal("25", TextOf(info + "left/num"));
+        Assert.True(Until(() => int.Parse(TextOf(Hud + "CountDown/GameObject/num")) < first));
+    }
 }
