@@ -315,7 +315,7 @@ namespace StandInServer
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_CHANGE_WEAPONE:
                     // The weapon switch: the player's ActiveWeapon becomes the asked equip slot.
                     if (m_role != null && args.Count > 1)
-                        Send("SetObjectProperty SceneObject " + PlayerId, m_wire.SetObjectProperties(ObjectIDTypes.SceneObject, PlayerId, World.Props(default(JsonElement), "ActiveWeapon", Convert.ToInt32(args[1]))));
+                        RunOp(JsonSerializer.SerializeToElement(new { op = "props", props = new { ActiveWeapon = Convert.ToInt32(args[1]) } }));
                     break;
                 case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LOGOUT:
                     m_role = null;
