@@ -52,7 +52,7 @@ public class BehaviorBufferSkillRevenge : BehaviorBufferSkill
         base.OnLeave();
         if (loop && this.target!=null)
         {
-            this.target.NetObject.RegisterPropertyChange(NetObjectPropChangeCallback);
+            this.target.NetObject.UnregisterPropertyChange(NetObjectPropChangeCallback);
         }
         this.target = null;
     }
