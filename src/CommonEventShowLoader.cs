@@ -22,7 +22,7 @@ public class CommonEventShowLoader : ConfigLoaderBase
 
     protected override void OnUnload()
     {
-        this.m_datas = null;
+        this.m_datas.Clear();
     }
 
     /// <summary>
