@@ -36,7 +36,10 @@ public class DialogLoader : ConfigLoaderBase
 
     protected override void OnUnload()
     {
-        this.m_dialogDic.Clear();
+        if (this.m_dialogDic != null)
+        {
+            this.m_dialogDic.Clear();
+        }
     }
 
     /// <summary>
