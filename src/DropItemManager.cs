@@ -267,6 +267,10 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
             {
                 EffectManager.StopImmediate(ref temp.effectObj);
             }
+            if (temp.effectObj2 != null)
+            {
+                EffectManager.StopImmediate(ref temp.effectObj2);
+            }
         }
         m_droppedItemList.Clear();
 
