@@ -56,14 +56,14 @@ public class DropListCfgLoader : ConfigLoaderBase
         {
             DropListCfg dropListCfg = config[i];
             string drop = dropListCfg.Drop;
-            // Each Drop must hold whole ID,count pairs. For example, "3001,2,3002,1" gives item
-            // 3001 x2 and item 3002 x1.
+            // Drop holds ID,count pairs; an ID without a count is left out. For example,
+            // "3001,2,3002,1" gives item 3001 x2 and item 3002 x1.
             string[] array = drop.Split(new char[]
             {
                 ','
             });
             int j = 0;
-            while (j < array.Length)
+            while (j + 1 < array.Length)
             {
                 list.Add(new DropItem
                 {
