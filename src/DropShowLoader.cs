@@ -40,7 +40,8 @@ public class DropShowLoader : ConfigLoaderBase
 
     protected override void OnUnload()
     {
-        this.m_configs = null;
+        this.m_configs.Clear();
+        this.m_dropLangaugeDic.Clear();
     }
 
     /// <summary>
