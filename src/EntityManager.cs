@@ -211,7 +211,8 @@ public class EntityManager : ManagerTemplate<EntityManager>
 
         RegisterCustomMessages();
 
-        // Created once and handed the whole buffer; Update only sets how many spheres are live.
+        // Created once and handed the whole buffer; Update sets how many spheres are live and
+        // hands over a larger buffer when the entity count outgrows it.
         cullingGroup = new CullingGroup();
         cullingGroup.SetBoundingSpheres(boundingSphereBuff);
     }
@@ -580,6 +581,10 @@ public class EntityManager : ManagerTemplate<EntityManager>
     {
         int cullingCount = CullingGroupQueryIndices(true, visibleIndicesBuff, 0);
         Camera camera = cullingGroup.targetCamera;
+        if (camera == null)
+        {
+            return null;
+        }
         Ray ray = camera.ScreenPointToRay(mousePosition);
         float minDistance = float.MaxValue;
         BaseEntity returnEntity = null;
@@ -653,6 +658,15 @@ public class EntityManager : ManagerTemplate<EntityManager>
             }
         }
 
+
+        if (entityMap.Count > boundingSphereBuff.Length)
+        {
+            int newSize = entityMap.Count;
+            Array.Resize(ref boundingSphereBuff, newSize);
+            Array.Resize(ref visibleIndicesBuff, newSize);
+            Array.Resize(ref boundingIndex2ObjID, newSize);
+            cullingGroup.SetBoundingSpheres(boundingSphereBuff);
+        }
 
         Dictionary<long, BaseEntity>.Enumerator iter = entityMap.GetEnumerator();
 
@@ -736,7 +750,8 @@ public class EntityManager : ManagerTemplate<EntityManager>
             }
 
             //获取触发范围
-            mainPlayerAttackPointS = MainPlayer.AttackFieldOfView.viewPoints;
+            mainPlayerAttackPointS.Clear();
+            mainPlayerAttackPointS.AddRange(MainPlayer.AttackFieldOfView.viewPoints);
 
             BaseEntity EnemyEntity = null;
             Dictionary<long, BaseEntity>.Enumerator iter = entityMap.GetEnumerator();
