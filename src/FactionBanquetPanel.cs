@@ -123,11 +123,13 @@ public class FactionBanquetPanel : UIBase
     {
         int questionIndex = NetObjectManager.Scene.GetProperty<int>("QuestionIndex", 0);
         int questionId = NetObjectManager.Scene.GetProperty<int>("QuestionID", 0);
-        // Index 0 with a live question means the first round has just begun. A finish time of 0
-        // makes the remaining time negative below.
+        // Index 0 with a live question means the first round has just begun, so every round is
+        // still ahead.
         if (questionIndex <= 0 && questionId > 0)   //意味着刚开始
         {
-            m_finishTime = 0;
+            QuestionRuleCfg cfg = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig(2);
+            long startTime = NetObjectManager.Scene.GetProperty<long>("QuesStartTime", 0);
+            m_finishTime = startTime + (cfg.AskTime + cfg.IntervalTime) * cfg.QuestionNum;
         }
         else
         {
