@@ -86,14 +86,11 @@ public class GainPointPanel : UIBase
 
         float sliderValue = (float)(m_pubgPoint  + valueChage - m_lastPoint) / (float)(m_curMaxPoint - m_lastPoint);
        
-        // With a gain of 60 that becomes 210, i.e. 1.1, so the icons crossfade. This never happens
-        // when the lower edge is zero.
-        if(sliderValue <0 || sliderValue >=1)
+        // With a gain of 60 that becomes 210, i.e. 1.1, so the icons crossfade. A drop below the
+        // bottom never does this when the lower edge is zero.
+        if(sliderValue >=1 || (sliderValue <0 && m_lastPoint !=0))
         {
-            if(m_lastPoint !=0)
-            {
-                isRankIconChange = true;
-            }
+            isRankIconChange = true;
         }
         Debug.LogError("oldPoint:  "+ m_pubgPoint + "  valueChange:  " + valueChage);
     }
