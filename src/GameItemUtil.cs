@@ -16,10 +16,11 @@ public class GameItemUtil
     /// </summary>
     private static StringBuilder m_builder = new StringBuilder();
     /// <summary>
-    /// A single material instance is shared by every Image passed to ChangeToGray or ChangeToLight,
-    /// so the last call sets _Gray for all of them at once.
+    /// One material instance is shared by every Image passed to ChangeToGray, and another by every
+    /// Image passed to ChangeToLight, so each group keeps its own _Gray value.
     /// </summary>
     private static Material GrayMaterial = new Material(Shader.Find("UI/Default-Gray"));
+    private static Material LightMaterial = new Material(Shader.Find("UI/Default-Gray"));
 
     public GameItemUtil()
     {
@@ -77,8 +78,8 @@ public class GameItemUtil
 
     public static void ChangeToLight(Image image)
     {
-        GrayMaterial.SetFloat("_Gray", 0);
-        image.material = GrayMaterial;
+        LightMaterial.SetFloat("_Gray", 0);
+        image.material = LightMaterial;
     }
 
     public static void AddFowRevealer(Transform AvatarRoot)
