@@ -136,7 +136,6 @@ public class GameUpdater : MonoBehaviour
                 yield break;
             }
 
-            File.WriteAllText(pathClientConfig, www.text);
             this.m_remoteConfig = GameInfoManager.LoadClientConfigRemote(www.text);
             if (this.m_remoteConfig == null)
             {
@@ -144,6 +143,7 @@ public class GameUpdater : MonoBehaviour
                 this.SetState(UpdaterState.Error, msg);
                 yield break;
             }
+            File.WriteAllText(pathClientConfig, www.text);
             Debug.LogFormat("local patch version:{0}", GameInfoManager.PatchVersion);
 
             Debug.LogFormat("server_list version local:{0} remote:{1}", GameInfoManager.ServerListVersion, this.m_remoteConfig.server_list_version);
@@ -342,6 +342,8 @@ public class GameUpdater : MonoBehaviour
             GameInfoManager.PackVersion = m_requestInfo.packversion;
             GameInfoManager.ServerListVersion = m_remoteConfig.server_list_version;
             GameInfoManager.SaveClientConfig();
+            GameUpdater.bulletinUrl = string.Format(GameUpdater.bulletinUrl, GameInfoManager.GetAttibute("domain_dyn_conf"), GameInfoManager.GetAttibute("pf_code"), GameInfoManager.GetAttibute("version_bulletin"));
+            Debug.LogFormat("bulletinUrl:{0}", GameUpdater.bulletinUrl);
             StartCoroutine(this.GameLauncher());
             string localUpdateDir = GameInfoManager.GetAttibute("client_config_local");
             if (Directory.Exists(localUpdateDir))
