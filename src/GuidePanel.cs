@@ -264,8 +264,8 @@ public class GuidePanel : UIBase
         
         
 
-        GameObject go = GameObject.Find(curGuideObjArgs);
-        if (null == go || !go.activeSelf)
+        GameObject go = is_slide && null != slideObject ? slideObject : GameObject.Find(curGuideObjArgs);
+        if (null == go || (!is_slide && !go.activeSelf))
         {
             return;
         }       
@@ -490,10 +490,9 @@ public class GuidePanel : UIBase
         show_guide_time_1 = 0;
         this.lastClickWidgetName = string.Empty;
 
-        // Scrolling is restored before closing. The locked object's name is used to find it again.
+        // Scrolling is restored before closing. The locked object is restored directly.
         if (null != slideObject)
         {
-            curGuideObjArgs = slideObject.name;
             SetSlide(true);
         }
         // The next guide locks the scroll view under its own target.
