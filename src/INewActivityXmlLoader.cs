@@ -49,6 +49,8 @@ public abstract class INewActivityXmlLoader
         foreach (var item in item_str_s)
         {
             string[] item_info = item.Split('_');
+            if (item_info.Length < 3)
+                continue;
             ItemInfo info = new ItemInfo();
             // Three fields read as job_config_number, e.g. "1_1001_5". Four or more skip the
             // second field, so "1_9_1001_5" gives config 1001, number 5.

@@ -130,12 +130,14 @@ public class TreasureCfgLoader : ConfigLoaderBase
                 int type = GameConvert.IntConvert(element.GetAttribute("Type"), 0);
                 // ItemID holds ';'-separated groups shaped "prof_x_item_count", and each group
                 // becomes its own entry sharing the row's ID, price and type. Part 1 is ignored,
-                // and every group needs at least four '_' parts.
+                // and a group with fewer than four '_' parts is left out.
                 string[] itemGroup = element.GetAttribute("ItemID").Split(';');
                 for (int j = 0; j < itemGroup.Length; j++ )
                 {
                     TreasureShopItemInfo item = new TreasureShopItemInfo();
                     string[] data = itemGroup[j].Split('_');
+                    if (data.Length < 4)
+                        continue;
                     item.ID = id;
                     item.Price = price;
                     item.ProfID = GameConvert.IntConvert(data[0], 0);
