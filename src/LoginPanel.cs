@@ -155,14 +155,20 @@ public class LoginPanel : UIBase
         }
         else
         {
-            ServerListCfg cfg = m_serverListLoader.GetConfig(PlayerPrefs.GetString(serverKey));
+            string cachedKey = PlayerPrefs.GetString(serverKey);
+            ServerListCfg cfg = m_serverListLoader.GetConfig(cachedKey);
+            if (cfg == null)
+            {
+                cachedKey = m_allServerList[m_allServerList.Count - 1];
+                cfg = m_serverListLoader.GetConfig(cachedKey);
+            }
             if (cfg == null)
             {
                 return;
             }
             User.server = cfg;
             manifest.m_servername.text = cfg.sname;
-            m_selectServer = PlayerPrefs.GetString(serverKey);
+            m_selectServer = cachedKey;
         }
 
 
