@@ -209,8 +209,9 @@ public class LoopVerticalScrollView : LoopScrollView
         {
             StopMovement();
             int count = content.childCount;
-            // idx becomes the last shown row, and the window keeps its current child count.
-            itemTypeEnd = idx + 1;
+            // idx becomes the last shown row unless it lies within the first window, and the
+            // window keeps its current child count.
+            itemTypeEnd = Mathf.Max(idx + 1, count);
             itemTypeStart = itemTypeEnd - count;
             // Layout is forced up to date before the handlers rebind the cells.
             Canvas.ForceUpdateCanvases();
