@@ -76,8 +76,8 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     private bool isShowPoint = true;
 
     /// <summary>
-    /// Set when a spawn coordinate changes; OnUpdate then redraws the spawn marker after a short
-    /// wait.
+    /// Set when a spawn coordinate or UseSelectBorn changes; OnUpdate then redraws the spawn
+    /// marker after a short wait.
     /// </summary>
     private bool isUpdate = false;
 
@@ -541,7 +541,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
         {
             UpdatePos();
         }
-        if (isShowPoint && isUpdate)
+        if (isUpdate)
         {
             // Waits roughly two frames, so X and Z changes that arrive close together are drawn in
             // one move.
@@ -596,6 +596,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
         switch (propName)
         {
             case "UseSelectBorn":
+                isUpdate = true;
                 if ((int)newVal == 1)
                 {
                     isShowPoint = true;
