@@ -58,6 +58,7 @@ public class MoveMap : MonoBehaviour,IDragHandler,IBeginDragHandler {
         pos = vec;
         // The world position is applied first, then anchoredPosition is read back to clamp in
         // local space.
+        Vector2 fixedAnchored = move.anchoredPosition;
         move.position = movePosition + pos - startPosition;
         //限制范围
         float x = 0;
@@ -70,11 +71,11 @@ public class MoveMap : MonoBehaviour,IDragHandler,IBeginDragHandler {
         else if (m_moveType == MoveType.OnlyHorizontal)
         {
             x = Mathf.Clamp(move.anchoredPosition.x, -m_clampX, m_clampX); ;
-            y = movePosition.y;
+            y = fixedAnchored.y;
         }
         else
         {
-            x = movePosition.x;
+            x = fixedAnchored.x;
             y = Mathf.Clamp(move.anchoredPosition.y, -m_clampY, m_clampY);
         }
         move.anchoredPosition = new Vector2(x,y);
