@@ -48,6 +48,11 @@ public class NetView : NetObject
             return;
         }
 
+        if (container[index] != null)
+        {
+            RemoveViewObject(index);
+        }
+
         viewObj.RegisterPropertyChange(OnNetObjectPropChangeCallback);
         
         container[index] = viewObj;
