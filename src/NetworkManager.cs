@@ -206,12 +206,15 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
                 continue;
 
             List<CustomMessageCallback> callbacks = eventMap[task.msgType];
-            // The length is taken once, so a callback registered during dispatch is not called for
-            // this message.
-            int len = callbacks.Count;
-            for (int i = 0; i < len; ++i)
+            // A copy is taken, so a callback registered during dispatch is not called for this
+            // message, and one unregistered during it is skipped.
+            CustomMessageCallback[] handlers = callbacks.ToArray();
+            for (int i = 0; i < handlers.Length; ++i)
             {
-                callbacks[i](task.msgType, task.varList);
+                if (callbacks.Contains(handlers[i]))
+                {
+                    handlers[i](task.msgType, task.varList);
+                }
             }
             // The list is disposed after the last callback returns, so callbacks must read what
             // they need during the call and not keep the list.
