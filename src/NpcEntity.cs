@@ -326,7 +326,6 @@ public class NpcEntity : BaseEntity
                 }
             default:
                 {
-                    base.OnPropertyChange(netObj, propName, oldVal, newVal);
                     break;
                 }
         }

@@ -1083,7 +1083,6 @@ public class PlayerEntity : BaseEntity
             case "BodyID":
                 break;
             default:
-                base.OnPropertyChange(netObj, propName, oldVal, newVal);
                 break;
         }
     }
