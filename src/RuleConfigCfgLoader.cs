@@ -190,6 +190,10 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
             bool ignore = false;
 
             List<RuleCfg> cfgs = ParseRuleCfg(node, parent, ref ignore);
+            if (cfgs == null)
+            {
+                continue;
+            }
 
             if (ignore)
             {
@@ -269,7 +273,7 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
         {
             if (t.IsSubclassOf(typeof(RuleCfg)))
             {
-                ruleNameType.Add(t.ToString(), t);
+                ruleNameType[t.ToString()] = t;
             }
         }
     }
