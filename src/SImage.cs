@@ -79,6 +79,8 @@ public class SImage : MonoBehaviour
         }
         else
         {
+            if (spriteObject != null)
+                spriteObject.Destroy();
             spriteObject = IconManager.GetSprite<SpriteObject>(assetName);
             spriteObject.LoadAsset();
         }
@@ -112,14 +114,14 @@ public class SImage : MonoBehaviour
         float screenRatio = screenWidth / screenHeight;
         float maskRatio = maskWidth / maskHeight;
         // E.g. 1920x1080 screen with a square mask: ratio 1.78 > 1, scale multiplied by 1920/1080
-        // = 1.78. It multiplies the current scale, so each applied sprite scales again.
+        // = 1.78. The scale starts from one, so each applied sprite gives the same result.
         if (screenRatio > maskRatio)
         {
-            rect.localScale = rect.localScale * screenWidth / (maskRatio * screenHeight);
+            rect.localScale = Vector3.one * screenWidth / (maskRatio * screenHeight);
         }
         else
         {
-            rect.localScale = rect.localScale * (screenHeight / (screenWidth / maskRatio));
+            rect.localScale = Vector3.one * (screenHeight / (screenWidth / maskRatio));
         }
     }
 }
