@@ -70,6 +70,8 @@ public class SRawImage : MonoBehaviour
         }
         else
         {
+            if (textureObject != null)
+                textureObject.Destroy();
             textureObject = IconManager.GetSprite<TextureObject>(assetName);
             textureObject.LoadAsset();
         }
