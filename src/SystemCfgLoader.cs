@@ -35,7 +35,7 @@ public class SystemCfgLoader : ConfigLoaderBase
 
 	protected override void OnUnload()
 	{
-		m_configs = null;
+		m_configs.Clear();
 	}
 
 	/// <summary>
