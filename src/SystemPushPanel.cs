@@ -67,7 +67,7 @@ public class SystemPushPanel : UIBase {
 		var cfg = ConfigManager.Get<OfflinePushCfgLoader>().GetActivityCfgByKey(index + 1);
 		if(cfg == null) return;
 		
-		offlineDic.Add(recttransform.cacheRectTransform,cfg);
+		offlineDic[recttransform.cacheRectTransform] = cfg;
 		SetText(offlineCell.cellmanifest.name,cfg.OfflineName);
 		SetSlider(offlineCell.cellmanifest.slider,GetRecordValue("offline_push_rec",index + 1));
 	}
@@ -78,7 +78,7 @@ public class SystemPushPanel : UIBase {
 		var cfg = ConfigManager.Get<ActivityPushCfgLoader>().GetActivityCfgByKey(index + 1);
 		if(cfg == null) return;
 		
-		activityDic.Add(recttransform.cacheRectTransform,cfg);
+		activityDic[recttransform.cacheRectTransform] = cfg;
 		SetText(activityCell.cellmanifest.name,cfg.ActivityName);
 		SetText(activityCell.cellmanifest.period,cfg.ActivityDateDes);
 		SetText(activityCell.cellmanifest.time,cfg.ActivityTimeDes);
