@@ -85,8 +85,8 @@ public class TargetSelectManager : ManagerTemplate<TargetSelectManager>
     }
 
     /// <summary>
-    /// Return true to keep scanning and false to stop. An open panel stops the scan, so only one
-    /// target is shown at a time.
+    /// Return true to keep scanning and false to stop. An open panel stops the scan at the selected
+    /// target, so only one target is shown at a time.
     /// </summary>
     bool OnEnumerateEntityId(long entityid)
     {
@@ -107,7 +107,7 @@ public class TargetSelectManager : ManagerTemplate<TargetSelectManager>
         }
         if (PanelManager.IsOpen("TargetInfoPanel"))
         {
-            return false;
+            return selectedId != entityid;
         }
         if (!validate)
         {
