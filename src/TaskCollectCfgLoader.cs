@@ -35,6 +35,7 @@ public class TaskCollectCfgLoader : ConfigLoaderBase
 		TaskCollectCfg data = null;
 		if (!m_data.TryGetValue(id, out data))
 		{
+			return null;
 		}
 
 		// The auto-handling flag depends on the main quest row with the same ID, so both tables

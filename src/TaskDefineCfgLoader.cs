@@ -36,6 +36,7 @@ public class TaskDefineCfgLoader : ConfigLoaderBase
 		TaskDefineCfg data = null;
 		if (!m_data.TryGetValue(id, out data))
 		{
+			return null;
 		}
 
 		// The flag is decided by the main quest row with the same ID, so both tables must share

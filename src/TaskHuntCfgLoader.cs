@@ -35,6 +35,7 @@ public class TaskHuntCfgLoader : ConfigLoaderBase
 		TaskHuntCfg data = null;
 		if (!m_data.TryGetValue(id, out data))
 		{
+			return null;
 		}
 
 		// The flag comes from the main quest row with the same ID, so both tables must share IDs.

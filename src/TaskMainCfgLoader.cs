@@ -52,6 +52,7 @@ public class TaskMainCfgLoader : ConfigLoaderBase
         TaskMainCfg data = null;
         if (!m_data.TryGetValue(id, out data))
         {
+            return null;
         }
         // Any other Line keeps both flags exactly as read from the file.
         if (data.Line == 4)

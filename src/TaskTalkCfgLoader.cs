@@ -39,6 +39,7 @@ public class TaskTalkCfgLoader : ConfigLoaderBase
 		TaskTalkCfg data = null;
 		if (!m_data.TryGetValue(id, out data))
 		{
+			return null;
 		}
 
 		// The flag is taken from the main quest row with the same ID, so both tables must share
