@@ -368,6 +368,15 @@ public class UIModel : MonoBehaviour, IDragHandler
         }
     }
 
+    private void OnDestroy()
+    {
+        if (oldnetobject != null)
+        {
+            oldnetobject.UnregisterPropertyChange(OnNetObjectPropChangeCallback);
+            oldnetobject = null;
+        }
+    }
+
     /// <summary>
     /// Mirrors real changes onto the clone, then forces MountFacadeState back to 0 and PetMovement
     /// back to false whatever their real values are.
