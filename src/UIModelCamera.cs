@@ -9,7 +9,7 @@ public class UIModelCamera : MonoBehaviour
     private void Awake()
     {
         cam = GetComponent<Camera>();
-        cam.enabled = true;
+        cam.enabled = false;
         playerShader = Shader.Find("Hidden/Demo03/ModelShow");
     }
 
