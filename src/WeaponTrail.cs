@@ -62,6 +62,12 @@ public class WeaponTrail : MonoBehaviour {
 		gameObject.GetComponent<Renderer>().material = material;
     }
 
+    void OnDestroy() {
+        if (trailMesh != null) {
+            Destroy(trailMesh);
+        }
+    }
+
     void LateUpdate() {
 		if (baseTransform == null || tipTransform == null) {
 			// Destroyed at once so AddPoint never reads a destroyed transform this frame.
@@ -112,7 +118,7 @@ public class WeaponTrail : MonoBehaviour {
                 // From the third sample on, the uStep points added last frame are overwritten with
                 // the spline values that sit uStep entries before the newest ones. At the second
                 // sample only one point exists, so nothing is re-fitted.
-                if (lastBasePosition.Count > 2) {
+                if (lastBasePosition.Count > 2 && points.Count >= uStep) {
                     for (var s = uStep; s >= 1; s--) {
                         var point = points[points.Count - s];
                         point.basePosition = nb[nb.Count - uStep - s];
