@@ -94,6 +94,16 @@ public class BanquetTests
     }
 
     [Fact]
+    public void C_BanquetJustBegun_ShowsTheQuizNotTheFinish()
+    {
+        Push("banquetBegun");
+        // The finish view the last quiz left gives way to the status view of the one just begun.
+        Assert.True(LoginTests.Until(() => NetObjectManager.Scene.GetProperty<int>("QuestionID") == 3 && PanelManager.IsOpen("FactionBanquetPanel")
+            && Player.Find(Banquet + "statueView").activeSelf));
+        Assert.False(Player.Find(Banquet + "finishView").activeSelf);
+    }
+
+    [Fact]
     public void C_BanquetMidway_ShowsTheLiveQuestionWithTheTimeLeft()
     {
         Push("banquetMidway");

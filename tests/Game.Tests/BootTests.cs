@@ -164,6 +164,23 @@ public class BootTests
         Assert.Equal("Local Server 1", TextOf("Patientia/servername"));
         Assert.False(Find("server").activeSelf);
     }
+
+    [Fact]
+    public void Stale_AServerKeyNoLongerListedFallsBackToTheDefaultServer()
+    {
+        PlayerPrefs.SetString("server", "removed");
+        try
+        {
+            PanelManager.ClosePanel("LoginPanel");
+            PanelManager.OpenPanel("LoginPanel");
+            Assert.True(Find("Account").activeSelf);
+            Assert.Equal("Local Server 2", TextOf("Patientia/servername"));
+        }
+        finally
+        {
+            PlayerPrefs.SetString("server", "");
+        }
+    }
 }
 
 /// <summary>

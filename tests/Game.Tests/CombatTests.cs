@@ -85,6 +85,22 @@ public class CombatTests
     }
 
     [Fact]
+    public void B_TargetPanel_ClosesWhenTheSelectedBossLeavesRange_ThoughAnotherBossIsTrackedFirst()
+    {
+        NetObject foe = FoeEntity().NetObject;
+        Push("secondBoss");
+        Assert.True(Until(() => EntityManager.GetEntity(2099) != null && EntityManager.GetEntity(2099).Ready));
+        foe.SetProperty("ChaseRange", 0.01f);
+        Assert.True(Until(() => PanelManager.IsOpen("TargetInfoPanel")
+            && Player.Find("PanelManager/LOW/TargetInfoPanel/name").GetComponent<Text>().text == "Boss2"));
+        EntityManager.GetEntity(2099).NetObject.SetProperty("ChaseRange", 0.01f);
+        Assert.True(Until(() => !PanelManager.IsOpen("TargetInfoPanel")));
+        Push("secondBossGone");
+        Assert.True(Until(() => EntityManager.GetEntity(2099) == null));
+        foe.SetProperty("ChaseRange", 20f);
+    }
+
+    [Fact]
     public void C_BufferedCast_GoesIntoRangeThenSendsUseSkill_AndASkillOnCooldownIsRefused()
     {
         BaseEntity foe = FoeEntity();

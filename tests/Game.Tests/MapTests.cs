@@ -108,6 +108,10 @@ public class MapTests
         Push("mapBorn");
         Assert.True(LoginTests.Until(() => At(Whole + "map/startPoint") == new Vector2(-100, 200)));
         Assert.True(Find(Whole + "map/startPoint").activeSelf);
+        NetObjectManager.MainPlayer.SetProperty("UseSelectBorn", 0);
+        Assert.True(LoginTests.Until(() => !Find(Whole + "map/startPoint").activeSelf));
+        NetObjectManager.MainPlayer.SetProperty("UseSelectBorn", 1);
+        Assert.True(LoginTests.Until(() => Find(Whole + "map/startPoint").activeSelf));
 
         // Short of the reveal's price (rule 49): a message, and nothing is asked of the server.
         Push("mapPoor");
@@ -185,5 +189,19 @@ public class MapTests
         Assert.True(LoginTests.Until(() => arrived));
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, onBorn);
         Assert.Equal(3, Find(Whole + "map/EnemyPoints").transform.childCount);
+    }
+
+    [Fact]
+    public void F_ACallbackThatUnregistersItselfLeavesTheNextOneCalled()
+    {
+        CustomMessageCallback first = null;
+        first = (type, args) => NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, first);
+        bool second = false;
+        CustomMessageCallback after = (type, args) => second = true;
+        NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, first);
+        NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, after);
+        Push("mapEnemyOne");
+        Assert.True(LoginTests.Until(() => second));
+        NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_REF_BRON, after);
     }
 }

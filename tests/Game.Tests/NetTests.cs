@@ -60,6 +60,19 @@ public class NetTests
     }
 
     [Fact]
+    public void AnObjectAddedIntoAFilledSlotReplacesTheOldOne()
+    {
+        NetView bag = new NetView((long)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, 4);
+        NetObject old = new NetObject(1L, 2040);
+        old.SetProperty("Amount", 3);
+        bag.AddViewObject(2, old);
+        bag.AddViewObject(2, new NetObject(2L, 2040));
+        Assert.Equal(1, bag.ChildCount);
+        Assert.Equal(1, bag.CountViewObjectConfigID(2040));
+        Assert.Equal(-1, bag.IndexOf(old));
+    }
+
+    [Fact]
     public void RuleFilesLoadIntoRulesFoundByIdScriptAndScene()
     {
         RuleConfigCfgLoader rules = ConfigManager.Get<RuleConfigCfgLoader>();

@@ -170,6 +170,28 @@ public class UpdaterTests : IDisposable
     }
 
     [Fact]
+    public void ABadRemoteConfigShowsTheErrorAndKeepsTheLocalCopy()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "bad-remote-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(root);
+        File.WriteAllText(Path.Combine(root, "clientConfig.json"), "<html>not json</html>");
+        StandInServer.HttpSide bad = new StandInServer.HttpSide(0, root);
+        bad.Start();
+        try
+        {
+            Start(bad.Url);
+            Assert.True(ActivityHttp.RunFrames(() => Box.activeSelf));
+            Assert.StartsWith("load remote clientConfig.json failed", m_updater.updaterPanels.msgBoxText.text);
+        }
+        finally
+        {
+            bad.Stop();
+        }
+        string local = File.ReadAllText(Path.Combine(Application.persistentDataPath, "clientConfig.json"));
+        Assert.True(JsonMapper.ToObject(local).IsObject);
+    }
+
+    [Fact]
     public void ASmallClientDownloadsItsSubAssetsOnceTheLauncherHasFinished()
     {
         Start(m_http.Url, "use_update", "false", "small_client", "1");

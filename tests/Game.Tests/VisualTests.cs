@@ -190,6 +190,33 @@ public class VisualTests
         Assert.Same(Me.transform, trail.baseTransform.root);
     }
 
+    [Fact]
+    public void E_WeaponTrail_KeptAfterItsEmission_SamplesOnWithoutErrors_AndItsMeshGoesWithIt()
+    {
+        GameObject weapon = new GameObject("TrailWeapon");
+        GameObject tip = new GameObject("tip");
+        tip.transform.SetParent(weapon.transform, false);
+        tip.transform.localPosition = Vector3.up;
+        WeaponTrail trail = new GameObject("KeptTrail").AddComponent<WeaponTrail>();
+        trail.baseTransform = weapon.transform;
+        trail.tipTransform = tip.transform;
+        trail.autoDestruct = false;
+        trail.emitTime = 0.1f;
+        trail.destroyTime = 0.2f;
+        Player.Errors.Clear();
+        for (int i = 0; i < 30; i++)
+        {
+            weapon.transform.position += new Vector3(0.1f, 0, 0);
+            Player.Frame(Frame);
+        }
+        Assert.Empty(Player.Errors);
+        Mesh mesh = trail.GetComponent<MeshFilter>().mesh;
+        UnityEngine.Object.Destroy(trail.gameObject);
+        UnityEngine.Object.Destroy(weapon);
+        Frames(2 * Frame);
+        Assert.True(mesh == null);
+    }
+
     static WeaponTrail Trail() { return (WeaponTrail)SceneRegistry.FindObjectsOfType(typeof(WeaponTrail), false).FirstOrDefault(); }
 
     [Fact]
