@@ -3,7 +3,7 @@
 // id of each message is the LS opcode of the same message (LoginSuccessMsg 101, ServerCustomMsg
 // 124, ...; client requests: login 1, create role 2, delete role 3, choose role 4, ready 6,
 // custom 7), so both protocols share one numbering. The client's request classes are looked up
-// by name, so this file builds before they exist.
+// by name.
 using System;
 using System.Collections.Generic;
 using System.IO;

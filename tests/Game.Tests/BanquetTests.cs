@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using static LoginTests;
 
 /// <summary>
-/// F16 in the world the earlier collections left: GM "push banquet" enters scene 3 as the faction
+/// The faction banquet and the quiz, in the world the earlier collections left: GM "push banquet" enters scene 3 as the faction
 /// banquet, "push quiz" as the quiz with answer areas; the stand-in server pushes the questions,
 /// results and the finish from world.json. Steps run in name order on one world; the last one
 /// goes back to scene 1.

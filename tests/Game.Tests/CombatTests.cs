@@ -240,10 +240,10 @@ public class CombatTests
         BehaviorBufferManager buffers = MonoBehaviourSingleton<BehaviorBufferManager>.Instance;
         // Skill 1003 (style 6) is cast at once without a target: the player does not go anywhere.
         Vector3 at = me.Position;
-        int style6 = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,");
+        int castsBefore = Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,");
         buffers.ClearCurrentBehavior();
         buffers.UseBehaviorBuffer(BehaviorBufferType.BehaviorBufferTypeSkillClick, 1003);
-        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,") > style6));
+        Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1003,") > castsBefore));
         Assert.Equal(at, me.Position);
         // A sent cast blocks the next one until the server answers or a second has passed.
         Assert.True(Until(() => !me.RequestUseSkill));

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using static LoginTests;
 
 /// <summary>
-/// F14 in the world the login steps reached, against the same in-process stand-in server: GM
+/// Instances, in the world the login steps reached, against the same in-process stand-in server: GM
 /// "push instance" enters the instance scene 2 (rule 2002), then each job's messages are pushed
 /// and their result read off the screen or the server's log. Steps run in name order on one world;
 /// the last one leaves the instance.

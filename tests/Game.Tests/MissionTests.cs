@@ -6,7 +6,7 @@ using UnityEngine;
 using static LoginTests;
 
 /// <summary>
-/// F17 in the world the login steps reached, against LoginTests' in-process server: the missions
+/// Missions in the world the login steps reached, against LoginTests' in-process server: those
 /// of world.json's event_record_rec / event_push_rec and the scene's scene_event_rec /
 /// scene_command_rec / group_info_rec (rules 5001-5004 of scene_1_mission.xml), changed by
 /// `gm push mission...`. Each step first enters scene 1 again, so it starts from world.json's rows.

@@ -155,7 +155,7 @@ public class ProtobufTests
 }
 
 /// <summary>
-/// The F4 run in Protobuf mode, on the game the boot and login steps booted: the player changes
+/// The login-to-world run (LoginTests) in Protobuf mode, on the game the boot and login steps booted: the player changes
 /// account, the game switches to Protobuf as gameConfigure.json's protocolType would (InstSocket),
 /// and goes from the login panel into the world against a stand-in server started with Protobuf.
 /// Runs after the other collections (it leaves the game in Protobuf mode).

@@ -15,14 +15,14 @@ namespace UnityEngine
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static Store s_store;
-        static string File_ { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
         static Store Data
         {
             get
             {
                 if (s_store != null) return s_store;
-                try { s_store = File.Exists(File_) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(File_)) : null; }
+                try { s_store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : null; }
                 catch (JsonException) { s_store = null; }
                 return s_store = s_store ?? new Store();
             }
@@ -35,7 +35,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-        public static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(Data)); }
+        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
 
         /// <summary>Forgets the loaded values so the next call reads the file again (tests changing STANDIN_PERSISTENT).</summary>
         public static void StandInReload() { s_store = null; }
