@@ -162,7 +162,7 @@ public class TemporarilyBackpackPanel : UIBase
                  PanelManager.ClosePanel("TemporarilyBackpackPanel");
                  // After closing, the panel asks the server to arrange items, passing this bag's
                  // capacity.
-                 NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_ARANGEITEM, 12, 1 ,  m_netView.Capacity);
+                 NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_ARANGEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, 1 ,  m_netView.Capacity);
         }
 
     protected override void Destroy()
