@@ -32,7 +32,7 @@ public class SmartNodeBase : SmartBase
 
         intervalTime = GameConvert.FloatConvert(element.GetAttribute("interval"));
 
-        XmlNode node = element as XmlNode;
+        XmlNode node = element;
         if (node == null)
         {
             return false;

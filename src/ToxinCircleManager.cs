@@ -19,7 +19,7 @@ public class ToxinCircleManager : ManagerTemplate<ToxinCircleManager>
         toxinCircleGameObject = new GameObject("ToxinCircle");
 
         GameObject cylinderObj = Resources.Load<GameObject>("ZX/Xian");
-        GameObject cylinder = GameObject.Instantiate(cylinderObj) as GameObject;
+        GameObject cylinder = GameObject.Instantiate(cylinderObj);
         cylinder.transform.localScale = new Vector3(3f, 3f, 3f);
         cylinder.transform.SetParent(transform);
 
