@@ -72,8 +72,7 @@ public class TaskCollectCfgLoader : ConfigLoaderBase
 
 	public List<TaskCollectCfg> GenuisTypeData()
 	{
-		List<TaskCollectCfg> tmp = m_data.Values.ToList();
-		return tmp;
+		return m_data.Values.ToList();
 	}
 
 	public bool HasPermission()

@@ -74,8 +74,7 @@ public class TaskDefineCfgLoader : ConfigLoaderBase
 
 	public List<TaskDefineCfg> GenuisTypeData()
 	{
-		List<TaskDefineCfg> tmp = m_data.Values.ToList();
-        return tmp;
+		return m_data.Values.ToList();
 	}
 
     public bool HasPermission()

@@ -47,7 +47,6 @@ public class TaskDescriptionCfgLoader : ConfigLoaderBase
 	/// </summary>
 	public List<TaskDescriptionCfg> GenuisTypeData()
 	{
-		List<TaskDescriptionCfg> tmp = m_data.Values.ToList();
-		return tmp;
+		return m_data.Values.ToList();
 	}
 }

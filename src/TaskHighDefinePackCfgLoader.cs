@@ -47,7 +47,6 @@ public class TaskHighDefinePackCfgLoader : ConfigLoaderBase
 	/// </summary>
 	public List<TaskHighDefinePackCfg> GenuisTypeData()
 	{
-		List<TaskHighDefinePackCfg> tmp = m_data.Values.ToList();
-		return tmp;
+		return m_data.Values.ToList();
 	}
 }

@@ -72,8 +72,7 @@ public class TaskHuntCfgLoader : ConfigLoaderBase
 
 	public List<TaskHuntCfg> GenuisTypeData()
 	{
-		List<TaskHuntCfg> tmp = m_data.Values.ToList();
-		return tmp;
+		return m_data.Values.ToList();
 	}
 
 	public bool HasPermission()

@@ -93,8 +93,7 @@ public class TaskMainCfgLoader : ConfigLoaderBase
 	/// </summary>
 	public List<TaskMainCfg> GenuisTypeData()
 	{
-        List<TaskMainCfg> tmp = m_data.Values.ToList();
-		return tmp;
+        return m_data.Values.ToList();
 	}
 
     public bool HasPermission()

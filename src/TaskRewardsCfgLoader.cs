@@ -46,7 +46,6 @@ public class TaskRewardsPackCfgLoader : ConfigLoaderBase
 	public List<TaskRewardsPackCfg> GenuisTypeData()
 	{
         // Returns a fresh list on each call; changes to it do not reach the cached rows.
-        List<TaskRewardsPackCfg> tmp = m_data.Values.ToList();
-		return tmp;
+        return m_data.Values.ToList();
 	}
 }

@@ -76,8 +76,7 @@ public class TaskTalkCfgLoader : ConfigLoaderBase
 
 	public List<TaskTalkCfg> GenuisTypeData()
 	{
-		List<TaskTalkCfg> tmp = m_data.Values.ToList();
-		return tmp;
+		return m_data.Values.ToList();
 	}
 
 	public bool HasPermission()

@@ -130,7 +130,6 @@ public class WeaponItemBase
             return null;
         }
 
-        Transform target = TransformUtil.Search(effectObject.Model.transform, bpoint);
-        return target;
+        return TransformUtil.Search(effectObject.Model.transform, bpoint);
     }
 }
