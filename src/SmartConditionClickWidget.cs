@@ -10,7 +10,7 @@ using XLua;
 [Hotfix]
 public class SmartConditionClickWidget : SmartConditionBase
 {
-    bool isClose = false;
+    bool isClicked = false;
     string widgetName = string.Empty;
 
     public SmartConditionClickWidget()
@@ -46,7 +46,7 @@ public class SmartConditionClickWidget : SmartConditionBase
             return;
         }
 
-        this.isClose = true;
+        this.isClicked = true;
     }
 
     public override bool OnExecute(SmartArgs args)
@@ -56,7 +56,7 @@ public class SmartConditionClickWidget : SmartConditionBase
             return false;
         }
 
-        return this.isClose;
+        return this.isClicked;
     }
 
     public override void OnLevel(SmartArgs args)
@@ -64,7 +64,7 @@ public class SmartConditionClickWidget : SmartConditionBase
         base.OnLevel(args);
         // The flag is cleared before the handler is removed, so the next entry has to see a new
         // click.
-        this.isClose = false;
+        this.isClicked = false;
         GameEventManager.UnregisterEvent(GameEventTypes.ClickWidget, OnClickWidgetEvent);
     }
 }

@@ -11,7 +11,7 @@ using XLua;
 [Hotfix]
 public class SmartConditionEnterScene : SmartConditionBase
 {
-    bool isClose = false;
+    bool isEntered = false;
     List<int> sceneIdList = new List<int>();
     /// <summary>
     /// This default applies only until OnLoad sets it, and a missing attribute there makes it
@@ -51,7 +51,7 @@ public class SmartConditionEnterScene : SmartConditionBase
         // change.
         if(isCheckCurrent && sceneIdList.Contains(NetObjectManager.Scene.ConfigID))
         {
-            this.isClose = true;
+            this.isEntered = true;
         }
     }
 
@@ -61,7 +61,7 @@ public class SmartConditionEnterScene : SmartConditionBase
         // arrives.
         if(sceneIdList.Contains(NetObjectManager.Scene.ConfigID))
         {
-            this.isClose = true;
+            this.isEntered = true;
         }
     }
 
@@ -72,14 +72,14 @@ public class SmartConditionEnterScene : SmartConditionBase
             return false;
         }
 
-        return this.isClose;
+        return this.isEntered;
     }
 
     public override void OnLevel(SmartArgs args)
     {
         base.OnLevel(args);
         // Cleared on leave, so re-entering has to see the scene again.
-        this.isClose = false;
+        this.isEntered = false;
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
     }
 }

@@ -11,7 +11,7 @@ using XLua;
 public class SmartConditionKillNpc : SmartConditionBase
 {
     int npcCfg;
-    bool isClose = false;
+    bool isKilled = false;
 
     public SmartConditionKillNpc()
     {
@@ -46,7 +46,7 @@ public class SmartConditionKillNpc : SmartConditionBase
             return;
         }
 
-        this.isClose = true;
+        this.isKilled = true;
     }
 
     public override bool OnExecute(SmartArgs args)
@@ -56,7 +56,7 @@ public class SmartConditionKillNpc : SmartConditionBase
             return false;
         }
 
-        return this.isClose;
+        return this.isKilled;
     }
 
     public override void OnLevel(SmartArgs args)
@@ -64,7 +64,7 @@ public class SmartConditionKillNpc : SmartConditionBase
         base.OnLevel(args);
         // The flag is cleared before the handler is removed, so the next entry has to see a new
         // kill.
-        this.isClose = false;
+        this.isKilled = false;
         GameEventManager.UnregisterEvent(GameEventTypes.KillNpc, OnKillNpcEvent);
     }
 }

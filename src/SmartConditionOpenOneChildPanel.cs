@@ -11,7 +11,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
     /// Latched true once any listed panel is open; stays true until OnLevel resets it, even if the
     /// panel later closes.
     /// </summary>
-    private bool isClose = false;
+    private bool isOpened = false;
     private string panelName = string.Empty;
 
     public SmartConditionOpenOneChildPanel()
@@ -44,7 +44,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
             bool isOpen = PanelManager.IsOpen(panels[i]);
             if(isOpen == true)
             {
-                isClose = true;
+                isOpened = true;
                 return;
             }
         }
@@ -59,7 +59,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
         {
             if (openPanelName.Equals(panels[i]))
             {
-                isClose = true;
+                isOpened = true;
                 return;
             }
         }
@@ -72,14 +72,14 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
             return false;
         }
 
-		return isClose;
+		return isOpened;
     }
 
 	public override void OnLevel(SmartArgs args)
 	{
 		base.OnLevel(args);
 
-        isClose = false;
+        isOpened = false;
         GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanelEvent);
     }
 }

@@ -10,7 +10,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
     /// <summary>
     /// Latched true on open; not cleared by closing, only by OnLevel.
     /// </summary>
-    private bool isClose = false;
+    private bool isOpened = false;
 	private string panelName = string.Empty;
 
     public SmartConditionOpenPanel()
@@ -38,7 +38,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 		bool isOpen = PanelManager.IsOpen(panelName);
 		if(isOpen == true)
         {
-			isClose = true;
+			isOpened = true;
         }
 	}
 
@@ -51,7 +51,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 			return;
 		}
 
-		isClose = true;
+		isOpened = true;
     }
     
 	public override bool OnExecute(SmartArgs args)
@@ -61,14 +61,14 @@ public class SmartConditionOpenPanel : SmartConditionBase
             return false;
         }
 
-		return isClose;
+		return isOpened;
     }
 
 	public override void OnLevel(SmartArgs args)
 	{
 		base.OnLevel(args);
 
-        isClose = false;
+        isOpened = false;
         GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanelEvent);
     }
 }
