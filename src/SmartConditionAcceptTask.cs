@@ -58,8 +58,8 @@ public class SmartConditionAcceptTask : SmartConditionBase
 
             // Only column 0 is compared; a missing task_id is 0 and can match a row whose ID
             // column converts to 0.
-            int radioTaskID = GameConvert.IntConvert(objList[0], 0);
-            if(taskID == radioTaskID)
+            int rowTaskID = GameConvert.IntConvert(objList[0], 0);
+            if(taskID == rowTaskID)
             {
                 return true;
             }

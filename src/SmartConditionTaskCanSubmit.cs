@@ -54,9 +54,9 @@ public class SmartConditionTaskCanSubmit : SmartConditionBase
                 continue;
             }
 
-            int taskid = GameConvert.IntConvert(values[(int)TASKACCEPTEDTYPE.TASKID]);
-            int iscomplete = GameConvert.IntConvert(values[(int)TASKACCEPTEDTYPE.ISCOMPLETE]);
-            if (taskID == taskid && iscomplete == (int)TASKCOMPLETE.TASK_ALLOW_SUBMIT)
+            int rowTaskID = GameConvert.IntConvert(values[(int)TASKACCEPTEDTYPE.TASKID]);
+            int rowState = GameConvert.IntConvert(values[(int)TASKACCEPTEDTYPE.ISCOMPLETE]);
+            if (taskID == rowTaskID && rowState == (int)TASKCOMPLETE.TASK_ALLOW_SUBMIT)
             {
                 return true;
             }
