@@ -129,8 +129,8 @@ public class SystemMessagePanel : UIBase
 	{
 		// Value 0 is the message type, 1 the language key and 2 onward format arguments; a length
 		// of 4 gives two arguments.
-		int count = varList.ReadInt32 (0);
-		if (count == (int)SysMsgType.SYS_MSG_TYPE_TIP)//消息弹出
+		int sysMsgType = varList.ReadInt32 (0);
+		if (sysMsgType == (int)SysMsgType.SYS_MSG_TYPE_TIP)//消息弹出
 		{
 			string key = varList.ReadString (1);
 			int length = varList.Length;
@@ -177,7 +177,7 @@ public class SystemMessagePanel : UIBase
 				}
 			}
 		}
-		else if (count == (int)SysMsgType.SYS_MSG_TYPE_BROADCAST)//滚动消息广播区
+		else if (sysMsgType == (int)SysMsgType.SYS_MSG_TYPE_BROADCAST)//滚动消息广播区
 		{
 			string key = varList.ReadString (1);
 			int length = varList.Length;
