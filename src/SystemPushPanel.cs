@@ -60,25 +60,25 @@ public class SystemPushPanel : UIBase {
 		SetBotherTime(manifest.botherEndHorse,manifest.botherEndMin,NetObjectManager.MainPlayer.GetProperty<int>("BotherEnd",0));
 	}
 	
-	void OnOfflineItemShowHandle(LoopViewPoolCell recttransform, int index)
+	void OnOfflineItemShowHandle(LoopViewPoolCell cell, int index)
 	{
-		var offlineCell = recttransform as SystemPushOfflineCell;
+		var offlineCell = cell as SystemPushOfflineCell;
 		// Config keys start at 1, so list index i shows key i + 1.
 		var cfg = ConfigManager.Get<OfflinePushCfgLoader>().GetActivityCfgByKey(index + 1);
 		if(cfg == null) return;
 		
-		offlineDic[recttransform.cacheRectTransform] = cfg;
+		offlineDic[cell.cacheRectTransform] = cfg;
 		SetText(offlineCell.cellmanifest.name,cfg.OfflineName);
 		SetSlider(offlineCell.cellmanifest.slider,GetRecordValue("offline_push_rec",index + 1));
 	}
 	
-	void OnActivityItemShowHandle(LoopViewPoolCell recttransform, int index)
+	void OnActivityItemShowHandle(LoopViewPoolCell cell, int index)
 	{
-		var activityCell = recttransform as SystemPushActivityCell;
+		var activityCell = cell as SystemPushActivityCell;
 		var cfg = ConfigManager.Get<ActivityPushCfgLoader>().GetActivityCfgByKey(index + 1);
 		if(cfg == null) return;
 		
-		activityDic[recttransform.cacheRectTransform] = cfg;
+		activityDic[cell.cacheRectTransform] = cfg;
 		SetText(activityCell.cellmanifest.name,cfg.ActivityName);
 		SetText(activityCell.cellmanifest.period,cfg.ActivityDateDes);
 		SetText(activityCell.cellmanifest.time,cfg.ActivityTimeDes);
@@ -108,10 +108,10 @@ public class SystemPushPanel : UIBase {
 	/// time is seconds after midnight, e.g. 30600 gives "08" and "30". Leftover seconds are
 	/// dropped.
 	/// </summary>
-	void SetBotherTime(InputField horse,InputField min,int time)
+	void SetBotherTime(InputField hour,InputField min,int time)
 	{
 		int h = time / 3600;
-		horse.text = h.ToString("00");
+		hour.text = h.ToString("00");
 		min.text = ((time - h * 3600) / 60).ToString("00");
 	}
 	
