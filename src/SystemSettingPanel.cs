@@ -162,7 +162,7 @@ public class SystemSettingPanel : UIBase {
 		}
 	}
 
-	void OnChangeAccount(EventTriggerType arg0, GameObject arg1)
+	void OnChangeAccount(EventTriggerType eventType, GameObject go)
 	{
 		MonoBehaviourSingleton<DisconnectedManager>.Instance.DisconnectType = DisconnectedType.DisconnectedTypeChangeAccount;
 			
@@ -170,7 +170,7 @@ public class SystemSettingPanel : UIBase {
 
 	}
 
-	void OnChangeRole(EventTriggerType arg0, GameObject arg1)
+	void OnChangeRole(EventTriggerType eventType, GameObject go)
 	{
 		// A result that is not a LoginState makes the cast null, and the next line then throws.
 		LoginState state = StateControllerManager.ChangeState(StateEnum.LOGIN) as LoginState;
@@ -178,18 +178,18 @@ public class SystemSettingPanel : UIBase {
 
 	}
 
-	void OnChangeLanguage(EventTriggerType arg0, GameObject arg1)
+	void OnChangeLanguage(EventTriggerType eventType, GameObject go)
 	{
 		SetActive(manifest.languageTra.gameObject,true);
 		manifest.languageScroll.Resume(m_languageCfg.Count);
 	}
 
 	/// <summary>
-	/// arg1 must be a row named by OnLanguageShow with a language ID.
+	/// go must be a row named by OnLanguageShow with a language ID.
 	/// </summary>
-	public void ExChangeLanguage(EventTriggerType arg0, GameObject arg1)
+	public void ExChangeLanguage(EventTriggerType eventType, GameObject go)
 	{
-		SellBagItemCell cell = arg1.GetComponent<SellBagItemCell>();
+		SellBagItemCell cell = go.GetComponent<SellBagItemCell>();
 		if(cell== null) return;
 		// A cell makes InitLanguage copy text and flag from it instead of the config.
 		InitLanguage(0,cell);
@@ -197,8 +197,8 @@ public class SystemSettingPanel : UIBase {
 
 		// The ID is saved for the next start. curLanguageIndex is set before the open panels
 		// refresh their text.
-		PlayerPrefs.SetInt("Language",GameConvert.IntConvert(arg1.name));
-		LanguagePackLoader.curLanguageIndex = GameConvert.IntConvert(arg1.name);
+		PlayerPrefs.SetInt("Language",GameConvert.IntConvert(go.name));
+		LanguagePackLoader.curLanguageIndex = GameConvert.IntConvert(go.name);
 		PanelManager.SetAllOpenPanelLanguage();
 	}
 
