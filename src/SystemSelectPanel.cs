@@ -58,10 +58,10 @@ public class SystemSelectPanel : UIBase {
 	protected override void UnRegister ()	{}
 
 	/// <summary>
-	/// arg0 holds the panel name. A null arg0 throws.
+	/// panelName holds the panel name. A null panelName throws.
 	/// </summary>
-	void OnFinish(object arg0)
+	void OnFinish(object panelName)
 	{
-		PanelManager.ClosePanel(arg0.ToString());		
+		PanelManager.ClosePanel(panelName.ToString());		
 	}
 }
