@@ -56,11 +56,11 @@ public class UIModel : MonoBehaviour, IDragHandler
     }
 
     private static List<RenderTexture> m_renderTextures = new List<RenderTexture>();
-    private GameObject back;
+    private GameObject observer;
     private GameObject obj;
     private BaseEntity entity;
     private NetObject netobject;
-    private NetObject oldnetobject;
+    private NetObject realNetObject;
     private Camera m_camera;
     private RenderTexture renderTexture;
     private RawImage rawImage;
@@ -157,7 +157,7 @@ public class UIModel : MonoBehaviour, IDragHandler
     /// </summary>
     public void LoadedAsset()
     {
-        back = m_clientModel.observerGameObject;
+        observer = m_clientModel.observerGameObject;
         entity = m_clientModel.entity;
         if (entity != null)
         {
@@ -317,16 +317,16 @@ public class UIModel : MonoBehaviour, IDragHandler
     /// </summary>
     IEnumerator RenderToTexture()
     {
-        if (back != null)
+        if (observer != null)
         {
-	        m_camera = back.GetComponentInChildren<Camera>();
+	        m_camera = observer.GetComponentInChildren<Camera>();
 	        m_camera.useOcclusionCulling = false;
-	        Light lightbj = back.GetComponentInChildren<Light>();
-	        if (lightbj != null)
+	        Light sceneLight = observer.GetComponentInChildren<Light>();
+	        if (sceneLight != null)
 	        {
-	            lightColor = lightbj.color;
+	            lightColor = sceneLight.color;
 	            // The reverse of the light's forward, which is the direction toward the light.
-	            lightDir = -lightbj.transform.forward;
+	            lightDir = -sceneLight.transform.forward;
 	        }
 	
 	        if (m_camera != null)
@@ -342,7 +342,7 @@ public class UIModel : MonoBehaviour, IDragHandler
 	        {
 	            rawImage.texture = renderTexture;
 	            rawImage.enabled = true;
-	            // onFinish fires only when both back and rawImage exist.
+	            // onFinish fires only when both observer and rawImage exist.
 	            if (onFinish != null)
 	            {
 	                onFinish();
@@ -357,23 +357,23 @@ public class UIModel : MonoBehaviour, IDragHandler
     /// </summary>
     private void ValidateNetObj(NetObject newnetobject)
     {
-        if (oldnetobject != null)
+        if (realNetObject != null)
         {
-            oldnetobject.UnregisterPropertyChange(OnNetObjectPropChangeCallback);
+            realNetObject.UnregisterPropertyChange(OnNetObjectPropChangeCallback);
         }
         if (newnetobject != null)
         {
-            oldnetobject = newnetobject;
-            oldnetobject.RegisterPropertyChange(OnNetObjectPropChangeCallback);
+            realNetObject = newnetobject;
+            realNetObject.RegisterPropertyChange(OnNetObjectPropChangeCallback);
         }
     }
 
     private void OnDestroy()
     {
-        if (oldnetobject != null)
+        if (realNetObject != null)
         {
-            oldnetobject.UnregisterPropertyChange(OnNetObjectPropChangeCallback);
-            oldnetobject = null;
+            realNetObject.UnregisterPropertyChange(OnNetObjectPropChangeCallback);
+            realNetObject = null;
         }
     }
 
@@ -426,7 +426,7 @@ public class UIModel : MonoBehaviour, IDragHandler
     /// </summary>
     public void ChangeNetObjModel(NetObject netobj, bool reload = false)
     {
-        if (netobject != null && oldnetobject != null && netobj.ConfigID == oldnetobject.ConfigID && !reload)
+        if (netobject != null && realNetObject != null && netobj.ConfigID == realNetObject.ConfigID && !reload)
         {
             return;
         }
@@ -438,7 +438,7 @@ public class UIModel : MonoBehaviour, IDragHandler
     public void ChangeNetObjShowSkillModel(NetObject netobj, List<object> skillList, bool reload = false)
     {
         // With the same ConfigID, only the shortcut row is replaced.
-        if (netobject != null && oldnetobject != null && netobj.ConfigID == oldnetobject.ConfigID && !reload)
+        if (netobject != null && realNetObject != null && netobj.ConfigID == realNetObject.ConfigID && !reload)
         {
             if (skillList != null)
             {
