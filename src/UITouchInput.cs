@@ -25,7 +25,7 @@ public class UITouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     void Update()
     {
-        MouseWheelEntry();
+        PinchZoomEntry();
     }
 
   
@@ -128,7 +128,7 @@ public class UITouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     /// Pinch zoom. The first frame with two pointers only sets the baseline, so its delta is 0.
     /// Moving from 200 to 260 px apart on a rect whose short side is 600 gives 60/600 = 0.1.
     /// </summary>
-    private void MouseWheelEntry()
+    private void PinchZoomEntry()
     {
         if (m_pointerDownEventDatas.Count == 2)
         {
