@@ -113,20 +113,20 @@ public class WeaponTrail : MonoBehaviour {
                 AddNewPoint(basePosition, tipPosition);
             }
             else {
-                var nb = Interpolate.NewCatmullRom(lastBasePosition.ToArray(), uStep - 1, false, 0.6f).ToList();
-                var nt = Interpolate.NewCatmullRom(lastTipPosition.ToArray(), uStep - 1, false, 0.6f).ToList();
+                var newBasePositions = Interpolate.NewCatmullRom(lastBasePosition.ToArray(), uStep - 1, false, 0.6f).ToList();
+                var newTipPositions = Interpolate.NewCatmullRom(lastTipPosition.ToArray(), uStep - 1, false, 0.6f).ToList();
                 // From the third sample on, the uStep points added last frame are overwritten with
                 // the spline values that sit uStep entries before the newest ones. At the second
                 // sample only one point exists, so nothing is re-fitted.
                 if (lastBasePosition.Count > 2 && points.Count >= uStep) {
                     for (var s = uStep; s >= 1; s--) {
                         var point = points[points.Count - s];
-                        point.basePosition = nb[nb.Count - uStep - s];
-                        point.tipPosition = nt[nt.Count - uStep - s];
+                        point.basePosition = newBasePositions[newBasePositions.Count - uStep - s];
+                        point.tipPosition = newTipPositions[newTipPositions.Count - uStep - s];
                     }
                 }
                 for (var s = uStep; s >= 1; s--) {
-                    AddNewPoint(nb[nb.Count - s], nt[nt.Count - s]);
+                    AddNewPoint(newBasePositions[newBasePositions.Count - s], newTipPositions[newTipPositions.Count - s]);
                 }
             }
         }
