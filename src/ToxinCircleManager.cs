@@ -107,12 +107,12 @@ public class ToxinCircleManager : ManagerTemplate<ToxinCircleManager>
         {
             return;
         }
-        var mapup = PanelManager.GetPanel<MapNavigationUIPanel>("MapNavigationUIPanel");
-        if (null == mapup)
+        var mapPanel = PanelManager.GetPanel<MapNavigationUIPanel>("MapNavigationUIPanel");
+        if (null == mapPanel)
         {
             return;
         }
-        if (!mapup.isStart)
+        if (!mapPanel.isStart)
         {
             return;
         }
