@@ -86,45 +86,45 @@ public class WingCompoundCfgLoader : ConfigLoaderBase
     /// </summary>
     public List<int> GetLargeClassList()
     {
-        List<int> voList = new List<int>();
-        var dicts = m_data.GetEnumerator();
-        while (dicts.MoveNext())
+        List<int> ranks = new List<int>();
+        var iter = m_data.GetEnumerator();
+        while (iter.MoveNext())
         {
-            int id = dicts.Current.Key;
-            if (!voList.Contains(id))
+            int id = iter.Current.Key;
+            if (!ranks.Contains(id))
             {
-                voList.Add(id);
+                ranks.Add(id);
             }
         }
-        return voList;
+        return ranks;
     }
     /// <summary>
     /// Only ranks with more than one row yield jobs; a single-row rank gives an empty list.
     /// </summary>
     public List<int> GetSmallClassList(int largeClass)
     {
-        List<int> voList = new List<int>();
-        var dicts = m_data.GetEnumerator();
-        while (dicts.MoveNext())
+        List<int> profs = new List<int>();
+        var iter = m_data.GetEnumerator();
+        while (iter.MoveNext())
         {
-            int id = dicts.Current.Key;
+            int id = iter.Current.Key;
             if (id != largeClass) {
                 continue;
             }
-            List<WingCompoundCfg> list = dicts.Current.Value;
+            List<WingCompoundCfg> list = iter.Current.Value;
             if (list.Count > 1)
             {
                 for (int i = 0; i < list.Count; i++)
                 {
                     int prof = list[i].Prof;
-                    if (!voList.Contains(prof))
+                    if (!profs.Contains(prof))
                     {
-                        voList.Add(prof);
+                        profs.Add(prof);
                     }
                 }
             }
         }
-        return voList;
+        return profs;
     }
     /// <summary>
     /// 获取大类名字
