@@ -85,10 +85,10 @@ public class TransferProfessionCfgLoader : ConfigLoaderBase
             for(int i = 0; i < skillArray.Length; i+=2){
                 int id = GameConvert.IntConvert(skillArray[i], 0);
                 int level = GameConvert.IntConvert(skillArray[i+1], 0);
-                TransferProfessionSkill sd = new TransferProfessionSkill();
-                sd.skillID = id;
-                sd.skillLevel = level;
-                row.GetAttackSkillList.Add(sd);
+                TransferProfessionSkill skill = new TransferProfessionSkill();
+                skill.skillID = id;
+                skill.skillLevel = level;
+                row.GetAttackSkillList.Add(skill);
             }
         }
         //清除所学技能id
@@ -99,10 +99,10 @@ public class TransferProfessionCfgLoader : ConfigLoaderBase
             // for removal.
             for(int i = 0; i < skillArray.Length; i++){
                 int id = GameConvert.IntConvert(skillArray[i], 0);
-                TransferProfessionSkill sd = new TransferProfessionSkill();
-                sd.skillID = id;
-                sd.skillLevel = 1;
-                row.RemoveAttackSkillList.Add(sd);
+                TransferProfessionSkill skill = new TransferProfessionSkill();
+                skill.skillID = id;
+                skill.skillLevel = 1;
+                row.RemoveAttackSkillList.Add(skill);
             }
         }
         //需要物品
@@ -130,13 +130,13 @@ public class TransferProfessionCfgLoader : ConfigLoaderBase
             for (int i = 0; i < taskIDArry.Length; i++)
             {
                 string[] TaskListArry = taskIDArry[i].Split(',');
-                List<int> TempTaskID = new List<int>();
+                List<int> taskGroup = new List<int>();
                 for (int j = 0; j < TaskListArry.Length; j++)
                 {
                     int id = GameConvert.IntConvert(TaskListArry[j], 0);
-                    TempTaskID.Add(id);
+                    taskGroup.Add(id);
                 }
-                row.TaskIDList.Add(TempTaskID);
+                row.TaskIDList.Add(taskGroup);
             }
         }
         //解锁装备
