@@ -97,10 +97,10 @@ public class TargetSelectManager : ManagerTemplate<TargetSelectManager>
             return true;
         }
         // 检查距离
-        bool validate = ValidateDistance(entity);
+        bool inRange = ValidateDistance(entity);
         // A selected target that leaves range closes the panel, which lets a later entity be
         // picked.
-        if (selectedId == entityid && !validate)
+        if (selectedId == entityid && !inRange)
         {
             PanelManager.ClosePanel("TargetInfoPanel");
             return true;
@@ -109,7 +109,7 @@ public class TargetSelectManager : ManagerTemplate<TargetSelectManager>
         {
             return selectedId != entityid;
         }
-        if (!validate)
+        if (!inRange)
         {
             return true;
         }
