@@ -341,7 +341,7 @@ public class EntityRunMovement : EntityMovementBase
 
         // Snaps the entity to the server position when it is more than 3 units away. The debug
         // lines stay visible for 10 seconds.
-        if ((owner.Position - pos).sqrMagnitude > 3f * 3f)
+        if ((owner.Position - pos).sqrMagnitude > RELOCATE_THRESHOLD * RELOCATE_THRESHOLD)
         {
             Debug.DrawLine(pos, pos + Vector3.up, Color.green, 10);
             Debug.DrawLine(owner.Position, owner.Position + Vector3.up, Color.blue, 10);

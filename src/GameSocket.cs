@@ -308,7 +308,7 @@ public class GameSocket
 
         // The adapter's output is expected to be the body size plus 5 bytes; a mismatch is only
         // logged.
-        int sendCount = msg.CalculateSize() + 5;
+        int sendCount = msg.CalculateSize() + PBProtocolAdapter.HEADER_SIZE;
 
         SendBuf sendBuf;
         lock (sendBufPool)

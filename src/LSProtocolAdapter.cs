@@ -216,7 +216,7 @@ public class LSProtocolAdapter
             byte b = bytes[i];
 
             //收到一条完整的消息
-            if (m_lastByte == 238 && b == 238)//消息结束
+            if (m_lastByte == LSNetDefine.MESSAGE_ESCAPE && b == LSNetDefine.MESSAGE_END)//消息结束
             {
                 // Exceptions are logged per frame, so the rest of the chunk is still parsed.
                 try
@@ -232,7 +232,7 @@ public class LSProtocolAdapter
             {
                 // A data byte 238 arrives as 238 followed by 0. The 238 is already kept and the 0
                 // is dropped, so 5, 238, 0, 7 buffers 5, 238, 7.
-                if (m_lastByte == 238 && b == 0) //转义
+                if (m_lastByte == LSNetDefine.MESSAGE_ESCAPE && b == LSNetDefine.MESSAGE_ESCAPE_ESCAPE) //转义
                 {
                     //丢弃这个字节
                 }
