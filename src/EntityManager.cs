@@ -310,7 +310,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         string name = entity.NetObject.GetProperty<string>(ValueDefine.Name);
         for (int i=0;i< records;++i)
         {
-            string teamName = GameConvert.StringConvert(MainPlayer.GetRecordValue(ValueDefine.Record_Team, i, 1));
+            string teamName = GameConvert.StringConvert(MainPlayer.GetRecordValue(ValueDefine.Record_Team, i, (int)TEAM_REC.TEAM_REC_NAME));
             if(name == teamName)
             {
                 return true;

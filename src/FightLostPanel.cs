@@ -103,8 +103,8 @@ public class FightLostPanel : UIBase
                 Text nameText = PlayerTranS[i].FindChild("name").GetComponent<Text>();
                 Text KillText = PlayerTranS[i].FindChild("Text").GetComponent<Text>();
                 // Column 1 is read as the member name and column 17 as that member's kill count.
-                string name = GameConvert.StringConvert(mPlayer.GetRecordValue("team_rec", i, 1));
-                int killNum = GameConvert.IntConvert(mPlayer.GetRecordValue("team_rec", i, 17));
+                string name = GameConvert.StringConvert(mPlayer.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_NAME));
+                int killNum = GameConvert.IntConvert(mPlayer.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_KILLNUM));
                 SetText(nameText, name);
                 SetText(KillText, killNum);
             }

@@ -732,7 +732,7 @@ public class LobbyFriendPanel : UIBase
                 {
                     // Column 0 is E_LETR_ID. The list is matched by id, not by row, because the
                     // list order is the reverse of the record order.
-                    long mailId = GameConvert.LongConvert(netObj.GetRecordValue(recordName, row, 0));
+                    long mailId = GameConvert.LongConvert(netObj.GetRecordValue(recordName, row, (int)E_LETR_COL_NAME.E_LETR_ID));
                     int index = m_letterList.FindIndex(s => s.letter_id == mailId);
                     // Letters that are not in the list are ignored.
                     if (index < 0)
@@ -766,7 +766,7 @@ public class LobbyFriendPanel : UIBase
                     // oldValue is read as the removed row's values; column 0 is the letter id, as
                     // in E_LETR_COL_NAME.
                     List<System.Object> list = oldValue as List<System.Object>;
-                    long mailId = GameConvert.LongConvert(list[0]);
+                    long mailId = GameConvert.LongConvert(list[(int)E_LETR_COL_NAME.E_LETR_ID]);
                     int index = m_letterList.FindIndex(s => s.letter_id == mailId);
                     manifest.m_mailScrollView.Remove(index);
                     // If the removed letter was last, selection moves to the new last entry.

@@ -174,10 +174,10 @@ public class MapNavigationUIPanel : UIBase
         List<KeyValuePair<long, Vector3>> rows = new List<KeyValuePair<long, Vector3>>();
         for (int i = 0; i < rowNum; i++)
         {
-            long rguid = GameConvert.LongConvert(player.GetRecordValue("team_rec", i, 0));
-            Vector3 pos = new Vector3(GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, 13)),
-                GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, 14)),
-                GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, 15)));
+            long rguid = GameConvert.LongConvert(player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_RGUID));
+            Vector3 pos = new Vector3(GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_POSITIONX)),
+                GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_POSITIONY)),
+                GameConvert.FloatConvert(player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_POSITIONZ)));
             rows.Add(new KeyValuePair<long, Vector3>(rguid, pos));
         }
         rows.Sort((a, b) => a.Key.CompareTo(b.Key));

@@ -352,13 +352,13 @@ public class MapWholePanel : UIBase, IPointerClickHandler
         for (int i = 0; i < RowNum; i++)
         {
             TeamPlayerInfo info = new TeamPlayerInfo();
-            info.RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, 0));
-            info.playerName = GameConvert.StringConvert(m_player.GetRecordValue("team_rec", i, 1));
-            info.portrait =GameConvert.IntConvert(m_player.GetRecordValue("team_rec",i,12));
-            info.playerPosition.x = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,13));
-            info.playerPosition.y = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,14));
-            info.playerPosition.z = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, 15));
-            info.Orient = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,16));
+            info.RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_RGUID));
+            info.playerName = GameConvert.StringConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_NAME));
+            info.portrait =GameConvert.IntConvert(m_player.GetRecordValue("team_rec",i,(int)TEAM_REC.TEAM_REC_PHOTO));
+            info.playerPosition.x = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,(int)TEAM_REC.TEAM_REC_POSITIONX));
+            info.playerPosition.y = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,(int)TEAM_REC.TEAM_REC_POSITIONY));
+            info.playerPosition.z = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_POSITIONZ));
+            info.Orient = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec",i,(int)TEAM_REC.TEAM_REC_ORIENT));
             TeamPlayerInfoS.Add(info);
         }
         // Sorted before Resume so list rows, markers and GetIndex all use the same order.
