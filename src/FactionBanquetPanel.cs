@@ -127,7 +127,7 @@ public class FactionBanquetPanel : UIBase
         // still ahead.
         if (questionIndex <= 0 && questionId > 0)   //意味着刚开始
         {
-            QuestionRuleCfg cfg = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig(2);
+            QuestionRuleCfg cfg = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig((int)SceneDataManager.QUESTION_TYPE.QUESTION_TYPE_GUILD);
             long startTime = NetObjectManager.Scene.GetProperty<long>("QuesStartTime", 0);
             m_finishTime = startTime + (cfg.AskTime + cfg.IntervalTime) * cfg.QuestionNum;
         }
@@ -135,7 +135,7 @@ public class FactionBanquetPanel : UIBase
         {
             // Timing comes from rule config 2 here, while MiddleEnter looks the rule up by the
             // scene's QuestionType.
-            QuestionRuleCfg cfg = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig(2);
+            QuestionRuleCfg cfg = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig((int)SceneDataManager.QUESTION_TYPE.QUESTION_TYPE_GUILD);
             long startTime = NetObjectManager.Scene.GetProperty<long>("QuesStartTime", 0);
             if (questionId <= 0)                    //所有问答完成
             {

@@ -54,7 +54,7 @@ public class GameItemUtil
         }
         if (equipBagIndex >= 0)
         {
-            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, new object[] { 1, NetObjectUtil.GetViewObjectIndex(view), 6, equipBagIndex });
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, new object[] { (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, NetObjectUtil.GetViewObjectIndex(view), (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG, equipBagIndex });
         }
         else
         {
@@ -432,7 +432,7 @@ public class GameItemUtil
         
         StringBuilderCache.Clear(m_builder);
         //需要百分比数据
-        if (rolepropConfig.IsPercent == 1)
+        if (rolepropConfig.IsPercent == (int)RolePropUnitType.PROP_UNIT_TYPE_ALPHA)
         {
             // Hundredths again: 1250 becomes "12.5%".
             float value = (float)propValue / 100f;
@@ -502,7 +502,7 @@ public class GameItemUtil
         // format receives the property name as {0} and the value as {1}.
         StringBuilderCache.Clear(m_builder);
         //需要百分比数据
-        if (rolepropConfig.IsPercent == 1)
+        if (rolepropConfig.IsPercent == (int)RolePropUnitType.PROP_UNIT_TYPE_ALPHA)
         {
             // IsPercent values are stored in hundredths: 1250 shows as "12.5". The percent sign is
             // appended after the whole format, so format is expected to end with {1}.
@@ -694,7 +694,7 @@ public class GameItemUtil
         RolePropCfg propConfig = rolepropLoader.GetConfigInfo(apptype);
         if(propConfig != null)
         {
-            isPercent = (propConfig.IsPercent == 1);
+            isPercent = (propConfig.IsPercent == (int)RolePropUnitType.PROP_UNIT_TYPE_ALPHA);
         }
         
         StringBuilderCache.Clear(m_builder);

@@ -135,11 +135,11 @@ public class GuidePanel : UIBase
         }
         switch (showType)
         {
-            case 0:
+            case (int)ShowTypeEnum.ShowTypeHand:
                 HandGuide(guideObjType, guideObjArgs, offsetRight, offsetUp);
                 m_manifest.m_hand.gameObject.SetActive(true);
                 break;
-            case 1:
+            case (int)ShowTypeEnum.ShowTypeSelected:
                 // The frame is sized from the config, then pulsed between 1.02 and 1 scale.
                 m_manifest.m_selected.sizeDelta = new Vector2(width, height);
                 SelectedGuide(guideObjType, guideObjArgs, offsetRight, offsetUp);
@@ -158,7 +158,7 @@ public class GuidePanel : UIBase
                     selectedTween.Reset();
                 }
                 break;
-            case 2:
+            case (int)ShowTypeEnum.ShowTypeArrow:
                 ArrowGuide(guideObjType, guideObjArgs, offsetRight, offsetUp);
                 m_manifest.m_arrow.gameObject.SetActive(true);
                 List<Vector2> positionList = new List<Vector2>();
@@ -194,7 +194,7 @@ public class GuidePanel : UIBase
                 }
                 m_manifest.m_arrow.localRotation = Quaternion.Euler(0, 0, 90 * isRotate);
                 break;
-            case 3:
+            case (int)ShowTypeEnum.ShowTypeDialogue:
                 RectTransform dialogueBg = m_manifest.m_dialogue.FindChild("dialogue_bg").GetComponent<RectTransform>();
                 RectTransform dialogueText = m_manifest.m_dialogue.FindChild("dialogue_Text").GetComponent<RectTransform>();
                 // The background is 70 wider and 15 taller than the text, e.g. 200×50 text gives a
@@ -236,7 +236,7 @@ public class GuidePanel : UIBase
                 // Only the background rotates, so the text stays upright.
                 dialogueBg.localRotation = Quaternion.Euler(0, 0, 90 * isRotate);
                 break;
-            case 4:
+            case (int)ShowTypeEnum.ShowTypeModel:
                 ModelGuide(guideObjType, guideObjArgs, offsetRight, offsetUp);
                 m_manifest.m_model.gameObject.SetActive(true);
                 NetObject netData = new NetObject();

@@ -318,7 +318,7 @@ public class LobbyRobotSelectPanel : UIBase
             {
                 if (netObj.ConfigID != WeaponID)
                 {
-                    NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, 1, equipPos, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART);
+                    NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, equipPos, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART);
                 }
             }
             int count0 = m_RobotView.CountViewObjectConfigID(WeaponID);
@@ -328,7 +328,7 @@ public class LobbyRobotSelectPanel : UIBase
                 // GetViewObjectIndex returns -1 on a miss. Bag indexes start at 1.
                 if ( Index > 0)
                 {
-                    NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART, Index, 1, equipPos);
+                    NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART, Index, (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, equipPos);
                 }
             }
         }
@@ -613,7 +613,7 @@ public class LobbyRobotSelectPanel : UIBase
             return;
         }
         int Pos = GameItemUtil.GetIDforEquipType(equipMainCfg.EquipType);
-        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART, index, 1, Pos);
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART, index, (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, Pos);
         curSelectRobotID = robotCfg.ID;
         mainPlayer.SetProperty("BodyID", curSelectRobotID);
         manifest.m_RobotModel.ChangeNetObjModel(mainPlayer, true);
