@@ -436,8 +436,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
             BaseEntity entity = iter.Current.Value;
             if (entity is T)
             {
-                bool find = findFunc(iter.Current.Value);
-                if (find)
+                if (findFunc(iter.Current.Value))
                 {
                     return entity as T;
                 }
@@ -460,8 +459,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
             BaseEntity entity = iter.Current.Value;
             if (entity is T)
             {
-                bool find = findFunc(iter.Current.Value);
-                if (find)
+                if (findFunc(iter.Current.Value))
                 {
                     list.Add(entity as T);
                     if (maxCount > 0)
@@ -496,11 +494,9 @@ public class EntityManager : ManagerTemplate<EntityManager>
     public static T FindEntityByConfigID<T>(int configID)
         where T : BaseEntity
     {
-        T found = FindEntity<T>(delegate (BaseEntity entity) {
+        return FindEntity<T>(delegate (BaseEntity entity) {
             return (entity.NetObject != null && entity.NetObject.ConfigID == configID);
         });
-        
-        return found;
     }
 
     public static void CollectEntities(Func<BaseEntity, bool> collectFunc, ref List<BaseEntity> result)
@@ -509,8 +505,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         while (iter.MoveNext())
         {
             BaseEntity entity = iter.Current.Value;
-            bool isCollect = collectFunc(entity);
-            if (isCollect)
+            if (collectFunc(entity))
             {
                 result.Add(entity);
             }
@@ -524,8 +519,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         while (iter.MoveNext())
         {
             BaseEntity entity = iter.Current.Value;
-            bool isCollect = collectFunc(thisEnttiy, entity);
-            if (isCollect)
+            if (collectFunc(thisEnttiy, entity))
             {
                 result.Add(entity);
             }

@@ -37,9 +37,8 @@ public class FreeCamThirdPersonController : MonoBehaviour{
     {
         this.entity = entity;
         mainCamera = camera;
-        Quaternion rot = entity.Rotation;
         // Initial yaw comes from the inverse of the entity's rotation.
-        yRotation = Quaternion.Inverse(rot).eulerAngles.y ;
+        yRotation = Quaternion.Inverse(entity.Rotation).eulerAngles.y ;
     }
 
     void Update(){

@@ -120,9 +120,7 @@ public class GameItemUtil
 
     public static GameObject GetMainCamera()
     {
-        GameObject mainCameraObj = null;
-        mainCameraObj = GameObject.FindGameObjectWithTag("MainCamera");
-        return mainCameraObj;
+        return GameObject.FindGameObjectWithTag("MainCamera");
     }
 
     public static int GetCapitalNum(int capitalType)
@@ -279,8 +277,7 @@ public class GameItemUtil
             return string.Empty;
         }
         LanguagePackLoader lg = ConfigManager.Get<LanguagePackLoader>();
-        string i18nLanguage = lg.GetConfig(language);
-        return i18nLanguage;
+        return lg.GetConfig(language);
     }
     /// <summary>
     /// 后台公告提示，根据语言模板显示
@@ -683,8 +680,7 @@ public class GameItemUtil
         int apptype = GetPropertyType(addProp);
         int appvalue = GetPropertyValue(addProp);
 
-        string content = GetProStr(apptype, appvalue);
-        return content;
+        return GetProStr(apptype, appvalue);
     }
 
     public static string GetProStr(int apptype, float appvalue)
@@ -858,8 +854,7 @@ public class GameItemUtil
         float yScale = world2Vec.y / map2Vec.y;
         float targetX = ((pos.x - world1Vec.x) / xScale) + map1Vec.x;
         float targetY = ((pos.z - world1Vec.y) / yScale) + map1Vec.y;
-        Vector3 pict = new Vector3(targetX, targetY, 0f);
-        return pict;
+        return new Vector3(targetX, targetY, 0f);
     }
 
     public static Vector3 MapPointTranslateToWorldPos(Vector2 pos)
@@ -888,8 +883,7 @@ public class GameItemUtil
         // with Y always 0.
         float targetX = ((pos.x - map1Vec.x) * xScale) + world1Vec.x;
         float targetZ = ((pos.y - map1Vec.y) * yScale) + world1Vec.y;
-        Vector3 pict = new Vector3(targetX, 0f, targetZ);
-        return pict;
+        return new Vector3(targetX, 0f, targetZ);
     }
 
     /// <summary>
@@ -1046,10 +1040,8 @@ public class GameItemUtil
     /// </summary>
     public static ItemMainCfg GetItemMainCfg(int itemId)
     {
-        ItemMainCfg data = new ItemMainCfg();
         ItemMainCfgLoader configLoader = ConfigManager.Get<ItemMainCfgLoader>();
-        data = configLoader.GetValue(itemId);
-        return data;
+        return configLoader.GetValue(itemId);
     }
 
     /// <summary>
@@ -1057,10 +1049,8 @@ public class GameItemUtil
     /// </summary>
     public static CapitalCfg GetCapitalCfg(int capitalId)
     {
-        CapitalCfg data = new CapitalCfg();
         CapitalCfgLoader configLoader = ConfigManager.Get<CapitalCfgLoader>();
-        data = configLoader.GetValue(capitalId);
-        return data;
+        return configLoader.GetValue(capitalId);
     }
 
 

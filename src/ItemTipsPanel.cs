@@ -184,8 +184,7 @@ public class ItemTipsPanel : UIBase
 
     private string GetLanguage(string str)
     {
-        string tmp = GameItemUtil.GetLanguage(str);
-        return tmp;
+        return GameItemUtil.GetLanguage(str);
     }
 
     /// <summary>

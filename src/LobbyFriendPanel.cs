@@ -195,8 +195,7 @@ public class LobbyFriendPanel : UIBase
         }
         else
         {
-            UGUIRichText btext = childcell.cellmanifest.text;
-            btext.text = data.text;
+            childcell.cellmanifest.text.text = data.text;
             SetText(childcell.cellmanifest.roleName, data.speakerName);
             FaceCfg headlineconfig = ConfigManager.Get<FaceCfgLoader>().GetConfig(data.potrait);
             if (headlineconfig != null)
@@ -687,8 +686,7 @@ public class LobbyFriendPanel : UIBase
         // more than one piece and letter_apdix is 0 or less.
         if (appendix.Length != 1 && letter_apdix <= 0)
         {
-            long letter_id = letter.letter_id;
-            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_GET_LETTER_APPENDIX, 0, letter_id);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_GET_LETTER_APPENDIX, 0, letter.letter_id);
         }
     }
 
@@ -701,8 +699,7 @@ public class LobbyFriendPanel : UIBase
     {
         // Deletes the letter at m_selectMail, which is the one ShowMailContent selected or the
         // record callbacks last moved it to.
-        long mail_id = m_letterList[m_selectMail].letter_id;
-        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_DEL_LETTER, 1, mail_id);
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_DEL_LETTER, 1, m_letterList[m_selectMail].letter_id);
     }
     void NetObjectRecordChangeCallback(NetObject netObj, string recordName, NetObjectRecordChangeTypes changeType, int row,
         int column, object oldValue)

@@ -570,8 +570,7 @@ public class LobbyRobotSelectPanel : UIBase
         {
             int silverCoin = mainPlayer.GetProperty<int>("SilverCoin", 0);
             StoreCfg storeCfg = ConfigManager.Get<StoreCfgLoader>().GetValue(GameConvert.IntConvert(go.name));
-            int vale = storeCfg.SellValue;
-            if (vale > silverCoin)
+            if (storeCfg.SellValue > silverCoin)
             {//255_银币不够
                 GameItemUtil.ShowSystemMessageByLanguage("public_33");
             }
@@ -580,8 +579,7 @@ public class LobbyRobotSelectPanel : UIBase
         {
             int goldCoin = mainPlayer.GetProperty<int>("GoldCoin", 0);
             StoreCfg storeCfg = ConfigManager.Get<StoreCfgLoader>().GetValue(GameConvert.IntConvert(go.name));
-            int vale = storeCfg.SellValue;
-            if (vale > goldCoin)
+            if (storeCfg.SellValue > goldCoin)
             {//254_金币不够
                 GameItemUtil.ShowSystemMessageByLanguage("public_34");
                 PanelManager.OpenPanel<StorePanel>("StorePanel", UILAYER.NORMAL);

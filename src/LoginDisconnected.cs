@@ -15,8 +15,7 @@ public class LoginDisconnected : IDisconnected
         // Matches only while the current state is LoginState.
         if (s is LoginState)
         {
-            LoginState login = s as LoginState;
-            return login != null;
+            return (s as LoginState) != null;
         }
         else
         {

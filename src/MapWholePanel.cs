@@ -169,8 +169,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     /// </summary>
     private void CreateEnemyPoint(long rguid, Vector3 pos)
     {
-        long uguid = m_player.ID;
-        if (rguid == uguid)
+        if (rguid == m_player.ID)
         {
             return;
         }

@@ -36,14 +36,12 @@ public abstract class MissionEvent
             // values.
             if (m_ruleElement != null)
             {
-                int eventType = GameConvert.IntConvert(m_ruleElement.GetProp("EventType"));
-                m_eventType = (EVENT_TYPE)eventType;
+                m_eventType = (EVENT_TYPE)GameConvert.IntConvert(m_ruleElement.GetProp("EventType"));
                 string eventTypeShow = m_ruleElement.GetProp("EventTypeShow");
                 // EventTypeShow is optional. When it is absent, the earlier value stays.
                 if (!string.IsNullOrEmpty(eventTypeShow))
                 {
-                    int showType = GameConvert.IntConvert(eventTypeShow);
-                    m_eventTypeShow = (EVENT_TYPE_SHOW)showType;
+                    m_eventTypeShow = (EVENT_TYPE_SHOW)GameConvert.IntConvert(eventTypeShow);
                 }
 
             }

@@ -771,8 +771,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
                     List<MissionExecute> executeList = missionEvent.m_missionExecutes;
                     for (int i = 0; i < executeList.Count; i++)
                     {
-                        MissionExecute exe = executeList[i];
-                        ExecuteUpdate(exe);
+                        ExecuteUpdate(executeList[i]);
                     }
                 }
             }
