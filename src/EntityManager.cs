@@ -228,8 +228,8 @@ public class EntityManager : ManagerTemplate<EntityManager>
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, Legal_Offset))
         {
-            int cangOpen = LayerMask.NameToLayer("Door");
-            return cangOpen == hit.collider.gameObject.layer;
+            int doorLayer = LayerMask.NameToLayer("Door");
+            return doorLayer == hit.collider.gameObject.layer;
         }
 
         return false;
@@ -298,19 +298,18 @@ public class EntityManager : ManagerTemplate<EntityManager>
 
     public static bool IsTeamWithMainPlayer(PlayerEntity entity)
     {
-        // This local shadows the MainPlayer property and is the NetObject, not the entity.
-        NetObject MainPlayer = NetObjectManager.MainPlayer;
-        if(MainPlayer == null)
+        NetObject mainPlayerObj = NetObjectManager.MainPlayer;
+        if(mainPlayerObj == null)
         {
             return false;
         }
 
         //查找自身的队友信息
-        int records = MainPlayer.GetRecordRowNum(ValueDefine.Record_Team);
+        int records = mainPlayerObj.GetRecordRowNum(ValueDefine.Record_Team);
         string name = entity.NetObject.GetProperty<string>(ValueDefine.Name);
         for (int i=0;i< records;++i)
         {
-            string teamName = GameConvert.StringConvert(MainPlayer.GetRecordValue(ValueDefine.Record_Team, i, (int)TEAM_REC.TEAM_REC_NAME));
+            string teamName = GameConvert.StringConvert(mainPlayerObj.GetRecordValue(ValueDefine.Record_Team, i, (int)TEAM_REC.TEAM_REC_NAME));
             if(name == teamName)
             {
                 return true;
@@ -637,7 +636,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
 
     void Update()
     {
-        Vector3 df = Vector3.zero;
+        Vector3 mainPlayerPos = Vector3.zero;
         bool checkInVP = false;
         checkVisiblityTimer -= Time.deltaTime;
         if (checkVisiblityTimer < 0)
@@ -648,7 +647,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
             if (MainPlayer != null)
             {
                 checkInVP = true;
-                df = MainPlayer.Position;
+                mainPlayerPos = MainPlayer.Position;
             }
         }
 
@@ -689,7 +688,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
             if (checkInVP)
             {
                 // Hidden beyond 18 units from the main player, shown within.
-                if (Vector3.Distance(df, position) > 18f)
+                if (Vector3.Distance(mainPlayerPos, position) > 18f)
                     entityKeyOnPair.Value.HideByDistance();
                 else
                     entityKeyOnPair.Value.ShowByDistance();

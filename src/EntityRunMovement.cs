@@ -96,15 +96,15 @@ public class EntityRunMovement : EntityMovementBase
             if (RanglePlayerDegree <= 0) {
                 RanglePlayerDegree = 360 + RanglePlayerDegree;
             }
-            float num = RanglenpcDegree - RanglePlayerDegree;
+            float relativeAngle = RanglenpcDegree - RanglePlayerDegree;
             // The difference is wrapped into [0, 360) because GetAnimationAngle leaves (0, 0) for
             // anything outside that range.
-            if (num < 0) {
-                num = 360 + num;
+            if (relativeAngle < 0) {
+                relativeAngle = 360 + relativeAngle;
             }
             float ax = 0f;
             float az = 0f;
-            GetAnimationAngle(num, out ax, out az);
+            GetAnimationAngle(relativeAngle, out ax, out az);
             owner.SetAnimationTreeFloat(MOVE_TYPE_X_STRING, ax, MOVE_TYPE_Y_STRING, az);
         }
 
@@ -114,28 +114,28 @@ public class EntityRunMovement : EntityMovementBase
 
     /// <summary>
     /// Maps a relative angle to a blend point, one table walk per 90-degree quadrant, with the
-    /// index truncated to whole degrees. Example: num = 30 gives list[30] ≈ (0.333, 0.667), so ax ≈
-    /// -0.333 and az ≈ 0.667. num = 135 gives list[45], so ax = -0.5 and az = -0.5.
+    /// index truncated to whole degrees. Example: relativeAngle = 30 gives list[30] ≈ (0.333, 0.667), so ax ≈
+    /// -0.333 and az ≈ 0.667. relativeAngle = 135 gives list[45], so ax = -0.5 and az = -0.5.
     /// </summary>
-    void GetAnimationAngle(float num, out float ax, out float az)
+    void GetAnimationAngle(float relativeAngle, out float ax, out float az)
     {
         ax = 0;
         az = 0;
-        if (num >= 0 && num < 90) {
-            ax = -list[(int)num].posX;
-            az = list[(int)num].posY;
-        } else if (num >= 90 && num < 180) {
-            num -= 90;
-            ax = -list[90 - (int)num].posX;
-            az = -list[90 - (int)num].posY;
-        } else if (num >= 180 && num < 270) {
-            num -= 180;
-            ax = list[(int)num].posX;
-            az = -list[(int)num].posY;
-        } else if (num >= 270 && num < 360) {
-            num -= 270;
-            ax = list[90 - (int)num].posX;
-            az = list[90 - (int)num].posY;
+        if (relativeAngle >= 0 && relativeAngle < 90) {
+            ax = -list[(int)relativeAngle].posX;
+            az = list[(int)relativeAngle].posY;
+        } else if (relativeAngle >= 90 && relativeAngle < 180) {
+            relativeAngle -= 90;
+            ax = -list[90 - (int)relativeAngle].posX;
+            az = -list[90 - (int)relativeAngle].posY;
+        } else if (relativeAngle >= 180 && relativeAngle < 270) {
+            relativeAngle -= 180;
+            ax = list[(int)relativeAngle].posX;
+            az = -list[(int)relativeAngle].posY;
+        } else if (relativeAngle >= 270 && relativeAngle < 360) {
+            relativeAngle -= 270;
+            ax = list[90 - (int)relativeAngle].posX;
+            az = list[90 - (int)relativeAngle].posY;
         }
     }
 
@@ -161,8 +161,8 @@ public class EntityRunMovement : EntityMovementBase
     /// </summary>
     private void AudioPlay()
     {
-        int sceneType = NetObjectManager.Scene.ConfigID;
-        if (reachDest && sceneType > 1)
+        int sceneId = NetObjectManager.Scene.ConfigID;
+        if (reachDest && sceneId > 1)
         {
             owner.SetFootStop();
         }
@@ -175,7 +175,7 @@ public class EntityRunMovement : EntityMovementBase
                 return;
             }
         }
-        if (sceneType > 1 && m_moveCount == 0 && !reachDest)
+        if (sceneId > 1 && m_moveCount == 0 && !reachDest)
         {
             owner.SetFoot();
             m_moveCount = 1;
@@ -191,11 +191,11 @@ public class EntityRunMovement : EntityMovementBase
         }
         UpdataRotate();
         Vector3 dir = Vector3.zero;
-        float npcFLoat = 0f;
+        float heading = 0f;
         float dis;
         // NPC heading is an angle in radians, measured from +x toward +z. Other entities use the
         // walk direction instead.
-        CalcNpcDirectWalk(out npcFLoat);
+        CalcNpcDirectWalk(out heading);
         CalcDirectWalk(out dir, out dis);
         if (!RuleUtils.IsNpc(owner))
         {
@@ -208,7 +208,7 @@ public class EntityRunMovement : EntityMovementBase
         {
             if (CanRoation)
             {
-                owner.SetOrient(npcFLoat);
+                owner.SetOrient(heading);
             }
         }
         // A door hit blocks the whole step this frame, including the arrival check.
@@ -258,23 +258,23 @@ public class EntityRunMovement : EntityMovementBase
     /// NPCs face their "Target" entity when it is set and still exists, and otherwise face the
     /// destination.
     /// </summary>
-    private void CalcNpcDirectWalk(out float npcFLoat)
+    private void CalcNpcDirectWalk(out float heading)
     {
         NetObject netObj = this.owner.NetObject;
         long u64TargetNetID = netObj.GetProperty("Target", (long)0);
         if (u64TargetNetID == 0)
         {
-            npcFLoat = Mathf.Atan2((destination.z - owner.Position.z), (destination.x - owner.Position.x));
+            heading = Mathf.Atan2((destination.z - owner.Position.z), (destination.x - owner.Position.x));
             return;
         }
         BaseEntity hitTarget = EntityManager.GetEntity(u64TargetNetID);
         if (hitTarget == null)
         {
-            npcFLoat = Mathf.Atan2((destination.z - owner.Position.z), (destination.x - owner.Position.x));
+            heading = Mathf.Atan2((destination.z - owner.Position.z), (destination.x - owner.Position.x));
             return;
         }
         Vector3 targetPosition = hitTarget.Position;
-        npcFLoat = Mathf.Atan2((targetPosition.z - owner.Position.z), (targetPosition.x - owner.Position.x));
+        heading = Mathf.Atan2((targetPosition.z - owner.Position.z), (targetPosition.x - owner.Position.x));
     }
 
     protected virtual void OnReachTarget()
@@ -311,7 +311,7 @@ public class EntityRunMovement : EntityMovementBase
     {
         Vector3 pos = owner.Position;
         Vector3 dir = destination - pos;
-        float npcFLoat = Mathf.Atan2(dir.z, dir.x);
+        float heading = Mathf.Atan2(dir.z, dir.x);
 
         data.ReadNextInt32();
         data.WriteFloat(pos.x);
@@ -323,7 +323,7 @@ public class EntityRunMovement : EntityMovementBase
         data.WriteBool(CanRoation);
         if (!reachDest)
         {
-            data.WriteFloat(npcFLoat);
+            data.WriteFloat(heading);
         }
 
         return true;
@@ -419,13 +419,13 @@ public class EntityRunMovement : EntityMovementBase
         Vector3 srcPosition = this.owner.Position;
         float Rangle = GetRange(targetPosition, srcPosition);
         float RanglenpcDegree = GetRange(this.destination, srcPosition);
-        float num = RanglenpcDegree - Rangle;
-        if (num < 0) { 
-            num = 360 + num;
+        float relativeAngle = RanglenpcDegree - Rangle;
+        if (relativeAngle < 0) { 
+            relativeAngle = 360 + relativeAngle;
         }
         float ax = 0f;
         float az = 0f;
-        GetAnimationAngle(num, out ax, out az);
+        GetAnimationAngle(relativeAngle, out ax, out az);
         owner.SetAnimationTreeFloat(MOVE_TYPE_X_STRING, ax, MOVE_TYPE_Y_STRING, az);
     }
 
@@ -434,9 +434,9 @@ public class EntityRunMovement : EntityMovementBase
     /// </summary>
     float GetRange(Vector3 npcPos, Vector3 selfPos)
     {
-        float p1 = npcPos.z - selfPos.z;
-        float p2 = npcPos.x - selfPos.x;
-        float angle = Mathf.Atan2(Mathf.Abs(p1), Mathf.Abs(p2)) * Mathf.Rad2Deg;
+        float dz = npcPos.z - selfPos.z;
+        float dx = npcPos.x - selfPos.x;
+        float angle = Mathf.Atan2(Mathf.Abs(dz), Mathf.Abs(dx)) * Mathf.Rad2Deg;
         if (npcPos.x > selfPos.x) { //第一象限 或者第四象限
             if (npcPos.z < selfPos.z) { //第四象限
                 angle = 360 - angle;
@@ -469,15 +469,15 @@ public class EntityRunMovement : EntityMovementBase
             Vector3 pos;
             EntityMovementController.SnapTerrain(new Vector3(x, y, z), owner.Radius, out pos);
 
-            int age = owner.NetObject.GetProperty("UseSelectBorn",0);
+            int useSelectBorn = owner.NetObject.GetProperty("UseSelectBorn",0);
             // When UseSelectBorn is 1, the chosen spawn x and z replace the received position, at
             // height 0.
-            if (age == 1)
+            if (useSelectBorn == 1)
             {
-                float dengluX = owner.NetObject.GetProperty("SelectBornX", 0.0f);
-                float dengluZ = owner.NetObject.GetProperty("SelectBornZ", 0.0f);
+                float bornX = owner.NetObject.GetProperty("SelectBornX", 0.0f);
+                float bornZ = owner.NetObject.GetProperty("SelectBornZ", 0.0f);
 
-                owner.SetPosition(new Vector3(dengluX, 0, dengluZ));
+                owner.SetPosition(new Vector3(bornX, 0, bornZ));
             }
             else
             {

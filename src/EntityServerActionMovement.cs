@@ -315,7 +315,7 @@ public class EntityServerActionMovement : EntityMovementBase
                 playSkillAction = true;
                 break;
             case ServerActionType.HitOut:
-                int trajectoryId2 = data.ReadNextInt32();
+                int hitOutTrajectoryId = data.ReadNextInt32();
                 owner.PlaySkillActionHitOutLoop();
                 playSkillAction = true;
 
@@ -324,7 +324,7 @@ public class EntityServerActionMovement : EntityMovementBase
                 {
                     trajectoryObj.Stop();
                 }
-                trajectoryObj = TrajectoryManager.Play(trajectoryId2, owner.Position, destination);
+                trajectoryObj = TrajectoryManager.Play(hitOutTrajectoryId, owner.Position, destination);
                 break;
             case ServerActionType.Rush:
                 this.moveSpeed = GetMoveSpeed(ref data);
@@ -341,11 +341,11 @@ public class EntityServerActionMovement : EntityMovementBase
                 }
                 break;
             case ServerActionType.Trajecotry:
-                float d = data.ReadNextFloat();
+                float trajectoryOrient = data.ReadNextFloat();
                 int trajectoryId = data.ReadNextInt32();
                 int actionFuncType = data.ReadNextInt8();
                 int actionID = data.ReadNextInt8();
-                owner.SetOrient(d);
+                owner.SetOrient(trajectoryOrient);
                 if (actionFuncType != -1 && actionID != -1)
                 {
                     owner.StopSkillAction();
@@ -368,12 +368,12 @@ public class EntityServerActionMovement : EntityMovementBase
                 this.moveSpeed = GetMoveSpeed(ref data);
                 break;
             case ServerActionType.Fly:
-                int trajectoryId3 = data.ReadNextInt32();
+                int flyTrajectoryId = data.ReadNextInt32();
                 Vector3 orient = destination - owner.Position;
                 owner.SetOrient(orient);
-                Vector3 source2 = owner.Position;
+                Vector3 flyStart = owner.Position;
                 owner.SetPosition(destination);
-                owner.SetAvatarLocalTransform(source2 - destination, Quaternion.identity);
+                owner.SetAvatarLocalTransform(flyStart - destination, Quaternion.identity);
                 owner.PlaySkillActionFlyBegin();
                 // The shadow is hidden during flight. It is restored at landing or in OnExit.
                 savedShadowMode = owner.ShadowMode;
@@ -385,7 +385,7 @@ public class EntityServerActionMovement : EntityMovementBase
                 {
                     trajectoryObj.Stop();
                 }
-                trajectoryObj = TrajectoryManager.Play(trajectoryId3, source2, destination);
+                trajectoryObj = TrajectoryManager.Play(flyTrajectoryId, flyStart, destination);
                 break;
         }
     }
