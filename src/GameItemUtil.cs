@@ -96,14 +96,14 @@ public class GameItemUtil
     public static int GetIDforEquipType(string equipType,int equipIndex = 1)
     {
         int equipID = 0;
-        EquipBoxLoader excel = ConfigManager.Get<EquipBoxLoader>();
-        EquipBox temp = excel.GetConfigInfo(equipType);
-        if(temp == null)
+        EquipBoxLoader loader = ConfigManager.Get<EquipBoxLoader>();
+        EquipBox box = loader.GetConfigInfo(equipType);
+        if(box == null)
         {
             return equipID;
         }
         
-        equipID = temp.Pos;
+        equipID = box.Pos;
         //武器只有1位置2位置之分
         if(equipID == (int)E_EQUIP_POS.E_EQUIP_POS_FIRST_WEAPON_SLOT ||
             equipID == (int)E_EQUIP_POS.E_EQUIP_POS_SECOND_WEAPON_SLOT)
@@ -845,15 +845,15 @@ public class GameItemUtil
         string mapPos = data.MapPostion;
         ArrayList worldArr = GetDistanceForPos(worldPos);
         ArrayList mapArr = GetDistanceForPos(mapPos);
-        Vector2 world2Vec = new Vector2(GameConvert.FloatConvert(worldArr[0], 0f), GameConvert.FloatConvert(worldArr[1], 0f));        //世界坐标系中的范围X,Z轴的距离
-        Vector3 world1Vec = new Vector3(GameConvert.FloatConvert(worldArr[2], 0f), GameConvert.FloatConvert(worldArr[3], 0f), 0f);   //世界坐标系中的开始坐标
-        Vector2 map2Vec = new Vector2(GameConvert.FloatConvert(mapArr[0], 0f), GameConvert.FloatConvert(mapArr[1], 0f));              //地图坐标系中的范围X,Z轴的距离
-        Vector3 map1Vec = new Vector3(GameConvert.FloatConvert(mapArr[2], 0f), GameConvert.FloatConvert(mapArr[3], 0f), 0f);         //地图坐标系中的开始坐标
+        Vector2 worldSize = new Vector2(GameConvert.FloatConvert(worldArr[0], 0f), GameConvert.FloatConvert(worldArr[1], 0f));        //世界坐标系中的范围X,Z轴的距离
+        Vector3 worldStart = new Vector3(GameConvert.FloatConvert(worldArr[2], 0f), GameConvert.FloatConvert(worldArr[3], 0f), 0f);   //世界坐标系中的开始坐标
+        Vector2 mapSize = new Vector2(GameConvert.FloatConvert(mapArr[0], 0f), GameConvert.FloatConvert(mapArr[1], 0f));              //地图坐标系中的范围X,Z轴的距离
+        Vector3 mapStart = new Vector3(GameConvert.FloatConvert(mapArr[2], 0f), GameConvert.FloatConvert(mapArr[3], 0f), 0f);         //地图坐标系中的开始坐标
         //世界坐标系与地图坐标系的比例
-        float xScale = world2Vec.x / map2Vec.x;
-        float yScale = world2Vec.y / map2Vec.y;
-        float targetX = ((pos.x - world1Vec.x) / xScale) + map1Vec.x;
-        float targetY = ((pos.z - world1Vec.y) / yScale) + map1Vec.y;
+        float xScale = worldSize.x / mapSize.x;
+        float yScale = worldSize.y / mapSize.y;
+        float targetX = ((pos.x - worldStart.x) / xScale) + mapStart.x;
+        float targetY = ((pos.z - worldStart.y) / yScale) + mapStart.y;
         return new Vector3(targetX, targetY, 0f);
     }
 
@@ -872,17 +872,17 @@ public class GameItemUtil
 
         ArrayList worldArr = GetDistanceForPos(worldPos);
         ArrayList mapArr = GetDistanceForPos(mapPos);
-        Vector2 world2Vec = new Vector2(GameConvert.FloatConvert(worldArr[0], 0f), GameConvert.FloatConvert(worldArr[1], 0f));        //世界坐标系中的范围X,Z轴的距离
-        Vector3 world1Vec = new Vector3(GameConvert.FloatConvert(worldArr[2], 0f), GameConvert.FloatConvert(worldArr[3], 0f), 0f);   //世界坐标系中的开始坐标
-        Vector2 map2Vec = new Vector2(GameConvert.FloatConvert(mapArr[0], 0f), GameConvert.FloatConvert(mapArr[1], 0f));              //地图坐标系中的范围X,Z轴的距离
-        Vector3 map1Vec = new Vector3(GameConvert.FloatConvert(mapArr[2], 0f), GameConvert.FloatConvert(mapArr[3], 0f), 0f);         //地图坐标系中的开始坐标
+        Vector2 worldSize = new Vector2(GameConvert.FloatConvert(worldArr[0], 0f), GameConvert.FloatConvert(worldArr[1], 0f));        //世界坐标系中的范围X,Z轴的距离
+        Vector3 worldStart = new Vector3(GameConvert.FloatConvert(worldArr[2], 0f), GameConvert.FloatConvert(worldArr[3], 0f), 0f);   //世界坐标系中的开始坐标
+        Vector2 mapSize = new Vector2(GameConvert.FloatConvert(mapArr[0], 0f), GameConvert.FloatConvert(mapArr[1], 0f));              //地图坐标系中的范围X,Z轴的距离
+        Vector3 mapStart = new Vector3(GameConvert.FloatConvert(mapArr[2], 0f), GameConvert.FloatConvert(mapArr[3], 0f), 0f);         //地图坐标系中的开始坐标
         //世界坐标系与地图坐标系的比例
-        float xScale = world2Vec.x / map2Vec.x;
-        float yScale = world2Vec.y / map2Vec.y;
+        float xScale = worldSize.x / mapSize.x;
+        float yScale = worldSize.y / mapSize.y;
         // The exact inverse of WorldPosTranslateToMapPoint. The result lies on the ground plane,
         // with Y always 0.
-        float targetX = ((pos.x - map1Vec.x) * xScale) + world1Vec.x;
-        float targetZ = ((pos.y - map1Vec.y) * yScale) + world1Vec.y;
+        float targetX = ((pos.x - mapStart.x) * xScale) + worldStart.x;
+        float targetZ = ((pos.y - mapStart.y) * yScale) + worldStart.y;
         return new Vector3(targetX, 0f, targetZ);
     }
 
@@ -1005,14 +1005,14 @@ public class GameItemUtil
         {
             return;
         }
-        bool isFlag = startValue < endValue;
+        bool isIncreasing = startValue < endValue;
         bool isRunEnd = false;
         // Each tick adds 0.05. The last step can pass endValue by up to 0.05, because the value is
         // set after the stop check.
         timer.Run(0.1f, 200, null, (object[] args) =>
         {
             startValue += 0.05f;
-            if (isFlag)
+            if (isIncreasing)
             {
                 if (startValue >= endValue)
                 {
