@@ -45,7 +45,7 @@ public class FactionBanquetPanel : UIBase
     }
 
     //开启问答界面
-    private void OnQuestion(EventTriggerType arg0, GameObject arg1)
+    private void OnQuestion(EventTriggerType type, GameObject go)
     {
         if (m_curQuestion == null)
         {
@@ -57,7 +57,7 @@ public class FactionBanquetPanel : UIBase
     }
 
     //退出问答界面
-    private void OnQuestionExit(EventTriggerType arg0, GameObject arg1)
+    private void OnQuestionExit(EventTriggerType type, GameObject go)
     {
         SetObjectActive(manifest.questionGo.gameObject, false);
     }
@@ -103,8 +103,8 @@ public class FactionBanquetPanel : UIBase
     /// </summary>
     private void InitData()
     {
-        NetObject playerNetObj = NetObjectManager.Scene;
-        int palyerCount = playerNetObj.GetProperty<int>("PlayerCount", 0);
+        NetObject scene = NetObjectManager.Scene;
+        int palyerCount = scene.GetProperty<int>("PlayerCount", 0);
         SetText(manifest.playerCountText, palyerCount);
         int expBouns = NetObjectManager.Scene.GetProperty<int>("ExpBonusRate", 0);
         // ExpBonusRate uses integer division. For example, 2550 shows 125 here and 25 below, and
@@ -152,9 +152,9 @@ public class FactionBanquetPanel : UIBase
 
         // A non-positive remainder means the quiz is over, so the finish view replaces the status
         // view.
-        bool isActive = (m_finishTime - ServerTimeManager.GetServerTime()) / 1000.0f <= 0;
-        SetObjectActive(manifest.statueView.gameObject, !isActive);
-        SetObjectActive(manifest.finishView.gameObject, isActive);
+        bool isFinished = (m_finishTime - ServerTimeManager.GetServerTime()) / 1000.0f <= 0;
+        SetObjectActive(manifest.statueView.gameObject, !isFinished);
+        SetObjectActive(manifest.finishView.gameObject, isFinished);
     }
 
     /// <summary>
@@ -300,11 +300,11 @@ public class FactionBanquetPanel : UIBase
         SetObjectActive(manifest.restTime.gameObject, false);
         // Slot 0 is compared with the answer ids 1-4, not with question ids. A result of 0 means
         // wrong, and anything else means right.
-        int questionId = varList.ReadInt32(0);
+        int answerId = varList.ReadInt32(0);
         int result = varList.ReadInt32(1);
 
         // The value must match an answer on screen, otherwise GetAnswerIndex gives -1.
-        int answerIndex = GetAnswerIndex(questionId);
+        int answerIndex = GetAnswerIndex(answerId);
         Transform answer = manifest.Answers.GetChild(answerIndex);
         Transform resultGo = result == 0 ? manifest.wrongGo : manifest.rightGo;        //显示对错标识
         string str = result == 0 ? "Answer_wrong" : "Answer_correct";                   //显示对/错
@@ -405,7 +405,7 @@ public class FactionBanquetPanel : UIBase
     }
     private const string QUESTION_DRINKING_REC_PTR = "question_drinking_rec";
 
-    private void OnDrink(EventTriggerType arg0, GameObject arg1)
+    private void OnDrink(EventTriggerType type, GameObject go)
     {
         long rGuid = NetObjectManager.MainPlayer.GetProperty<long>("RGuid", 0);
 

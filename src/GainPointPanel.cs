@@ -131,10 +131,10 @@ public class GainPointPanel : UIBase
                     manifest.slider.value = 1;
                     return;
                 }
-                int higherRank = gradepoint.NGPoint;
+                int nextBandTop = gradepoint.NGPoint;
 
                 float fValue = (m_pubgPoint + valueChage * count - m_curMaxPoint);
-                float fMaxValue = (higherRank - m_curMaxPoint);
+                float fMaxValue = (nextBandTop - m_curMaxPoint);
                 float value = fValue / fMaxValue;
                 manifest.slider.value = value;
                 if(stopChange == 0)
@@ -148,10 +148,10 @@ public class GainPointPanel : UIBase
 
                 // Below the bottom edge the bar is placed in the band under it, whose floor is the
                 // NGPoint two ranks down.
-                int lowerRank = ConfigManager.Get<GradePointCfgLoader>().GetValue(m_curGainRank - 2).NGPoint;
+                int lowerBandFloor = ConfigManager.Get<GradePointCfgLoader>().GetValue(m_curGainRank - 2).NGPoint;
 
-                float fValue = (m_pubgPoint + valueChage * count - lowerRank);
-                float fMaxValue = (m_lastPoint - lowerRank);
+                float fValue = (m_pubgPoint + valueChage * count - lowerBandFloor);
+                float fMaxValue = (m_lastPoint - lowerBandFloor);
                 float value = fValue / fMaxValue;
                 manifest.slider.value = value;
                 if (stopChange == 0)

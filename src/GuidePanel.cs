@@ -547,7 +547,7 @@ public class GuidePanel : UIBase
         {
             // All entries for the current GuideID are rebuilt until every one succeeds, and only
             // then is the trigger message sent, once. With no matching entries it is sent at once.
-            bool flag = true;
+            bool allShown = true;
             int curGuideID = EntityManager.MainPlayer.NetObject.GetProperty<int>("GuideID");
             for (int i = 0; i < curGuideShowList.Count; i++)
             {
@@ -558,7 +558,7 @@ public class GuidePanel : UIBase
                 }
                 if (!InitGuideShow(curGuideShow))
                 {
-                    flag = false;
+                    allShown = false;
                 }
                 //记录相关状态
                 if (string.IsNullOrEmpty(curGuideObjArgs))
@@ -566,7 +566,7 @@ public class GuidePanel : UIBase
                     curGuideObjArgs = curGuideShow.guideObjArgs;
                 }
             }
-            if (flag)
+            if (allShown)
             {//开始触发指引效果
                 //触发指引节点创建时的指引，如音效的播放等
                 NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_TRIGGER_GUIDE);

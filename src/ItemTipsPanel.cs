@@ -247,25 +247,25 @@ public class ItemTipsPanel : UIBase
     /// </summary>
     private void InitEquipDetail(NetObject m_netObject)
     {
-        int postNum = m_netObject.GetRecordRowNum("AddPropRec");
+        int rowCount = m_netObject.GetRecordRowNum("AddPropRec");
 
-        if (postNum <= 0)
+        if (rowCount <= 0)
         {
             return;
         }
 
         RolePropCfgLoader loader = ConfigManager.Get<RolePropCfgLoader>();
         string str = string.Empty;
-        for (int i = 0; i < postNum; i++)
+        for (int i = 0; i < rowCount; i++)
         {
             string propName = m_netObject.GetRecordValue("AddPropRec", i, 0).ToString();
 
-            int propMainCfgID = loader.GetConfig(propName);
+            int unitType = loader.GetConfig(propName);
             float values = GameConvert.FloatConvert(m_netObject.GetRecordValue("AddPropRec", i, 1));
 
             string propValue = null;
             //如果单位类型是百分比的话
-            if (propMainCfgID == (int)RolePropUnitType.PROP_UNIT_TYPE_ALPHA)
+            if (unitType == (int)RolePropUnitType.PROP_UNIT_TYPE_ALPHA)
             {
                 propValue = (values * 100).ToString("0.00") + "%";
             }
@@ -613,10 +613,10 @@ public class ItemTipsPanel : UIBase
         // HrefEvent is a comma-separated list of hyperlink event IDs. Entry i fills content child
         // i, so the content needs at least that many children. An ID with no config still takes
         // its slot.
-        string[] ss = mCfg.HrefEvent.Split(',');
-        for (int i = 0; i < ss.Length; i++)
+        string[] eventIds = mCfg.HrefEvent.Split(',');
+        for (int i = 0; i < eventIds.Length; i++)
         {
-            int templetID = GameConvert.IntConvert(ss[i]);
+            int templetID = GameConvert.IntConvert(eventIds[i]);
             hrefEventList.Add(templetID);
             OnItemShow(i);
         }

@@ -148,9 +148,9 @@ public class LobbyFriendPanel : UIBase
         SetText(manifest.FriendNum,FriendSList.Count);
     }
 
-    public void FriendShow(LoopViewPoolCell recttransfrom,int index)
+    public void FriendShow(LoopViewPoolCell item,int index)
     {
-        FriendCell cell = recttransfrom as FriendCell;
+        FriendCell cell = item as FriendCell;
         friendInfo info = FriendSList[index];
         SetText(cell.cellmanifest.friendName, info.friendName);
         string stateStr = null;
@@ -255,9 +255,9 @@ public class LobbyFriendPanel : UIBase
         manifest.FriendRequestScrollView.Resume(FriendRequestList.Count);
     }
 
-    void FriendRequestShow(LoopViewPoolCell recttransform,int index)
+    void FriendRequestShow(LoopViewPoolCell item,int index)
     {
-        FriendRequestCell cell = recttransform as FriendRequestCell;
+        FriendRequestCell cell = item as FriendRequestCell;
 
         friendRquestInfo info = FriendRequestList[index];
         SetText(cell.cellmanifest.playerName, info.friendName);
@@ -306,7 +306,7 @@ public class LobbyFriendPanel : UIBase
         return 0;
     }
 
-    void OnSendServerCustom(EventTriggerType arg0, GameObject arg1)
+    void OnSendServerCustom(EventTriggerType type, GameObject go)
     {
         // Values are written in this order: channel, trimmed input text, trimmed friend name.
         QuickVarList varList = QuickVarList.Get();
@@ -491,8 +491,8 @@ public class LobbyFriendPanel : UIBase
 
             SetText(childTransform.FindChild("Button/Text").GetComponent<Text>(), GameItemUtil.GetLanguage("lfp_friend_add"));
 
-            int headLineTemp = varList.ReadInt32(i * 13 + 11);
-            FaceCfg headlineconfig = ConfigManager.Get<FaceCfgLoader>().GetConfig(headLineTemp);
+            int portraitId = varList.ReadInt32(i * 13 + 11);
+            FaceCfg headlineconfig = ConfigManager.Get<FaceCfgLoader>().GetConfig(portraitId);
             if (headlineconfig != null)
             {
                 SetPhoto(childTransform.FindChild("icon").GetComponent<SImage>(), headlineconfig.Photo);
@@ -596,16 +596,16 @@ public class LobbyFriendPanel : UIBase
         // list holds rows 2, 1, 0 at indices 0, 1, 2. The AddRow branch depends on this order.
         for (int i = nRow - 1; i >= 0; i--)
         {
-            E_Letter m_letter = new E_Letter(mPlayer, i);
-            m_letterList.Add(m_letter);
+            E_Letter letter = new E_Letter(mPlayer, i);
+            m_letterList.Add(letter);
         }
         manifest.m_mailScrollView.Resume(nRow);
         SetText(manifest.m_mailMount, nRow);
     }
     //邮件初始化单元
-    void OnMailShow(LoopViewPoolCell rect, int index)
+    void OnMailShow(LoopViewPoolCell item, int index)
     {
-        MailListCell cell = rect as MailListCell;
+        MailListCell cell = item as MailListCell;
         cell.Reset();
         SetText(cell.cellmanifest.mailName, m_letterList[index].letter_title);
         SetText(cell.cellmanifest.mailTime, m_letterList[index].letter_date);
@@ -620,10 +620,9 @@ public class LobbyFriendPanel : UIBase
         {
             SetActive(cell.cellmanifest.icon.gameObject, true);
         }
-        // read_flag 0 picks the lfp_mail_noread text. Despite its name, isread is true here for
-        // unread letters.
-        bool isread = m_letterList[index].read_flag == 0 ? true : false;
-        if (isread)
+        // read_flag 0 picks the lfp_mail_noread text.
+        bool isUnread = m_letterList[index].read_flag == 0 ? true : false;
+        if (isUnread)
         {
             SetText(cell.cellmanifest.isread, GetLanguageText("lfp_mail_noread"));
         }
@@ -636,7 +635,7 @@ public class LobbyFriendPanel : UIBase
         {
             // The click handler reads m_letterList[index] at click time, not when the cell was
             // drawn.
-            SetButton(listener, EventTriggerType.PointerClick, delegate (EventTriggerType arg0, GameObject arg1)
+            SetButton(listener, EventTriggerType.PointerClick, delegate (EventTriggerType type, GameObject go)
              {
                  ShowMailContent(m_letterList[index]);
              }, null);
@@ -710,9 +709,9 @@ public class LobbyFriendPanel : UIBase
         {
             case NetObjectRecordChangeTypes.AddRow:
                 {
-                    E_Letter m_letter = new E_Letter(mPlayer, row);
+                    E_Letter letter = new E_Letter(mPlayer, row);
                     // Inserting at 0 keeps the newest-first order that GetAllMail built.
-                    m_letterList.Insert(0, m_letter);
+                    m_letterList.Insert(0, letter);
                     manifest.m_mailScrollView.Add(0);
                     // The insert moves every existing letter down one place, so the selection
                     // index moves with it to stay on the same letter.
@@ -736,12 +735,12 @@ public class LobbyFriendPanel : UIBase
                     {
                         return;
                     }
-                    E_Letter m_letter = new E_Letter(mPlayer, row);
-                    m_letterList[index] = m_letter;
+                    E_Letter letter = new E_Letter(mPlayer, row);
+                    m_letterList[index] = letter;
                     RectTransform rect = manifest.m_mailScrollView.GetRect(index);
                     if (rect == null)
                     {
-                        ShowMailContent(m_letter);
+                        ShowMailContent(letter);
                         return;
                     }
                     OnMailShow(rect.GetComponent<LoopViewPoolCell>(), index);
@@ -752,8 +751,8 @@ public class LobbyFriendPanel : UIBase
                     
                     // The row count is checked before oldValue is used. An empty record only
                     // resets the count, the view and the content pane.
-                    int raw=mPlayer.GetRecordRowNum("RecvLetterRec");
-                    if (raw == 0)
+                    int rowCount=mPlayer.GetRecordRowNum("RecvLetterRec");
+                    if (rowCount == 0)
                     {
                         SetText(manifest.m_mailMount, 0);
                         manifest.m_mailScrollView.Resume(0);

@@ -176,9 +176,9 @@ public class LobbyRobotSelectPanel : UIBase
     /// </summary>
     private bool IsHaveThisRobot(int robotID)
     {
-        int count0 = m_RobotView.CountViewObjectConfigID(robotID);
-        int count1 = m_Equip.CountViewObjectConfigID(robotID);
-        return ((count0 + count1) > 0);
+        int bagCount = m_RobotView.CountViewObjectConfigID(robotID);
+        int equippedCount = m_Equip.CountViewObjectConfigID(robotID);
+        return ((bagCount + equippedCount) > 0);
     }
     private void SetRobotItem()
     {
@@ -203,9 +203,9 @@ public class LobbyRobotSelectPanel : UIBase
     /// When ShowState is 1, the buy button is always hidden and Unload is shown. Otherwise buy is
     /// shown only for robots not owned.
     /// </summary>
-    private void OnItemShow(LoopViewPoolCell recttransform, int index)
+    private void OnItemShow(LoopViewPoolCell item, int index)
     {
-        RobotCell robotCell = recttransform as RobotCell;
+        RobotCell robotCell = item as RobotCell;
         SetText(robotCell.cellmanifest.buyText, GetLanguageText("lrsp_gain"));
         SetText(GetComponentInChildren<Text>(robotCell.cellmanifest.Unload, "Text"), GetLanguageText("lrsp_unload"));
 
@@ -259,7 +259,7 @@ public class LobbyRobotSelectPanel : UIBase
                 }
             }
         }
-        recttransform.gameObject.name = index.ToString();
+        item.gameObject.name = index.ToString();
         // Dictionary.Add throws on a duplicate key, and cells are shown repeatedly.
         if (!IDToRobotCell.ContainsKey(robotCfg.ID))
         {
@@ -321,8 +321,8 @@ public class LobbyRobotSelectPanel : UIBase
                     NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, equipPos, (int)E_EQUIP_POS.EQUIPPOS_EQUIPBAGSTART);
                 }
             }
-            int count0 = m_RobotView.CountViewObjectConfigID(WeaponID);
-            if (count0 > 0)
+            int bagCount = m_RobotView.CountViewObjectConfigID(WeaponID);
+            if (bagCount > 0)
             {
                 int Index = GetViewObjectIndex(WeaponID);
                 // GetViewObjectIndex returns -1 on a miss. Bag indexes start at 1.
@@ -513,25 +513,25 @@ public class LobbyRobotSelectPanel : UIBase
                 SetActive(manifest.buyRobot.gameObject, true);
                 string photo = null;
                 string Name = null;
-                string Dis = null;
+                string description = null;
                 if (pos == (int)E_EQUIP_POS.EQUIPPOS_FLOATGUN)
                 {
                     photo = GameItemUtil.GetItemPhoto(SRCfg.GunLinkID);
                     Name = GameItemUtil.GetLanguage("equip_name_" + SRCfg.GunLinkID);
-                    Dis = GameItemUtil.GetLanguage("store_info_" + SRCfg.GunLinkID);
+                    description = GameItemUtil.GetLanguage("store_info_" + SRCfg.GunLinkID);
                 }
                 else if (pos == (int)E_EQUIP_POS.EQUIPPOS_FLOAT)
                 {
                     photo = GameItemUtil.GetItemPhoto(SRCfg.BombLinkID);
                     Name = GameItemUtil.GetLanguage("item_name_" + SRCfg.BombLinkID);
-                    Dis = GameItemUtil.GetLanguage("store_info_" + SRCfg.BombLinkID);
+                    description = GameItemUtil.GetLanguage("store_info_" + SRCfg.BombLinkID);
                 }
                 SetActive(manifest.buyRobot.gameObject, true);
                 SetActive(manifest.buyRobotPhoto.gameObject.transform.parent.gameObject, false);
                 SetActive(manifest.buyWeaPhoto.gameObject.transform.parent.gameObject, true);
                 SetPhoto(manifest.buyWeaPhoto, photo);
                 SetText(manifest.buyWeaName, Name);
-                SetText(manifest.itemText, Dis);
+                SetText(manifest.itemText, description);
                 if (storeCfgS.CapitalType == 0)
                 {
                     SetActive(manifest.SilverBuyGo.gameObject, true);

@@ -120,14 +120,14 @@ public class LoginPanel : UIBase
     protected override void OnStart()
     {
         GetLanguageText();
-        int changeValue = PlayerPrefs.GetInt("Language");
-        if (changeValue == 0)
+        int savedLanguage = PlayerPrefs.GetInt("Language");
+        if (savedLanguage == 0)
         {
             InitLanguage(1);
         }
         else
         {
-          InitLanguage(changeValue);
+          InitLanguage(savedLanguage);
         }
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString(userKey)))
         {
@@ -236,13 +236,13 @@ public class LoginPanel : UIBase
     private void OnEnterScene(GameEventTypes eventType, params object[] args)
     {
         GameObject xz = GameObject.Find("xz");
-        GameObject db = GameObject.Find("denglu");
-        if (xz == null || db == null)
+        GameObject denglu = GameObject.Find("denglu");
+        if (xz == null || denglu == null)
         {
             return;
         }
         SetObjectActive(xz, false);
-        SetObjectActive(db, true);
+        SetObjectActive(denglu, true);
     }
     /// <summary>
     /// 注销是取消注册的自身事件
@@ -281,9 +281,9 @@ public class LoginPanel : UIBase
     /// <summary>
     /// 点击语言按钮
     /// </summary>
-    /// <param name="arg0"></param>
-    /// <param name="arg1"></param>
-    private void OnChangeLanguage(EventTriggerType arg0, GameObject arg1)
+    /// <param name="type"></param>
+    /// <param name="go"></param>
+    private void OnChangeLanguage(EventTriggerType type, GameObject go)
     {
         SetActive(manifest.languageTra.gameObject, true);
         manifest.languageScroll .Resume(m_languageCfg.Count);
@@ -365,19 +365,19 @@ public class LoginPanel : UIBase
     /// <summary>
     /// 选中切换语言
     /// </summary>
-    /// <param name="arg0"></param>
-    /// <param name="arg1"></param>
-    public void ExChangeLanguage(EventTriggerType  arg0, GameObject arg1)
+    /// <param name="type"></param>
+    /// <param name="go"></param>
+    public void ExChangeLanguage(EventTriggerType  type, GameObject go)
     {
-        SellBagItemCell cell = arg1.GetComponent<SellBagItemCell>();
+        SellBagItemCell cell = go.GetComponent<SellBagItemCell>();
         if (cell == null)
         {
             return;
         }
         InitLanguage(0, cell);
         SetActive(manifest.languageTra.gameObject, false);
-        PlayerPrefs.SetInt("Language", GameConvert.IntConvert( arg1.name));
-        LanguagePackLoader.curLanguageIndex =  GameConvert.IntConvert(arg1.name);
+        PlayerPrefs.SetInt("Language", GameConvert.IntConvert( go.name));
+        LanguagePackLoader.curLanguageIndex =  GameConvert.IntConvert(go.name);
         PanelManager.SetAllOpenPanelLanguage();
     }
 

@@ -154,9 +154,9 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     /// <summary>
     /// Row index follows the sorted TeamPlayerInfoS. Icon names start at player_01 for index 0.
     /// </summary>
-    private void OnItemShow(LoopViewPoolCell recttransform, int index)
+    private void OnItemShow(LoopViewPoolCell item, int index)
     {
-        MapItemCell cell = recttransform as MapItemCell;
+        MapItemCell cell = item as MapItemCell;
         TeamPlayerInfo TeamPlayer = null;
         TeamPlayer = TeamPlayerInfoS[index];
         SetText(cell.cellmanifest.playerName, TeamPlayer.playerName);
@@ -194,30 +194,30 @@ public class MapWholePanel : UIBase, IPointerClickHandler
 
         // A clone without a SimpleTween on its first child stays static and leaves m_lastGam
         // unchanged.
-        var gam = go.transform.GetChild(0).GetComponent<SimpleTween>();
-        if (null == gam)
+        var tween = go.transform.GetChild(0).GetComponent<SimpleTween>();
+        if (null == tween)
         {
             return;
         }
         // The clone's default scale and curve are saved before they are overwritten, so the former
         // newest marker can be put back to them.
-        var scale = gam.Scale;
-        var curve = gam.scaleCurve;
+        var scale = tween.Scale;
+        var curve = tween.scaleCurve;
         m_scaleVec.Clear();
         m_scaleVec.Add(scale1);
         m_scaleVec.Add(scale2);
         m_scaleVec.Add(scale3);
-        gam.SetTweenScale(m_scaleVec, scaleCurve);
+        tween.SetTweenScale(m_scaleVec, scaleCurve);
 
         // The first marker has no predecessor to reset.
         if (null == m_lastGam)
         {
-            m_lastGam = gam;
+            m_lastGam = tween;
             return;
         }
 
         m_lastGam.SetTweenScale(scale, curve);
-        m_lastGam = gam;
+        m_lastGam = tween;
     }
     /// <summary>
     /// Order matters. Spawn UI is hidden first, and isStart is fetched before SetTipStartPoint and
@@ -627,7 +627,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
         manifest.startPoint.localPosition = pos;
     }
 
-    public void ClickOpenDrop(EventTriggerType arg0, GameObject arg1)
+    public void ClickOpenDrop(EventTriggerType type, GameObject go)
     {
         if (manifest.openDrop.gameObject.activeSelf)
         {
@@ -640,7 +640,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     }
 
     //能否点击
-    public void CanClick(EventTriggerType arg0, GameObject arg1)
+    public void CanClick(EventTriggerType type, GameObject go)
     {
         isCanSetPoint = true;
         MapNavigationUIPanel mapNavPanel = PanelManager.GetPanel<MapNavigationUIPanel>(typeof(MapNavigationUIPanel).Name);
@@ -654,7 +654,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
         SetStartPointShow();
     }
 
-    public void ClickEnemyInfo(EventTriggerType arg0, GameObject arg1)
+    public void ClickEnemyInfo(EventTriggerType type, GameObject go)
     {
         // Only one reveal request is sent per panel instance. The coin check uses the count read
         // at start.
@@ -729,8 +729,8 @@ public class MapWholePanel : UIBase, IPointerClickHandler
             case 1:
                 int count = varList.Length;
                 // Trailing slots that do not fill a whole triple are skipped.
-                int num = (count - 1) / 3;
-                for (int i = 1; i <= num; i++)
+                int pointCount = (count - 1) / 3;
+                for (int i = 1; i <= pointCount; i++)
                 {
                     long rguid = varList.ReadInt64((i - 1) * 3 + 1);
                     float x = varList.ReadFloat((i - 1) * 3 + 2);
