@@ -155,7 +155,7 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 				// DeadBoxOpenRange values.
 				if (isBox && itemID == 0)
 				{
-					ResourceBoxManager.ResourcesBox(key, position, 444444, isBox, itemID, 2f, ItemList);
+					ResourceBoxManager.ResourcesBox(key, position, DeadBoxEffectID, isBox, itemID, DeadBoxOpenRange, ItemList);
 				}
 			}
 			else
