@@ -225,8 +225,7 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 		for (int i = 0; i < ResourceBoxManager.m_resourceBoxList.Count; i++)
 		{
 			ResourceBoxManager.ResourceBox resourceBox = ResourceBoxManager.m_resourceBoxList[i];
-			Vector3 position2 = resourceBox.position;
-			Vector3 vector = position2 - position;
+			Vector3 vector = resourceBox.position - position;
 			// Only horizontal distance counts. Height is ignored.
 			vector.y = 0f;
 			float sqrMagnitude = vector.sqrMagnitude;
