@@ -110,13 +110,13 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 		{
 			// By this point the row is gone from the record, so the key is read from the removed
 			// values in oldValue.
-			List<object> list2 = (List<object>)oldValue;
-			if (list2 == null)
+			List<object> removedRow = (List<object>)oldValue;
+			if (removedRow == null)
 			{
 				return;
 			}
-			long nNetObjID2 = GameConvert.LongConvert(list2[0], 0L);
-			ResourceBoxManager.DestroyBox(nNetObjID2);
+			long key = GameConvert.LongConvert(removedRow[0], 0L);
+			ResourceBoxManager.DestroyBox(key);
 			break;
 		}
 		}
@@ -134,22 +134,22 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 				{
 					','
 				})[0], 0);
-				EquipMainCfg value = ConfigManager.Get<EquipMainCfgLoader>().GetValue(itemID);
-				if (value != null)
+				EquipMainCfg equipCfg = ConfigManager.Get<EquipMainCfgLoader>().GetValue(itemID);
+				if (equipCfg != null)
 				{
-					ResourceBoxManager.ResourcesBox(key, position, GameConvert.IntConvert(value.DropEffectID), isBox, itemID, value.PickupRange, ItemList);
+					ResourceBoxManager.ResourcesBox(key, position, GameConvert.IntConvert(equipCfg.DropEffectID), isBox, itemID, equipCfg.PickupRange, ItemList);
 				}
 				else
 				{
-					ItemMainCfg value2 = ConfigManager.Get<ItemMainCfgLoader>().GetValue(itemID);
-					if (value2 != null)
+					ItemMainCfg itemCfg = ConfigManager.Get<ItemMainCfgLoader>().GetValue(itemID);
+					if (itemCfg != null)
 					{
-						ResourceBoxManager.ResourcesBox(key, position, GameConvert.IntConvert(value2.DropEffectID), isBox, itemID, value2.PickupRange, ItemList);
+						ResourceBoxManager.ResourcesBox(key, position, GameConvert.IntConvert(itemCfg.DropEffectID), isBox, itemID, itemCfg.PickupRange, ItemList);
 					}
 				}
 			}
-			pubg_drop_main value3 = ConfigManager.Get<PubgDropMainLoader>().GetValue(itemID);
-			if (value3 == null)
+			pubg_drop_main dropCfg = ConfigManager.Get<PubgDropMainLoader>().GetValue(itemID);
+			if (dropCfg == null)
 			{
 				// A box with no id and no drop config falls back to the DeadBoxEffectID and
 				// DeadBoxOpenRange values.
@@ -160,7 +160,7 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 			}
 			else
 			{
-				ResourceBoxManager.ResourcesBox(key, position, value3.effectID, isBox, itemID, (float)value3.OpenRange, ItemList);
+				ResourceBoxManager.ResourcesBox(key, position, dropCfg.effectID, isBox, itemID, (float)dropCfg.OpenRange, ItemList);
 			}
 		}
 		catch (Exception ex)
@@ -182,10 +182,10 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 	public static void ResourcesBox(long key, Vector3 position, int effectID, bool isBox, int itemID, float openRange, string itemList)
 	{
 		ResourceBoxManager.m_tempResourceBox.Key = key;
-		// A miss returns the complement of the insertion index, and ~num restores it to keep the
+		// A miss returns the complement of the insertion index, and ~index restores it to keep the
 		// order.
-		int num = ResourceBoxManager.m_resourceBoxList.BinarySearch(ResourceBoxManager.m_tempResourceBox);
-		if (num >= 0)
+		int index = ResourceBoxManager.m_resourceBoxList.BinarySearch(ResourceBoxManager.m_tempResourceBox);
+		if (index >= 0)
 		{
 			Debug.LogWarning("Duplicated key in ResourceBoxManager");
 			return;
@@ -202,7 +202,7 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 		{
 			resourceBox.effectObj = EffectManager.Play(effectID, position, Quaternion.identity, EffectRuntimeQuality.High);
 		}
-		ResourceBoxManager.m_resourceBoxList.Insert(~num, resourceBox);
+		ResourceBoxManager.m_resourceBoxList.Insert(~index, resourceBox);
 	}
 	private void CheckCanOpenResourcesBox()
 	{
@@ -220,18 +220,18 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 		// Only a box with squared distance under 100 can become CanPickBox. A box with OpenRange
 		// 12 at 11 units is in range (121 <= 144) and shows the panel, but is not selected (121 >=
 		// 100).
-		float num = 100f;
-		bool flag = false;
+		float nearestSqrDistance = 100f;
+		bool anyInRange = false;
 		for (int i = 0; i < ResourceBoxManager.m_resourceBoxList.Count; i++)
 		{
 			ResourceBoxManager.ResourceBox resourceBox = ResourceBoxManager.m_resourceBoxList[i];
-			Vector3 vector = resourceBox.position - position;
+			Vector3 offset = resourceBox.position - position;
 			// Only horizontal distance counts. Height is ignored.
-			vector.y = 0f;
-			float sqrMagnitude = vector.sqrMagnitude;
+			offset.y = 0f;
+			float sqrMagnitude = offset.sqrMagnitude;
 			if (sqrMagnitude <= resourceBox.OpenRange * resourceBox.OpenRange)
 			{
-				flag = true;
+				anyInRange = true;
 				if (this.pickUpPanel == null)
 				{
 					this.pickUpPanel = PanelManager.OpenPanel<PickUpPanel>("PickUpPanel", UILAYER.NORMAL, new object[0]);
@@ -239,10 +239,10 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 				// The previous selection is taken before updating, so the panel refreshes when the
 				// chosen box changes.
 				ResourceBoxManager.ResourceBox canPickBox = this.pickUpPanel.CanPickBox;
-				if (sqrMagnitude < num)
+				if (sqrMagnitude < nearestSqrDistance)
 				{
 					this.pickUpPanel.CanPickBox = resourceBox;
-					num = sqrMagnitude;
+					nearestSqrDistance = sqrMagnitude;
 				}
 				if (!this.pickUpPanel.pickUpGoIsVisible || canPickBox != resourceBox)
 				{
@@ -253,7 +253,7 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 		}
 		// When nothing is in range, the prompt is hidden and cleared, but the panel stays open for
 		// reuse.
-		if (!flag && this.pickUpPanel != null)
+		if (!anyInRange && this.pickUpPanel != null)
 		{
 			this.pickUpPanel.pickUpGoIsVisible = false;
 			this.pickUpPanel.SetVisbale();
@@ -267,13 +267,13 @@ public class ResourceBoxManager : ManagerTemplate<ResourceBoxManager>
 	private static void DestroyBoxInteral(long key)
 	{
 		ResourceBoxManager.m_tempResourceBox.Key = key;
-		int num = ResourceBoxManager.m_resourceBoxList.BinarySearch(ResourceBoxManager.m_tempResourceBox);
-		if (num < 0)
+		int index = ResourceBoxManager.m_resourceBoxList.BinarySearch(ResourceBoxManager.m_tempResourceBox);
+		if (index < 0)
 		{
 			return;
 		}
-		ResourceBoxManager.ResourceBox resourceBox = ResourceBoxManager.m_resourceBoxList[num];
-		ResourceBoxManager.m_resourceBoxList.RemoveAt(num);
+		ResourceBoxManager.ResourceBox resourceBox = ResourceBoxManager.m_resourceBoxList[index];
+		ResourceBoxManager.m_resourceBoxList.RemoveAt(index);
 		if (resourceBox.effectObj != null)
 		{
 			resourceBox.effectObj.Stop();
