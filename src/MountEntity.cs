@@ -29,7 +29,7 @@ public class MountEntity : BaseEntity
         yield return request;
 
         GameObject prefab = request.GetAsset<GameObject>();
-        SetAvatar(Object.Instantiate(prefab) as GameObject);
+        SetAvatar(Object.Instantiate(prefab));
     }
 
     protected override IEnumerator OnSetupController()

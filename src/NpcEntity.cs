@@ -189,7 +189,7 @@ public class NpcEntity : BaseEntity
         }
 
         GameObject prefab = request.GetAsset<GameObject>();
-        GameObject model = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        GameObject model = UnityEngine.Object.Instantiate(prefab);
 
         // The model itself is the skeleton that ChangeSkin attaches renderers to.
         playerSkeleton = model;

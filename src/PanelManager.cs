@@ -59,7 +59,7 @@ public class PanelManager : MonoBehaviourSingleton<PanelManager>
             {
                 return null;
             }
-            GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, root, false);
+            GameObject go = UnityEngine.Object.Instantiate(prefab, root, false);
             go.name = name;
             panel = go.GetComponent<UIBase>();
             if (panel == null)

@@ -43,7 +43,7 @@ public class PetEntity : BaseEntity
         yield return request;
 
         GameObject prefab = request.GetAsset<GameObject>();
-        GameObject model = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        GameObject model = UnityEngine.Object.Instantiate(prefab);
         SetAvatar(model);
     }
     protected override IEnumerator OnSetupController()
