@@ -99,8 +99,7 @@ public class NewNumberTrunView : MonoBehaviour {
         {
             // Row i shows number+i wrapped once; for example, 7 gives 7, 8, 9, 0, 1. The single
             // wrap holds for at most 11 rows.
-            int item = childItem[i].ResetNumber(i + number);
-            childItem[i].ShowNumber(item);
+            childItem[i].ShowNumber(childItem[i].ResetNumber(i + number));
         }
     }
 
@@ -183,8 +182,7 @@ class NumberTrunItem
     public void MoveToTail(NumberTrunItem tail)
     {
         item.localPosition = new Vector3(item.localPosition.x, tail.item.localPosition.y - intervalY, 0);
-        int number = ResetNumber(tail.number+1);
-        ShowNumber(number);
+        ShowNumber(ResetNumber(tail.number+1));
     }
     public int ResetNumber(int number)
     {

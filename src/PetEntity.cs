@@ -43,8 +43,7 @@ public class PetEntity : BaseEntity
         yield return request;
 
         GameObject prefab = request.GetAsset<GameObject>();
-        GameObject model = UnityEngine.Object.Instantiate(prefab);
-        SetAvatar(model);
+        SetAvatar(UnityEngine.Object.Instantiate(prefab));
     }
     protected override IEnumerator OnSetupController()
     {
@@ -70,9 +69,7 @@ public class PetEntity : BaseEntity
 
         AutoUnloadAsset(request);
 
-        RuntimeAnimatorController controller = request.GetAsset<RuntimeAnimatorController>();
-
-        SetAnimatorController(controller);
+        SetAnimatorController(request.GetAsset<RuntimeAnimatorController>());
 
         // After the controller loads, the pet is placed 2.1 units along world -x from the owner.
         // This offset does not depend on which way the owner faces.
@@ -84,8 +81,7 @@ public class PetEntity : BaseEntity
         if (Owner != null)
         {
             Vector3 masterPos = Owner.transform.position;
-            Vector3 pos = new Vector3(masterPos.x - 2.1f, masterPos.y, masterPos.z);
-            this.transform.position = pos;
+            this.transform.position = new Vector3(masterPos.x - 2.1f, masterPos.y, masterPos.z);
         }
 
     }
@@ -111,8 +107,7 @@ public class PetEntity : BaseEntity
         //相差太远直接拉到身后  
         if (mag > 7)
         {
-            Vector3 newPos = new Vector3(masterPos.x - 2.1f, masterPos.y, masterPos.z);
-            this.transform.position = newPos;
+            this.transform.position = new Vector3(masterPos.x - 2.1f, masterPos.y, masterPos.z);
         }
         else
         {
@@ -122,8 +117,7 @@ public class PetEntity : BaseEntity
             if (mag > 2.01f)
             {
                 Vector3 speed = (masterPos - pos).normalized * 2;
-                Vector3 moveTo = (masterPos - speed);
-                MoveTo(moveTo, true);
+                MoveTo(masterPos - speed, true);
             }
         }
     }

@@ -796,8 +796,7 @@ public class PlayerEntity : BaseEntity
         AMLoadAssetOperation request = AssetBundleManager.LoadAssetAsync(resPath, controllerName, typeof(RuntimeAnimatorController));
         AutoUnloadAsset(request);
         yield return request;
-        RuntimeAnimatorController controller = request.GetAsset<RuntimeAnimatorController>();
-        SetAnimatorController(controller);
+        SetAnimatorController(request.GetAsset<RuntimeAnimatorController>());
     }
 
     protected override void OnSetupMovementMode()
@@ -928,8 +927,7 @@ public class PlayerEntity : BaseEntity
 
         for (int i = 0; i < 3; ++i)
         {
-            object red = netObject.GetRecordValue("ShortcutRec", 0, i);
-            int skillId = (int)red;
+            int skillId = (int)netObject.GetRecordValue("ShortcutRec", 0, i);
             SkillMainCfgLoader skillMainCfgLoader = ConfigManager.Get<SkillMainCfgLoader>();
             SkillMainCfg cfg = skillMainCfgLoader.GetValue(skillId);
             if (cfg == null)

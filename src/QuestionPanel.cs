@@ -404,8 +404,7 @@ public class QuestionPanel:UIBase
 			var guid = GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 0), 0);
 			if (guid != mainRGuid)
 				continue;
-			var integral = GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 4), 0);
-			return integral;
+			return GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 4), 0);
 		}
 		return 0;
 	}

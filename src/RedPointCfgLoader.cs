@@ -56,8 +56,7 @@ public class RedPointCfgLoader : ConfigLoaderBase
         // An unknown panel gets a new empty list, never null. Adding to that list does not
         // register the panel.
         List<int> list;
-        bool bSuccess = m_RedPointPanelDic.TryGetValue(panel, out list);
-        if (!bSuccess)
+        if (!m_RedPointPanelDic.TryGetValue(panel, out list))
         {
             list = new List<int>();
         }

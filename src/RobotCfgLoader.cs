@@ -91,7 +91,6 @@ public class RobotCfgLoader : ConfigLoaderBase
     /// </summary>
     public List<RobotCfg> GetData()
     {
-        List<RobotCfg> list = m_data.Values.ToList();
-        return list;
+        return m_data.Values.ToList();
     }
 }

@@ -50,8 +50,7 @@ public class RoleRandomNameCfgLoader : ConfigLoaderBase
     {
         // The m_name piece comes first, then the m_last_name piece. Either part is empty when its
         // pool is empty.
-        string name = GetName() + GetLastName();
-        return name;
+        return GetName() + GetLastName();
     }
     private string GetLastName()
     {

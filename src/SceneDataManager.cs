@@ -219,8 +219,7 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 	{
 		// Auto-move is stopped before the cutscene plays.
 		this.BreakAutoMove();
-		string text = varList.ReadString(0);
-		CutsceneManager.Play(text);
+		CutsceneManager.Play(varList.ReadString(0));
 	}
 
 	private void OnCutSceneEnd(GameEventTypes eventType, params object[] args)

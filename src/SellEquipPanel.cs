@@ -38,7 +38,7 @@ public class SellEquipPanel : UIBase
 
     private void OpenSetting(EventTriggerType type , GameObject go)
     {
-       var panel= PanelManager.OpenPanel("SystemSelectPanel", UILAYER.NORMAL);
+       PanelManager.OpenPanel("SystemSelectPanel", UILAYER.NORMAL);
         PanelManager.ClosePanel("SellEquipPanel");
     }
 

@@ -69,8 +69,7 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
     {
         // Any query, including the one on player creation, restarts the five second interval.
         checkTime = Time.time;
-        long clientTime = GetClientTime();
-        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_QUERY_SERVER_TIME, clientTime);
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_QUERY_SERVER_TIME, GetClientTime());
     }
 
     public static long GetServerTime()
@@ -78,8 +77,7 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
         long clientTime = GetClientTime();
         // Local elapsed time is added to the last server stamp, e.g. received 5000 at client 1000,
         // now client 1300, gives 5300 ms.
-        long serverTime = (clientTime - lastReceiveClientTime) + lastReceiveServerTime;
-        return serverTime;
+        return (clientTime - lastReceiveClientTime) + lastReceiveServerTime;
     }
 
     public static DateTime GetCurrDateTime()
@@ -89,22 +87,19 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
         double secsTimeStampDouble = GetServerTime() / 1000;
 
         DateTime originTime_LocalTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-        DateTime currTime_LocalTime = originTime_LocalTime.AddSeconds(secsTimeStampDouble); // 当地时间
-        return currTime_LocalTime;
+        return originTime_LocalTime.AddSeconds(secsTimeStampDouble); // 当地时间
     }
 
     public static string GetCurrFormatTime()
     {
-        string formatTime = GetCurrDateTime().ToString("HH:mm:ss");
-        return formatTime;
+        return GetCurrDateTime().ToString("HH:mm:ss");
     }
 
     public static long GetClientTime()
     {
         DateTime time19700101 = new DateTime(1970, 1, 1, 0, 0, 0);
         // Ticks are 100 ns, so dividing by 10000 gives milliseconds since 1970-01-01 UTC.
-        long nowClientTime = ((DateTime.Now.ToUniversalTime().Ticks - time19700101.Ticks) / 10000);
-        return nowClientTime;
+        return ((DateTime.Now.ToUniversalTime().Ticks - time19700101.Ticks) / 10000);
     }
 
     /// <summary>
@@ -124,7 +119,6 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
         DateTime originTime_LocalTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
         // Whole seconds only, as in GetCurrDateTime.
         double secsTimeStampDouble = t / 1000;
-        DateTime currTime_LocalTime = originTime_LocalTime.AddSeconds(secsTimeStampDouble); // 当地时间
-        return currTime_LocalTime;
+        return originTime_LocalTime.AddSeconds(secsTimeStampDouble); // 当地时间
     }
 }
