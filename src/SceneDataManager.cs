@@ -87,9 +87,9 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 			this.m_autoMoveEntity = null;
 			return;
 		}
-		float num = Vector3.Distance(this.m_autoMoveEntity.Position, mainPlayer.Position);
-		float num2 = this.m_autoMoveEntity.NetObject.GetProperty<float>("CollideRadius", 0f) + mainPlayer.NetObject.GetProperty<float>("CollideRadius", 0f);
-		if (num > num2 + 2f)
+		float distance = Vector3.Distance(this.m_autoMoveEntity.Position, mainPlayer.Position);
+		float radii = this.m_autoMoveEntity.NetObject.GetProperty<float>("CollideRadius", 0f) + mainPlayer.NetObject.GetProperty<float>("CollideRadius", 0f);
+		if (distance > radii + 2f)
 		{
 			return;
 		}
@@ -242,8 +242,8 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		}
 		// An FB scene either plays its cutscene, with the event starting in OnCutSceneEnd, or
 		// starts the event at once.
-		int property = scene.GetProperty<int>("EventID", 0);
-		this.m_cloneRuleCfg = ConfigManager.Get<RuleConfigCfgLoader>().GetRuleCfgByID(property);
+		int eventID = scene.GetProperty<int>("EventID", 0);
+		this.m_cloneRuleCfg = ConfigManager.Get<RuleConfigCfgLoader>().GetRuleCfgByID(eventID);
 		string cutScenes = RuleUtils.GetCutScenes(this.m_cloneRuleCfg);
 		if (string.IsNullOrEmpty(cutScenes))
 		{
@@ -268,16 +268,16 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 			// 4 and 3. The message shows only when this is not a continuation, i.e. the previous
 			// ID is 0. This case returns before the reset below, so the ID carries over between
 			// successive challenge scenes.
-			int num = id % 10;
+			int stage = id % 10;
 			int preCloneEventID = this.m_preCloneEventID;
 			this.m_preCloneEventID = id;
-			if (preCloneEventID == 0 && num > 1)
+			if (preCloneEventID == 0 && stage > 1)
 			{
 				string language = GameItemUtil.GetLanguage("HeroFightPanel_1");
 				string message = GameItemUtil.FormatStringByLanguage(language, new string[]
 				{
-					num.ToString(),
-					(num - 1).ToString()
+					stage.ToString(),
+					(stage - 1).ToString()
 				});
 				CommonMessagePanel commonMessagePanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel", UILAYER.NORMAL, new object[0]);
 				commonMessagePanel.Init(null, message);
@@ -316,9 +316,9 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		{
 			return;
 		}
-		int num = 0;
-		Vector3 randomClonePos = RuleUtils.GetRandomClonePos(this.m_cloneRuleCfg, out num);
-		NpcCfg config = ConfigManager.Get<NpcCfgLoader>().GetConfig(num);
+		int npcConfigID = 0;
+		Vector3 randomClonePos = RuleUtils.GetRandomClonePos(this.m_cloneRuleCfg, out npcConfigID);
+		NpcCfg config = ConfigManager.Get<NpcCfgLoader>().GetConfig(npcConfigID);
 		if (config == null || Vector3.zero != randomClonePos)
 		{
 			this.SetNextStageAutoMoveTarget(randomClonePos, 0, true);
@@ -327,7 +327,7 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		{
 			this.SetNextStageAutoMoveTarget(randomClonePos, 0, true);
 		}
-		this.SetNextStageAutoMoveTarget(randomClonePos, num, true);
+		this.SetNextStageAutoMoveTarget(randomClonePos, npcConfigID, true);
 	}
 
 	private void OnCloneTeamResult(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
@@ -382,16 +382,16 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 	private int random_event(int eventId)
 	{
 		string systemConfig = ConfigManager.Get<SystemCfgLoader>().GetSystemConfig("HuanYeRandom", "RandomEvent");
-		string[] array = systemConfig.Split(new char[]
+		string[] eventIds = systemConfig.Split(new char[]
 		{
 			','
 		});
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < eventIds.Length; i++)
 		{
-			int num = GameConvert.IntConvert(array[i], 0);
-			if (num == eventId)
+			int id = GameConvert.IntConvert(eventIds[i], 0);
+			if (id == eventId)
 			{
-				return GameConvert.IntConvert(array[0], 0);
+				return GameConvert.IntConvert(eventIds[0], 0);
 			}
 		}
 		return eventId;
@@ -400,17 +400,17 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 	public bool IsFBScene(NetObject scene)
 	{
 		// A missing EventID reads as 0, so the scene is not FB.
-		int property = scene.GetProperty<int>("EventID", 0);
-		return property > 0;
+		int eventID = scene.GetProperty<int>("EventID", 0);
+		return eventID > 0;
 	}
 
 	private void OnAddSkillEvent(int event_id)
 	{
 		SkillCloneCfg config = ConfigManager.Get<SkillCloneCfgLoader>().GetConfig(event_id);
-		int property = EntityManager.MainPlayer.NetObject.GetProperty<int>("Prof", 0);
-		int itemByProf = config.GetItemByProf(property);
-		ItemMainCfg value = ConfigManager.Get<ItemMainCfgLoader>().GetValue(itemByProf);
-		this.m_addSkillID = GameConvert.IntConvert(value.CustomArgs, 0);
+		int prof = EntityManager.MainPlayer.NetObject.GetProperty<int>("Prof", 0);
+		int itemByProf = config.GetItemByProf(prof);
+		ItemMainCfg itemCfg = ConfigManager.Get<ItemMainCfgLoader>().GetValue(itemByProf);
+		this.m_addSkillID = GameConvert.IntConvert(itemCfg.CustomArgs, 0);
 	}
 
 	public int GetAddSkillID()
@@ -448,8 +448,8 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		{
 			return;
 		}
-		int num = varList.ReadNextInt32();
-		if (num == 0)
+		int layout = varList.ReadNextInt32();
+		if (layout == 0)
 		{
 			this.offlineExp.isValid = true;
 			this.offlineExp.bekillName = varList.ReadNextString();
@@ -461,11 +461,11 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 			hangupExpUIPanel.ShowFunction1(this.offlineExp);
 			return;
 		}
-		long nextInt = varList.ReadNextInt64();
-		int nextInt2 = varList.ReadNextInt32();
-		long nextInt3 = varList.ReadNextInt64();
-		int nextInt4 = varList.ReadNextInt32();
-		hangupExpUIPanel.ShowFunction(nextInt, nextInt2, nextInt3, nextInt4);
+		long getExp = varList.ReadNextInt64();
+		int passTime = varList.ReadNextInt32();
+		long coinValue = varList.ReadNextInt64();
+		int coinType = varList.ReadNextInt32();
+		hangupExpUIPanel.ShowFunction(getExp, passTime, coinValue, coinType);
 	}
 
 	private void RegisterQuestion()
@@ -475,20 +475,20 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 
 	private bool EnterQuesScene(NetObject scene)
 	{
-		long property = scene.GetProperty<long>("QuesStartTime", 0L);
-		if (property <= 0L)
+		long startTime = scene.GetProperty<long>("QuesStartTime", 0L);
+		if (startTime <= 0L)
 		{
 			return false;
 		}
-		int property2 = scene.GetProperty<int>("QuestionIndex", 0);
+		int questionIndex = scene.GetProperty<int>("QuestionIndex", 0);
 		long serverTime = ServerTimeManager.GetServerTime();
 		SceneDataManager.QUESTION_TYPE questionType = this.GetQuestionType();
-		if (property2 <= 0)
+		if (questionIndex <= 0)
 		{
 			// For a start time already past, the difference is divided by 1000 for StartCount,
 			// e.g. -4500 gives 4. Otherwise this falls through to a mid-session entry.
-			long num = property - serverTime;
-			if (num < 0L)
+			long untilStart = startTime - serverTime;
+			if (untilStart < 0L)
 			{
 				if (questionType == SceneDataManager.QUESTION_TYPE.QUESTION_TYPE_GUILD)
 				{
@@ -497,7 +497,7 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 				else if (questionType == SceneDataManager.QUESTION_TYPE.QUESTION_TYPE_NORMAL)
 				{
 					QuestionPanel questionPanel = PanelManager.OpenPanel<QuestionPanel>("QuestionPanel", UILAYER.NORMAL, new object[0]);
-					questionPanel.StartCount(Mathf.Abs((int)num) / 1000);
+					questionPanel.StartCount(Mathf.Abs((int)untilStart) / 1000);
 				}
 				return true;
 			}
@@ -531,9 +531,9 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		{
 			return;
 		}
-		int num = varList.ReadInt32(0);
+		int countdown = varList.ReadInt32(0);
 		QuestionPanel questionPanel = PanelManager.OpenPanel<QuestionPanel>("QuestionPanel", UILAYER.NORMAL, new object[0]);
-		questionPanel.StartCount(num);
+		questionPanel.StartCount(countdown);
 	}
 
 	protected override void InitManager()
