@@ -28,16 +28,16 @@ public class RoleRandomNameCfgLoader : ConfigLoaderBase
 
     private void OnReadRow(RoleRandomNameCfg row)
     {
-        string s = row.Content;
+        string piece = row.Content;
         // Substring(0, 3) throws for an ID with fewer than three digits, for example 15.
         if (row.ID.ToString().Substring(0, 3) == "151")
         {
-            m_name.Add(s);
+            m_name.Add(piece);
 
         }
         if (row.ID.ToString().Substring(0, 3) == "152")
         {
-            m_last_name.Add(s);
+            m_last_name.Add(piece);
         }
     }
     protected override void OnUnload()
@@ -54,26 +54,26 @@ public class RoleRandomNameCfgLoader : ConfigLoaderBase
     }
     private string GetLastName()
     {
-        // Integer Random.Range excludes the upper bound, so c is always 1 and exactly one piece is
+        // Integer Random.Range excludes the upper bound, so count is always 1 and exactly one piece is
         // appended.
-        int c = UnityEngine.Random.Range(1, 2);
-        string s2 = string.Empty;
+        int count = UnityEngine.Random.Range(1, 2);
+        string lastName = string.Empty;
         if (m_last_name != null && m_last_name.Count > 0)
         {
-            for (; c > 0; c--)
+            for (; count > 0; count--)
             {
-                int ci = UnityEngine.Random.Range(0, m_last_name.Count);
-                s2 += m_last_name[ci];
+                int index = UnityEngine.Random.Range(0, m_last_name.Count);
+                lastName += m_last_name[index];
             }
         }
-        return s2;
+        return lastName;
     }
     private string GetName()
     {
         if (m_name != null && m_name.Count > 0)
         {
-            int c = UnityEngine.Random.Range(0, m_name.Count);
-            return m_name[c];
+            int index = UnityEngine.Random.Range(0, m_name.Count);
+            return m_name[index];
         }
         return string.Empty;
     }
