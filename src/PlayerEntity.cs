@@ -291,17 +291,17 @@ public class PlayerEntity : BaseEntity
     }
     int SearchItem(int type)
     {
-        NetView mapView = NetObjectManager.GetView(viewDef);
-        if (mapView == null)
+        NetView packageView = NetObjectManager.GetView(viewDef);
+        if (packageView == null)
             return -1;
         ItemMainCfg findCfg = null;
         int findIndex = -1;
-        for (int i = 1; i <= mapView.Capacity; i++)
+        for (int i = 1; i <= packageView.Capacity; i++)
         {
-            NetObject no = mapView.GetViewObject(i);
-            if(no == null)
+            NetObject item = packageView.GetViewObject(i);
+            if(item == null)
                 continue;
-            int configId = no.ConfigID;
+            int configId = item.ConfigID;
             ItemMainCfg cfg = ConfigManager.Get<ItemMainCfgLoader>().GetValue(configId);
             if (cfg == null)
                 continue;
@@ -724,10 +724,10 @@ public class PlayerEntity : BaseEntity
 
         if (robotCfg == null)
         {
-            int robotRoleId = netObject.GetProperty<int>("RoleKey", 0);
+            int roleKey = netObject.GetProperty<int>("RoleKey", 0);
 
             RoleKeyCfgLoader roleCfgLoader = ConfigManager.Get<RoleKeyCfgLoader>();
-            RoleKeyCfg roleCfg = roleCfgLoader.GetConfig(robotRoleId);
+            RoleKeyCfg roleCfg = roleCfgLoader.GetConfig(roleKey);
 
             if (roleCfg == null)
             {
@@ -829,10 +829,10 @@ public class PlayerEntity : BaseEntity
         //触发一次显示
         UpdateHPWarning();
         bool mountState = (netObject.GetProperty<int>("MountFacadeState", 0) > 0);
-        int cfdId = netObject.GetProperty<int>("MountFacadeCfgId", 0);
-        if (mountState && cfdId > 0)
+        int mountCfgId = netObject.GetProperty<int>("MountFacadeCfgId", 0);
+        if (mountState && mountCfgId > 0)
         {
-            CreateMount(cfdId);
+            CreateMount(mountCfgId);
         }
         int petId = netObject.GetProperty<int>("CutePet", 0);
         if (petId > 0)
@@ -999,9 +999,9 @@ public class PlayerEntity : BaseEntity
                 break;
             case "MountFacadeState":
             case "MountFacadeCfgId":
-                bool ms = (netObject.GetProperty<int>("MountFacadeState", 0) > 0);
+                bool mounted = (netObject.GetProperty<int>("MountFacadeState", 0) > 0);
                 int id = netObject.GetProperty<int>("MountFacadeCfgId", 0);
-                if (ms && id > 0)
+                if (mounted && id > 0)
                 {
                     // Any change to either mount property tears down the current mount before a
                     // new one is built, so at most one mount exists.
@@ -1123,9 +1123,9 @@ public class PlayerEntity : BaseEntity
         if (MonoBehaviourSingleton<FogManager>.Instance.CanLimitFieldOfView == false)
             return;
         TeamPlayerS = EntityManager.GetTeamWithMainPlayer();
-        int num = TeamPlayerS.Count;
+        int teamCount = TeamPlayerS.Count;
         bool bCanSee = false;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < teamCount; i++)
         {
             if (TeamPlayerS[i].FogFieldOfView == null)
                 continue;
@@ -1153,22 +1153,22 @@ public class PlayerEntity : BaseEntity
     bool isCanSee()
     {
         int i, j;
-        bool c = false;
-        Vector3 test = this.Position;
+        bool inside = false;
+        Vector3 pos = this.Position;
         int numPoints = PolyPointS.Count;
         for (i = 0, j = numPoints - 1; i < numPoints; j = i++)
         {
-            float testx = PolyPointS[i].x;
-            float testy = PolyPointS[i].z;
-            float vertx = PolyPointS[j].x;
-            float verty = PolyPointS[j].z;
-            // The division is only evaluated when the first test holds, which means verty and
-            // testy lie on opposite sides of test.z and differ, so the divisor is never zero.
-            if (((testy > test.z) != (verty > test.z))
-                 && (test.x < (vertx - testx) * (test.z - testy) / (verty - testy) + testx))
-                c = !c;
+            float xi = PolyPointS[i].x;
+            float zi = PolyPointS[i].z;
+            float xj = PolyPointS[j].x;
+            float zj = PolyPointS[j].z;
+            // The division is only evaluated when the first test holds, which means zj and
+            // zi lie on opposite sides of pos.z and differ, so the divisor is never zero.
+            if (((zi > pos.z) != (zj > pos.z))
+                 && (pos.x < (xj - xi) * (pos.z - zi) / (zj - zi) + xi))
+                inside = !inside;
         }
-        return c;
+        return inside;
     }
     #endregion
 
@@ -1213,28 +1213,28 @@ public class PlayerEntity : BaseEntity
     /// </summary>
     private void OnBodyChange()
     {
-        string skeletonName = null;
+        string skinName = null;
         int robotBodyID = netObject.GetProperty<int>("BodyID", 0);
 
         if (robotBodyID < 1)
         {
-            int robotRoleId = netObject.GetProperty<int>("RoleKey", 0);
+            int roleKey = netObject.GetProperty<int>("RoleKey", 0);
 
             RoleKeyCfgLoader roleCfgLoader = ConfigManager.Get<RoleKeyCfgLoader>();
-            RoleKeyCfg roleCfg = roleCfgLoader.GetConfig(robotRoleId);
+            RoleKeyCfg roleCfg = roleCfgLoader.GetConfig(roleKey);
 
-            skeletonName = roleCfg.BornBody;
+            skinName = roleCfg.BornBody;
         }
         else
         {
             RobotCfg robotCfg = ConfigManager.Get<RobotCfgLoader>().GetValue(robotBodyID);
             if (robotCfg != null)
             {
-                skeletonName = robotCfg.MatResource;
+                skinName = robotCfg.MatResource;
             }
         }
         string body = null;
-        ChangeSkin(skeletonName);
+        ChangeSkin(skinName);
         RefreshBodyEffects(body);
     }
     #endregion
