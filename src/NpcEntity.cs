@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 public class NpcEntity : BaseEntity
 {
-    private GameObject playerSkeleton;
+    private GameObject skeleton;
     private SkinnedMeshRenderer skinnedMeshRenderer;
     private string lastSkinName;
 
@@ -29,24 +29,24 @@ public class NpcEntity : BaseEntity
         // the skeleton never carries two of them.
         if (skinnedMeshRenderer == null)
         {
-            skinnedMeshRenderer = playerSkeleton.AddComponent<SkinnedMeshRenderer>();
+            skinnedMeshRenderer = skeleton.AddComponent<SkinnedMeshRenderer>();
         }
         else
         {
             GameObject.DestroyImmediate(skinnedMeshRenderer);
-            skinnedMeshRenderer = playerSkeleton.AddComponent<SkinnedMeshRenderer>();
+            skinnedMeshRenderer = skeleton.AddComponent<SkinnedMeshRenderer>();
         }
 
         string skinAssetPath = string.Format("models/skin_{0}.bundle", skinName);
 
         // The hierarchy is deoptimized first so the bone transforms exist as children and
         // rootBone.Find can resolve them.
-        AnimatorUtility.DeoptimizeTransformHierarchy(playerSkeleton);
+        AnimatorUtility.DeoptimizeTransformHierarchy(skeleton);
         SkinnedMeshData skinData = AssetBundleManager.LoadAsset<SkinnedMeshData>(
             skinAssetPath, "skin_" + skinName);
 
         Transform[] bones = new Transform[skinData.bones.Length];
-        Transform rootBone = playerSkeleton.transform;
+        Transform rootBone = skeleton.transform;
         for (int i = 0; i < skinData.bones.Length; i++)
         {
             string boneName = skinData.bones[i];
@@ -65,7 +65,7 @@ public class NpcEntity : BaseEntity
 
         // The hierarchy is optimized again. Only the skin's extraTransformNames stay exposed as
         // transforms.
-        AnimatorUtility.OptimizeTransformHierarchy(playerSkeleton, skinData.extraTransformNames);
+        AnimatorUtility.OptimizeTransformHierarchy(skeleton, skinData.extraTransformNames);
 
         OnRendererChange();
     }
@@ -116,9 +116,9 @@ public class NpcEntity : BaseEntity
     bool isPointInPolygon()
     {
         int i, j;
-        bool c = false;
+        bool inside = false;
         //NPC位置
-        Vector3 playerPos = Position;
+        Vector3 npcPos = Position;
         //多边形顶点数
         int npoints = PolyPointS.Count;
         // This is an even-odd ray cast on the XZ plane, and height is ignored. j trails i, so the
@@ -133,12 +133,12 @@ public class NpcEntity : BaseEntity
 
             // The first test means zi and zj differ before the division runs, so horizontal edges
             // never divide by zero.
-            if ((((zi > playerPos.z) != (zj > playerPos.z)) && (playerPos.x < (xj - xi) * (playerPos.z - zi) / (zj - zi) + xi)))
+            if ((((zi > npcPos.z) != (zj > npcPos.z)) && (npcPos.x < (xj - xi) * (npcPos.z - zi) / (zj - zi) + xi)))
             {
-                c = !c;
+                inside = !inside;
             }
         }
-        return c;
+        return inside;
     }
 
 
@@ -160,24 +160,24 @@ public class NpcEntity : BaseEntity
             yield break;
         }
         string resPath = string.Empty;
-        string resMode = string.Empty;
+        string assetName = string.Empty;
 
         // Type 5 loads a skeleton bundle. For example, model "guard" gives
         // "models/skeleton_guard.bundle" with asset "guard_skeleton". Other types use
         // "models/mdl_guard.bundle" with asset "guard".
         if (npcType == 5)
         {
-            resMode = modelName + "_skeleton";
+            assetName = modelName + "_skeleton";
             resPath = string.Format("models/skeleton_{0}.bundle", modelName);
         }
         else
         {
-            resMode = modelName;
+            assetName = modelName;
             resPath = string.Format("models/mdl_{0}.bundle", modelName);
         }
 
         AMLoadAssetOperation request = AssetBundleManager.LoadAssetAsync(resPath,
-            resMode, typeof(GameObject));
+            assetName, typeof(GameObject));
 
         AutoUnloadAsset(request);
 
@@ -192,7 +192,7 @@ public class NpcEntity : BaseEntity
         GameObject model = UnityEngine.Object.Instantiate(prefab);
 
         // The model itself is the skeleton that ChangeSkin attaches renderers to.
-        playerSkeleton = model;
+        skeleton = model;
         SetAvatar(model);
 
         // The robot config is keyed by the model name converted to an int.
@@ -253,7 +253,7 @@ public class NpcEntity : BaseEntity
         if (npcConfig == null)
             return;
         // The born skin is applied once the entity is ready, after the avatar has set
-        // playerSkeleton.
+        // skeleton.
         if (npcConfig.BornBody != string.Empty)
             ChangeSkin(npcConfig.BornBody);
     }
