@@ -11,8 +11,8 @@ public class PetEntity : BaseEntity
 
     protected override void OnSetupLayer()
     {
-        int playerLayer = UnityEngine.LayerMask.NameToLayer("Pet");
-        SetLayer(playerLayer);
+        int petLayer = UnityEngine.LayerMask.NameToLayer("Pet");
+        SetLayer(petLayer);
     }
 
     protected override IEnumerator OnSetupAvatar()
@@ -103,9 +103,9 @@ public class PetEntity : BaseEntity
     {
         Vector3 masterPos = Owner.transform.position;
         Vector3 pos = this.transform.position;
-        float mag = Vector3.Distance(masterPos, pos);
+        float distance = Vector3.Distance(masterPos, pos);
         //相差太远直接拉到身后  
-        if (mag > 7)
+        if (distance > 7)
         {
             this.transform.position = new Vector3(masterPos.x - 2.1f, masterPos.y, masterPos.z);
         }
@@ -114,10 +114,10 @@ public class PetEntity : BaseEntity
             // The target is 2 units short of the owner. The 2.01 threshold lets a pet that has
             // arrived stop issuing moves. For example, with the owner at (0,0,0) and the pet at
             // (5,0,0), the distance is 5 and the pet moves to (2,0,0).
-            if (mag > 2.01f)
+            if (distance > 2.01f)
             {
-                Vector3 speed = (masterPos - pos).normalized * 2;
-                MoveTo(masterPos - speed, true);
+                Vector3 offset = (masterPos - pos).normalized * 2;
+                MoveTo(masterPos - offset, true);
             }
         }
     }
