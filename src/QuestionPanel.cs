@@ -31,7 +31,7 @@ public class QuestionPanel:UIBase
 
 	private Answer answer = null;
 	private float m_waitTime;
-	private bool isflag = false;
+	private bool isAnswering = false;
 	enum PlayerChoose
 	{
 		None,
@@ -109,8 +109,8 @@ public class QuestionPanel:UIBase
 		// closes on a missing config.
 		StartQuestion();
 
-		string Record = GameItemUtil.GetLanguage("QuestionPanel_1");
-		m_numberText.text = GameItemUtil.FormatStringByLanguage(Record,number.ToString());
+		string format = GameItemUtil.GetLanguage("QuestionPanel_1");
+		m_numberText.text = GameItemUtil.FormatStringByLanguage(format,number.ToString());
 		
 		m_curQuestion = ConfigManager.Get<QuestionBankCfgLoader>().GetConfig(questionID);
 		if(m_curQuestion == null)
@@ -134,7 +134,7 @@ public class QuestionPanel:UIBase
 		m_wrong.gameObject.SetActive(false);
 		playerChoose = PlayerChoose.EnterScene;
 		// Lets GetPlayerAnswer start sending answers. OnQuestionResult turns it off again.
-		isflag = true;
+		isAnswering = true;
 	}
 
 	/// <summary>
@@ -146,14 +146,14 @@ public class QuestionPanel:UIBase
 		for (int i = 0; i < answerList.Count; i++)
 		{
 			var node = manifest.Answers.GetChild(i);
-			var answer = node.GetComponentInChildren<Text>();
+			var label = node.GetComponentInChildren<Text>();
 			if (answerList[i] == 1)
 			{		
-				SetText(answer, GameItemUtil.GetLanguage(m_curQuestion.AnswerA));
+				SetText(label, GameItemUtil.GetLanguage(m_curQuestion.AnswerA));
 			}
 			else
 			{
-				SetText(answer, GameItemUtil.GetLanguage(m_curQuestion.AnswerB));
+				SetText(label, GameItemUtil.GetLanguage(m_curQuestion.AnswerB));
 			}
 		}
 	}
@@ -168,8 +168,8 @@ public class QuestionPanel:UIBase
 		{
 			m_count -= Time.deltaTime;
 
-			string Record = GameItemUtil.GetLanguage("QuestionPanel_6");
-			m_countText.text = GameItemUtil.FormatStringByLanguage(Record,((int)m_count).ToString());
+			string format = GameItemUtil.GetLanguage("QuestionPanel_6");
+			m_countText.text = GameItemUtil.FormatStringByLanguage(format,((int)m_count).ToString());
 		}
 		else
 		{
@@ -189,8 +189,8 @@ public class QuestionPanel:UIBase
 			{
 				m_restTime -= Time.deltaTime;
 
-				string Record = GameItemUtil.GetLanguage("QuestionPanel_5");
-				m_timeText.text = GameItemUtil.FormatStringByLanguage(Record,((int)m_restTime).ToString());
+				string format = GameItemUtil.GetLanguage("QuestionPanel_5");
+				m_timeText.text = GameItemUtil.FormatStringByLanguage(format,((int)m_restTime).ToString());
 			}
 		}
 	}
@@ -203,7 +203,7 @@ public class QuestionPanel:UIBase
 	{
 		// Init ran when the panel was first made, maybe before this scene's player arrived.
 		player = EntityManager.MainPlayer;
-		if (isflag == false || player == null)
+		if (isAnswering == false || player == null)
 			return;
 		if (Vector3.Distance(player.transform.position, m_posA) <= m_curRule.LocationRange)
 		{
@@ -267,17 +267,17 @@ public class QuestionPanel:UIBase
 		{
 			return;
 		}
-		// This local shadows the field. The area centre used for answer detection does not change
+		// A local, not the m_posA field. The area centre used for answer detection does not change
 		// here.
-		Vector3 m_posA;
+		Vector3 target;
 		switch (answer)
 		{
 			case 0:
-				if(!AnalysePosition(m_curRule.LocationA,out m_posA))
+				if(!AnalysePosition(m_curRule.LocationA,out target))
 					return;
 				break;
 			case 1:
-				if(!AnalysePosition(m_curRule.LocationB,out m_posA))
+				if(!AnalysePosition(m_curRule.LocationB,out target))
 					return;
 				break;
 			default:
@@ -285,7 +285,7 @@ public class QuestionPanel:UIBase
 		}
 		PlayerEntity player = EntityManager.MainPlayer;
 		Vector3 cur_pos = player.Position;
-		var distance = Vector3.Distance(cur_pos, m_posA);
+		var distance = Vector3.Distance(cur_pos, target);
 
 		// Already well inside the area: stop any walk in progress instead of picking a new spot.
 		if (distance <= m_curRule.LocationRange - 0.3f)
@@ -295,9 +295,9 @@ public class QuestionPanel:UIBase
 		}
 		float angle = UnityEngine.Random.Range(0, 2 * Mathf.PI);
 		var range = UnityEngine.Random.Range(0, m_curRule.LocationRange - 0.3f);
-		m_posA.x = m_posA.x + range* Mathf.Cos(angle);
-		m_posA.z = m_posA.z + range* Mathf.Sin(angle);
-		player.MoveTo(m_posA);
+		target.x = target.x + range* Mathf.Cos(angle);
+		target.z = target.z + range* Mathf.Sin(angle);
+		player.MoveTo(target);
 	}
 
 	/// <summary>
@@ -329,7 +329,7 @@ public class QuestionPanel:UIBase
 	private void OnQuestionResult(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
 	{
 		// Stop sending answers before the reveal, so moving afterwards cannot change the choice.
-		isflag = false;
+		isAnswering = false;
 		RefreshRank();
 		// Interval is in milliseconds; 0.3 s is added on top. For example, 5000 gives 5.3 s.
 		m_waitTime = m_curRule.IntervalTime / 1000 + 0.3f;
@@ -393,18 +393,18 @@ public class QuestionPanel:UIBase
 	/// </summary>
 	private long GetAchieveExp()
 	{
-		var self = NetObjectManager.Scene;
-		var row = self.GetRecordRowNum(QuestionRankPersonal);
+		var scene = NetObjectManager.Scene;
+		var row = scene.GetRecordRowNum(QuestionRankPersonal);
 		if (row == 0)
 			return 0;
 		var mainPlayer = NetObjectManager.MainPlayer;
 		var mainRGuid = mainPlayer.GetProperty<long>("RGuid");
 		for (int i = 0; i < row; i++)
 		{
-			var guid = GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 0), 0);
+			var guid = GameConvert.LongConvert(scene.GetRecordValue(QuestionRankPersonal, i, 0), 0);
 			if (guid != mainRGuid)
 				continue;
-			return GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 4), 0);
+			return GameConvert.LongConvert(scene.GetRecordValue(QuestionRankPersonal, i, 4), 0);
 		}
 		return 0;
 	}
@@ -468,23 +468,23 @@ public class QuestionPanel:UIBase
 	/// </summary>
 	private void RefreshRank()
 	{
-		var self = NetObjectManager.Scene;
+		var scene = NetObjectManager.Scene;
 		/* 列：0角色guid、1角色名字、2真实积分、3竞猜积分、4物品积分0总积分 */
-		var row = self.GetRecordRowNum(QuestionRankPersonal);
+		var row = scene.GetRecordRowNum(QuestionRankPersonal);
 		if (row == 0)
 			return;
 
-		var m_rank = m_questionRank.transform.FindChild("rank");
+		var rank = m_questionRank.transform.FindChild("rank");
 		m_questionRank.SetActive(true);
 		//排行3个
 		var tagedRow = Mathf.Min(row, 3);
 		for (var i = 1; i <= tagedRow; i++)
 		{
 			/* 1角色名字、2真实积分 */
-			var name = self.GetRecordValue(QuestionRankPersonal, i - 1, 1).ToString();
-			var integral = GameConvert.IntConvert(self.GetRecordValue(QuestionRankPersonal, i - 1, 2));
+			var name = scene.GetRecordValue(QuestionRankPersonal, i - 1, 1).ToString();
+			var integral = GameConvert.IntConvert(scene.GetRecordValue(QuestionRankPersonal, i - 1, 2));
 			/* 名次 */
-			var row_tra = m_rank.FindChild(i.ToString());
+			var row_tra = rank.FindChild(i.ToString());
 			row_tra.FindChild("name").GetComponent<Text>().text = name;
 			row_tra.FindChild("integral").GetComponent<Text>().text = integral.ToString();
 		}
@@ -494,10 +494,10 @@ public class QuestionPanel:UIBase
 		/* 自己 */
 		for (var i = 0; i < row; i++)
 		{
-			var guid = GameConvert.LongConvert(self.GetRecordValue(QuestionRankPersonal, i, 0));
+			var guid = GameConvert.LongConvert(scene.GetRecordValue(QuestionRankPersonal, i, 0));
 			if (guid != mainRGuid)
 				continue;
-			var integral = GameConvert.IntConvert(self.GetRecordValue(QuestionRankPersonal, i, 2));
+			var integral = GameConvert.IntConvert(scene.GetRecordValue(QuestionRankPersonal, i, 2));
 			SetText(m_questionRank.transform, "self/integral/value", integral);
 			//排名从1开始
 			SetText(m_questionRank.transform, "self/ranking/value", (i + 1));
@@ -510,15 +510,15 @@ public class QuestionPanel:UIBase
 	/// </summary>
 	private Vector3 GetLocation(string str)
 	{
-		Vector3 m_pos;
-		m_pos = new Vector3();
+		Vector3 pos;
+		pos = new Vector3();
 		string[] coordinates = str.Split(',');
 		if (coordinates.Length == 3)
 		{
-			m_pos = new Vector3(GameConvert.FloatConvert(coordinates[0],0), GameConvert.FloatConvert(coordinates[1],0), GameConvert.FloatConvert(coordinates[2],0));
-			return m_pos;
+			pos = new Vector3(GameConvert.FloatConvert(coordinates[0],0), GameConvert.FloatConvert(coordinates[1],0), GameConvert.FloatConvert(coordinates[2],0));
+			return pos;
 		}
-		return m_pos;
+		return pos;
 	}
 
 	private void OnQuestionStart(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
@@ -538,9 +538,9 @@ public class QuestionPanel:UIBase
 	/// </summary>
 	public void MiddleEnter()
 	{
-		var self = NetObjectManager.Scene;
-		var index = self.GetProperty<int>("QuestionIndex");
-		var startTime = self.GetProperty<long>("QuesStartTime");
+		var scene = NetObjectManager.Scene;
+		var index = scene.GetProperty<int>("QuestionIndex");
+		var startTime = scene.GetProperty<long>("QuesStartTime");
 		var serverTime = ServerTimeManager.GetServerTime();
 		if (index <= 0)
 		{
@@ -551,7 +551,7 @@ public class QuestionPanel:UIBase
 		}
 		else
 		{
-			var type = self.GetProperty<int>("QuestionType");
+			var type = scene.GetProperty<int>("QuestionType");
 			m_curRule = ConfigManager.Get<QuestionRuleCfgLoader>().GetConfig(type);
 
 
@@ -561,9 +561,9 @@ public class QuestionPanel:UIBase
 			
 			answer = new Answer();
 			answer.answerList = new List<int>();
-			answer.questionId = self.GetProperty<int>("QuestionID");
+			answer.questionId = scene.GetProperty<int>("QuestionID");
 			answer.number = index;
-			var result = self.GetProperty<int>("QuestionAnswers");
+			var result = scene.GetProperty<int>("QuestionAnswers");
 			// Both answer ids are packed as two decimal digits: 21 becomes [2, 1]. Each id must
 			// therefore be 0 to 9.
 			answer.answerList.Add(result / 10);
