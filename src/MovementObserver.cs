@@ -11,7 +11,7 @@ public class MovementObserver : MonoBehaviour
     private BaseEntity m_entity;
     private MovementMode m_lastMode;
     private QuickVarList m_netData;
-    private float m_lastSyncTime = 0;
+    private float m_syncCountdown = 0;
 
     /// <summary>
     /// Without a BaseEntity the component disables itself, so Update never reads a null entity.
@@ -35,14 +35,14 @@ public class MovementObserver : MonoBehaviour
         if(mode != m_lastMode)
         {
             // mode changed, sync at next frame
-            m_lastSyncTime = 0;
+            m_syncCountdown = 0;
         }
         m_lastMode = mode;
 
-        m_lastSyncTime -= Time.deltaTime;
-        if(m_lastSyncTime < 0)
+        m_syncCountdown -= Time.deltaTime;
+        if(m_syncCountdown < 0)
         {
-            m_lastSyncTime = syncInterval;
+            m_syncCountdown = syncInterval;
             SyncNow();
         }
     }

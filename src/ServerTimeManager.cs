@@ -12,7 +12,7 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
     const int CHECK_TIME = 5;
     static long lastReceiveClientTime;
     static long lastReceiveServerTime;
-    static float checkTime;
+    static float lastQueryTime;
 
     protected override void InitManager()
     {
@@ -58,7 +58,7 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
     {
         if (NetworkManager.Connected)
         {
-            if (Time.time - checkTime > CHECK_TIME)
+            if (Time.time - lastQueryTime > CHECK_TIME)
             {
                 QueryServerTime();
             }
@@ -68,7 +68,7 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
     public static void QueryServerTime()
     {
         // Any query, including the one on player creation, restarts the five second interval.
-        checkTime = Time.time;
+        lastQueryTime = Time.time;
         NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_QUERY_SERVER_TIME, GetClientTime());
     }
 
