@@ -10,7 +10,7 @@ public class SImage : MonoBehaviour
 
     private string assetName;
 
-    private bool isVoluation;
+    private bool isApplied;
 
     private Sprite baseSprite;
 
@@ -28,14 +28,14 @@ public class SImage : MonoBehaviour
     void Update()
     {
         // Once the loaded sprite is applied, polling stops until a new name is set.
-        if (isVoluation)
+        if (isApplied)
             return;
 
         if (spriteObject != null && spriteObject.isLoaded)
         {
             image.enabled = true;
             image.sprite = spriteObject.sprite;
-            isVoluation = true;
+            isApplied = true;
 
             MaskScale();
         }
@@ -53,7 +53,7 @@ public class SImage : MonoBehaviour
         }
 
         this.assetName = assetName;
-        isVoluation = false;
+        isApplied = false;
         Initial();
     }
 

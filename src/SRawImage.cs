@@ -10,7 +10,7 @@ public class SRawImage : MonoBehaviour
 
     private string assetName;
 
-    private bool isVoluation;
+    private bool isApplied;
 
     private Texture baseTexture;
 
@@ -25,7 +25,7 @@ public class SRawImage : MonoBehaviour
 
     void Update()
     {
-        if (isVoluation)
+        if (isApplied)
             return;
 
         if (textureObject != null && textureObject.isLoaded)
@@ -33,7 +33,7 @@ public class SRawImage : MonoBehaviour
             image.enabled = true;
             image.texture = textureObject.texture;
             // Applied once; Update stops checking until a name is set again.
-            isVoluation = true;
+            isApplied = true;
         }
     }
 
@@ -45,7 +45,7 @@ public class SRawImage : MonoBehaviour
         // Unlike SImage there is no same-name check, so repeating a name starts a new lookup and
         // load.
         this.assetName = assetName;
-        isVoluation = false;
+        isApplied = false;
         Initial();
     }
 
