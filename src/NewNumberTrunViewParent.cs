@@ -10,7 +10,7 @@ public class NewNumberTrunViewParent:MonoBehaviour
 {
     private int[] numberList;//翻转数字集合
     private bool trunImmediate;//是否平滑数字
-    private bool isPlayer;
+    private bool isPlaying;
     private float trunSpeed = 20;
     public LoopHorizontalScrollView ScrollView;
     List<NewNumberTrunView> numberChild = new List<NewNumberTrunView>();
@@ -24,16 +24,16 @@ public class NewNumberTrunViewParent:MonoBehaviour
         Debug.Log(trunImmediate);
         Debug.Log(trunSpeed);
     }
-    void OnItemShowHandle(LoopViewPoolCell recttransform,int index)
+    void OnItemShowHandle(LoopViewPoolCell cell,int index)
     {
     }
 
 
     void Update () {
-        if (!isPlayer)
+        if (!isPlaying)
             return;
         if (numberChild == null || numberChild.Count <= 0)
-            isPlayer = false;
+            isPlaying = false;
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ public class NewNumberTrunViewParent:MonoBehaviour
         trunImmediate = immediate;
         // Previous digit views are cleared before each play.
         numberChild.Clear();
-        isPlayer = true;
+        isPlaying = true;
         // One entry per character of the decimal string, most significant first. For example, 305
         // gives three entries.
         string strNumber = number.ToString();
