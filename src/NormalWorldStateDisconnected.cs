@@ -25,11 +25,11 @@ public class NormalWorldStateDisconnected : IDisconnected
 
     public override bool Check()
     {
-        IState s = StateControllerManager.CurrentState();
-        if (s is WorldState)
+        IState state = StateControllerManager.CurrentState();
+        if (state is WorldState)
         {
-            WorldState ws = s as WorldState;
-            return ws != null;
+            WorldState worldState = state as WorldState;
+            return worldState != null;
         }
 
         return false;

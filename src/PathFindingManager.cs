@@ -13,13 +13,13 @@ public class PathFindingManager : MonoBehaviourSingleton<PathFindingManager>
     /// </summary>
     public static bool CalculatePath(Vector3 start, Vector3 end, ref List<Vector3> path)
     {
-        ABPath p = ABPath.Construct(start, end);
+        ABPath abPath = ABPath.Construct(start, end);
         path.Clear();
-        if (p.error || p.vectorPath.Count == 0)
+        if (abPath.error || abPath.vectorPath.Count == 0)
         {
             return false;
         }
-        path.AddRange(p.vectorPath);
+        path.AddRange(abPath.vectorPath);
         return true;
     }
 

@@ -76,10 +76,10 @@ public class SmartActionGuideShow : SmartActionBase
         for(int i = 0; i < guideShowList.Count; ++i)
         {
             GuideShowArgs data = guideShowList[i];
-            string[] args1 = data.guideObjArgs.Split('/');
-            if(args1.Length > 0)
+            string[] segments = data.guideObjArgs.Split('/');
+            if(segments.Length > 0)
             {
-                prefixName = args1[0];
+                prefixName = segments[0];
                 break;
             }
         }
