@@ -48,35 +48,35 @@ public class CommonEventDropCfgLoader : ConfigLoaderBase
         {
             // Entries come in whole ID,count pairs. For example, "101,5,102,3" gives item 101 x5
             // and item 102 x3.
-            string[] array = commonEventDropCfg.DropItem.Split(new char[]
+            string[] itemParts = commonEventDropCfg.DropItem.Split(new char[]
             {
                 ','
             });
             int i = 0;
-            while (i < array.Length)
+            while (i < itemParts.Length)
             {
                 list.Add(new DropItem
                 {
-                    ItemID = GameConvert.IntConvert(array[i++], 0),
-                    Count = GameConvert.IntConvert(array[i++], 0)
+                    ItemID = GameConvert.IntConvert(itemParts[i++], 0),
+                    Count = GameConvert.IntConvert(itemParts[i++], 0)
                 });
             }
         }
         if (!string.IsNullOrEmpty(commonEventDropCfg.DropHuoBi))
         {
-            string[] array2 = commonEventDropCfg.DropHuoBi.Split(new char[]
+            string[] currencyParts = commonEventDropCfg.DropHuoBi.Split(new char[]
             {
                 ','
             });
             int j = 0;
-            while (j < array2.Length)
+            while (j < currencyParts.Length)
             {
                 // Currency IDs are stored negated so they stay apart from positive item IDs. For
                 // example, "2,100" becomes ID -2, count 100.
                 list.Add(new DropItem
                 {
-                    ItemID = -GameConvert.IntConvert(array2[j++], 0),
-                    Count = GameConvert.IntConvert(array2[j++], 0)
+                    ItemID = -GameConvert.IntConvert(currencyParts[j++], 0),
+                    Count = GameConvert.IntConvert(currencyParts[j++], 0)
                 });
             }
 

@@ -51,16 +51,16 @@ public class CommonGrowthLevelCfgLoader : ConfigLoaderBase
             List<int> list = new List<int>(dictionary.Keys);
             for (int i = 0; i < list.Count; i++)
             {
-                int num = list[i];
-                if (level <= num)
+                int rowLevel = list[i];
+                if (level <= rowLevel)
                 {
                     if (commonGrowthLevelCfg == null)
                     {
-                        commonGrowthLevelCfg = dictionary[num];
+                        commonGrowthLevelCfg = dictionary[rowLevel];
                     }
-                    else if (num < commonGrowthLevelCfg.Level)
+                    else if (rowLevel < commonGrowthLevelCfg.Level)
                     {
-                        commonGrowthLevelCfg = dictionary[num];
+                        commonGrowthLevelCfg = dictionary[rowLevel];
                     }
                 }
             }

@@ -27,9 +27,9 @@ public class ConmandHelpCfgLoader : ConfigLoaderBase
         }
         else
         {
-            List<ConmandHelpCfg> list2 = new List<ConmandHelpCfg>();
-            list2.Add(row);
-            this.m_data.Add(row.PanelName, list2);
+            List<ConmandHelpCfg> list = new List<ConmandHelpCfg>();
+            list.Add(row);
+            this.m_data.Add(row.PanelName, list);
         }
     }
 

@@ -58,14 +58,14 @@ public class DropMainCfgLoader : ConfigLoaderBase
         for (int i = 0; i < config.Count; i++)
         {
             DropMainCfg dropMainCfg = config[i];
-            List<DropListCfg> config2 = dropListCfgLoader.GetConfig(dropMainCfg.ListID);
-            if (config2 == null)
+            List<DropListCfg> listRows = dropListCfgLoader.GetConfig(dropMainCfg.ListID);
+            if (listRows == null)
             {
                 continue;
             }
             else
             {
-                list.AddRange(config2);
+                list.AddRange(listRows);
             }
         }
         return list;

@@ -16,24 +16,24 @@ public class DropShowLoader : ConfigLoaderBase
         this.ReadConfig<DropShowCfg>("Exported/dropshow_cfg.xml", new Action<DropShowCfg>(this.ReadRow), "config.bundle");
     }
 
-    private void ReadRow(DropShowCfg obj)
+    private void ReadRow(DropShowCfg row)
     {
-        int[] item;
+        int[] dropIds;
         // Keeps the order of the entries. For example, DropID "5,7,9" becomes {5, 7, 9}.
-        string[] array = obj.DropID.Split(new char[]
+        string[] parts = row.DropID.Split(new char[]
         {
             ','
         });
-        int num = array.Length;
-        item = new int[num];
-        for (int i = 0; i < num; i++)
+        int count = parts.Length;
+        dropIds = new int[count];
+        for (int i = 0; i < count; i++)
         {
-            item[i] = GameConvert.IntConvert(array[i], 0);
+            dropIds[i] = GameConvert.IntConvert(parts[i], 0);
         }
         // Add throws on a repeated ID before the language entry is added, so the two maps never
         // hold different IDs.
-        this.m_configs.Add(obj.ID, item);
-        this.m_dropLangaugeDic.Add(obj.ID, obj.Language);
+        this.m_configs.Add(row.ID, dropIds);
+        this.m_dropLangaugeDic.Add(row.ID, row.Language);
 
     }
 
