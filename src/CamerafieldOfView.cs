@@ -24,14 +24,14 @@ public class CamerafieldOfView : MonoBehaviour
 
 	private void Start()
 	{
-		float num = this.designWidth / this.designHeight;
-		float num2 = (float)Screen.width / (float)Screen.height;
-		if (num2 < num)
+		float designAspect = this.designWidth / this.designHeight;
+		float screenAspect = (float)Screen.width / (float)Screen.height;
+		if (screenAspect < designAspect)
 		{
 			// Example: design 16:9 (1.778) on a 4:3 screen (1.333) gives 1 - 0.75 = 0.25, so a 60
 			// degree view becomes 75.
-			float num3 = 1f - num2 / num;
-			this.uicamera.fieldOfView += this.beginScale * num3;
+			float widenFactor = 1f - screenAspect / designAspect;
+			this.uicamera.fieldOfView += this.beginScale * widenFactor;
 		}
 		else
 		{

@@ -15,9 +15,9 @@ public class CenterOnChild : MonoBehaviour
 
 	private GameObject m_centeredObject;
 
-	private Vector3[] m_positionV;
+	private Vector3[] m_startPositions;
 
-	private float m_distanceS;
+	private float m_scrolledDistance;
 
 	private Vector3[] m_corners = new Vector3[4];
 
@@ -37,11 +37,11 @@ public class CenterOnChild : MonoBehaviour
 	{
 		int childCount = base.transform.childCount;
 		// Snapshot of each child's starting local position, taken once in Start.
-		this.m_positionV = new Vector3[childCount];
+		this.m_startPositions = new Vector3[childCount];
 		for (int i = 0; i < childCount; i++)
 		{
 			Transform child = base.transform.GetChild(i);
-			this.m_positionV[i] = child.localPosition;
+			this.m_startPositions[i] = child.localPosition;
 		}
 	}
 
@@ -56,12 +56,12 @@ public class CenterOnChild : MonoBehaviour
 		{
 			float y = base.transform.localPosition.y + speed;
 			base.transform.localPosition = new Vector3(base.transform.localPosition.x, y, 0f);
-			this.m_distanceS += speed;
+			this.m_scrolledDistance += speed;
 			// Every 120 units of travel one slot has passed; the distance resets rather than
 			// carrying the remainder, so step sizes that overshoot drift slightly.
-			if (this.m_distanceS >= 120f)
+			if (this.m_scrolledDistance >= 120f)
 			{
-				this.m_distanceS = 0f;
+				this.m_scrolledDistance = 0f;
 				// The first child moves to the end and 1200 units down, which suits ten slots of
 				// 120; changing slot size or count needs both numbers changed.
 				Transform child = base.transform.GetChild(0);
@@ -100,26 +100,26 @@ public class CenterOnChild : MonoBehaviour
 		get
 		{
 			Vector2 sizeDelta = this.ScrollView.sizeDelta;
-			float num = -0.5f * sizeDelta.x;
-			float num2 = -0.5f * sizeDelta.y;
-			float num3 = num + sizeDelta.x;
-			float num4 = num2 + sizeDelta.y;
-			Vector3[] array = new Vector3[]
+			float left = -0.5f * sizeDelta.x;
+			float bottom = -0.5f * sizeDelta.y;
+			float right = left + sizeDelta.x;
+			float top = bottom + sizeDelta.y;
+			Vector3[] localCorners = new Vector3[]
 			{
-				new Vector3(num, num2),
-				new Vector3(num, num4),
-				new Vector3(num3, num4),
-				new Vector3(num3, num2)
+				new Vector3(left, bottom),
+				new Vector3(left, top),
+				new Vector3(right, top),
+				new Vector3(right, bottom)
 			};
 			Vector3 anchoredPosition3D = this.ScrollView.anchoredPosition3D;
-			array[0] += anchoredPosition3D;
-			array[1] += anchoredPosition3D;
-			array[2] += anchoredPosition3D;
-			array[3] += anchoredPosition3D;
-			this.m_corners[0] = base.transform.TransformPoint(array[0]);
-			this.m_corners[1] = base.transform.TransformPoint(array[1]);
-			this.m_corners[2] = base.transform.TransformPoint(array[2]);
-			this.m_corners[3] = base.transform.TransformPoint(array[3]);
+			localCorners[0] += anchoredPosition3D;
+			localCorners[1] += anchoredPosition3D;
+			localCorners[2] += anchoredPosition3D;
+			localCorners[3] += anchoredPosition3D;
+			this.m_corners[0] = base.transform.TransformPoint(localCorners[0]);
+			this.m_corners[1] = base.transform.TransformPoint(localCorners[1]);
+			this.m_corners[2] = base.transform.TransformPoint(localCorners[2]);
+			this.m_corners[3] = base.transform.TransformPoint(localCorners[3]);
 			return this.m_corners;
 		}
 	}
