@@ -46,7 +46,7 @@ public class BackpackPanel : UIBase
     /// Set once the player confirms spending attribute points. The next PropPoint change then
     /// continues with LaterAddProp for m_curEquip.
     /// </summary>
-    bool isFlag = false;
+    bool m_wearAfterAddProp = false;
 
     ObjectTimer m_timer = null;
 
@@ -290,10 +290,10 @@ public class BackpackPanel : UIBase
                 // Only the first PropPoint change after the player confirms spending points
                 // continues to the wear dialog. Clearing the flag stops later point changes from
                 // reopening it.
-                if (isFlag)
+                if (m_wearAfterAddProp)
                 {
                     LaterAddProp(m_curEquip);
-                    isFlag = false;
+                    m_wearAfterAddProp = false;
                 }
                 break;
         }
@@ -489,10 +489,10 @@ public class BackpackPanel : UIBase
             {
                 return;
             }
-            string str1 = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), transCfg.NeedLevel);
-            string str2 = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), equipCfg.ProfRank);
-            string str3 = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), GameItemUtil.GetLanguage("profession_" + equipCfg.Prof + "_" + equipCfg.ProfRank));
-            string str = GameItemUtil.GetLanguageThenFormat("PanelTextTools_117", str1, str2, str3);
+            string levelText = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), transCfg.NeedLevel);
+            string rankText = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), equipCfg.ProfRank);
+            string professionText = string.Format("<color={0}>{1}</color>", GameItemUtil.GetLanguage("words_color_1"), GameItemUtil.GetLanguage("profession_" + equipCfg.Prof + "_" + equipCfg.ProfRank));
+            string str = GameItemUtil.GetLanguageThenFormat("PanelTextTools_117", levelText, rankText, professionText);
             CommonMessagePanel commPanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel");
             commPanel.Init(null, str);
             return;
@@ -506,18 +506,18 @@ public class BackpackPanel : UIBase
             {
                 //提示属性点不足
                 string str = GameItemUtil.GetLanguage("PanelTextTools_109");
-                string str111 = GetNeedPropLanguage(equipCfg.NeedProp0, needAttack);
-                string str112 = GetNeedPropLanguage(equipCfg.NeedProp1, needDefense);
-                string languageStr = GetLanguage(equipCfg.NeedProp0, needAttack);
-                string languageStr1 = GetLanguage(equipCfg.NeedProp1, needDefense);
-                string str113 = GameItemUtil.GetLanguage("PanelTextTools_112");
+                string attackNeedText = GetNeedPropLanguage(equipCfg.NeedProp0, needAttack);
+                string defenseNeedText = GetNeedPropLanguage(equipCfg.NeedProp1, needDefense);
+                string attackMissingText = GetLanguage(equipCfg.NeedProp0, needAttack);
+                string defenseMissingText = GetLanguage(equipCfg.NeedProp1, needDefense);
+                string moreLevelsFormat = GameItemUtil.GetLanguage("PanelTextTools_112");
                 // The number of levels needed to earn the missing points; see GetNeedLevel.
                 int needLevel = GetNeedLevel(needAttack + needDefense - propPoint, tranferProfLevel);
 
-                string str11 = GameItemUtil.FormatStringByLanguage(str113, "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + needLevel + "</color>");
+                string moreLevelsText = GameItemUtil.FormatStringByLanguage(moreLevelsFormat, "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + needLevel + "</color>");
                 // GetNeedPropLanguage and GetLanguage return null for a zero need, and null
                 // concatenates as an empty string.
-                string strMessage = str + str111 + str112 + languageStr + languageStr1 + str11;
+                string strMessage = str + attackNeedText + defenseNeedText + attackMissingText + defenseMissingText + moreLevelsText;
 
                 CommonMessagePanel commPanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel");
                 commPanel.Init(null, strMessage);
@@ -528,18 +528,18 @@ public class BackpackPanel : UIBase
                 //装备
                 string str = GameItemUtil.GetLanguage("PanelTextTools_113");
                 //需要
-                string str111 = "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + GetNeedPropLanguage(equipCfg.NeedProp0, needAttack, false) + "</color>";
-                string str112 = "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + GetNeedPropLanguage(equipCfg.NeedProp1, needDefense, false) + "</color>";
-                string str114 = GameItemUtil.GetLanguage("PanelTextTools_114");
-                string str115 = GameItemUtil.GetLanguage("PanelTextTools_115");
-                string strMessage = str + str111 + str112 + str114 + str111 + str112 + str115;
+                string attackNeedText = "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + GetNeedPropLanguage(equipCfg.NeedProp0, needAttack, false) + "</color>";
+                string defenseNeedText = "<color=" + GameItemUtil.GetLanguage("words_color_1") + ">" + GetNeedPropLanguage(equipCfg.NeedProp1, needDefense, false) + "</color>";
+                string spendText = GameItemUtil.GetLanguage("PanelTextTools_114");
+                string wearQuestionText = GameItemUtil.GetLanguage("PanelTextTools_115");
+                string strMessage = str + attackNeedText + defenseNeedText + spendText + attackNeedText + defenseNeedText + wearQuestionText;
                 CommonMessagePanel commPanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel");
                 ArrayList list = GetAddPropList(equipCfg.NeedProp0, needAttack, equipCfg.NeedProp1, needDefense);
                 //直接加点 穿戴装备
                 commPanel.Init(() =>
                 {
                     NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_PROP_POINT, list.ToArray());
-                    isFlag = true;
+                    m_wearAfterAddProp = true;
                 }, null, strMessage);
             }
             return;
