@@ -242,12 +242,12 @@ public abstract class BaseEntity : MonoBehaviour
                     continue;
                 }
 
-                int index2 = i + 1;
-                SetSkillAction(index2, 0, cfg.Action0);
-                SetSkillAction(index2, 1, cfg.Action1);
-                SetSkillAction(index2, 2, cfg.Action2);
-                SetSkillAction(index2, 3, cfg.Action3);
-                SetSkillAction(index2, 4, cfg.Action4);
+                int row = i + 1;
+                SetSkillAction(row, 0, cfg.Action0);
+                SetSkillAction(row, 1, cfg.Action1);
+                SetSkillAction(row, 2, cfg.Action2);
+                SetSkillAction(row, 3, cfg.Action3);
+                SetSkillAction(row, 4, cfg.Action4);
             }
 
 
@@ -1080,15 +1080,15 @@ public abstract class BaseEntity : MonoBehaviour
                 }
                 break;
             case NetObjectRecordChangeTypes.RemoveRow:
-                List<object> odata = (List<object>)oldValue;
-                if (odata == null)
+                List<object> oldRow = (List<object>)oldValue;
+                if (oldRow == null)
                 {
                     return;
                 }
 
-                int bufferIndex2 = (int)odata[0];
-                int bufferId2 = (int)odata[1];
-                RemoveBuffer(bufferIndex2, bufferId2);
+                int removedBufferIndex = (int)oldRow[0];
+                int removedBufferId = (int)oldRow[1];
+                RemoveBuffer(removedBufferIndex, removedBufferId);
                 break;
             case NetObjectRecordChangeTypes.SetValue:
                 break;
@@ -1384,20 +1384,20 @@ public abstract class BaseEntity : MonoBehaviour
     /// </summary>
     private IEnumerator WaitDead()
     {
-        ClientSystemCfgLoader m_clientConfig = ConfigManager.Get<ClientSystemCfgLoader>();
+        ClientSystemCfgLoader clientConfig = ConfigManager.Get<ClientSystemCfgLoader>();
 
-        float time = float.Parse(m_clientConfig.GetSystemConfig("robot_cfg", "dead_show_time"));
-        int voiceDou = int.Parse(m_clientConfig.GetSystemConfig("robot_cfg", "dead_show_voice"));
+        float time = float.Parse(clientConfig.GetSystemConfig("robot_cfg", "dead_show_time"));
+        int voiceDou = int.Parse(clientConfig.GetSystemConfig("robot_cfg", "dead_show_voice"));
 
         AudioManager.PlayAudio(voiceDou, transCache);
         yield return new WaitForSeconds(time / 1000);
 
         needHide = true;
         SetVisible(false);
-        int effectID = int.Parse(m_clientConfig.GetSystemConfig("robot_cfg", "dead_effect"));
+        int effectID = int.Parse(clientConfig.GetSystemConfig("robot_cfg", "dead_effect"));
         PlayDeadEffect(effectID);
 
-        int voiceBoom = int.Parse(m_clientConfig.GetSystemConfig("robot_cfg", "dead_effect_voice"));
+        int voiceBoom = int.Parse(clientConfig.GetSystemConfig("robot_cfg", "dead_effect_voice"));
         AudioManager.PlayAudio(voiceBoom, transCache);
     }
 
@@ -1893,16 +1893,16 @@ public abstract class BaseEntity : MonoBehaviour
         switch (propName)
         {
             case "FightState":
-                E_FIGHT_STATE s1 = (E_FIGHT_STATE)Enum.Parse(typeof(E_FIGHT_STATE), oldVal.ToString());
-                E_FIGHT_STATE s2 = (E_FIGHT_STATE)Enum.Parse(typeof(E_FIGHT_STATE), newVal.ToString());
-                if (s1 == s2)
+                E_FIGHT_STATE oldState = (E_FIGHT_STATE)Enum.Parse(typeof(E_FIGHT_STATE), oldVal.ToString());
+                E_FIGHT_STATE newState = (E_FIGHT_STATE)Enum.Parse(typeof(E_FIGHT_STATE), newVal.ToString());
+                if (oldState == newState)
                 {
                     return;
                 }
 
                 if (EntityManager.IsMainPlayer(this))
                 {
-                    PanelManager.OpenPanel("ErrorMessagePanel", UILAYER.HIGH, ErrorMessagePanelEnum.ErrorMessagePanelEnumMessage, GetTempLogicStateString(s2));
+                    PanelManager.OpenPanel("ErrorMessagePanel", UILAYER.HIGH, ErrorMessagePanelEnum.ErrorMessagePanelEnumMessage, GetTempLogicStateString(newState));
                 }
                 break;
 
@@ -2393,8 +2393,8 @@ public abstract class BaseEntity : MonoBehaviour
             List<object> row = new List<object>();
             if (this.NetObject.GetRecordRow("cooldown_rec", i, ref row))
             {
-                int _type = GameConvert.IntConvert(row[0], 0);
-                if (type != _type)
+                int rowType = GameConvert.IntConvert(row[0], 0);
+                if (type != rowType)
                 {
                     continue;
                 }
@@ -2423,8 +2423,8 @@ public abstract class BaseEntity : MonoBehaviour
             List<object> row = new List<object>();
             if (this.NetObject.GetRecordRow("cooldown_rec", i, ref row))
             {
-                int _type = GameConvert.IntConvert(row[0], 0);
-                if (type != _type)
+                int rowType = GameConvert.IntConvert(row[0], 0);
+                if (type != rowType)
                 {
                     continue;
                 }
@@ -3309,8 +3309,8 @@ public abstract class BaseEntity : MonoBehaviour
                 continue;
             }
 
-            bool shouldBreak = applyFunc(renderer);
-            if (!shouldBreak)
+            bool shouldContinue = applyFunc(renderer);
+            if (!shouldContinue)
             {
                 break;
             }
