@@ -516,7 +516,7 @@ public class DualTouchPanel : UIBase
     /// </summary>
     void BagIsHaveOBJ()
     {
-        int index = 0;
+        int itemCount = 0;
         for (int i = 1; i <= m_surplusView.Capacity; i++)
         {
             NetObject viewObject = m_surplusView.GetViewObject(i);
@@ -525,12 +525,12 @@ public class DualTouchPanel : UIBase
                 int netObjType = viewObject.GetProperty<int>("Type", 0);
                 if (netObjType == (int)ItemMainType.Electuary || netObjType == (int)ItemMainType.FoodRecipe)
                 {
-                    index++;
+                    itemCount++;
             }
             }
         }
 
-        if (index > 0)
+        if (itemCount > 0)
         {
             OpenSkillPanel(true);
         }
@@ -583,17 +583,17 @@ public class DualTouchPanel : UIBase
     public void CliclUseItem(EventTriggerType type, GameObject go)
     {
         // 检查物品配置
-        PubgItemSkillCfg m_PubgItemSkillCfg = ConfigManager.Get<PubgItemSkillCfgLoader>().GetValue(curSelectNetObj.ConfigID);
+        PubgItemSkillCfg itemSkillCfg = ConfigManager.Get<PubgItemSkillCfgLoader>().GetValue(curSelectNetObj.ConfigID);
         // Only items with an item skill config can be used. The use is sent as that skill, cast at
         // the player's position and facing.
-        if (m_PubgItemSkillCfg == null)
+        if (itemSkillCfg == null)
         {
             return;
         }
 
         // A dead player, or one whose current skill cannot be interrupted, cannot use items.
-        int m_playerDead = GameConvert.IntConvert(NetObjectManager.MainPlayer.GetProperty<byte>("Dead", 0));
-        if (m_playerDead > 0)
+        int playerDead = GameConvert.IntConvert(NetObjectManager.MainPlayer.GetProperty<byte>("Dead", 0));
+        if (playerDead > 0)
         {
             return;
         }
@@ -604,7 +604,7 @@ public class DualTouchPanel : UIBase
         }
 
         Vector3 curPos = EntityManager.MainPlayer.Position;
-        int SkillId = m_PubgItemSkillCfg.SkillID;
+        int SkillId = itemSkillCfg.SkillID;
         NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_USE_SKILL, SkillId, EntityManager.MainPlayer.Orient, curPos.x, curPos.y, curPos.z);
     }
     #endregion
@@ -1420,11 +1420,11 @@ public class DualTouchPanel : UIBase
         // Remaining wait time is the wait length minus the time that has passed since StartTime.
         // It is divided by 1000 for display, so 17500 shows as 17. Once it reaches zero the label
         // keeps its last value.
-        long countDown = CounDownTime - currentTime + startTime;
+        long remaining = CounDownTime - currentTime + startTime;
 
-        if (countDown > 0)
+        if (remaining > 0)
         {
-            SetText(this.countDown, countDown / 1000);
+            SetText(this.countDown, remaining / 1000);
         }
     }
 
@@ -1674,10 +1674,10 @@ public class DualTouchPanel : UIBase
         int haveNum = m_surplusView.CountViewObjectConfigID(bulletId);
         if (haveNum != 0)
         {
-            ModelTopPanel m = PanelManager.GetPanel<ModelTopPanel>("ModelTopPanel");
-            if (m != null)
+            ModelTopPanel modelTopPanel = PanelManager.GetPanel<ModelTopPanel>("ModelTopPanel");
+            if (modelTopPanel != null)
             {
-                m.GetWwaponBulletInfo(skillId);
+                modelTopPanel.GetWwaponBulletInfo(skillId);
             }
         }
     }
@@ -1901,23 +1901,23 @@ public class DualTouchPanel : UIBase
             index = 0;
         }
 
-        BaseEntity temp = EntityManager.MainPlayer.Target;
+        BaseEntity currentTarget = EntityManager.MainPlayer.Target;
 
         //选择出离玩家最近的一个目标
         for (int i= index;i< CollectEnemyList.Count; i++ )
         {
-            BaseEntity go = CollectEnemyList[i];
-            if(go == null)
+            BaseEntity enemy = CollectEnemyList[i];
+            if(enemy == null)
             {
                 continue;
             }
 
-            if(go == temp)
+            if(enemy == currentTarget)
             {
                 continue;
             }
 
-            EntityManager.MainPlayer.RequestSelectTarget(go.NetObject.ID, true);
+            EntityManager.MainPlayer.RequestSelectTarget(enemy.NetObject.ID, true);
             break;
         }
         // The list is static and shared, so it is emptied after each use and the next press
