@@ -22,9 +22,9 @@ public class NewActivityVersionManage : MonoBehaviour
         {
             if (m_instance == null)
             {
-                var n = new GameObject("ActivityUpdate");
-                DontDestroyOnLoad(n);
-                m_instance = n.AddComponent<NewActivityVersionManage>();
+                var host = new GameObject("ActivityUpdate");
+                DontDestroyOnLoad(host);
+                m_instance = host.AddComponent<NewActivityVersionManage>();
             }
             return m_instance;
         }
@@ -327,18 +327,18 @@ public class NewActivityVersionManage : MonoBehaviour
     /// <param name="xml_name"></param>
     private void WriteAssetOnLocal(string xml_name, byte[] bytes)
     {
-        var Path = string.Format("{0}/{1}.xml", m_local_url, xml_name);
+        var path = string.Format("{0}/{1}.xml", m_local_url, xml_name);
         // Rejects ids that resolve outside the activity folder, for example ones that contain
         // "..".
-        if (!IsInsideLocalFolder(Path))
+        if (!IsInsideLocalFolder(path))
         {
             Debug.LogError("活动文件路径无效: " + xml_name);
             return;
         }
-        var file = new FileInfo(Path);
+        var file = new FileInfo(path);
         if (file.Exists)
         {
-            DeleteAsset(Path);
+            DeleteAsset(path);
         }
         try
         {
@@ -346,7 +346,7 @@ public class NewActivityVersionManage : MonoBehaviour
             {
                 Directory.CreateDirectory(file.DirectoryName);
             }
-            File.WriteAllBytes(Path, bytes);
+            File.WriteAllBytes(path, bytes);
         }
         catch (Exception ex)
         {
@@ -368,13 +368,13 @@ public class NewActivityVersionManage : MonoBehaviour
         }
     }
 
-    private void DeleteAsset(string Path)
+    private void DeleteAsset(string path)
     {
         try
         {
-            if (File.Exists(Path))
+            if (File.Exists(path))
             {
-                File.Delete(Path);
+                File.Delete(path);
             }
         }
         catch (Exception ex)

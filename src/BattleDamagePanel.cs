@@ -93,8 +93,8 @@ public class BattleDamagePanel : UIBase
         // Hits landing on the beauty entity itself are not shown.
         if (m_beauty != null)
         {
-            var obj = EntityManager.FindEntityByConfigID<BaseEntity>(m_beauty.ConfigID);
-            if (obj == target) return;
+            var beautyEntity = EntityManager.FindEntityByConfigID<BaseEntity>(m_beauty.ConfigID);
+            if (beautyEntity == target) return;
         }
         // The head_01 point is projected with the main camera, then mapped into content-local
         // coordinates using the UI camera.
@@ -174,16 +174,16 @@ public class BattleDamagePanel : UIBase
             {
                 return;
             }
-            var obj = EntityManager.FindEntityByConfigID<BaseEntity>(m_beauty.ConfigID);
-            if(obj == null)
+            var beautyEntity = EntityManager.FindEntityByConfigID<BaseEntity>(m_beauty.ConfigID);
+            if(beautyEntity == null)
             {
                 return;
             }
-            if(obj.ID != attackId)
+            if(beautyEntity.ID != attackId)
             {
                 return;
             }
-            mainBeautyId = obj.ID;
+            mainBeautyId = beautyEntity.ID;
         }
         // mainBeautyId stays 0 whenever the player is attacker or target, so this branch runs only
         // for beauty hits set above.

@@ -666,23 +666,23 @@ public class CloneCommonPanel : UIBase
 
     public static string GetCloneProp(CLONE_PROP_REC col, bool need_format = true)
     {
-        var p = NetObjectManager.MainPlayer;
-        var s = NetObjectManager.Scene;
+        var player = NetObjectManager.MainPlayer;
+        var scene = NetObjectManager.Scene;
 
-        var guid = p.GetProperty<long>("RGuid", 0);
-        var row_num = s.GetRecordRowNum(CLONE_PROP_REC_STR);
+        var guid = player.GetProperty<long>("RGuid", 0);
+        var row_num = scene.GetRecordRowNum(CLONE_PROP_REC_STR);
         string ret = "0";
         // The loop does not stop at a match, so if several rows carry the player's guid, the last
         // one wins. With no matching row the result stays "0".
         for (int i = 0; i < row_num; i++)
         {
-            var t = GameConvert.LongConvert(s.GetRecordValue(CLONE_PROP_REC_STR, i, (int)CLONE_PROP_REC.CLONE_PROP_REC_RGUID), 0);
-            if (t != guid)
+            var rowGuid = GameConvert.LongConvert(scene.GetRecordValue(CLONE_PROP_REC_STR, i, (int)CLONE_PROP_REC.CLONE_PROP_REC_RGUID), 0);
+            if (rowGuid != guid)
             {
                 continue;
             }
 
-            ret = GameItemUtil.FormatMoneyToString(GameConvert.LongConvert(s.GetRecordValue(CLONE_PROP_REC_STR, i, (int)col), 0)).ToString();
+            ret = GameItemUtil.FormatMoneyToString(GameConvert.LongConvert(scene.GetRecordValue(CLONE_PROP_REC_STR, i, (int)col), 0)).ToString();
         }
 
         if (need_format)

@@ -47,11 +47,11 @@ public class Dragme : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
         m_dragGo.transform.SetParent(range.transform, false);
         m_dragGo.SetActive(true);
         RectTransform rectTransform = m_dragGo.GetComponent<RectTransform>();
-        Image m_dragImage = m_dragGo.GetComponent<Image>();
-        m_dragImage.sprite = sprite;
+        Image dragImage = m_dragGo.GetComponent<Image>();
+        dragImage.sprite = sprite;
         // Lets raycasts pass through the copy, so the target beneath gets OnDrop and is reported
         // as pointerEnter.
-        m_dragImage.raycastTarget = false;
+        dragImage.raycastTarget = false;
         rectTransform.pivot.Set(0, 0);
         Vector3 globalMousePos;
         RectTransformUtility.ScreenPointToWorldPointInRectangle(range, eventData.position, eventData.enterEventCamera, out globalMousePos);

@@ -337,8 +337,8 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
 
 			// Holds the plain 3D distance, including height, and is compared directly with
 			// GiveUPDistance.
-			float sqrDist = Vector3.Distance(ppos,temp.position);
-			if( sqrDist > GiveUPDistance)
+			float distance = Vector3.Distance(ppos,temp.position);
+			if( distance > GiveUPDistance)
 			{
 				// 发放弃掉落给服务器
 				GiveUPItem(temp.key);
