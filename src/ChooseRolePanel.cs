@@ -36,7 +36,7 @@ public class ChooseRolePanel : UIBase
         {
             if (i == m_items.Count)
             {
-                GameObject item = (GameObject)Object.Instantiate(manifest.m_roleItem, manifest.m_roleItem.transform.parent, false);
+                GameObject item = Object.Instantiate(manifest.m_roleItem, manifest.m_roleItem.transform.parent, false);
                 item.name = i.ToString();
                 SetButton(item.GetComponent<TriggerListener>(), EventTriggerType.PointerClick, OnClickRole);
                 m_items.Add(item);

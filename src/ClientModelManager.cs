@@ -40,7 +40,7 @@ public class ClientModelManager : MonoBehaviourSingleton<ClientModelManager>
         GameObject stage = observer == null ? null : AssetBundleManager.LoadAsset<GameObject>(observer.bundlePath, observer.assetName);
         if (stage != null)
         {
-            model.observerGameObject = (GameObject)Object.Instantiate(stage, parent, false);
+            model.observerGameObject = Object.Instantiate(stage, parent, false);
             model.observerGameObject.name = stage.name;
         }
         Transform root = model.observerGameObject != null ? model.observerGameObject.transform : parent;
@@ -56,7 +56,7 @@ public class ClientModelManager : MonoBehaviourSingleton<ClientModelManager>
         GameObject prefab = normal == null ? null : AssetBundleManager.LoadAsset<GameObject>(normal.bundlePath, normal.assetName);
         if (prefab != null)
         {
-            model.normalGameObject = (GameObject)Object.Instantiate(prefab, root, false);
+            model.normalGameObject = Object.Instantiate(prefab, root, false);
             model.normalGameObject.name = prefab.name;
         }
         model.isDone = true;

@@ -35,7 +35,7 @@ public abstract class DoorEntityBase : BaseEntity
         yield return request;
 
         GameObject prefab = request.GetAsset<GameObject>();
-        SetAvatar(Object.Instantiate(prefab) as GameObject);
+        SetAvatar(Object.Instantiate(prefab));
     }
 
     protected override IEnumerator OnSetupController()

@@ -23,7 +23,7 @@ public class DroppedItemPanel : UIBase
         GameObject label;
         if (!m_labels.TryGetValue(key, out label) || label == null)
         {
-            label = (GameObject)Instantiate(m_template, cacheTransform, false);
+            label = Instantiate(m_template, cacheTransform, false);
             label.name = "label_" + key;
             m_labels[key] = label;
         }
