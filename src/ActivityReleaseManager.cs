@@ -84,9 +84,7 @@ public class NewActivityVersionManage : MonoBehaviour
     {
         get
         {
-            string path = string.Empty;
-            path = Application.persistentDataPath;
-            return path + "/";
+            return Application.persistentDataPath + "/";
         }
     }
     /// <summary>

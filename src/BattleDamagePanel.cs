@@ -430,8 +430,7 @@ public class BattleDamagePanel : UIBase
         // The language entry must be "r,g,b" in 0–255, so "255,128,0" gives (1, 0.5, 0). Any other
         // shape gives white.
         if (color.Length != 3) return Color.white;
-        var result = new Color(GameConvert.FloatConvert(color[0])/ 255, GameConvert.FloatConvert(color[1])/ 255, GameConvert.FloatConvert(color[2])/ 255);
-        return result;
+        return new Color(GameConvert.FloatConvert(color[0])/ 255, GameConvert.FloatConvert(color[1])/ 255, GameConvert.FloatConvert(color[2])/ 255);
     }
 
     /// <summary>

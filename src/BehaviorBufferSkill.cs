@@ -151,8 +151,7 @@ public class BehaviorBufferSkill : BehaviorBufferBase
     {
         // Looks up the entity whose id is in the owner's server-side Target property.
         long targetId = entity.NetObject.GetProperty<long>("Target", 0);
-        BaseEntity target = EntityManager.GetEntity<BaseEntity>(targetId);
-        return target;
+        return EntityManager.GetEntity<BaseEntity>(targetId);
     }
 
     //转换方向值
@@ -233,8 +232,7 @@ public class BehaviorBufferSkill : BehaviorBufferBase
             }
         }
         // An empty list makes this index throw.
-        int returnSkillId = skillList[skillIndex];
-        return returnSkillId;
+        return skillList[skillIndex];
     }
 
     //获取技能位置

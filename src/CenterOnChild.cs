@@ -47,7 +47,6 @@ public class CenterOnChild : MonoBehaviour
 
 	public void Recenter()
 	{
-		Transform transform = base.transform;
 	}
 
 	private void CenterOn(Transform target, Vector3 panelCenter, float speed)
@@ -66,8 +65,7 @@ public class CenterOnChild : MonoBehaviour
 				// 120; changing slot size or count needs both numbers changed.
 				Transform child = base.transform.GetChild(0);
 				child.SetAsLastSibling();
-				float num = child.localPosition.y - 1200f;
-				child.localPosition = new Vector3(0f, num, 0f);
+				child.localPosition = new Vector3(0f, child.localPosition.y - 1200f, 0f);
 				if (this.onChildCenterFinished != null)
 				{
 					// Reports the new first child, which is the item now in front.

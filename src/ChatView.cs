@@ -455,8 +455,7 @@ public class ChatView : MonoBehaviour
     }
     private void UpdateBounds()
     {
-        bool flag = mOldScrollRectSize != cacheScrollRectTransform.sizeDelta;
-        if (flag)
+        if (mOldScrollRectSize != cacheScrollRectTransform.sizeDelta)
         {
             mOldScrollRectSize = cacheScrollRectTransform.sizeDelta;
             mBounds.center = cacheScrollRectTransform.rect.center;

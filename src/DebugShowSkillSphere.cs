@@ -160,8 +160,7 @@ public class DebugShowSkillSphere : ManagerTemplate<DebugShowSkillSphere>
                 for (int i = 0; i < (int) fan_shape_z; i++)
                 {
                     var rotate = Quaternion.Euler(quat.eulerAngles.x, quat.eulerAngles.y + (orgOrient + i), quat.eulerAngles.z);
-                    var tem = srcPoint + rotate * Vector3.forward * fan_shape_x;
-                    fans[i + 1] = tem;
+                    fans[i + 1] = srcPoint + rotate * Vector3.forward * fan_shape_x;
                 }
                 fans[count - 1] = srcPoint;
                 vectorLine = VectorLine.SetLine3D(Color.green, fans);
