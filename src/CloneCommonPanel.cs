@@ -540,8 +540,7 @@ public class CloneCommonPanel : UIBase
         string[] texts = cloneTextStr.Split(',');
 
         LanguagePackLoader lanPackLoader = ConfigManager.Get<LanguagePackLoader>();
-        string title1 = lanPackLoader.GetConfig(cloneTitleStr);
-        SetText(manifest.cloneTitle, title1);
+        SetText(manifest.cloneTitle, lanPackLoader.GetConfig(cloneTitleStr));
 
         StringBuilder showString = new StringBuilder();
         for (int i = 0; i < texts.Length; i++)
@@ -597,8 +596,7 @@ public class CloneCommonPanel : UIBase
             MatchCollection itemMatchs = Regex.Matches(match, "[a-zA-Z_]+");
             var prop = itemMatchs[0].Value;
             var objValue = m_player.GetProperty<object>(prop, null);
-            string value = string.Empty;
-            value = CustomClonePropShow(prop, objValue);
+            string value = CustomClonePropShow(prop, objValue);
             content = content.Replace(match, value);
             // Recording the property lets OnPropertyChanged rebuild the text when the player
             // property changes.
@@ -682,7 +680,7 @@ public class CloneCommonPanel : UIBase
                 continue;
             }
 
-            ret = GameItemUtil.FormatMoneyToString(GameConvert.LongConvert(scene.GetRecordValue(CLONE_PROP_REC_STR, i, (int)col), 0)).ToString();
+            ret = GameItemUtil.FormatMoneyToString(GameConvert.LongConvert(scene.GetRecordValue(CLONE_PROP_REC_STR, i, (int)col), 0));
         }
 
         if (need_format)
@@ -1091,8 +1089,7 @@ public class CloneCommonPanel : UIBase
             showTimeStr = GameItemUtil.FormatStringByLanguage(info.cur_second, showTime.ToString());
         }
 
-        var text = GetTargetGameObject(info.goName).GetComponentInChildren<Text>();
-        SetText(text, showTimeStr);
+        SetText(GetTargetGameObject(info.goName).GetComponentInChildren<Text>(), showTimeStr);
         return false;
     }
 

@@ -248,8 +248,7 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
     {
         for (int i = 0; i < m_destroyList.Count; ++i)
         {
-            long key = m_destroyList[i];
-            DestroyItemInternal(key);
+            DestroyItemInternal(m_destroyList[i]);
         }
         m_destroyList.Clear();
     }
@@ -433,7 +432,6 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
         if (m_droppedItemList.Count <= 0)
             return null;
 
-        DroppedItem retItem = null;
         for (int i = 0; i < m_droppedItemList.Count; i++)
         {
             DroppedItem item = m_droppedItemList[i];
@@ -456,7 +454,7 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
             }
         }
 
-        return retItem;
+        return null;
     }
 
     /// <summary>

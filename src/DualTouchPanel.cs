@@ -798,8 +798,7 @@ public class DualTouchPanel : UIBase
     {
         PKMessageCell pKMessageCell = recttransform as PKMessageCell;
         pKMessageCell.Reset();
-        string pKMessage = PKMessageArray[index];
-        SetText(pKMessageCell.cellmanifest.PKMessaheContent, pKMessage);
+        SetText(pKMessageCell.cellmanifest.PKMessaheContent, PKMessageArray[index]);
     }
 
     void GetSceneRuleCfg()
@@ -1405,8 +1404,7 @@ public class DualTouchPanel : UIBase
 
     void GainPointMessage(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        int point = varList.ReadInt32(0);
-        playerRankPoint = point;
+        playerRankPoint = varList.ReadInt32(0);
     }
 
     void EnterScene(GameEventTypes eventType, object[] args)
@@ -1837,8 +1835,7 @@ public class DualTouchPanel : UIBase
     {
         int skillId = GameConvert.IntConvert(curSkillID);
         SkillMainCfg skillMaincfg = ConfigManager.Get<SkillMainCfgLoader>().GetValue(skillId);                                       //根据给定的技能参数得到当前技能的配置
-        int targetAttackTy = skillMaincfg.TargetAttackType;
-        EntityManager.MainPlayer.targetAttackType = targetAttackTy;
+        EntityManager.MainPlayer.targetAttackType = skillMaincfg.TargetAttackType;
     }
 
     /// <summary>
