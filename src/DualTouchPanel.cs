@@ -120,7 +120,7 @@ public class DualTouchPanel : UIBase
         RGuidToIndex.Clear();
         for (int i = 0; i < teamCount; i++)
         {
-            long RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, 0), 0);
+            long RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_RGUID), 0);
             if (RGuid == playerRguid)
             {
                 continue;
@@ -133,17 +133,17 @@ public class DualTouchPanel : UIBase
             }
             // The team_rec columns used here are 0 RGuid, 1 name, 10 max HP, 11 current HP and 12
             // face id. Columns 13 to 15 hold the position.
-            float hpMax = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, 10), 0);
-            float hpCur = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, 11), 0);
+            float hpMax = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_MAX_HP), 0);
+            float hpCur = GameConvert.FloatConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_CUR_HP), 0);
 
-            int faceId = GameConvert.IntConvert(m_player.GetRecordValue("team_rec", i, 12), 0);
+            int faceId = GameConvert.IntConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_PHOTO), 0);
 
             // Each rebuild enters every teammate with state 0. A death mark only lasts until the
             // next AddRow or RemoveRow on team_rec rebuilds the map.
             RGuidToIndex.Add(RGuid, new int[2] { index, 0 });
             SetSlider(playerSlider[index], hpCur / hpMax);
             SetText(playerHpValueText[index], hpCur + "/" + hpMax);
-            string playerName = GameConvert.StringConvert(m_player.GetRecordValue("team_rec", i, 1));
+            string playerName = GameConvert.StringConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_NAME));
             SetText(playerNameText[index], playerName);
 
             FaceCfg cfg = ConfigManager.Get<FaceCfgLoader>().GetConfig(faceId);
@@ -191,7 +191,7 @@ public class DualTouchPanel : UIBase
         int teamCount = m_player.GetRecordRowNum("team_rec");
         for (int i = 0; i < teamCount; i++)
         {
-            long RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, 0), 0);
+            long RGuid = GameConvert.LongConvert(m_player.GetRecordValue("team_rec", i, (int)TEAM_REC.TEAM_REC_RGUID), 0);
             if (RGuid == playerRguid)
             {
                 continue;
@@ -1295,11 +1295,11 @@ public class DualTouchPanel : UIBase
                 }
                 break;
             case NetObjectRecordChangeTypes.SetValue:
-                if (column == 10 || column == 11)//rguid角色的RGuid，healthmax 最大血量，healthcur当前血量
+                if (column == (int)TEAM_REC.TEAM_REC_MAX_HP || column == (int)TEAM_REC.TEAM_REC_CUR_HP)//rguid角色的RGuid，healthmax 最大血量，healthcur当前血量
                 {
-                    long RGuid = GameConvert.LongConvert(m_player.GetRecordValue(recordName, row, 0));
-                    float HP = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, row, 11), 0);
-                    float MaxHP = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, row, 10), 0);
+                    long RGuid = GameConvert.LongConvert(m_player.GetRecordValue(recordName, row, (int)TEAM_REC.TEAM_REC_RGUID));
+                    float HP = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, row, (int)TEAM_REC.TEAM_REC_CUR_HP), 0);
+                    float MaxHP = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, row, (int)TEAM_REC.TEAM_REC_MAX_HP), 0);
 
                     // At zero HP the teammate is also flagged on the whole-map panel, and the slot
                     // is marked dead before the bar is redrawn.
@@ -1315,15 +1315,15 @@ public class DualTouchPanel : UIBase
                     }
                     RefreshPlayerHPInfo(RGuid, HP, MaxHP);
                 }
-                else if(column == 13 || column == 14 || column == 15)
+                else if(column == (int)TEAM_REC.TEAM_REC_POSITIONX || column == (int)TEAM_REC.TEAM_REC_POSITIONY || column == (int)TEAM_REC.TEAM_REC_POSITIONZ)
                 {
                     int teamCount = m_player.GetRecordRowNum(recordName);
                     for (int i = 0; i < teamCount; i++)
                     {
-                        long RGuid = GameConvert.LongConvert(m_player.GetRecordValue(recordName, i, 0), 0);
-                        temporaryVec.x = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, 13), 0);
-                        temporaryVec.y = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, 14), 0);
-                        temporaryVec.z = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, 15), 0);
+                        long RGuid = GameConvert.LongConvert(m_player.GetRecordValue(recordName, i, (int)TEAM_REC.TEAM_REC_RGUID), 0);
+                        temporaryVec.x = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, (int)TEAM_REC.TEAM_REC_POSITIONX), 0);
+                        temporaryVec.y = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, (int)TEAM_REC.TEAM_REC_POSITIONY), 0);
+                        temporaryVec.z = GameConvert.FloatConvert(m_player.GetRecordValue(recordName, i, (int)TEAM_REC.TEAM_REC_POSITIONZ), 0);
                         MapWholePanel map = PanelManager.GetPanel<MapWholePanel>("MapWholePanel");
                         if (map != null)
                         {
