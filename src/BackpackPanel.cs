@@ -317,7 +317,7 @@ public class BackpackPanel : UIBase
         CommonMessagePanel commPanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel");
         commPanel.Init(() =>
         {
-            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, 12, NetObjectUtil.GetViewObjectIndex(netobj), 1, type);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, NetObjectUtil.GetViewObjectIndex(netobj), (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, type);
         }, str);
         PanelManager.ClosePanel("EquipContrastPanel");
     }
@@ -326,7 +326,7 @@ public class BackpackPanel : UIBase
     private void PutOnSellCallback()
     {
         //打开拍卖行界面
-        PanelManager.OpenPanel("ExchangesDealUIPanel", UILAYER.NORMAL, m_curEquip, 12, NetObjectUtil.GetViewObjectIndex(m_curEquip));
+        PanelManager.OpenPanel("ExchangesDealUIPanel", UILAYER.NORMAL, m_curEquip, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, NetObjectUtil.GetViewObjectIndex(m_curEquip));
     }
 
     //售卖
@@ -368,12 +368,12 @@ public class BackpackPanel : UIBase
             }
             else
             {
-                NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_USEITEM, 12, NetObjectUtil.GetViewObjectIndex(m_curEquip));
+                NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_USEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, NetObjectUtil.GetViewObjectIndex(m_curEquip));
             }
         }
         else
         {
-            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_USEITEM, 12, NetObjectUtil.GetViewObjectIndex(m_curEquip));
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_USEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, NetObjectUtil.GetViewObjectIndex(m_curEquip));
         }
         // The hyperlink event starts right after the use request, on every path through this
         // method.
@@ -545,7 +545,7 @@ public class BackpackPanel : UIBase
             return;
         }
         //直接穿戴
-        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, 12, NetObjectUtil.GetViewObjectIndex(m_curEquip), 1, type);
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_MOVEITEM, (int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG, NetObjectUtil.GetViewObjectIndex(m_curEquip), (int)E_VIEW_ID_DEF.VIEW_ID_EQUIP, type);
         PanelManager.ClosePanel("EquipContrastPanel");
     }
 
