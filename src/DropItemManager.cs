@@ -489,7 +489,7 @@ public class DropItemManager : ManagerTemplate<DropItemManager>
             ItemMainCfg tempItemMainCfg = ConfigManager.Get<ItemMainCfgLoader>().GetValue(tempItem.itemConfigID);
             if (tempItemMainCfg != null)
             {
-                if (tempItemMainCfg.Type == 2040 || tempItemMainCfg.Type == 2041 || tempItemMainCfg.Type == 2042) //药剂
+                if (tempItemMainCfg.Type == (int)ItemMainType.Electuary || tempItemMainCfg.Type == 2041 || tempItemMainCfg.Type == (int)ItemMainType.FoodRecipe) //药剂
                 {
                     return CheckOfflinePickupRec(owner.NetObject, 3);
                 }
