@@ -50,18 +50,18 @@ public class NetSender
         {
             byte c1;
             c1 = lpBuffer[i];
-            if (c1 == 0xEE)
+            if (c1 == LSNetDefine.MESSAGE_ESCAPE)
             {
                 m_buffer[m_length] = c1; m_length++;
-                m_buffer[m_length] = 0; m_length++;
+                m_buffer[m_length] = LSNetDefine.MESSAGE_ESCAPE_ESCAPE; m_length++;
             }
             else
             {
                 m_buffer[m_length] = c1; m_length++;
             }
         }
-        m_buffer[m_length] = 0xEE; m_length++;
-        m_buffer[m_length] = 0xEE; m_length++;
+        m_buffer[m_length] = LSNetDefine.MESSAGE_END; m_length++;
+        m_buffer[m_length] = LSNetDefine.MESSAGE_END; m_length++;
     }
 
     public void WriteBool(bool val)

@@ -995,7 +995,7 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
             // Every message type from SERVER_CUSTOMMSG_RULE_HEAD_BEGINE up to 211 is routed to
             // OnRuleMessageProcessor. UnInitialize must use the same bounds or some types stay
             // registered.
-            for (SERVER_CUSTOM_MESSAGE_ENUM msgType = SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_BEGINE; (int)msgType < 212; msgType++)
+            for (SERVER_CUSTOM_MESSAGE_ENUM msgType = SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_BEGINE; msgType < SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_END; msgType++)
             {
                 NetworkManager.RegisterServerCustom(msgType, OnRuleMessageProcessor);
             }
@@ -1020,7 +1020,7 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
         {
             UnListenerErrorMSG();
             UnListenerEffect();
-            for (SERVER_CUSTOM_MESSAGE_ENUM msgType = SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_BEGINE; (int)msgType < 212; msgType++)
+            for (SERVER_CUSTOM_MESSAGE_ENUM msgType = SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_BEGINE; msgType < SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RULE_HEAD_END; msgType++)
             {
                 NetworkManager.UnregisterServerCustom(msgType, OnRuleMessageProcessor);
             }

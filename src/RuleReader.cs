@@ -65,15 +65,15 @@ public class RuleReader
 			// record groups. A value of zero here cannot occur because such tags took the first
 			// branch.
 			int num = (int)mSG_NUMBER_TYPE & 192;
-			if (num == 64)
+			if (num == MSG_BASE_OBJ_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_OBJECT;
 			}
-			if (num == 128)
+			if (num == MSG_BASE_STR_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_STRING;
 			}
-			if (num == 192)
+			if (num == MSG_BASE_USE_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_USERDATA;
 			}
@@ -287,7 +287,7 @@ public class RuleReader
 	{
 		int num = (int)this.m_reader.ReadByte();
 		int num2 = num & 192;
-		if (num2 != 64)
+		if (num2 != MSG_BASE_OBJ_VALUE)
 		{
 			throw new Exception("read not object value: " + num.ToString());
 		}
@@ -329,7 +329,7 @@ public class RuleReader
 	{
 		int num = (int)this.m_reader.ReadByte();
 		int num2 = num & 192;
-		if (num2 != 128)
+		if (num2 != MSG_BASE_STR_VALUE)
 		{
 			throw new Exception("read not string value: " + num.ToString());
 		}
@@ -438,7 +438,7 @@ public class RuleReader
 					throw new Exception("read unkown type: " + mSG_NUMBER_TYPE.ToString());
 				}
 			}
-			else if (num2 == 64)
+			else if (num2 == MSG_BASE_OBJ_VALUE)
 			{
 				// Unlike ReadObject, a zero width for either part is rejected here.
 				int num4 = num3 & 12;
@@ -480,7 +480,7 @@ public class RuleReader
 				long value = (num7 << 32) + num5;
 				varlist.WriteInt64(value);
 			}
-			else if (num2 == 128)
+			else if (num2 == MSG_BASE_STR_VALUE)
 			{
 				if (num3 == 0)
 				{
@@ -495,7 +495,7 @@ public class RuleReader
 					varlist.WriteString(this.m_reader.ReadStringNoLen());
 				}
 			}
-			else if (num2 == 192)
+			else if (num2 == MSG_BASE_USE_VALUE)
 			{
 				if (num3 == 0)
 				{
