@@ -127,7 +127,7 @@ public class NetReceiver
 
     public byte ReadByte()
     {
-        if ((int)m_curPosi + sizeof(byte) > m_length)
+        if (m_curPosi + sizeof(byte) > m_length)
         {
             throw new Exception(string.Format("ReadUInt8 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -137,7 +137,7 @@ public class NetReceiver
     }
     public sbyte ReadInt8()
     {
-        if ((int)m_curPosi + sizeof(sbyte) > m_length)
+        if (m_curPosi + sizeof(sbyte) > m_length)
         {
             throw new Exception(string.Format("ReadInt8 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -151,7 +151,7 @@ public class NetReceiver
     /// </summary>
     public char ReadChar()
     {
-        if ((int)m_curPosi + sizeof(byte) > m_length)
+        if (m_curPosi + sizeof(byte) > m_length)
         {
             throw new Exception(string.Format("ReadUInt8 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -162,7 +162,7 @@ public class NetReceiver
 
     public string ReadUtf8String(int len)
     {
-        if ((int)m_curPosi + len > m_length)
+        if (m_curPosi + len > m_length)
         {
             throw new Exception(string.Format("ReadUtf8String message:{0} is read end:{1} length:{2} buffer:{3} need:{4}", this.ID, m_curPosi, m_length, m_buffer_size, len));
         }
@@ -173,7 +173,7 @@ public class NetReceiver
 
     public UInt16 ReadUInt16()
     {
-        if ((int)m_curPosi + sizeof(UInt16) > this.m_length)
+        if (m_curPosi + sizeof(UInt16) > this.m_length)
         {
             throw new Exception(string.Format("ReadUInt16 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, this.m_curPosi, this.m_length, this.m_buffer_size));
         }
@@ -183,7 +183,7 @@ public class NetReceiver
     }
     public Int16 ReadInt16()
     {
-        if ((int)m_curPosi + sizeof(Int16) > m_length)
+        if (m_curPosi + sizeof(Int16) > m_length)
         {
             throw new Exception(string.Format("ReadInt16 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -194,7 +194,7 @@ public class NetReceiver
 
     public UInt32 ReadUInt32()
     {
-        if ((int)m_curPosi + sizeof(UInt32) > m_length)
+        if (m_curPosi + sizeof(UInt32) > m_length)
         {
             throw new Exception(string.Format("ReadUInt32 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -204,7 +204,7 @@ public class NetReceiver
     }
     public Int32 ReadInt32()
     {
-        if ((int)m_curPosi + sizeof(Int32) > m_length)
+        if (m_curPosi + sizeof(Int32) > m_length)
         {
             throw new Exception(string.Format("ReadInt32 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -215,7 +215,7 @@ public class NetReceiver
 
     public UInt64 ReadUInt64()
     {
-        if ((int)m_curPosi + sizeof(UInt64) > m_length)
+        if (m_curPosi + sizeof(UInt64) > m_length)
         {
             throw new Exception(string.Format("ReadUInt64 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -225,7 +225,7 @@ public class NetReceiver
     }
     public Int64 ReadInt64()
     {
-        if ((int)m_curPosi + sizeof(Int64) > m_length)
+        if (m_curPosi + sizeof(Int64) > m_length)
         {
             throw new Exception(string.Format("ReadInt64 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -236,7 +236,7 @@ public class NetReceiver
 
     public float ReadFloat()
     {
-        if ((int)m_curPosi + sizeof(float) > m_length)
+        if (m_curPosi + sizeof(float) > m_length)
         {
             throw new Exception(string.Format("ReadFloat message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -247,7 +247,7 @@ public class NetReceiver
 
     public double ReadDouble()
     {
-        if ((int)m_curPosi + sizeof(double) > m_length)
+        if (m_curPosi + sizeof(double) > m_length)
         {
             throw new Exception(string.Format("ReadDouble message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -263,7 +263,7 @@ public class NetReceiver
     public string ReadString()
     {
         int strLength = ReadInt32();
-        if ((int)m_curPosi + strLength > m_length)
+        if (m_curPosi + strLength > m_length)
         {
             throw new Exception(string.Format("ReadString message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -292,7 +292,7 @@ public class NetReceiver
                 break;
             }
         }
-        if ((int)m_curPosi + strLength > m_length)
+        if (m_curPosi + strLength > m_length)
         {
             throw new Exception(string.Format("ReadStringNoLen message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }
@@ -309,7 +309,7 @@ public class NetReceiver
 
     public Int64 ReadObject()
     {
-        if ((int)m_curPosi + sizeof(long) > m_length)
+        if (m_curPosi + sizeof(long) > m_length)
         {
             throw new Exception(string.Format("ReadUInt8 message:{0} is read end:{1} length:{2} buffer:{3}", this.ID, m_curPosi, m_length, m_buffer_size));
         }

@@ -518,7 +518,7 @@ public class RuleReader
 				bool b2 = (b & 128) > 0;
 				bool b3 = (b & 64) > 0;
 				bool b4 = (b & 32) > 0;
-				int num9 = (int)(b & 15);
+				int num9 = b & 15;
 				varlist.WriteBool(b2);
 				varlist.WriteBool(b3);
 				varlist.WriteBool(b4);
@@ -591,7 +591,7 @@ public class RuleReader
 						num11 = (int)this.ReadInt16Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_INT32:
-						num11 = (int)this.ReadInt32Direct();
+						num11 = this.ReadInt32Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_UINT8:
 						num11 = (int)this.ReadUInt8Direct();
