@@ -280,8 +280,7 @@ public class NetObject
         item = new List<object>();
         for (int j = index; j < (index + count); j++)
         {
-            object obj2 = varList.ReadObject(j);
-            item.Add(obj2);
+            item.Add(varList.ReadObject(j));
         }
         list.Add(item);
 
@@ -354,9 +353,7 @@ public class NetObject
             List<object> list2 = new List<object>(item.Columns);
             for (int k = 0; k < item.Columns; k++)
             {
-                VarData obj2 = data[num2++];
-                object obj3 = VarListUtil.ToObject(obj2, GetRecordColType(recordIndex, k));
-                list2.Add(obj3);
+                list2.Add(VarListUtil.ToObject(data[num2++], GetRecordColType(recordIndex, k)));
             }
             list.Insert(j, list2);
         }
@@ -401,9 +398,7 @@ public class NetObject
             List<object> list2 = new List<object>(item.ColumnCount);
             for (int k = 0; k < item.ColumnCount; k++)
             {
-                SC_DATA_TYPE_ENUM sc_data_type_enum = (SC_DATA_TYPE_ENUM)item.ColumnTypes[k];
-                object obj2 = LSNetDefine.ReadData(sc_data_type_enum, msg);
-                list2.Add(obj2);
+                list2.Add(LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)item.ColumnTypes[k], msg));
             }
             list.Insert(j, list2);
         }
@@ -508,8 +503,7 @@ public class NetObject
             {
                 break;
             }
-            SC_DATA_TYPE_ENUM enum2 = (SC_DATA_TYPE_ENUM)columnTypes[column];
-            object val = LSNetDefine.ReadData(enum2, msg);
+            object val = LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)columnTypes[column], msg);
             this.SetRecordValueFromServer(recordName, row, column, val);
         }
     }
@@ -862,8 +856,7 @@ public class NetObject
             }
             else
             {
-                SC_DATA_TYPE_ENUM sc_data_type_enum = (SC_DATA_TYPE_ENUM)entry.PropType;
-                object val = LSNetDefine.ReadData(sc_data_type_enum, msg);
+                object val = LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)entry.PropType, msg);
                 if (val == null)
                 {
                     UnityEngine.Debug.LogError(string.Format("_RefreshProperty prop:{0} type not define:{1}", entry.PropName, (SC_DATA_TYPE_ENUM)entry.PropType));

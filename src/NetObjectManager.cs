@@ -13,8 +13,7 @@ public class NetObjectManager : ManagerTemplate<NetObjectManager>
         int viewIndex = 0;
         long id = (instID << 0) | (viewID << 24) | viewIndex;
 
-        NetObject obj = new NetObject(id, configID);
-        return obj;
+        return new NetObject(id, configID);
     }
 
     /// <summary>

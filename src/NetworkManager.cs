@@ -1172,9 +1172,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         // Entries are applied in order to the same record.
         for (int i = 0; i < msg.Data.Count; i++)
         {
-            SetRecordEntry info = msg.Data[i];
-
-            obj.SetRecordValue(msg.Record.RecordIndex, info);
+            obj.SetRecordValue(msg.Record.RecordIndex, msg.Data[i]);
         }
     }
 
@@ -1282,8 +1280,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
         for (int i = 0; i < msg.AddObjMsgs.Count; i++)
         {
-            var addSceneObjMsg = msg.AddObjMsgs[i];
-            AddSceneObject(addSceneObjMsg);
+            AddSceneObject(msg.AddObjMsgs[i]);
         }
 
     }
@@ -1308,8 +1305,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
         for (int i = 0; i < msg.RemoveObjMsgs.Count; i++)
         {
-            RemoveSceneObjectMsg node = msg.RemoveObjMsgs[i];
-            RemoveSceneObject(node); ;
+            RemoveSceneObject(msg.RemoveObjMsgs[i]); ;
         }
     }
 
@@ -1708,8 +1704,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
         for (int i = 0; i < args.Length; i++)
         {
-            object arg = args[i];
-            VarListUtil.WriteArg(customMsg.CustomArgs, arg);
+            VarListUtil.WriteArg(customMsg.CustomArgs, args[i]);
         }
         socket.Send(customMsg);
     }
@@ -1726,8 +1721,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         writer.WriteArg(cmd);
         for (int i = 0; i < argLen; ++i)
         {
-            object arg = args[i];
-            writer.WriteArg(arg);
+            writer.WriteArg(args[i]);
         }
 
         socket.Send(writer);
@@ -1746,8 +1740,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
         for (int i = 0; i < args.Length; i++)
         {
-            object arg = args.ReadObject(i);
-            VarListUtil.WriteArg(customMsg.CustomArgs, arg);
+            VarListUtil.WriteArg(customMsg.CustomArgs, args.ReadObject(i));
         }
         socket.Send(customMsg);
     }
@@ -1763,8 +1756,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         writer.WriteArg(cmd);
         for (int i = 0; i < argLen; ++i)
         {
-            object arg = args.ReadObject(i);
-            writer.WriteArg(arg);
+            writer.WriteArg(args.ReadObject(i));
         }
 
         socket.Send(writer);

@@ -71,11 +71,9 @@ using XLua;
                 {
                     continue;
                 }
-                var key = item.Name;
-                var val = item.Value;
                 // All attributes are copied, including ID and Script, so GetProp can read them
                 // too.
-                SetProp(key, val);
+                SetProp(item.Name, item.Value);
             }
         }
 

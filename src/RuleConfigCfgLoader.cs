@@ -307,8 +307,7 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
 
         var type = ruleNameType[ruleName];
         // The type needs a parameterless constructor. Without one, CreateInstance throws.
-        object obj = Activator.CreateInstance(type);
-        RuleCfg rule = obj as RuleCfg;
+        RuleCfg rule = Activator.CreateInstance(type) as RuleCfg;
         if (rule == null)
         {
             rule = new RuleCfg();
@@ -453,8 +452,7 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
             return null;
         }
         
-        RuleCfg rule = config.RecursiveFindChildByExecute(exeID);
-        return rule;
+        return config.RecursiveFindChildByExecute(exeID);
     }
 
     /// <summary>
@@ -472,8 +470,7 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
 
         // defaultValue is used only when no rule is found. A found rule returns whatever GetProp
         // gives for the key.
-        string value = cfg.GetProp(propKey);
-        return value;
+        return cfg.GetProp(propKey);
 
     }
 

@@ -1118,8 +1118,7 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
             // or less adds none, and every target that follows then runs no execute steps.
             for (int i = varList.ReadNextInt32(), j = 0; j < i; ++j)
             {
-                int rule_exe_id = varList.ReadNextInt32();
-                execute_rule_ids.Add(rule_exe_id);
+                execute_rule_ids.Add(varList.ReadNextInt32());
             }
         }
 

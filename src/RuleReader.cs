@@ -87,8 +87,7 @@ public class RuleReader
 	/// </summary>
 	public bool ReadBool()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE)
 		{
 			this.m_reader.ReadByte();
@@ -104,8 +103,7 @@ public class RuleReader
 
 	public int ReadInt()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
 		{
 			return 0;
@@ -144,8 +142,7 @@ public class RuleReader
 
 	public long ReadInt64()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
 		{
 			return 0L;
@@ -191,8 +188,7 @@ public class RuleReader
 
 	public float ReadFloat()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0)
 		{
 			return 0f;
@@ -214,8 +210,7 @@ public class RuleReader
 
 	public double ReadDouble()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0)
 		{
 			return 0.0;
@@ -237,8 +232,7 @@ public class RuleReader
 
 	public DranenorPoint ReadPoint()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		MSG_NUMBER_TYPE test = (MSG_NUMBER_TYPE)num;
+		MSG_NUMBER_TYPE test = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
 		return this.ReadPointInner(test);
 	}
 
@@ -321,8 +315,7 @@ public class RuleReader
 		}
 		// Low part in the lower 32 bits, high part above: tag 0x49 with bytes 0x05 then 0x02 gives
 		// (2 << 32) + 5 = 8589934597.
-		long num7 = (num6 << 32) + num4;
-		return num7;
+		return (num6 << 32) + num4;
 	}
 
 	public string ReadString()
@@ -477,8 +470,7 @@ public class RuleReader
 					}
 					num7 = (long)((ulong)this.m_reader.ReadUInt32());
 				}
-				long value = (num7 << 32) + num5;
-				varlist.WriteInt64(value);
+				varlist.WriteInt64((num7 << 32) + num5);
 			}
 			else if (num2 == MSG_BASE_STR_VALUE)
 			{
@@ -546,8 +538,7 @@ public class RuleReader
 					varlist.WriteInt32(num10);
 					for (int i = 0; i < num10; i++)
 					{
-						int value4 = (int)this.ReadUInt16Direct();
-						varlist.WriteInt32(value4);
+						varlist.WriteInt32((int)this.ReadUInt16Direct());
 					}
 				}
 				// Without the detail flag the rest of the record is a plain run of object ids.
@@ -555,8 +546,7 @@ public class RuleReader
 				{
 					while (this.m_reader.Position < num8)
 					{
-						long value5 = this.ReadObject();
-						varlist.WriteInt64(value5);
+						varlist.WriteInt64(this.ReadObject());
 					}
 					goto next;
 				}
@@ -645,8 +635,7 @@ public class RuleReader
 		{
 			bool value = ((long)b & (1L << i)) != 0L;
 			varlist.WriteBool(value);
-			int value2 = (int)this.m_reader.ReadUInt16();
-			varlist.WriteInt32(value2);
+			varlist.WriteInt32((int)this.m_reader.ReadUInt16());
 			if (value)
 			{
 				this.ReadVarlist(varlist);
