@@ -35,26 +35,26 @@ public class RuleReader
 	/// </summary>
 	public VARIANT_TYPE GetNextType()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.PeekByte();
-		if ((int)mSG_NUMBER_TYPE <= 31)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.PeekByte();
+		if ((int)tag <= 31)
 		{
-			if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE || mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FALSE)
+			if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE || tag == MSG_NUMBER_TYPE.MSG_NUMBER_FALSE)
 			{
 				return VARIANT_TYPE.VTYPE_BOOL;
 			}
-			if (mSG_NUMBER_TYPE >= MSG_NUMBER_TYPE.MSG_NUMBER_INT_0 && mSG_NUMBER_TYPE <= MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
+			if (tag >= MSG_NUMBER_TYPE.MSG_NUMBER_INT_0 && tag <= MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
 			{
 				return VARIANT_TYPE.VTYPE_INT;
 			}
-			if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT64 || mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT64)
+			if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT64 || tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT64)
 			{
 				return VARIANT_TYPE.VTYPE_INT64;
 			}
-			if (mSG_NUMBER_TYPE >= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0 && mSG_NUMBER_TYPE <= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
+			if (tag >= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0 && tag <= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
 			{
 				return VARIANT_TYPE.VTYPE_FLOAT;
 			}
-			if (mSG_NUMBER_TYPE >= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0 && mSG_NUMBER_TYPE <= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
+			if (tag >= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0 && tag <= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
 			{
 				return VARIANT_TYPE.VTYPE_DOUBLE;
 			}
@@ -64,16 +64,16 @@ public class RuleReader
 			// Masking with 192 keeps the top two bits; 64, 128 and 192 are the object, string and
 			// record groups. A value of zero here cannot occur because such tags took the first
 			// branch.
-			int num = (int)mSG_NUMBER_TYPE & 192;
-			if (num == MSG_BASE_OBJ_VALUE)
+			int group = (int)tag & 192;
+			if (group == MSG_BASE_OBJ_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_OBJECT;
 			}
-			if (num == MSG_BASE_STR_VALUE)
+			if (group == MSG_BASE_STR_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_STRING;
 			}
-			if (num == MSG_BASE_USE_VALUE)
+			if (group == MSG_BASE_USE_VALUE)
 			{
 				return VARIANT_TYPE.VTYPE_USERDATA;
 			}
@@ -87,189 +87,189 @@ public class RuleReader
 	/// </summary>
 	public bool ReadBool()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE)
 		{
 			this.m_reader.ReadByte();
 			return true;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FALSE)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_FALSE)
 		{
 			this.m_reader.ReadByte();
 			return false;
 		}
-		throw new Exception("read not bool value: " + mSG_NUMBER_TYPE.ToString());
+		throw new Exception("read not bool value: " + tag.ToString());
 	}
 
 	public int ReadInt()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
 		{
 			return 0;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT_1)
 		{
 			return 1;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT__1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT__1)
 		{
 			return -1;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT8)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT8)
 		{
 			return (int)this.m_reader.ReadInt8();
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT16)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT16)
 		{
 			return (int)this.m_reader.ReadInt16();
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
 		{
 			return this.m_reader.ReadInt32();
 		}
 		// UINT32 is not accepted here because it may exceed int range; ReadInt64 handles it.
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
 		{
 			return (int)this.m_reader.ReadByte();
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT16)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT16)
 		{
 			return (int)this.m_reader.ReadUInt16();
 		}
-		throw new Exception("read not int value: " + mSG_NUMBER_TYPE.ToString());
+		throw new Exception("read not int value: " + tag.ToString());
 	}
 
 	public long ReadInt64()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT_0)
 		{
 			return 0L;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT_1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT_1)
 		{
 			return 1L;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT__1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT__1)
 		{
 			return -1L;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT8)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT8)
 		{
 			return (long)((int)this.m_reader.ReadInt8());
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT16)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT16)
 		{
 			return (long)((int)this.m_reader.ReadInt16());
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
 		{
 			return (long)this.m_reader.ReadInt32();
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_INT64)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_INT64)
 		{
 			return this.m_reader.ReadInt64();
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
 		{
 			return (long)((int)this.m_reader.ReadByte());
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT16)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT16)
 		{
 			return (long)((int)this.m_reader.ReadUInt16());
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
 		{
 			return (long)((ulong)this.m_reader.ReadUInt32());
 		}
-		throw new Exception("read not int64 value: " + mSG_NUMBER_TYPE.ToString());
+		throw new Exception("read not int64 value: " + tag.ToString());
 	}
 
 	public float ReadFloat()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0)
 		{
 			return 0f;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_1)
 		{
 			return 1f;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT__1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT__1)
 		{
 			return -1f;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
 		{
 			return this.m_reader.ReadFloat();
 		}
-		throw new Exception("read not float value: " + mSG_NUMBER_TYPE.ToString());
+		throw new Exception("read not float value: " + tag.ToString());
 	}
 
 	public double ReadDouble()
 	{
-		MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0)
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0)
 		{
 			return 0.0;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_1)
 		{
 			return 1.0;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE__1)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE__1)
 		{
 			return -1.0;
 		}
-		if (mSG_NUMBER_TYPE == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
 		{
 			return this.m_reader.ReadDouble();
 		}
-		throw new Exception("read not double value: " + mSG_NUMBER_TYPE.ToString());
+		throw new Exception("read not double value: " + tag.ToString());
 	}
 
 	public DranenorPoint ReadPoint()
 	{
-		MSG_NUMBER_TYPE test = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
-		return this.ReadPointInner(test);
+		MSG_NUMBER_TYPE tag = (MSG_NUMBER_TYPE)this.m_reader.ReadByte();
+		return this.ReadPointInner(tag);
 	}
 
 	/// <summary>
 	/// ORIENT adds one byte for o, XZ adds two words for x then z, and XYZ adds a third word for y.
 	/// The order o, x, z, y must match the sender. A tag with none of these throws.
 	/// </summary>
-	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE test)
+	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE tag)
 	{
-		DranenorPoint dranenorPoint;
-		dranenorPoint = new DranenorPoint();
-		bool flag = false;
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT || test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO || test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		DranenorPoint point;
+		point = new DranenorPoint();
+		bool readAny = false;
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
-			byte n_byte = this.m_reader.ReadByte();
-			dranenorPoint.o = new float?(TypeConvert.BYTE_TO_FLOAT(n_byte));
-			flag = true;
+			byte rawOrient = this.m_reader.ReadByte();
+			point.o = new float?(TypeConvert.BYTE_TO_FLOAT(rawOrient));
+			readAny = true;
 		}
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XZ || test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO || test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ || test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZ || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
-			ushort n_word = this.m_reader.ReadUInt16();
-			dranenorPoint.x = new float?(TypeConvert.WORD_TO_FLOAT(n_word));
-			ushort n_word2 = this.m_reader.ReadUInt16();
-			dranenorPoint.z = new float?(TypeConvert.WORD_TO_FLOAT(n_word2));
-			flag = true;
+			ushort rawX = this.m_reader.ReadUInt16();
+			point.x = new float?(TypeConvert.WORD_TO_FLOAT(rawX));
+			ushort rawZ = this.m_reader.ReadUInt16();
+			point.z = new float?(TypeConvert.WORD_TO_FLOAT(rawZ));
+			readAny = true;
 		}
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ || test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ || tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
-			ushort n_word3 = this.m_reader.ReadUInt16();
-			dranenorPoint.y = new float?(TypeConvert.WORD_TO_FLOAT(n_word3));
-			flag = true;
+			ushort rawY = this.m_reader.ReadUInt16();
+			point.y = new float?(TypeConvert.WORD_TO_FLOAT(rawY));
+			readAny = true;
 		}
-		if (!flag)
+		if (!readAny)
 		{
-			throw new Exception("ReadPoint error:" + test.ToString());
+			throw new Exception("ReadPoint error:" + tag.ToString());
 		}
-		return dranenorPoint;
+		return point;
 	}
 
 	/// <summary>
@@ -279,65 +279,65 @@ public class RuleReader
 	/// </summary>
 	public long ReadObject()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		int num2 = num & 192;
-		if (num2 != MSG_BASE_OBJ_VALUE)
+		int tag = (int)this.m_reader.ReadByte();
+		int group = tag & 192;
+		if (group != MSG_BASE_OBJ_VALUE)
 		{
-			throw new Exception("read not object value: " + num.ToString());
+			throw new Exception("read not object value: " + tag.ToString());
 		}
-		int num3 = num & 12;
-		long num4 = 0L;
-		if (num3 == 4)
+		int lowSize = tag & 12;
+		long low = 0L;
+		if (lowSize == 4)
 		{
-			num4 = (long)((ulong)this.m_reader.ReadByte());
+			low = (long)((ulong)this.m_reader.ReadByte());
 		}
-		else if (num3 == 8)
+		else if (lowSize == 8)
 		{
-			num4 = (long)((ulong)this.m_reader.ReadUInt16());
+			low = (long)((ulong)this.m_reader.ReadUInt16());
 		}
-		else if (num3 == 12)
+		else if (lowSize == 12)
 		{
-			num4 = (long)((ulong)this.m_reader.ReadUInt32());
+			low = (long)((ulong)this.m_reader.ReadUInt32());
 		}
-		int num5 = num & 3;
-		long num6 = 0L;
-		if (num5 == 1)
+		int highSize = tag & 3;
+		long high = 0L;
+		if (highSize == 1)
 		{
-			num6 = (long)((ulong)this.m_reader.ReadByte());
+			high = (long)((ulong)this.m_reader.ReadByte());
 		}
-		else if (num5 == 2)
+		else if (highSize == 2)
 		{
-			num6 = (long)((ulong)this.m_reader.ReadUInt16());
+			high = (long)((ulong)this.m_reader.ReadUInt16());
 		}
-		else if (num5 == 3)
+		else if (highSize == 3)
 		{
-			num6 = (long)((ulong)this.m_reader.ReadUInt32());
+			high = (long)((ulong)this.m_reader.ReadUInt32());
 		}
 		// Low part in the lower 32 bits, high part above: tag 0x49 with bytes 0x05 then 0x02 gives
 		// (2 << 32) + 5 = 8589934597.
-		return (num6 << 32) + num4;
+		return (high << 32) + low;
 	}
 
 	public string ReadString()
 	{
-		int num = (int)this.m_reader.ReadByte();
-		int num2 = num & 192;
-		if (num2 != MSG_BASE_STR_VALUE)
+		int tag = (int)this.m_reader.ReadByte();
+		int group = tag & 192;
+		if (group != MSG_BASE_STR_VALUE)
 		{
-			throw new Exception("read not string value: " + num.ToString());
+			throw new Exception("read not string value: " + tag.ToString());
 		}
 		// One byte after the tag is skipped before the text.
 		this.m_reader.ReadByte();
 		// The low five bits give the UTF-8 byte length; 31 means the length does not fit and the
 		// string is read without a length prefix.
-		int num3 = num & 31;
-		if (num3 == 0)
+		int length = tag & 31;
+		if (length == 0)
 		{
 			return string.Empty;
 		}
-		if (num3 < 31)
+		if (length < 31)
 		{
-			return this.m_reader.ReadUtf8String(num3);
+			return this.m_reader.ReadUtf8String(length);
 		}
 		return this.m_reader.ReadStringNoLen();
 	}
@@ -351,14 +351,14 @@ public class RuleReader
 	{
 		while (this.m_reader.Position < this.m_reader.Length)
 		{
-			int num = (int)this.m_reader.ReadByte();
-			int num2 = num & 192;
-			bool flag = (num & 32) > 0;
-			int num3 = num & 31;
-			if (num2 == 0)
+			int tag = (int)this.m_reader.ReadByte();
+			int group = tag & 192;
+			bool hasNext = (tag & 32) > 0;
+			int code = tag & 31;
+			if (group == 0)
 			{
-				MSG_NUMBER_TYPE mSG_NUMBER_TYPE = (MSG_NUMBER_TYPE)num3;
-				switch (mSG_NUMBER_TYPE)
+				MSG_NUMBER_TYPE numberType = (MSG_NUMBER_TYPE)code;
+				switch (numberType)
 				{
 				case MSG_NUMBER_TYPE.MSG_NUMBER_TRUE:
 					varlist.WriteBool(true);
@@ -425,126 +425,126 @@ public class RuleReader
 				case MSG_NUMBER_TYPE.MSG_NUMBER_XYZ:
 				case MSG_NUMBER_TYPE.MSG_NUMBER_XZO:
 				case MSG_NUMBER_TYPE.MSG_NUMBER_XYZO:
-					varlist.WriteObject(this.ReadPointInner(mSG_NUMBER_TYPE));
+					varlist.WriteObject(this.ReadPointInner(numberType));
 					break;
 				default:
-					throw new Exception("read unkown type: " + mSG_NUMBER_TYPE.ToString());
+					throw new Exception("read unkown type: " + numberType.ToString());
 				}
 			}
-			else if (num2 == MSG_BASE_OBJ_VALUE)
+			else if (group == MSG_BASE_OBJ_VALUE)
 			{
 				// Unlike ReadObject, a zero width for either part is rejected here.
-				int num4 = num3 & 12;
-				long num5 = 0L;
-				if (num4 == 4)
+				int lowSize = code & 12;
+				long low = 0L;
+				if (lowSize == 4)
 				{
-					num5 = (long)((ulong)this.m_reader.ReadByte());
+					low = (long)((ulong)this.m_reader.ReadByte());
 				}
-				else if (num4 == 8)
+				else if (lowSize == 8)
 				{
-					num5 = (long)((ulong)this.m_reader.ReadUInt16());
+					low = (long)((ulong)this.m_reader.ReadUInt16());
 				}
 				else
 				{
-					if (num4 != 12)
+					if (lowSize != 12)
 					{
 						throw new Exception("read object ident type error");
 					}
-					num5 = (long)((ulong)this.m_reader.ReadUInt32());
+					low = (long)((ulong)this.m_reader.ReadUInt32());
 				}
-				int num6 = num3 & 3;
-				long num7 = 0L;
-				if (num6 == 1)
+				int highSize = code & 3;
+				long high = 0L;
+				if (highSize == 1)
 				{
-					num7 = (long)((ulong)this.m_reader.ReadByte());
+					high = (long)((ulong)this.m_reader.ReadByte());
 				}
-				else if (num6 == 2)
+				else if (highSize == 2)
 				{
-					num7 = (long)((ulong)this.m_reader.ReadUInt16());
+					high = (long)((ulong)this.m_reader.ReadUInt16());
 				}
 				else
 				{
-					if (num6 != 3)
+					if (highSize != 3)
 					{
 						throw new Exception("read object serial type error");
 					}
-					num7 = (long)((ulong)this.m_reader.ReadUInt32());
+					high = (long)((ulong)this.m_reader.ReadUInt32());
 				}
-				varlist.WriteInt64((num7 << 32) + num5);
+				varlist.WriteInt64((high << 32) + low);
 			}
-			else if (num2 == MSG_BASE_STR_VALUE)
+			else if (group == MSG_BASE_STR_VALUE)
 			{
-				if (num3 == 0)
+				if (code == 0)
 				{
 					varlist.WriteString(string.Empty);
 				}
-				else if (num3 < 31)
+				else if (code < 31)
 				{
-					varlist.WriteString(this.m_reader.ReadUtf8String(num3));
+					varlist.WriteString(this.m_reader.ReadUtf8String(code));
 				}
 				else
 				{
 					varlist.WriteString(this.m_reader.ReadStringNoLen());
 				}
 			}
-			else if (num2 == MSG_BASE_USE_VALUE)
+			else if (group == MSG_BASE_USE_VALUE)
 			{
-				if (num3 == 0)
+				if (code == 0)
 				{
 					goto next;
 				}
-				if (num3 == 31)
+				if (code == 31)
 				{
-					num3 = (int)this.ReadUInt16Direct();
+					code = (int)this.ReadUInt16Direct();
 				}
 				// End offset of the record; optional trailing sections are read only while the
 				// position is below it.
-				int num8 = this.m_reader.Position + num3;
-				long value2 = this.ReadObject();
-				int value3 = this.ReadInt();
-				varlist.WriteInt64(value2);
-				varlist.WriteInt32(value3);
+				int recordEnd = this.m_reader.Position + code;
+				long host = this.ReadObject();
+				int ruleId = this.ReadInt();
+				varlist.WriteInt64(host);
+				varlist.WriteInt32(ruleId);
 				// Flag byte: bit 128 selects detailed target entries, bit 64 a list of 16-bit ids,
 				// bit 32 a nested value list, and the low four bits a count of message entries.
-				byte b = this.ReadUInt8Direct();
-				bool b2 = (b & 128) > 0;
-				bool b3 = (b & 64) > 0;
-				bool b4 = (b & 32) > 0;
-				int num9 = b & 15;
-				varlist.WriteBool(b2);
-				varlist.WriteBool(b3);
-				varlist.WriteBool(b4);
-				varlist.WriteInt32(num9);
-				if (b4)
+				byte flags = this.ReadUInt8Direct();
+				bool isSndList = (flags & 128) > 0;
+				bool withExecuteID = (flags & 64) > 0;
+				bool isCustomParam = (flags & 32) > 0;
+				int hostSize = flags & 15;
+				varlist.WriteBool(isSndList);
+				varlist.WriteBool(withExecuteID);
+				varlist.WriteBool(isCustomParam);
+				varlist.WriteInt32(hostSize);
+				if (isCustomParam)
 				{
 					this.ReadVarlist(varlist);
 					// A null object closes each nested list so readers of varlist can find where
 					// it ends.
 					varlist.WriteObject(null);
 				}
-				if (num9 > 0)
+				if (hostSize > 0)
 				{
-					this.ReadMsgInfo(varlist, num9);
+					this.ReadMsgInfo(varlist, hostSize);
 				}
 				// Records may stop after the fixed header; the id list and targets are present
 				// only if bytes remain.
-				if (this.m_reader.Position >= num8)
+				if (this.m_reader.Position >= recordEnd)
 				{
 					goto next;
 				}
-				if (b3)
+				if (withExecuteID)
 				{
-					int num10 = (int)this.ReadUInt8Direct();
-					varlist.WriteInt32(num10);
-					for (int i = 0; i < num10; i++)
+					int executeIdCount = (int)this.ReadUInt8Direct();
+					varlist.WriteInt32(executeIdCount);
+					for (int i = 0; i < executeIdCount; i++)
 					{
 						varlist.WriteInt32((int)this.ReadUInt16Direct());
 					}
 				}
 				// Without the detail flag the rest of the record is a plain run of object ids.
-				if (!b2)
+				if (!isSndList)
 				{
-					while (this.m_reader.Position < num8)
+					while (this.m_reader.Position < recordEnd)
 					{
 						varlist.WriteInt64(this.ReadObject());
 					}
@@ -553,70 +553,70 @@ public class RuleReader
 				// Each detailed target: an id, then a flag byte whose low three bits select how
 				// the damage number is encoded; codes outside the known set mark it as absent and
 				// no number is read.
-				while (this.m_reader.Position < num8)
+				while (this.m_reader.Position < recordEnd)
 				{
-					long value6 = this.ReadObject();
-					varlist.WriteInt64(value6);
-					byte b5 = this.ReadUInt8Direct();
-					bool value7 = (b5 & 128) > 0;
-					bool value8 = (b5 & 64) > 0;
-					bool value9 = (b5 & 32) > 0;
-					bool value10 = (b5 & 16) > 0;
-					bool value11 = (b5 & 8) > 0;
-					int num11 = 0;
-					bool flag2 = true;
-					int b6 = b5 & 7;
-					switch ((MSG_DAMAGE_TYPE)b6)
+					long target = this.ReadObject();
+					varlist.WriteInt64(target);
+					byte targetFlags = this.ReadUInt8Direct();
+					bool isValid = (targetFlags & 128) > 0;
+					bool isPar = (targetFlags & 64) > 0;
+					bool isCir = (targetFlags & 32) > 0;
+					bool sndHost = (targetFlags & 16) > 0;
+					bool fromTo = (targetFlags & 8) > 0;
+					int damage = 0;
+					bool sndHurt = true;
+					int damageType = targetFlags & 7;
+					switch ((MSG_DAMAGE_TYPE)damageType)
 					{
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_0:
-						num11 = 0;
+						damage = 0;
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_1:
-						num11 = 1;
+						damage = 1;
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_INT8:
-						num11 = (int)this.ReadInt8Direct();
+						damage = (int)this.ReadInt8Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_INT16:
-						num11 = (int)this.ReadInt16Direct();
+						damage = (int)this.ReadInt16Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_INT32:
-						num11 = this.ReadInt32Direct();
+						damage = this.ReadInt32Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_UINT8:
-						num11 = (int)this.ReadUInt8Direct();
+						damage = (int)this.ReadUInt8Direct();
 						break;
 					case MSG_DAMAGE_TYPE.MSG_DAMAGE_UINT16:
-						num11 = (int)this.ReadUInt16Direct();
+						damage = (int)this.ReadUInt16Direct();
 						break;
 					default:
-						flag2 = false;
+						sndHurt = false;
 						break;
 					}
 					// The output order here (bit 8, has-damage, bit 16, then the three damage
 					// flags and number only when present) is part of the list layout consumers
 					// expect.
-					varlist.WriteBool(value11);
-					varlist.WriteBool(flag2);
-					varlist.WriteBool(value10);
-					if (flag2)
+					varlist.WriteBool(fromTo);
+					varlist.WriteBool(sndHurt);
+					varlist.WriteBool(sndHost);
+					if (sndHurt)
 					{
-						varlist.WriteBool(value7);
-						varlist.WriteBool(value8);
-						varlist.WriteBool(value9);
-						varlist.WriteInt32(num11);
+						varlist.WriteBool(isValid);
+						varlist.WriteBool(isPar);
+						varlist.WriteBool(isCir);
+						varlist.WriteInt32(damage);
 					}
-					if (value10)
+					if (sndHost)
 					{
-						int num12 = (int)this.ReadUInt8Direct();
-						varlist.WriteInt32(num12);
-						this.ReadMsgInfo(varlist, num12);
+						int targetHostSize = (int)this.ReadUInt8Direct();
+						varlist.WriteInt32(targetHostSize);
+						this.ReadMsgInfo(varlist, targetHostSize);
 					}
 				}
 			}
 			// The rule-record branch ends here too, so a nested list stops after its last value.
 			next:
-			if (!flag)
+			if (!hasNext)
 			{
 				return true;
 			}
@@ -630,13 +630,13 @@ public class RuleReader
 	/// </summary>
 	public void ReadMsgInfo(QuickVarList varlist, int count)
 	{
-		byte b = this.ReadUInt8Direct();
+		byte customFlags = this.ReadUInt8Direct();
 		for (int i = 0; i < count; i++)
 		{
-			bool value = ((long)b & (1L << i)) != 0L;
-			varlist.WriteBool(value);
+			bool isCustom = ((long)customFlags & (1L << i)) != 0L;
+			varlist.WriteBool(isCustom);
 			varlist.WriteInt32((int)this.m_reader.ReadUInt16());
-			if (value)
+			if (isCustom)
 			{
 				this.ReadVarlist(varlist);
 				varlist.WriteObject(null);
