@@ -167,21 +167,21 @@ public class NetObject
         dst.Clear();
         foreach (KeyValuePair<string, List<List<object>>> pair in src)
         {
-            List<List<object>> list = new List<List<object>>();
+            List<List<object>> rows = new List<List<object>>();
             if (pair.Value == null)
             {
                 continue;
             }
-            foreach (List<object> list2 in pair.Value)
+            foreach (List<object> srcRow in pair.Value)
             {
-                List<object> list3 = new List<object>();
-                foreach (object obj2 in list2)
+                List<object> rowCopy = new List<object>();
+                foreach (object value in srcRow)
                 {
-                    list3.Add(obj2);
+                    rowCopy.Add(value);
                 }
-                list.Add(list3);
+                rows.Add(rowCopy);
             }
-            dst[pair.Key] = list;
+            dst[pair.Key] = rows;
         }
     }
 
@@ -248,13 +248,13 @@ public class NetObject
         list.Insert(rowIndex, item);
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int j = 0; j < list3.Count; j++)
+                for (int j = 0; j < callbacks.Count; j++)
                 {
-                    list3[j](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
+                    callbacks[j](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
                 }
             }
         }
@@ -286,13 +286,13 @@ public class NetObject
 
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int k = 0; k < list3.Count; k++)
+                for (int k = 0; k < callbacks.Count; k++)
                 {
-                    list3[k](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
+                    callbacks[k](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex, -1, null);
                 }
             }
         }
@@ -309,20 +309,20 @@ public class NetObject
         {
             return false;
         }
-        List<object> list2 = list[rowIndex];
+        List<object> row = list[rowIndex];
         for (int i = index; i < index + count; i++)
         {
-            list2[i - index] = varList.ReadObject(i);
+            row[i - index] = varList.ReadObject(i);
         }
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int j = 0; j < list3.Count; j++)
+                for (int j = 0; j < callbacks.Count; j++)
                 {
-                    list3[j](this, recName, NetObjectRecordChangeTypes.SetValue, rowIndex, -1, null);
+                    callbacks[j](this, recName, NetObjectRecordChangeTypes.SetValue, rowIndex, -1, null);
                 }
             }
         }
@@ -347,28 +347,28 @@ public class NetObject
         {
             return;
         }
-        int num2 = 0;
+        int dataIndex = 0;
         for (int j = rowIndex; j < (rowIndex + rowCount); j++)
         {
-            List<object> list2 = new List<object>(item.Columns);
+            List<object> row = new List<object>(item.Columns);
             for (int k = 0; k < item.Columns; k++)
             {
-                list2.Add(VarListUtil.ToObject(data[num2++], GetRecordColType(recordIndex, k)));
+                row.Add(VarListUtil.ToObject(data[dataIndex++], GetRecordColType(recordIndex, k)));
             }
-            list.Insert(j, list2);
+            list.Insert(j, row);
         }
         list.TrimExcess();
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int n = 0; n < list3.Count; n++)
+                for (int n = 0; n < callbacks.Count; n++)
                 {
                     for (int m = 0; m < rowCount; m++)
                     {
-                        list3[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
+                        callbacks[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
                     }
                 }
             }
@@ -395,25 +395,25 @@ public class NetObject
         }
         for (int j = rowIndex; j < (rowIndex + rowCount); j++)
         {
-            List<object> list2 = new List<object>(item.ColumnCount);
+            List<object> row = new List<object>(item.ColumnCount);
             for (int k = 0; k < item.ColumnCount; k++)
             {
-                list2.Add(LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)item.ColumnTypes[k], msg));
+                row.Add(LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)item.ColumnTypes[k], msg));
             }
-            list.Insert(j, list2);
+            list.Insert(j, row);
         }
         list.TrimExcess();
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int n = 0; n < list3.Count; n++)
+                for (int n = 0; n < callbacks.Count; n++)
                 {
                     for (int m = 0; m < rowCount; m++)
                     {
-                        list3[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
+                        callbacks[n](this, recName, NetObjectRecordChangeTypes.AddRow, rowIndex + m, -1, null);
                     }
                 }
             }
@@ -428,17 +428,17 @@ public class NetObject
             return;
         }
         this.AddChangedClientRecord(recName);
-        List<object> list2 = list[rowIndex];
+        List<object> row = list[rowIndex];
         list.RemoveAt(rowIndex);
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int i = 0; i < list3.Count; i++)
+                for (int i = 0; i < callbacks.Count; i++)
                 {
-                    list3[i](this, recName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, list2);
+                    callbacks[i](this, recName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, row);
                 }
             }
         }
@@ -465,17 +465,17 @@ public class NetObject
         {
             return;
         }
-        List<object> list2 = list[rowIndex];
+        List<object> row = list[rowIndex];
         list.RemoveAt(rowIndex);
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recordName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recordName, out callbacks);
+            if (callbacks != null)
             {
-                for (int i = 0; i < list3.Count; i++)
+                for (int i = 0; i < callbacks.Count; i++)
                 {
-                    list3[i](this, recordName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, list2);
+                    callbacks[i](this, recordName, NetObjectRecordChangeTypes.RemoveRow, rowIndex, -1, row);
                 }
             }
         }
@@ -491,11 +491,11 @@ public class NetObject
 
     public void SetRecordValue(int recordIndex, NetReceiver msg)
     {
-        int num = msg.ReadUInt16();
+        int count = msg.ReadUInt16();
         LSRecordTableEntry entry = ls_recordTable[recordIndex];
         string recordName = entry.RecordName;
         byte[] columnTypes = entry.ColumnTypes;
-        for (int i = 0; (i < num) && !msg.IsEnd(); i++)
+        for (int i = 0; (i < count) && !msg.IsEnd(); i++)
         {
             ushort row = msg.ReadUInt16();
             byte column = msg.ReadByte();
@@ -597,18 +597,18 @@ public class NetObject
                 }
             }
         }
-        object obj2 = list2[col];
+        object oldValue = list2[col];
         list2[col] = val;
 
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(recName, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(recName, out callbacks);
+            if (callbacks != null)
             {
-                for (int k = 0; k < list3.Count; k++)
+                for (int k = 0; k < callbacks.Count; k++)
                 {
-                    list3[k](this, recName, NetObjectRecordChangeTypes.SetValue, row, col, obj2);
+                    callbacks[k](this, recName, NetObjectRecordChangeTypes.SetValue, row, col, oldValue);
                 }
             }
         }
@@ -617,29 +617,29 @@ public class NetObject
     private void SetRecordValueFromServer(string recordName, int row, int col, object val)
     {
         int key = s_recordNameIndexingTable[recordName];
-        string empty = string.Empty;
-        int num3 = 0;
+        string tableRecordName = string.Empty;
+        int columnCount = 0;
         switch (NetworkManager.ProtocolType)
         {
             case GameProtocolType.Protobuf:
-                empty = s_recordTable[key].RecordName;
-                num3 = s_recordTable[key].Columns;
+                tableRecordName = s_recordTable[key].RecordName;
+                columnCount = s_recordTable[key].Columns;
                 break;
 
             case GameProtocolType.LSProtocol:
-                empty = ls_recordTable[key].RecordName;
-                num3 = ls_recordTable[key].ColumnCount;
+                tableRecordName = ls_recordTable[key].RecordName;
+                columnCount = ls_recordTable[key].ColumnCount;
                 break;
         }
-        if ((row < 0) || (col < 0) || (col >= num3))
+        if ((row < 0) || (col < 0) || (col >= columnCount))
         {
             return;
         }
         List<List<object>> list;
-        if (!this.records.TryGetValue(empty, out list))
+        if (!this.records.TryGetValue(tableRecordName, out list))
         {
             list = new List<List<object>>();
-            this.records.Add(empty, list);
+            this.records.Add(tableRecordName, list);
         }
         for (int i = list.Count; i < (row + 1); i++)
         {
@@ -648,8 +648,8 @@ public class NetObject
         List<object> list2 = list[row];
         if (list2 == null)
         {
-            list2 = new List<object>(num3);
-            for (int j = 0; j < num3; j++)
+            list2 = new List<object>(columnCount);
+            for (int j = 0; j < columnCount; j++)
             {
                 list2.Add(null);
             }
@@ -659,18 +659,18 @@ public class NetObject
         {
             return;
         }
-        object obj2 = list2[col];
+        object oldValue = list2[col];
         list2[col] = val;
 
         if (this.recordChangeCallbacks != null)
         {
-            List<NetObjectRecordChangeCallback> list3 = null;
-            this.recordChangeCallbacks.TryGetValue(empty, out list3);
-            if (list3 != null)
+            List<NetObjectRecordChangeCallback> callbacks = null;
+            this.recordChangeCallbacks.TryGetValue(tableRecordName, out callbacks);
+            if (callbacks != null)
             {
-                for (int k = 0; k < list3.Count; k++)
+                for (int k = 0; k < callbacks.Count; k++)
                 {
-                    list3[k](this, empty, NetObjectRecordChangeTypes.SetValue, row, col, obj2);
+                    callbacks[k](this, tableRecordName, NetObjectRecordChangeTypes.SetValue, row, col, oldValue);
                 }
             }
         }
@@ -823,21 +823,21 @@ public class NetObject
 
     public void SetProperites(IList<SetPropertyEntry> setPropEntries)
     {
-        int num = setPropEntries.Count;
-        for (int i = 0; i < num; i++)
+        int count = setPropEntries.Count;
+        for (int i = 0; i < count; i++)
         {
             SetPropertyEntry entry = setPropEntries[i];
             int propIndex = entry.PropIndex;
-            string empty = s_propIndexingTable[propIndex].PropName;
+            string propName = s_propIndexingTable[propIndex].PropName;
             object val = VarListUtil.ToObject(entry.PropValue, GetPropertyType(propIndex));
-            this.SetProperty(empty, val);
+            this.SetProperty(propName, val);
         }
     }
 
     public void SetProperites(IList<LSPropertyEntry> setPropEntries)
     {
-        int num = setPropEntries.Count;
-        for (int i = 0; i < num; i++)
+        int count = setPropEntries.Count;
+        for (int i = 0; i < count; i++)
         {
             LSPropertyEntry entry = setPropEntries[i];
             this.SetProperty(entry.PropName, entry.PropType);
@@ -848,11 +848,11 @@ public class NetObject
     {
         for (int i = 0; (i < propCount) && !msg.IsEnd(); i++)
         {
-            ushort num2 = msg.ReadUInt16();
-            LSPropertyEntry entry = GetProperty(num2);
+            ushort propIndex = msg.ReadUInt16();
+            LSPropertyEntry entry = GetProperty(propIndex);
             if (entry == null)
             {
-                UnityEngine.Debug.LogError(string.Format("Property index:{0} not found", num2));
+                UnityEngine.Debug.LogError(string.Format("Property index:{0} not found", propIndex));
             }
             else
             {
@@ -870,28 +870,28 @@ public class NetObject
     public void SetProperty(string key, object val)
     {
         Type type = val.GetType();
-        object obj2 = null;
-        if (!this.propTable.TryGetValue(key, out obj2))
+        object oldValue = null;
+        if (!this.propTable.TryGetValue(key, out oldValue))
         {
             this.propTable[key] = val;
             if (this.propChangeCallbacks != null)
             {
-                obj2 = type.IsValueType ? Activator.CreateInstance(type) : null;
+                oldValue = type.IsValueType ? Activator.CreateInstance(type) : null;
                 int count = this.propChangeCallbacks.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    this.propChangeCallbacks[i](this, key, obj2, val);
+                    this.propChangeCallbacks[i](this, key, oldValue, val);
                 }
             }
         }
-        else if (obj2 != val)
+        else if (oldValue != val)
         {
             this.propTable[key] = val;
             if (this.propChangeCallbacks != null)
             {
                 for (int j = 0; j < this.propChangeCallbacks.Count; j++)
                 {
-                    this.propChangeCallbacks[j](this, key, obj2, val);
+                    this.propChangeCallbacks[j](this, key, oldValue, val);
                 }
             }
         }
@@ -899,13 +899,13 @@ public class NetObject
 
     public object GetPropertyUnsafe(string key)
     {
-        object obj2 = null;
-        if (!this.propTable.TryGetValue(key, out obj2))
+        object value = null;
+        if (!this.propTable.TryGetValue(key, out value))
         {
             UnityEngine.Debug.LogErrorFormat("NetObject does not have property {0}", new object[] { key });
             return null;
         }
-        return obj2;
+        return value;
     }
 
     public Type GetPropertyType(string key)
@@ -920,19 +920,19 @@ public class NetObject
 
     public T GetProperty<T>(string key, T defaultVal = default(T))
     {
-        object obj2 = null;
-        if (!this.propTable.TryGetValue(key, out obj2))
+        object value = null;
+        if (!this.propTable.TryGetValue(key, out value))
         {
-            obj2 = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
-            if (obj2 != null)
+            value = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
+            if (value != null)
             {
-                this.propTable[key] = obj2;
-                return (T)obj2;
+                this.propTable[key] = value;
+                return (T)value;
             }
             this.propTable[key] = defaultVal;
             return defaultVal;
         }
-        return (T)obj2;
+        return (T)value;
     }
 
     public bool HasProperty(string key)
@@ -941,10 +941,10 @@ public class NetObject
         {
             return true;
         }
-        object obj2 = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
-        if (obj2 != null)
+        object value = EntityDefaultPropManager.GetDefaultProperty(this.configID, key);
+        if (value != null)
         {
-            this.propTable[key] = obj2;
+            this.propTable[key] = value;
             return true;
         }
         return false;
