@@ -42,22 +42,22 @@ public class NetSender
     /// </summary>
     public void Transfer()
     {
-        byte[] lpBuffer = m_stream.GetBuffer();
-        int lgth = (int)m_stream.Length;
+        byte[] body = m_stream.GetBuffer();
+        int length = (int)m_stream.Length;
 
         m_length = 0;
-        for (int i = 0; i < lgth; i++)
+        for (int i = 0; i < length; i++)
         {
-            byte c1;
-            c1 = lpBuffer[i];
-            if (c1 == LSNetDefine.MESSAGE_ESCAPE)
+            byte value;
+            value = body[i];
+            if (value == LSNetDefine.MESSAGE_ESCAPE)
             {
-                m_buffer[m_length] = c1; m_length++;
+                m_buffer[m_length] = value; m_length++;
                 m_buffer[m_length] = LSNetDefine.MESSAGE_ESCAPE_ESCAPE; m_length++;
             }
             else
             {
-                m_buffer[m_length] = c1; m_length++;
+                m_buffer[m_length] = value; m_length++;
             }
         }
         m_buffer[m_length] = LSNetDefine.MESSAGE_END; m_length++;
@@ -163,23 +163,23 @@ public class NetSender
         // nothing is trimmed; from 128 bytes up it is two, and the stream shrinks by one.
         int strByteCount = Encoding.UTF8.GetByteCount(val);
         m_writer.Write(strByteCount + 1);
-        long posi = m_stream.Position;
+        long start = m_stream.Position;
         m_writer.Write(val);
         // Taken after the write, because the write can replace the stream's array.
         byte[] data = m_stream.GetBuffer();
-        long posi2 = m_stream.Position;
-        long del = posi2 - posi - strByteCount;
+        long end = m_stream.Position;
+        long prefixLength = end - start - strByteCount;
         for (int i = 0; i < strByteCount; ++i)
         {
-            data[posi + i] = data[posi + i + del];
+            data[start + i] = data[start + i + prefixLength];
         }
-        data[posi + strByteCount] = 0;
-        del -= 1;
-        if (del > 0)
+        data[start + strByteCount] = 0;
+        prefixLength -= 1;
+        if (prefixLength > 0)
         {
             // MemoryStream moves its position back to the new length, so the next write follows
             // the zero.
-            m_stream.SetLength(posi2 - del);
+            m_stream.SetLength(end - prefixLength);
         }
     }
 
@@ -194,20 +194,20 @@ public class NetSender
             throw new Exception("buffer is Transfer");
         }
         int strByteCount = Encoding.UTF8.GetByteCount(val);
-        long posi = m_stream.Position;
+        long start = m_stream.Position;
         m_writer.Write(val);
         byte[] data = m_stream.GetBuffer();
-        long posi2 = m_stream.Position;
-        long del = posi2 - posi - strByteCount;
+        long end = m_stream.Position;
+        long prefixLength = end - start - strByteCount;
         for (int i = 0; i < strByteCount; ++i)
         {
-            data[posi + i] = data[posi + i + del];
+            data[start + i] = data[start + i + prefixLength];
         }
-        data[posi + strByteCount] = 0;
-        del -= 1;
-        if (del > 0)
+        data[start + strByteCount] = 0;
+        prefixLength -= 1;
+        if (prefixLength > 0)
         {
-            m_stream.SetLength(posi2 - del);
+            m_stream.SetLength(end - prefixLength);
         }
     }
 

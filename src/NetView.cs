@@ -61,8 +61,8 @@ public class NetView : NetObject
         // Counts are summed by Amount, with 1 used when the object has no Amount property.
         int count = 0;
         configCounting.TryGetValue(viewObj.ConfigID, out count);
-        int num = viewObj.GetProperty<int>("Amount", 1);
-        configCounting[viewObj.ConfigID] = count + num;
+        int amount = viewObj.GetProperty<int>("Amount", 1);
+        configCounting[viewObj.ConfigID] = count + amount;
 
         if (viewChangeCallbacks != null)
         {
@@ -107,9 +107,9 @@ public class NetView : NetObject
         int count = 0;
         if (configCounting.TryGetValue(viewObj.ConfigID, out count))
         {
-            int num = viewObj.GetProperty<int>("Amount", 1);
+            int amount = viewObj.GetProperty<int>("Amount", 1);
             // Clamped so that the count never goes below zero.
-            configCounting[viewObj.ConfigID] = UnityEngine.Mathf.Max(0, count - num);
+            configCounting[viewObj.ConfigID] = UnityEngine.Mathf.Max(0, count - amount);
         }
 
         if (viewChangeCallbacks != null)
