@@ -716,7 +716,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         NetReceiver reader = args[0] as NetReceiver;
 
         ushort count = reader.ReadUInt16();
-        List<LSPropertyEntry> lst = new List<LSPropertyEntry>();
+        List<LSPropertyEntry> entries = new List<LSPropertyEntry>();
         // Stops at the declared count or at the end of the stream, whichever comes first, so a
         // short message yields fewer entries.
         for (ushort i = 0; i < count && !reader.IsEnd(); i++)
@@ -726,10 +726,10 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
             prop.PropName = reader.ReadStringNoLen();
             prop.PropType = reader.ReadByte();
 
-            lst.Add(prop);
+            entries.Add(prop);
         }
 
-        NetObject.DeclareProperties(lst);
+        NetObject.DeclareProperties(entries);
 
         reader.Dispose();
     }
@@ -745,7 +745,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     {
         NetReceiver reader = args[0] as NetReceiver;
         ushort count = reader.ReadUInt16();
-        List<LSRecordTableEntry> lst = new List<LSRecordTableEntry>();
+        List<LSRecordTableEntry> entries = new List<LSRecordTableEntry>();
 
         // Each entry is a name with no length prefix, a uint16 column count, then one type byte
         // per column.
@@ -771,10 +771,10 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
                 }
             }
 
-            lst.Add(entry);
+            entries.Add(entry);
         }
 
-        NetObject.DeclareRecords(lst);
+        NetObject.DeclareRecords(entries);
 
         reader.Dispose();
     }
@@ -885,11 +885,11 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
         // Layout is a one-byte id type, the object id, a uint16 property count, then the
         // properties.
-        ObjectIDTypes msgType = (ObjectIDTypes)reader.ReadInt8();
+        ObjectIDTypes idType = (ObjectIDTypes)reader.ReadInt8();
         long objectId = reader.ReadObject();
         ushort propsCount = reader.ReadUInt16();
 
-        NetObject netObject = NetObjectManager.GetNetObject(msgType, objectId);
+        NetObject netObject = NetObjectManager.GetNetObject(idType, objectId);
 
         // Updates for objects not known locally are dropped, and the reader is disposed with their
         // properties unread.
@@ -1105,7 +1105,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     {
         NetReceiver reader = args[0] as NetReceiver;
 
-        ObjectIDTypes msgType = (ObjectIDTypes)reader.ReadInt8();
+        ObjectIDTypes idType = (ObjectIDTypes)reader.ReadInt8();
         long ObjId = reader.ReadObject();
         ushort tableIndex = reader.ReadUInt16();
         // Row and row count are uint16 on the wire, so each ranges from 0 to 65535. Row data
@@ -1113,7 +1113,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         int row = reader.ReadUInt16();
         int rowCount = (int)reader.ReadUInt16();
 
-        NetObject obj = NetObjectManager.GetNetObject(msgType, ObjId);
+        NetObject obj = NetObjectManager.GetNetObject(idType, ObjId);
         if (obj == null)
         {
             reader.Dispose();
@@ -1142,7 +1142,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     {
         NetReceiver reader = args[0] as NetReceiver;
 
-        ObjectIDTypes msgType = (ObjectIDTypes)reader.ReadInt8();
+        ObjectIDTypes idType = (ObjectIDTypes)reader.ReadInt8();
         long ObjId = reader.ReadObject();
         ushort tableIndex = reader.ReadUInt16();
         int row = (int)reader.ReadUInt16();
@@ -1150,7 +1150,7 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         // Every field has been read, so the receiver is released before the lookup.
         reader.Dispose();
 
-        NetObject obj = NetObjectManager.GetNetObject(msgType, ObjId);
+        NetObject obj = NetObjectManager.GetNetObject(idType, ObjId);
         if (obj == null)
         {
             return;
@@ -1180,11 +1180,11 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     {
         NetReceiver reader = args[0] as NetReceiver;
 
-        ObjectIDTypes msgType = (ObjectIDTypes)reader.ReadInt8();
+        ObjectIDTypes idType = (ObjectIDTypes)reader.ReadInt8();
         long ObjId = reader.ReadObject();
         ushort tableIndex = reader.ReadUInt16();
 
-        NetObject obj = NetObjectManager.GetNetObject(msgType, ObjId);
+        NetObject obj = NetObjectManager.GetNetObject(idType, ObjId);
         if (obj == null)
         {
             reader.Dispose();
@@ -1215,14 +1215,14 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     {
         NetReceiver reader = args[0] as NetReceiver;
 
-        ObjectIDTypes msgType = (ObjectIDTypes)reader.ReadInt8();
+        ObjectIDTypes idType = (ObjectIDTypes)reader.ReadInt8();
         long ObjId = reader.ReadObject();
         ushort tableIndex = reader.ReadUInt16();
 
         // Every field has been read, so the receiver is released before the lookup.
         reader.Dispose();
 
-        NetObject obj = NetObjectManager.GetNetObject(msgType, ObjId);
+        NetObject obj = NetObjectManager.GetNetObject(idType, ObjId);
         if (obj == null)
         {
             return;

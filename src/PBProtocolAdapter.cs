@@ -114,17 +114,17 @@ public class PBProtocolAdapter : IProtocolAdapter
     /// </summary>
     protected virtual void Dispatch(int id, IMessage msg)
     {
-        GameEventTypes ge;
-        if (!m_events.TryGetValue(id, out ge))
+        GameEventTypes gameEvent;
+        if (!m_events.TryGetValue(id, out gameEvent))
         {
             Debug.LogErrorFormat("Msg redirecting not defined {0}", id);
             return;
         }
 
-        if (ge == GameEventTypes.EngineDeclarePropertyTable || ge == GameEventTypes.EngineDeclareRecordTable)
-            GameEventManager.RaiseEventSync(ge, msg);
+        if (gameEvent == GameEventTypes.EngineDeclarePropertyTable || gameEvent == GameEventTypes.EngineDeclareRecordTable)
+            GameEventManager.RaiseEventSync(gameEvent, msg);
         else
-            GameEventManager.RaiseEvent(ge, msg);
+            GameEventManager.RaiseEvent(gameEvent, msg);
     }
 
     public int Serialize(byte[] dest, IMessage msg)

@@ -113,10 +113,10 @@ using XLua;
             {
                 return result;
             }
-            var intlist = val.Split(splitChar);
-            for (int i = 0; i < intlist.Length; i++)
+            var parts = val.Split(splitChar);
+            for (int i = 0; i < parts.Length; i++)
             {
-                result.Add(GameConvert.IntConvert(intlist[i], 0));
+                result.Add(GameConvert.IntConvert(parts[i], 0));
             }
             return result;
         }

@@ -41,14 +41,14 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
         {
             RuleCfg data = ruleEvents[i];
             if (data == null) { continue; }
-            string sScene = data.GetProp("scene");
-            if (string.IsNullOrEmpty(sScene))
+            string sceneText = data.GetProp("scene");
+            if (string.IsNullOrEmpty(sceneText))
             {
                 continue;
             }
 
             // int.Parse throws on a scene value that is not a plain integer.
-            int sid = int.Parse(sScene);
+            int sid = int.Parse(sceneText);
             if (sid == sceneID)
             {
                 listEvent.Add(data);
@@ -140,17 +140,17 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
             }
             for (int j = 0; j < ret.Count; ++j)
             {
-                RuleCfg script = ret[j];
-                if (script == null)
+                RuleCfg rule = ret[j];
+                if (rule == null)
                 {
                     continue;
                 }
-                string scriptName = script.Script;
+                string scriptName = rule.Script;
                 // The first rule seen for an ID keeps the ID slot. Later rules with the same ID
                 // are still added to their script list.
-                if (!ruleDicByID.ContainsKey(script.ID))
+                if (!ruleDicByID.ContainsKey(rule.ID))
                 {
-                    ruleDicByID.Add(script.ID, script);
+                    ruleDicByID.Add(rule.ID, rule);
                 }
 		
                 if (!string.IsNullOrEmpty(scriptName))
@@ -160,7 +160,7 @@ public class RuleConfigCfgLoader : ConfigLoaderBase
                         ruleDicByScript.Add(scriptName, new List<RuleCfg>());
                     }
                     List<RuleCfg> scripts = ruleDicByScript[scriptName];
-                    scripts.Add(script);
+                    scripts.Add(rule);
                 }
             }
         }

@@ -30,8 +30,8 @@ using XLua;
             }
 
             // 记录当前执行的节点索引
-            var guid = string.Format("{0}-{1}", host.NetObject.ID, GetHashCode());
-            SetTempArgs(args, guid, 0);
+            var stepKey = string.Format("{0}-{1}", host.NetObject.ID, GetHashCode());
+            SetTempArgs(args, stepKey, 0);
             return true;
         }
 
@@ -42,21 +42,21 @@ using XLua;
                 return false;
             }
             // 获取执行节点，流程下一步
-            var guid = string.Format("{0}-{1}", host.NetObject.ID, GetHashCode());
+            var stepKey = string.Format("{0}-{1}", host.NetObject.ID, GetHashCode());
             // The stored index points at the step that is running. With three raise steps, calls
             // move it to 1 and then 2, and the third call reaches 3 and stops the flow.
-            var val = GameConvert.IntConvert(GetTempArgs(args, guid), 0);
-            val++;
-            SetTempArgs(args, guid, val);
+            var stepIndex = GameConvert.IntConvert(GetTempArgs(args, stepKey), 0);
+            stepIndex++;
+            SetTempArgs(args, stepKey, stepIndex);
             var raiseList = FindChildByExecute("raise");
-            if (raiseList.Count <= val)
+            if (raiseList.Count <= stepIndex)
             {
                 // 结束
                 OnStop(host, ruleConfigID, args);
                 // Running past the last step counts as a normal finish, so it returns true.
                 return true;
             }
-            if (!raiseList[val].OnEntry(host, ruleConfigID, args))
+            if (!raiseList[stepIndex].OnEntry(host, ruleConfigID, args))
             {
                 OnStop(host, ruleConfigID, args);
                 return false;

@@ -172,13 +172,13 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
         // NPCs without that point, start at the server's position.
         if (hostEntity is NpcEntity)
         {
-            SkillMainCfg sdata = ConfigManager.Get<SkillMainCfgLoader>().GetValue(skillConfigID);
-            string bindPoint = sdata.BindPoint;
+            SkillMainCfg skillCfg = ConfigManager.Get<SkillMainCfgLoader>().GetValue(skillConfigID);
+            string bindPoint = skillCfg.BindPoint;
             if (bindPoint != null)
             {
-                Transform transform = hostEntity.GetEffectObject(bindPoint);
-                if (transform != null)
-                    hostPoint = transform.position;
+                Transform bindTransform = hostEntity.GetEffectObject(bindPoint);
+                if (bindTransform != null)
+                    hostPoint = bindTransform.position;
             }
         }
 
@@ -299,13 +299,13 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
         Vector3 fromPoint = new Vector3(startX, startY, startZ);
         if (entity is NpcEntity)
         {
-            SkillMainCfg sdata = ConfigManager.Get<SkillMainCfgLoader>().GetValue(skillConfigID);
-            string bindPoint = sdata.BindPoint;
+            SkillMainCfg skillCfg = ConfigManager.Get<SkillMainCfgLoader>().GetValue(skillConfigID);
+            string bindPoint = skillCfg.BindPoint;
             if (bindPoint != null)
             {
-                Transform transform = entity.GetEffectObject(bindPoint);
-                if (transform != null)
-                    fromPoint = transform.position;
+                Transform bindTransform = entity.GetEffectObject(bindPoint);
+                if (bindTransform != null)
+                    fromPoint = bindTransform.position;
             }
         }
 
