@@ -168,18 +168,18 @@ public class NetSender
         // Taken after the write, because the write can replace the stream's array.
         byte[] data = m_stream.GetBuffer();
         long end = m_stream.Position;
-        long prefixLength = end - start - strByteCount;
+        long del = end - start - strByteCount;
         for (int i = 0; i < strByteCount; ++i)
         {
-            data[start + i] = data[start + i + prefixLength];
+            data[start + i] = data[start + i + del];
         }
         data[start + strByteCount] = 0;
-        prefixLength -= 1;
-        if (prefixLength > 0)
+        del -= 1;
+        if (del > 0)
         {
             // MemoryStream moves its position back to the new length, so the next write follows
             // the zero.
-            m_stream.SetLength(end - prefixLength);
+            m_stream.SetLength(end - del);
         }
     }
 
@@ -198,16 +198,16 @@ public class NetSender
         m_writer.Write(val);
         byte[] data = m_stream.GetBuffer();
         long end = m_stream.Position;
-        long prefixLength = end - start - strByteCount;
+        long del = end - start - strByteCount;
         for (int i = 0; i < strByteCount; ++i)
         {
-            data[start + i] = data[start + i + prefixLength];
+            data[start + i] = data[start + i + del];
         }
         data[start + strByteCount] = 0;
-        prefixLength -= 1;
-        if (prefixLength > 0)
+        del -= 1;
+        if (del > 0)
         {
-            m_stream.SetLength(end - prefixLength);
+            m_stream.SetLength(end - del);
         }
     }
 
