@@ -58,7 +58,7 @@ public class SystemSelectPanel : UIBase {
 	protected override void UnRegister ()	{}
 
 	/// <summary>
-	/// panelName holds the panel name. A null panelName throws.
+	/// A null panelName throws.
 	/// </summary>
 	void OnFinish(object panelName)
 	{
