@@ -142,7 +142,9 @@ public class LoginPanel : UIBase
         manifest.m_serverView.Resume(m_serverListCount);
         manifest.m_detailedView.Resume(m_serverLableCount);
         //读取缓存的服务器键值，没有时为default，返回服务器列表的最后一位
-        if (string.IsNullOrEmpty(PlayerPrefs.GetString(serverKey)))
+        // A cached key that the server list no longer holds counts as none.
+        if (string.IsNullOrEmpty(PlayerPrefs.GetString(serverKey))
+            || m_serverListLoader.GetConfig(PlayerPrefs.GetString(serverKey)) == null)
         {
             ServerListCfg cfg = m_serverListLoader.GetConfig(m_allServerList[m_allServerList.Count - 1]);
             if (cfg == null)
@@ -155,20 +157,14 @@ public class LoginPanel : UIBase
         }
         else
         {
-            string cachedKey = PlayerPrefs.GetString(serverKey);
-            ServerListCfg cfg = m_serverListLoader.GetConfig(cachedKey);
-            if (cfg == null)
-            {
-                cachedKey = m_allServerList[m_allServerList.Count - 1];
-                cfg = m_serverListLoader.GetConfig(cachedKey);
-            }
+            ServerListCfg cfg = m_serverListLoader.GetConfig(PlayerPrefs.GetString(serverKey));
             if (cfg == null)
             {
                 return;
             }
             User.server = cfg;
             manifest.m_servername.text = cfg.sname;
-            m_selectServer = cachedKey;
+            m_selectServer = PlayerPrefs.GetString(serverKey);
         }
 
 
