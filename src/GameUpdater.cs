@@ -178,8 +178,6 @@ public class GameUpdater : MonoBehaviour
             }
         }
 
-        GameUpdater.bulletinUrl = string.Format(GameUpdater.bulletinUrl, GameInfoManager.GetAttibute("domain_dyn_conf"), GameInfoManager.GetAttibute("pf_code"), GameInfoManager.GetAttibute("version_bulletin"));
-        Debug.LogFormat("bulletinUrl:{0}", GameUpdater.bulletinUrl);
         yield return StartCoroutine(this.GameLauncher());
     }
 
@@ -342,8 +340,6 @@ public class GameUpdater : MonoBehaviour
             GameInfoManager.PackVersion = m_requestInfo.packversion;
             GameInfoManager.ServerListVersion = m_remoteConfig.server_list_version;
             GameInfoManager.SaveClientConfig();
-            GameUpdater.bulletinUrl = string.Format(GameUpdater.bulletinUrl, GameInfoManager.GetAttibute("domain_dyn_conf"), GameInfoManager.GetAttibute("pf_code"), GameInfoManager.GetAttibute("version_bulletin"));
-            Debug.LogFormat("bulletinUrl:{0}", GameUpdater.bulletinUrl);
             StartCoroutine(this.GameLauncher());
             string localUpdateDir = GameInfoManager.GetAttibute("client_config_local");
             if (Directory.Exists(localUpdateDir))
@@ -390,6 +386,9 @@ public class GameUpdater : MonoBehaviour
 
     IEnumerator GameLauncher()
     {
+        // Both routes, with or without a patch, come here, so the bulletin address is filled in once.
+        GameUpdater.bulletinUrl = string.Format(GameUpdater.bulletinUrl, GameInfoManager.GetAttibute("domain_dyn_conf"), GameInfoManager.GetAttibute("pf_code"), GameInfoManager.GetAttibute("version_bulletin"));
+        Debug.LogFormat("bulletinUrl:{0}", GameUpdater.bulletinUrl);
         string serverlistPath = GameInfoManager.GetAttibute("server_list_local");
         if (!File.Exists(serverlistPath))
         {
