@@ -564,7 +564,7 @@ public class NetObject
     public void SetRecordValue(string recName, int row, int col, object val)
     {
         List<List<object>> list;
-        List<object> list2;
+        List<object> rowValues;
         if (!this.clientRecords.TryGetValue(recName, out list))
         {
             list = new List<List<object>>();
@@ -575,30 +575,30 @@ public class NetObject
         {
             list.Add(null);
         }
-        list2 = list[row];
-        if (list2 == null)
+        rowValues = list[row];
+        if (rowValues == null)
         {
-            list2 = new List<object>();
+            rowValues = new List<object>();
 
             for (int j = 0; j <= col; j++)
             {
-                list2.Add(null);
+                rowValues.Add(null);
             }
-            list[row] = list2;
+            list[row] = rowValues;
         }
         else
         {
-            int count = list2.Count;
+            int count = rowValues.Count;
             if (count <= col)
             {
                 for (int j = count; j <= col; j++)
                 {
-                    list2.Add(null);
+                    rowValues.Add(null);
                 }
             }
         }
-        object oldValue = list2[col];
-        list2[col] = val;
+        object oldValue = rowValues[col];
+        rowValues[col] = val;
 
         if (this.recordChangeCallbacks != null)
         {
@@ -645,22 +645,22 @@ public class NetObject
         {
             list.Add(null);
         }
-        List<object> list2 = list[row];
-        if (list2 == null)
+        List<object> rowValues = list[row];
+        if (rowValues == null)
         {
-            list2 = new List<object>(columnCount);
+            rowValues = new List<object>(columnCount);
             for (int j = 0; j < columnCount; j++)
             {
-                list2.Add(null);
+                rowValues.Add(null);
             }
-            list[row] = list2;
+            list[row] = rowValues;
         }
-        if (col >= list2.Count)
+        if (col >= rowValues.Count)
         {
             return;
         }
-        object oldValue = list2[col];
-        list2[col] = val;
+        object oldValue = rowValues[col];
+        rowValues[col] = val;
 
         if (this.recordChangeCallbacks != null)
         {
