@@ -193,18 +193,18 @@ public class WeaponTrail : MonoBehaviour {
 			var color = Color.Lerp(Color.white, Color.clear, colorRatio);
             if (this.colors != null && this.colors.Length > 0) {
 				var colorLerpValue = colorRatio * (this.colors.Length - 1);
-				var value1 = Mathf.Floor(colorLerpValue);
+				var lowerIndex = Mathf.Floor(colorLerpValue);
 				// A minimum of 1 keeps the InverseLerp bounds apart when the ratio is 0.
-				var value2 = Mathf.Clamp(Mathf.Ceil(colorLerpValue), 1, this.colors.Length - 1);
-				var lerpValue = Mathf.InverseLerp(value1, value2, colorLerpValue);
+				var upperIndex = Mathf.Clamp(Mathf.Ceil(colorLerpValue), 1, this.colors.Length - 1);
+				var lerpValue = Mathf.InverseLerp(lowerIndex, upperIndex, colorLerpValue);
                 
 				// Keeps the indices in range when the ratio falls outside 0..1.
-				if (value1 >= this.colors.Length) { value1 = this.colors.Length - 1; }
-				if (value1 < 0) { value1 = 0; }
-				if (value2 >= this.colors.Length) { value2 = this.colors.Length - 1; }
-				if (value2 < 0) { value2 = 0; }
+				if (lowerIndex >= this.colors.Length) { lowerIndex = this.colors.Length - 1; }
+				if (lowerIndex < 0) { lowerIndex = 0; }
+				if (upperIndex >= this.colors.Length) { upperIndex = this.colors.Length - 1; }
+				if (upperIndex < 0) { upperIndex = 0; }
                 
-				color = Color.Lerp(this.colors[(int)value1], this.colors[(int)value2], lerpValue);
+				color = Color.Lerp(this.colors[(int)lowerIndex], this.colors[(int)upperIndex], lerpValue);
 			}
             
 			var step = (point.tipPosition - point.basePosition) / vStep;
