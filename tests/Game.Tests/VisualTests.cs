@@ -273,7 +273,7 @@ public class VisualTests
         GameObject stage = AssetBundleManager.LoadAsset<GameObject>("ui/prefab/zhanshi_003.bundle", "zhanshi_003");
         OnScreen(1024, 768, () =>
         {
-            GameObject live = (GameObject)UnityEngine.Object.Instantiate(stage);
+            GameObject live = UnityEngine.Object.Instantiate(stage);
             Camera cam = live.GetComponentInChildren<Camera>();
             Assert.NotNull(live.GetComponentInChildren<UIModelCamera>());
             cam.cullingMask = 0x0F;
