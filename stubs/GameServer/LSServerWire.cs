@@ -31,17 +31,17 @@ namespace StandInServer
                 if (m_escape)
                 {
                     m_escape = false;
-                    if (b == 0xEE)
+                    if (b == LSNetDefine.MESSAGE_END)
                     {
                         result.Add(Decode(m_frame.ToArray()));
                         m_frame.SetLength(0);
                         continue;
                     }
-                    m_frame.WriteByte(0xEE);
-                    if (b != 0)
+                    m_frame.WriteByte(LSNetDefine.MESSAGE_ESCAPE);
+                    if (b != LSNetDefine.MESSAGE_ESCAPE_ESCAPE)
                         m_frame.WriteByte(b);
                 }
-                else if (b == 0xEE)
+                else if (b == LSNetDefine.MESSAGE_ESCAPE)
                     m_escape = true;
                 else
                     m_frame.WriteByte(b);
@@ -173,7 +173,7 @@ namespace StandInServer
             for (int i = 0; i < framed.Length - 2; i++)
             {
                 raw.Add(framed[i]);
-                if (framed[i] == 0xEE)
+                if (framed[i] == LSNetDefine.MESSAGE_ESCAPE)
                     i++;
             }
             return raw.ToArray();
@@ -185,11 +185,11 @@ namespace StandInServer
             foreach (byte b in body)
             {
                 framed.Add(b);
-                if (b == 0xEE)
-                    framed.Add(0);
+                if (b == LSNetDefine.MESSAGE_ESCAPE)
+                    framed.Add(LSNetDefine.MESSAGE_ESCAPE_ESCAPE);
             }
-            framed.Add(0xEE);
-            framed.Add(0xEE);
+            framed.Add(LSNetDefine.MESSAGE_END);
+            framed.Add(LSNetDefine.MESSAGE_END);
             return framed.ToArray();
         }
 
