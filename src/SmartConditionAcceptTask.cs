@@ -58,7 +58,7 @@ public class SmartConditionAcceptTask : SmartConditionBase
 
             // Only column 0 is compared; a missing task_id is 0 and can match a row whose ID
             // column converts to 0.
-            int rowTaskID = GameConvert.IntConvert(objList[0], 0);
+            int rowTaskID = GameConvert.IntConvert(objList[(int)TASKACCEPTEDTYPE.TASKID], 0);
             if(taskID == rowTaskID)
             {
                 return true;
