@@ -203,10 +203,10 @@ public class SystemSettingPanel : UIBase {
 	}
 
 	/// <summary>
-	/// The button's child 0 must hold the Text and child 1 the SImage. Without a cell, value is a
-	/// language ID, and IDs above the count are ignored.
+	/// The button's child 0 must hold the Text and child 1 the SImage. Without a cell, the entry for
+	/// languageID is shown, and IDs above the count are ignored.
 	/// </summary>
-	void InitLanguage(int value,SellBagItemCell cell = null)
+	void InitLanguage(int languageID,SellBagItemCell cell = null)
 	{
 		Text text = manifest.changeLanguageBtn.transform.GetChild(0).GetComponent<Text>();
 		SImage image = manifest.changeLanguageBtn.transform.GetChild(1).GetComponent<SImage>();
@@ -220,8 +220,8 @@ public class SystemSettingPanel : UIBase {
 			else
 			{
 				if (m_languageCfg  == null) return;
-				if (value > m_languageCfg.Count) return;
-                LanguageCfg cfg = m_languageCfg[value];
+				if (languageID > m_languageCfg.Count) return;
+                LanguageCfg cfg = m_languageCfg[languageID];
                 SetText(text, GameItemUtil.GetLanguage(cfg.Language_String));
                 SetPhoto(image, cfg.Flag_No);
 			}
