@@ -62,11 +62,11 @@ public class SystemMessagePanel : UIBase
 
 		if(m_stringList.Count > 0)
 		{
-			GameObject temp = GetMessageText();
+			GameObject nextSlot = GetMessageText();
 			m_sysTimerDic[go] = 0;
 
-			string tempStr = m_stringList.Dequeue();
-			ShowSystem(temp,tempStr);
+			string nextMessage = m_stringList.Dequeue();
+			ShowSystem(nextSlot,nextMessage);
 		}
 	}
 
@@ -78,12 +78,12 @@ public class SystemMessagePanel : UIBase
 		GameObject go = null;
 		for(int i = 0;i < manifest.system.childCount;i++)
 		{
-			GameObject temp = manifest.system.GetChild(i).gameObject;
-			if(temp.activeInHierarchy)
+			GameObject child = manifest.system.GetChild(i).gameObject;
+			if(child.activeInHierarchy)
 			{
 				continue;
 			}
-			go = temp;
+			go = child;
 		}
 		
 		if(go == null)
