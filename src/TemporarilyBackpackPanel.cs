@@ -70,8 +70,8 @@ public class TemporarilyBackpackPanel : UIBase
     private Dictionary<int, int> m_posDic = new Dictionary<int, int>();
     private void OnItemShow(LoopViewPoolCell item , int index)
     {
-        TemporarilyBackItemCell _item = (TemporarilyBackItemCell)  item;
-        _item.Reset();
+        TemporarilyBackItemCell cell = (TemporarilyBackItemCell)  item;
+        cell.Reset();
         NetObject view = m_netView.GetViewObject(index + 1);
         if(view == null) return;
          if(!m_posDic.ContainsKey(index))
@@ -80,14 +80,14 @@ public class TemporarilyBackpackPanel : UIBase
          }
         int value = view.GetProperty<int>("Amount");
         // An amount of 1 or less shows no number.
-        SetText(_item.cellmanifest.itemval, value <= 1 ? string.Empty : value.ToString() );
+        SetText(cell.cellmanifest.itemval, value <= 1 ? string.Empty : value.ToString() );
         string photoName = view.GetProperty<string>("Photo");
-        _item.cellmanifest.photo.gameObject.SetActive(true);
-        SetPhoto(_item.cellmanifest.photo,photoName);
+        cell.cellmanifest.photo.gameObject.SetActive(true);
+        SetPhoto(cell.cellmanifest.photo,photoName);
         int color = view.GetProperty<int>("Color");
         // Colors 0 and 1 both use the quality_1 frame.
         color = color <= 1 ? 1 : color;
-        SetPhoto(_item.cellmanifest.photobg,string.Format("quality_{0}" , color));
+        SetPhoto(cell.cellmanifest.photobg,string.Format("quality_{0}" , color));
         item.name = view.ID.ToString();
     }
 
