@@ -72,23 +72,23 @@ public class TemporarilyBackpackPanel : UIBase
     {
         TemporarilyBackItemCell cell = (TemporarilyBackItemCell)  item;
         cell.Reset();
-        NetObject view = m_netView.GetViewObject(index + 1);
-        if(view == null) return;
+        NetObject itemObject = m_netView.GetViewObject(index + 1);
+        if(itemObject == null) return;
          if(!m_posDic.ContainsKey(index))
          {
-            m_posDic.Add(index, NetObjectUtil.GetViewObjectIndex(view));
+            m_posDic.Add(index, NetObjectUtil.GetViewObjectIndex(itemObject));
          }
-        int value = view.GetProperty<int>("Amount");
+        int value = itemObject.GetProperty<int>("Amount");
         // An amount of 1 or less shows no number.
         SetText(cell.cellmanifest.itemval, value <= 1 ? string.Empty : value.ToString() );
-        string photoName = view.GetProperty<string>("Photo");
+        string photoName = itemObject.GetProperty<string>("Photo");
         cell.cellmanifest.photo.gameObject.SetActive(true);
         SetPhoto(cell.cellmanifest.photo,photoName);
-        int color = view.GetProperty<int>("Color");
+        int color = itemObject.GetProperty<int>("Color");
         // Colors 0 and 1 both use the quality_1 frame.
         color = color <= 1 ? 1 : color;
         SetPhoto(cell.cellmanifest.photobg,string.Format("quality_{0}" , color));
-        item.name = view.ID.ToString();
+        item.name = itemObject.ID.ToString();
     }
 
     private NetView m_netView;
@@ -103,9 +103,9 @@ public class TemporarilyBackpackPanel : UIBase
         // slots to remove it.
         for (int i = 1; i <= m_netView.Capacity; ++i)
         {
-            var view = m_netView.GetViewObject(i);
-            if (view == null) continue;
-            view.RegisterPropertyChange(EquipPropChangeCallback);
+            var itemObject = m_netView.GetViewObject(i);
+            if (itemObject == null) continue;
+            itemObject.RegisterPropertyChange(EquipPropChangeCallback);
         }  
     }
 
@@ -117,9 +117,9 @@ public class TemporarilyBackpackPanel : UIBase
         }
         for (int i = 1; i <= m_netView.Capacity; ++i)
         {
-            var view = m_netView.GetViewObject(i);
-            if (view == null) continue;
-            view.UnregisterPropertyChange(EquipPropChangeCallback);
+            var itemObject = m_netView.GetViewObject(i);
+            if (itemObject == null) continue;
+            itemObject.UnregisterPropertyChange(EquipPropChangeCallback);
         } 
     }
 
