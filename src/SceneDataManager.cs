@@ -360,16 +360,16 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 			break;
 		case CLONE_TEAM_RESULT.CLONE_TEAM_SWITCH_SINGLE:
 		{
-			CommonMessagePanel commonMessagePanel2 = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel", UILAYER.NORMAL, new object[0]);
-			string language2 = GameItemUtil.GetLanguage("public_41");
-			commonMessagePanel2.Init(delegate
+			CommonMessagePanel commonMessagePanel = PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel", UILAYER.NORMAL, new object[0]);
+			string language = GameItemUtil.GetLanguage("public_41");
+			commonMessagePanel.Init(delegate
 			{
 				NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_EVENT_ACCEPT, new object[]
 				{
 					eventID
 				});
 				PanelManager.ClosePanel("TeamsPanel");
-			}, null, language2);
+			}, null, language);
 			break;
 		}
 		}
