@@ -509,8 +509,8 @@ public class SceneDataManager : ManagerTemplate<SceneDataManager>
 		}
 		else if (questionType == SceneDataManager.QUESTION_TYPE.QUESTION_TYPE_NORMAL)
 		{
-			QuestionPanel questionPanel2 = PanelManager.OpenPanel<QuestionPanel>("QuestionPanel", UILAYER.NORMAL, new object[0]);
-			questionPanel2.MiddleEnter();
+			QuestionPanel questionPanel = PanelManager.OpenPanel<QuestionPanel>("QuestionPanel", UILAYER.NORMAL, new object[0]);
+			questionPanel.MiddleEnter();
 		}
 		return true;
 	}
