@@ -50,9 +50,9 @@ public class SellEquipPanel : UIBase
         PanelManager.ClosePanel("SellEquipPanel");
     }
 
-    private void OnItemShow(LoopViewPoolCell rect,int index)
+    private void OnItemShow(LoopViewPoolCell cell,int index)
     {
-        SellBagItemCell item = rect as SellBagItemCell;
+        SellBagItemCell item = cell as SellBagItemCell;
        // m_itemList is an ArrayList of boxed slot numbers, so each entry is converted back to int
        // before the lookup.
        int coordIndex= GameConvert.IntConvert(m_itemList[index]);
