@@ -967,7 +967,7 @@ public class RuleProtocolProcessor : ManagerTemplate<RuleProtocolProcessor>
         rowNum = player.GetRecordRowNum("event_record_rec");
         for (int i = 0; i < rowNum; i++)
         {
-            object id = player.GetRecordValue("event_record_rec", i, 0);
+            object id = player.GetRecordValue("event_record_rec", i, (int)EVENT_RECOfRD_REC.EVENT_RECORD_RULE);
             if(id == null)
                 continue;
             int eventID = (int)id;
