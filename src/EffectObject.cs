@@ -24,7 +24,7 @@ public class EffectObject : MonoBehaviour
             return;
         }
 
-        Model = Instantiate(prefab) as GameObject;
+        Model = Instantiate(prefab);
         Model.transform.SetParent(transform, false);
 
         ParticleSystem[] systems = Model.GetComponentsInChildren<ParticleSystem>(true);
