@@ -12,8 +12,8 @@ public class EntityRushMovement : EntityRunMovement
     public override void Init(EntityMovementController controller)
     {
         base.Init(controller);
-        int resId = owner.NetObject.GetProperty("Prof", 0);
-        RoleKeyCfg roleKeyCfg = ConfigManager.Get<RoleKeyCfgLoader>().GetConfigByProf(resId);
+        int prof = owner.NetObject.GetProperty("Prof", 0);
+        RoleKeyCfg roleKeyCfg = ConfigManager.Get<RoleKeyCfgLoader>().GetConfigByProf(prof);
         if (roleKeyCfg != null)
         {
             // RushEffect stays 0 when no config exists for this profession.
