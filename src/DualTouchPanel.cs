@@ -794,9 +794,9 @@ public class DualTouchPanel : UIBase
         SetText(dualText.exitText, GetLanguageText("dtp_exit"));
     }
 
-    void PKMessageShow(LoopViewPoolCell recttransform, int index)
+    void PKMessageShow(LoopViewPoolCell item, int index)
     {
-        PKMessageCell pKMessageCell = recttransform as PKMessageCell;
+        PKMessageCell pKMessageCell = item as PKMessageCell;
         pKMessageCell.Reset();
         SetText(pKMessageCell.cellmanifest.PKMessaheContent, PKMessageArray[index]);
     }
