@@ -144,12 +144,12 @@ public class EntityServerActionMovement : EntityMovementBase
             Vector3 movPos = trajectoryObj.Position;
             if (!movPos.Approximately(pos))
             {
-                Vector3 source = movPos;
-                source.y = pos.y;
-                if (NavMesh.SamplePosition(source, out hit, 2.0f, NavMesh.AllAreas))
-                    source = hit.position;
-                Vector3 deltaPos = movPos - source;
-                owner.SetPosition(source);
+                Vector3 groundPos = movPos;
+                groundPos.y = pos.y;
+                if (NavMesh.SamplePosition(groundPos, out hit, 2.0f, NavMesh.AllAreas))
+                    groundPos = hit.position;
+                Vector3 deltaPos = movPos - groundPos;
+                owner.SetPosition(groundPos);
                 owner.SetAvatarLocalTransform(deltaPos, Quaternion.identity);
             }
             // Landed means within 0.01 units, because the squared distance is compared with
@@ -208,11 +208,11 @@ public class EntityServerActionMovement : EntityMovementBase
             Vector3 movPos = trajectoryObj.Position;
             if (!movPos.Approximately(pos))
             {
-                Vector3 source = movPos;
-                source.y = pos.y;
-                if (NavMesh.SamplePosition(source, out hit, 2.0f, NavMesh.AllAreas))
-                    source = hit.position;
-                owner.SetPosition(source);
+                Vector3 groundPos = movPos;
+                groundPos.y = pos.y;
+                if (NavMesh.SamplePosition(groundPos, out hit, 2.0f, NavMesh.AllAreas))
+                    groundPos = hit.position;
+                owner.SetPosition(groundPos);
                 // The offset is converted to local space so that it follows the root's rotation.
                 owner.SetAvatarLocalTransform(owner.transform.InverseTransformPoint(movPos), Quaternion.identity);
             }
