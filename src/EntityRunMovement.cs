@@ -417,9 +417,9 @@ public class EntityRunMovement : EntityMovementBase
         }
         Vector3 targetPosition = hitTarget.Position;
         Vector3 srcPosition = this.owner.Position;
-        float Rangle = GetRange(targetPosition, srcPosition);
-        float RanglenpcDegree = GetRange(this.destination, srcPosition);
-        float relativeAngle = RanglenpcDegree - Rangle;
+        float targetDegree = GetRange(targetPosition, srcPosition);
+        float moveDegree = GetRange(this.destination, srcPosition);
+        float relativeAngle = moveDegree - targetDegree;
         if (relativeAngle < 0) { 
             relativeAngle = 360 + relativeAngle;
         }
