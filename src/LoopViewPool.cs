@@ -78,7 +78,7 @@ public class LoopViewPool : MonoBehaviour
         {
             return null;
         }
-        GameObject go = (GameObject)Object.Instantiate(template, transform, false);
+        GameObject go = Object.Instantiate(template, transform, false);
         go.name = template.name;
         go.SetActive(true);
         LoopViewPoolCell cell = go.GetComponent<LoopViewPoolCell>();
