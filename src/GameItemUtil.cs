@@ -39,13 +39,13 @@ public class GameItemUtil
     public static void PutDownEquip(NetObject view)
     {
         ///> 玩家脱装备
-        NetView m_bagView = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG);
+        NetView bagView = NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG);
         int equipBagIndex = -1;
         // Bag slots are numbered from 1 to Capacity; the first empty one is used. When the bag is
         // full, only a log line is written and nothing is sent.
-        for (int indexValue = 1; indexValue <= m_bagView.Capacity; indexValue++)
+        for (int indexValue = 1; indexValue <= bagView.Capacity; indexValue++)
         {
-            NetObject bagObject = m_bagView.GetViewObject(indexValue);
+            NetObject bagObject = bagView.GetViewObject(indexValue);
             if (bagObject == null) // 找一个空位置
             {
                 equipBagIndex = indexValue;
@@ -1411,8 +1411,8 @@ public class GameItemUtil
 
     public static int GetCloneCommon()
     {
-        NetObject m_scene = NetObjectManager.Scene;
-        int currentEventId = m_scene.GetProperty<int>("EventID");
+        NetObject scene = NetObjectManager.Scene;
+        int currentEventId = scene.GetProperty<int>("EventID");
         // Returns 0 when the scene has no event or the event has no rule config.
         if (currentEventId <= 0)
         {
