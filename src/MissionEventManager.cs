@@ -153,10 +153,10 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         int missionCount = m_player.GetRecordRowNum(EVENT_RECORD_REC_STR);
         for (int i = 0; i < missionCount; i++)
         {
-            int ruleID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, 0));
-            int exeID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, 1));
-            int cmdID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, 2));
-            int restCount = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, 3));
+            int ruleID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, (int)EVENT_RECOfRD_REC.EVENT_RECORD_RULE));
+            int exeID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, (int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE));
+            int cmdID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, (int)EVENT_RECOfRD_REC.EVENT_RECORD_CMD));
+            int restCount = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_RECORD_REC_STR, i, (int)EVENT_RECOfRD_REC.EVENT_RECORD_COUNT));
 
             AddMissionEvent(ruleID, exeID, cmdID, restCount);
         }
@@ -164,7 +164,7 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         missionCount = m_player.GetRecordRowNum(EVENT_PUSH_REC_STR);
         for (int i = 0; i < missionCount; i++)
         {
-            int ruleID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_PUSH_REC_STR, i, 0));
+            int ruleID = GameConvert.IntConvert(m_player.GetRecordValue(EVENT_PUSH_REC_STR, i, (int)EVENT_PUSH_REC.EVENT_PUSH_ID));
             ReadSceneProgressThenAdd(ruleID);
         }
     }
@@ -596,17 +596,17 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         {
             case NetObjectRecordChangeTypes.RemoveRow:
                 {
-                    int ruleID = GameConvert.IntConvert((oldValue as List<object>)[0]);
-                    int exeID = GameConvert.IntConvert((oldValue as List<object>)[1]);
+                    int ruleID = GameConvert.IntConvert((oldValue as List<object>)[(int)EVENT_RECOfRD_REC.EVENT_RECORD_RULE]);
+                    int exeID = GameConvert.IntConvert((oldValue as List<object>)[(int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE]);
                     RemoveMissionExecute(ruleID, exeID);
                 }
                 break;
             case NetObjectRecordChangeTypes.AddRow:
                 {
-                    int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 0));
-                    int exeID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 1));
-                    int cmdID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 2));
-                    int restCount = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 3));
+                    int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_RULE));
+                    int exeID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE));
+                    int cmdID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_CMD));
+                    int restCount = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_COUNT));
                     AddMissionEvent(ruleID, exeID, cmdID, restCount);
                 }
                 break;
@@ -620,12 +620,12 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
 
     private static void OnEventRecordRecValueChange(NetObject netObj, string recordName, int row, int column, object oldValue)
     {
-        int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 0));
+        int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_RULE));
         // If the exeID column itself changed, the row already holds the new value, so the execute
         // is found by the old one. For example, when exeID changes 5→6, lookup uses 5 and m_exeID
         // is then set to 6.
-        int exeID = column == 1 ?
-            GameConvert.IntConvert(oldValue) : GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 1));
+        int exeID = column == (int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE ?
+            GameConvert.IntConvert(oldValue) : GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE));
         if (IsCompleteTakeEventExecute(ruleID, exeID))
         {
             return;
@@ -638,9 +638,9 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
 
         MissionExecute missionExe = missionEvent.FindExecute(exeID);
         // All three columns are re-read whatever column changed.
-        missionExe.m_exeID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 1));
-        missionExe.m_cmdID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 2));
-        missionExe.m_restCount = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 3));
+        missionExe.m_exeID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_EXE));
+        missionExe.m_cmdID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_CMD));
+        missionExe.m_restCount = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_RECOfRD_REC.EVENT_RECORD_COUNT));
         HandleMissionEventChanged(missionEvent, MissionEventChangedType.ChangeMission);
     }
 
@@ -653,13 +653,13 @@ public class MissionEventManager : ManagerTemplate<MissionEventManager>
         {
             case NetObjectRecordChangeTypes.RemoveRow:
                 {
-                    int ruleID = GameConvert.IntConvert((oldValue as List<object>)[0]);
+                    int ruleID = GameConvert.IntConvert((oldValue as List<object>)[(int)EVENT_PUSH_REC.EVENT_PUSH_ID]);
                     RemoveMissionEvent(ruleID);
                 }
                 break;
             case NetObjectRecordChangeTypes.AddRow:
                 {
-                    int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, 0));
+                    int ruleID = GameConvert.IntConvert(netObj.GetRecordValue(recordName, row, (int)EVENT_PUSH_REC.EVENT_PUSH_ID));
                     ReadSceneProgressThenAdd(ruleID);
                 }
                 break;
