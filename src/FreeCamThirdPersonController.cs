@@ -104,8 +104,7 @@ public class FreeCamThirdPersonController : MonoBehaviour{
         Vector3 offset = new Vector3(x1, y1, z1);
         // The view aims lookAtHeight above the entity's position.
         Quaternion rot = Quaternion.LookRotation(-offset + Vector3.up * lookAtHeight);
-        Vector3 pos;
-        pos = entity.Position + offset;
+        Vector3 pos = entity.Position + offset;
 
         if (Vector3.Distance(mainCamera.transform.position, pos) > rotateDampSpeed)
         {

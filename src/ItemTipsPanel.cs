@@ -376,8 +376,7 @@ public class ItemTipsPanel : UIBase
         manifest.item_size_1.SetLayoutVertical();
 
         //详细属性
-        string propStr = null;
-        propStr = GameItemUtil.GetPropertyFullFormat(cfg.AddProp0, "{0}+{1}");
+        string propStr = GameItemUtil.GetPropertyFullFormat(cfg.AddProp0, "{0}+{1}");
         // AddProp0 is always formatted. A second line is added only when AddProp1 is positive.
         if (cfg.AddProp1 > 0)
         {

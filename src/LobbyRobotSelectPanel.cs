@@ -359,8 +359,7 @@ public class LobbyRobotSelectPanel : UIBase
     /// </summary>
     private void ShowBindWeapon(int pos)
     {
-        NetObject netObj = null;
-        netObj = m_Equip.GetViewObject(pos);
+        NetObject netObj = m_Equip.GetViewObject(pos);
         if (netObj == null)
         {
             if (pos == (int)E_EQUIP_POS.EQUIPPOS_MELEEMACHINE)

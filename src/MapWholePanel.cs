@@ -157,8 +157,7 @@ public class MapWholePanel : UIBase, IPointerClickHandler
     private void OnItemShow(LoopViewPoolCell item, int index)
     {
         MapItemCell cell = item as MapItemCell;
-        TeamPlayerInfo TeamPlayer = null;
-        TeamPlayer = TeamPlayerInfoS[index];
+        TeamPlayerInfo TeamPlayer = TeamPlayerInfoS[index];
         SetText(cell.cellmanifest.playerName, TeamPlayer.playerName);
         SetPhoto(cell.cellmanifest.playerIcon, string.Format("player_0{0}", index + 1));
         cell.gameObject.name = (index + 1).ToString();
