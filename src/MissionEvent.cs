@@ -70,11 +70,9 @@ public abstract class MissionEvent
     /// <returns></returns>
     public EVENT_HOST_TYPE GetHostType()
     {
-        EVENT_HOST_TYPE hostType = EVENT_HOST_TYPE.EVENT_HOST_PLAYER;
         string prop = m_ruleElement.GetProp("HostType");
         int type = GameConvert.IntConvert(prop);
-        hostType = (EVENT_HOST_TYPE)type;
-        return hostType;
+        return (EVENT_HOST_TYPE)type;
     }
 
     /// <summary>
