@@ -6,8 +6,8 @@ public class GameLogManager : ManagerTemplate <GameLogManager>
 {
     protected override void InitManager()
     {
-        GameObject tr = Resources.Load<GameObject>("Reporter");
-        GameObject go = Object.Instantiate<GameObject>(tr);
+        GameObject prefab = Resources.Load<GameObject>("Reporter");
+        GameObject go = Object.Instantiate<GameObject>(prefab);
         Object.DontDestroyOnLoad(go);
     }
 
