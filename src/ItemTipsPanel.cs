@@ -80,30 +80,30 @@ public class ItemTipsPanel : UIBase
         SetButton(manifest.hrefEventTrigger, EventTriggerType.PointerClick, DoHrefEvent);
     }
 
-    private void InitItemTips(ItemMainCfg m_itemCfg, int price = 0)
+    private void InitItemTips(ItemMainCfg itemCfg, int price = 0)
     {
         //图标、背景
-        SetPhoto(manifest.item_icon, m_itemCfg.Photo);
+        SetPhoto(manifest.item_icon, itemCfg.Photo);
         // Colors of 1 or less use "quality_1", so 0 still gets a frame. Soul and rune frames take
         // Color as given.
-        SetPhoto(manifest.item_frame, string.Format("quality_{0}", m_itemCfg.Color <= 1 ? 1 : m_itemCfg.Color));
+        SetPhoto(manifest.item_frame, string.Format("quality_{0}", itemCfg.Color <= 1 ? 1 : itemCfg.Color));
 
         //道具名称
-        SetTextForColor(manifest.item_name, GameItemUtil.GetLanguage(string.Format("name_{0}", m_itemCfg.ID)), m_itemCfg.Color<=1 ? 1:m_itemCfg.Color);
+        SetTextForColor(manifest.item_name, GameItemUtil.GetLanguage(string.Format("name_{0}", itemCfg.ID)), itemCfg.Color<=1 ? 1:itemCfg.Color);
 
         #region 道具等级&类型
-        SetItemBaseTips(m_itemCfg.ItemBaseTips);
+        SetItemBaseTips(itemCfg.ItemBaseTips);
         #endregion
 
         #region 道具描述&掉落来源
-        SetItemDesAndDrop(m_itemCfg.ItemFunctionTips);
+        SetItemDesAndDrop(itemCfg.ItemFunctionTips);
         #endregion
 
         // The where-to-get link appears only when no action buttons were given and HrefEvent is
         // set.
         if (m_callBackList.Count <= 0)
         {
-            SetObjectActive(manifest.hrefEventTrigger.gameObject, !string.IsNullOrEmpty(m_itemCfg.HrefEvent));
+            SetObjectActive(manifest.hrefEventTrigger.gameObject, !string.IsNullOrEmpty(itemCfg.HrefEvent));
         }
 
         manifest.scrollContent.SortChild();
@@ -208,9 +208,9 @@ public class ItemTipsPanel : UIBase
         SetObjectActive(manifest.hrefEventTrigger.gameObject, false);
     }
 
-    private void InitEquipTips(NetObject m_netObject)
+    private void InitEquipTips(NetObject netObject)
     {
-        SoulMainCfg mCfg = m_soulMainCfgLoader.GetConfig(m_netObject.ConfigID);
+        SoulMainCfg mCfg = m_soulMainCfgLoader.GetConfig(netObject.ConfigID);
         if (mCfg == null)
         {
             return;
@@ -219,7 +219,7 @@ public class ItemTipsPanel : UIBase
         SetPhoto(manifest.item_icon, mCfg.Photo);
         SetPhoto(manifest.item_frame, string.Format("quality_{0}", mCfg.Color));
 
-        int level = m_netObject.GetProperty<int>("Level", 0);
+        int level = netObject.GetProperty<int>("Level", 0);
         //等级
         SetText(manifest.item_type, GameItemUtil.GetLanguage(mCfg.ItemBaseTips));
         SetTextForColor(manifest.item_name, GameItemUtil.GetLanguage(string.Format("name_{0}", mCfg.ID)), mCfg.Color);
@@ -231,7 +231,7 @@ public class ItemTipsPanel : UIBase
         {
             SetObjectActive(manifest.resolveName.gameObject, true);
             SetObjectActive(manifest.resolveValue.gameObject, true);
-            int resolveCoin = GetSoulResolveCoin(m_netObject);
+            int resolveCoin = GetSoulResolveCoin(netObject);
             SetText(manifest.resolveNum, resolveCoin.ToString());
         }
         SetObjectActive(manifest.item_tips_1.gameObject, true);
@@ -245,9 +245,9 @@ public class ItemTipsPanel : UIBase
     /// numbers, so 3.9 becomes "3". Rows are joined by newlines. With no rows the stats section
     /// stays hidden.
     /// </summary>
-    private void InitEquipDetail(NetObject m_netObject)
+    private void InitEquipDetail(NetObject netObject)
     {
-        int rowCount = m_netObject.GetRecordRowNum("AddPropRec");
+        int rowCount = netObject.GetRecordRowNum("AddPropRec");
 
         if (rowCount <= 0)
         {
@@ -258,10 +258,10 @@ public class ItemTipsPanel : UIBase
         string str = string.Empty;
         for (int i = 0; i < rowCount; i++)
         {
-            string propName = m_netObject.GetRecordValue("AddPropRec", i, 0).ToString();
+            string propName = netObject.GetRecordValue("AddPropRec", i, 0).ToString();
 
             int unitType = loader.GetConfig(propName);
-            float values = GameConvert.FloatConvert(m_netObject.GetRecordValue("AddPropRec", i, 1));
+            float values = GameConvert.FloatConvert(netObject.GetRecordValue("AddPropRec", i, 1));
 
             string propValue = null;
             //如果单位类型是百分比的话
