@@ -667,7 +667,7 @@ public class LobbyFriendPanel : UIBase
     void ShowMailContent(E_Letter letter)
     {
         SetActive(manifest.mailContent.gameObject, true);
-        m_selectMail = m_letterList.FindIndex(p => p.letter_date == letter.letter_date);
+        m_selectMail = m_letterList.FindIndex(p => p.letter_id == letter.letter_id);
         //在界面上显示邮件正文信息
         SetText(m_mailSenderName, letter.letter_sender);
         SetText(m_mailTitle,letter.letter_title);
@@ -750,10 +750,11 @@ public class LobbyFriendPanel : UIBase
                 {
                     
                     // The row count is checked before oldValue is used. An empty record only
-                    // resets the count, the view and the content pane.
+                    // resets the list, the count, the view and the content pane.
                     int rowCount=mPlayer.GetRecordRowNum("RecvLetterRec");
                     if (rowCount == 0)
                     {
+                        m_letterList.Clear();
                         SetText(manifest.m_mailMount, 0);
                         manifest.m_mailScrollView.Resume(0);
                         SetActive(manifest.mailContent.gameObject, false);
