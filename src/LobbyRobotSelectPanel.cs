@@ -145,7 +145,7 @@ public class LobbyRobotSelectPanel : UIBase
         }
         StoreCfg storeCfgS = ConfigManager.Get<StoreCfgLoader>().GetValue(SRCfg.GunBuyID);
         StoreCfg storeCfgG = ConfigManager.Get<StoreCfgLoader>().GetValue(SRCfg.GunBuyID_2);
-        if (silverCoin > storeCfgS.SellValue || goldCoin > storeCfgG.SellValue)
+        if ((storeCfgS != null && silverCoin > storeCfgS.SellValue) || (storeCfgG != null && goldCoin > storeCfgG.SellValue))
         {
             SetActive(manifest.tipText.transform.parent.gameObject, true);
         }
@@ -538,7 +538,7 @@ public class LobbyRobotSelectPanel : UIBase
                     manifest.SilverBuyButton.name = storeCfgS.ID.ToString();
                 }
 
-                if (storeCfgG.CapitalType == 1)
+                if (storeCfgG != null && storeCfgG.CapitalType == 1)
                 {
                     SetActive(manifest.GoldBuyGo.gameObject, true);
                     SetText(manifest.GoldCoinValueText, storeCfgG.SellValue);
@@ -710,7 +710,10 @@ public class LobbyRobotSelectPanel : UIBase
                     }
                     SetActive(manifest.buyRobot.gameObject, false);
                     store_robot_info SRCfg = ConfigManager.Get<StoreRobotCfgLoader>().GetValue(curSelectRobotID);
-                    InstallBindWeaponID(ID, SRCfg);
+                    if (SRCfg != null)
+                    {
+                        InstallBindWeaponID(ID, SRCfg);
+                    }
                 }
                 break;
         }

@@ -183,6 +183,27 @@ public class LobbyTests
         Push("mailDeleted");
         Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/MailList/scroll/content").Length == 2));
         Assert.Equal("2", Find(Friends + "List/InfoBar/MailList/num").GetComponent<Text>().text);
+
+        // The box emptied, then two letters of the same time: delete sends the letter shown, not
+        // the other one of that time, and once it is gone the one left is shown, not an old letter.
+        Push("mailRenewed");
+        Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/MailList/scroll/content").Count(r => r.Contains("Notice")) == 2));
+        Click(Row(Friends + "List/InfoBar/MailList/scroll/content", "Notice 1"));
+        Click(Friends + "List/InfoBar/MailContent/Mail_bg/delete");
+        Assert.True(Received("CLIENT_CUSTOMMSG_DEL_LETTER(1, 7004L)"));
+        Push("mailNoticeDeleted");
+        Assert.True(LoginTests.Until(() => Rows(Friends + "List/InfoBar/MailList/scroll/content").Length == 1));
+        Assert.Equal("Second notice.", Find(Friends + "List/InfoBar/MailContent/Mail_bg/content").GetComponent<Text>().text);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void C1_Garage_ALinkedWeaponBeforeAnyRobotIsChosen_StaysInTheBag()
+    {
+        Open("LobbyRobotSelectPanel");
+        Push("robotWeapons");
+        Assert.True(LoginTests.Until(() => NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG).GetViewObject(21) != null));
+        Player.Frame(1f / 30);
         Assert.Empty(Player.Errors);
     }
 
