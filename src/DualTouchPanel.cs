@@ -757,8 +757,6 @@ public class DualTouchPanel : UIBase
         SetText(roleNameText, name);
         SetText(roleNameTextTeam, name);
 
-        m_player.RegisterPropertyChange(NetObjectPropChangeCallback);
-
         scene = NetObjectManager.Scene;
         peoNum = scene.GetProperty<int>("PlayerCount", 0);
         robotNum = scene.GetProperty<int>("AINPCCount", 0);
@@ -1201,6 +1199,8 @@ public class DualTouchPanel : UIBase
     protected override void UnRegister()
     {
       GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, EnterScene);
+        m_player.UnregisterPropertyChange(NetObjectPropChangeCallback);
+        scene.UnregisterPropertyChange(PropertyCallback);
 
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_KILL_ENTITY, KillEntity);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOM_ADVANCE_ACCOUNT, CommandCloneAdvanced);
@@ -1283,9 +1283,11 @@ public class DualTouchPanel : UIBase
                 SetActivePlayerHPInfo();
                 SetPlayerHPInfo();
                 break;
-            // Removing a row rebuilds the teammate slots and tells the navigation panel to refresh
-            // its teammate markers.
+            // Removing a row or clearing the record can switch the layout back to solo, rebuilds
+            // the teammate slots and tells the navigation panel to refresh its teammate markers.
             case NetObjectRecordChangeTypes.RemoveRow:
+            case NetObjectRecordChangeTypes.Clear:
+                SetSelfOrTeam();
                 SetActivePlayerHPInfo();
                 SetPlayerHPInfo();
                 MapNavigationUIPanel panel = PanelManager.GetPanel<MapNavigationUIPanel>("MapNavigationUIPanel");

@@ -68,6 +68,20 @@ public class CombatTests
     }
 
     [Fact]
+    public void A_Hud_TeamHpWhileInATeam_TheOwnBarAgainOnceTheTeamIsLeft()
+    {
+        Push("mapTeam");
+        Assert.True(Until(() => Player.Find(Hud + "teamhp").activeSelf && !Player.Find(Hud + "selfhp").activeSelf));
+        Push("mapTeamLeft");
+        Assert.True(Until(() => Player.Find(Hud + "selfhp").activeSelf && !Player.Find(Hud + "teamhp").activeSelf));
+        // The same when the server clears the record at once.
+        Push("mapTeam");
+        Assert.True(Until(() => Player.Find(Hud + "teamhp").activeSelf));
+        Push("mapSolo");
+        Assert.True(Until(() => Player.Find(Hud + "selfhp").activeSelf && !Player.Find(Hud + "teamhp").activeSelf));
+    }
+
+    [Fact]
     public void B_Foe_IsAutoTargetedInTheAttackCone_ShownInTheBossPanel_AndLockedFromTheHud()
     {
         BaseEntity foe = FoeEntity();
