@@ -219,6 +219,7 @@ public class PlayerEntity : BaseEntity
         }
 
         petEntity.Remove();
+        petEntity = null;
     }
 
     #region HP/MP 使用药物更新
