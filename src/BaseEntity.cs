@@ -793,12 +793,12 @@ public abstract class BaseEntity : MonoBehaviour
                     }
 
                     string path = string.Format("animations/anim_{0}.bundle", cName.Replace('/', '_'));
+                    AssetBundleManager.UnloadAssetBundle(path);
                     skillActionClipNames[index] = null;
                     path = string.Format("animations/anim_{0}.bundle", nName.Replace('/', '_'));
                     AMLoadAssetOperation op = AssetBundleManager.LoadAssetAsync(path, nName.Replace('/', '@'), typeof(AnimationClip));
                     loadingClips[index] = op;
                     skillActionClipNames[index] = nName;
-                    op.UnloadAssetBundle();
                 }
             }
         }
