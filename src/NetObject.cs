@@ -137,7 +137,7 @@ public class NetObject
 
     public static int GetRecordColumnNum(int recIndex, bool isls = false)
     {
-        return ls_recordTable[recIndex].ColumnCount;
+        return NetworkManager.ProtocolType == GameProtocolType.Protobuf ? s_recordTable[recIndex].Columns : ls_recordTable[recIndex].ColumnCount;
     }
 
     public static void CopyProperties(NetObject dst, NetObject src)
