@@ -458,9 +458,9 @@ public class DualTouchPanel : UIBase
                 }
                 break;
             case NetViewChangeTypes.Remove:
-                // Only the removal of the selected item is handled here. The first healing or food
-                // item still in the bag takes its place, or the whole item UI is hidden when none
-                // is left.
+                // When the selected item is removed, the first healing or food item still in the
+                // bag takes its place, or the whole item UI is hidden when none is left. A listed
+                // item that is removed leaves the list.
                 if (curSelectNetObj == value)
                 {
                     NetObject tempTrigerObj = GetFirstMedicine();
@@ -502,6 +502,16 @@ public class DualTouchPanel : UIBase
                             m_verticalScrollView.Remove(medicineIndex);
                         }
                     }
+                }
+                else if (medicineListS.Remove(value))
+                {
+                    IsExit = medicineListS.Count > 0;
+                    SetActive(menuButton.gameObject, IsExit);
+                    if (!IsExit)
+                    {
+                        SetActive(m_verticalScrollView.gameObject, false);
+                    }
+                    m_verticalScrollView.Resume(medicineListS.Count, 0);
                 }
                 break;
             default:

@@ -216,6 +216,15 @@ public class CombatTests
         Assert.True(Player.Click(Player.Find(Hud + "ItemSkill/TriggerButton")));
         // The potion's item skill (pubg_item_skill_cfg 10001).
         Assert.True(Until(() => Sent("CLIENT_CUSTOMMSG_USE_SKILL(1001,") > before));
+
+        // A second stack is offered in the menu; once it leaves the bag, the menu has nothing left.
+        Push("potionSpare");
+        Assert.True(Until(() => Player.Find(Hud + "ItemSkill/menu").activeSelf));
+        Assert.True(Player.Click(Player.Find(Hud + "ItemSkill/menu")));
+        Assert.True(Player.Find(Hud + "ItemSkill/VerticalScrollView").activeSelf);
+        Push("potionSpareGone");
+        Assert.True(Until(() => !Player.Find(Hud + "ItemSkill/menu").activeSelf));
+        Assert.False(Player.Find(Hud + "ItemSkill/VerticalScrollView").activeSelf);
     }
 
     [Fact]
