@@ -1377,9 +1377,6 @@ public class DualTouchPanel : UIBase
         {
             return;
         }
-
-        killPeopleNum++;
-        SetText(killPeople, killPeopleNum);
     }
 
     void KIllPlayerMessage(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)

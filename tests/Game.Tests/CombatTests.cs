@@ -369,10 +369,12 @@ public class CombatTests
         Assert.False(Player.Find(Hud + "CountDown").activeSelf);
         Push("rival");
         Assert.True(Until(() => EntityManager.GetEntity(1003) != null));
-        // The player's kill in the feed, a death outside the safe area, and the rival player's death: two kills.
-        Push("kills");
+        // Rival's death, then the feed: the player's kill of Rival and a death outside the safe
+        // area. One kill, counted once.
         Push("kill");
-        Assert.True(Until(() => TextOf(info + "kill/num") == "2"));
+        Push("kills");
+        Assert.True(Until(() => Player.Describe(Player.Find(Hud + "PKMessage/content")).Contains("Wanderer " + Language("out_of_safe"))));
+        Assert.Equal("1", TextOf(info + "kill/num"));
         string feed = Player.Describe(Player.Find(Hud + "PKMessage/content"));
         Assert.Contains(NetObjectManager.MainPlayer.GetProperty<string>("Name") + " " + Language("kill_hit") + " Rival", feed);
         Assert.Contains("Wanderer " + Language("out_of_safe"), feed);
