@@ -435,12 +435,14 @@ public class LobbyRobotSelectPanel : UIBase
     }
 
     /// <summary>
-    /// Only activates the silver and gold groups; nothing here hides them. Each buy button's name
-    /// is set to the StoreCfg ID, which OnClickBuy sends.
+    /// Shows only the silver and gold groups that the robot's store rows fill. Each buy button's
+    /// name is set to the StoreCfg ID, which OnClickBuy sends.
     /// </summary>
     public void OpenBuyRobot(RobotCfg robotCfg)
     {
         SetActive(manifest.buyRobot.gameObject, true);
+        SetActive(manifest.SilverBuyGo.gameObject, false);
+        SetActive(manifest.GoldBuyGo.gameObject, false);
         SetActive(manifest.buyRobotPhoto.gameObject.transform.parent.gameObject, true);
         SetActive(manifest.buyWeaPhoto.gameObject.transform.parent.gameObject, false);
         SetPhoto(manifest.buyRobotPhoto, robotCfg.Photo);
@@ -510,6 +512,8 @@ public class LobbyRobotSelectPanel : UIBase
             if (storeCfgS != null)
             {
                 SetActive(manifest.buyRobot.gameObject, true);
+                SetActive(manifest.SilverBuyGo.gameObject, false);
+                SetActive(manifest.GoldBuyGo.gameObject, false);
                 string photo = null;
                 string Name = null;
                 string description = null;
