@@ -740,7 +740,12 @@ public class LobbyFriendPanel : UIBase
                     RectTransform rect = manifest.m_mailScrollView.GetRect(index);
                     if (rect == null)
                     {
-                        ShowMailContent(letter);
+                        // A letter with no cell is drawn when it scrolls into view; only the
+                        // letter already open is shown again.
+                        if (index == m_selectMail && manifest.mailContent.gameObject.activeSelf)
+                        {
+                            ShowMailContent(letter);
+                        }
                         return;
                     }
                     OnMailShow(rect.GetComponent<LoopViewPoolCell>(), index);
